@@ -1,0 +1,4 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "System/Variable/Standard/Bool")]
+public class BoolVariable : StandardVariable<bool> { }

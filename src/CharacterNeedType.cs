@@ -1,0 +1,7 @@
+/// <summary>
+/// Need kinds tracked per character.
+/// </summary>
+public enum CharacterNeedType
+{
+    EVACUATION, HUNGER, THIRST, TIREDNESS
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "HellAssets/Data/CustomToDoTasks/CustomTasksData")]
+public class CustomTasksData : ScriptableObject
+{
+    public CustomTask[] tasks;
+}

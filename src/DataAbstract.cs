@@ -1,0 +1,7 @@
+/// <summary>
+/// Empty base so all settings classes share one type.
+/// </summary>
+public abstract class DataAbstract
+{
+
+}

@@ -1,0 +1,1551 @@
+using Opencoding.CommandHandlerSystem;
+using System.Collections;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public class HellProgressController : BaseObject
+{
+	public static UnityAction HandToolChanged { get; set; }
+
+	public static UnityAction OnLevelChanged { get; set; }
+
+	public static UnityAction OnLevelUp { get; set; }
+
+	public static int[] ImpHRTimes = new int[3] { 600, 420, 240 };
+
+	public static int[] ImpHRCost = new int[3] { 5, 10, 15 };
+
+	public HellProgressCard2 HPC2;
+
+	public HellProgressConfig Config;
+
+	public List<int> DoneTasks;
+
+	public List<int> DonePerks;
+
+	private bool[] ActivePerks;
+
+	public int HellLevel { get; private set; }
+
+	public int AvailableTalents { get; private set; }
+
+	public int TotalTalents { get; private set; }
+
+	private int _LastCheckTasksTime = 0;
+
+	public int MaxSinners = 0;
+
+	private const int _MaxSinnersWithoutConfig = 50;
+
+	public bool EndGoalActive = false;
+
+	public bool EndGoalDone = false;
+
+	public HellProgressEndGoalType EndGoalType = HellProgressEndGoalType.None;
+
+	public GameObject[] evesHellars;
+
+	public GameObject blackout;
+
+	public GameObject evesThroneInstantiate;
+
+	public GameObject evesThrone;
+
+	public Animator ImpMaid;
+
+	public Animator ImpMistress;
+
+	public Animator ImpHRAssistant;
+
+	public GameObject ImpHRDesk;
+
+	public GameObject SnowmanBall;
+
+	public RuntimeAnimatorController SnowmanAnimator;
+
+	public GameObject VolcanoEffect;
+
+	public GameObject WindEffect;
+
+	public GameObject OverloadSparksConstruction;
+
+	public List<Animator> ActiveOverloads;
+
+	public Animator[] OverloadSparks;
+
+	private float[] OverloadSparksTimes;
+
+	private static Vector2[] _OverloadSparksDir = new Vector2[4]
+	{
+		new Vector2(-1f, 0f),
+		new Vector2(1f, 0f),
+		new Vector2(0f, 1f),
+		new Vector2(0f, -1f)
+	};
+
+	private float _OverloadSparksTime = 0f;
+
+	public AnimationCurve _SparkSizeCurve;
+
+	private ConstructionObject _ImpMaidTarget = null;
+
+	private float _ImpMaidWait = 0f;
+
+	private Character _ImpMistressTarget = null;
+
+	private Character _ImpMistressTarget2 = null;
+
+	private float _ImpMistressWait = 0f;
+
+	private float _LastUpdate = 0f;
+
+	private float _VolcanoTime = 0f;
+
+	private int _BigMommaTime = 0;
+
+	private int _BloodCryptTime = 0;
+
+	public int ElectricalInfusionCount = 0;
+
+	public int ImpHRMode = 0;
+
+	public int ImpHRTime = 0;
+
+	public bool EvaDemon = false;
+
+	public EvaDemon EvaDemonTemplate;
+
+	public GameObject evaDemonForm;
+
+	public bool[] isLegendHovered = new bool[2];
+
+	private AudioSource impMaidAudioSource;
+
+	public AudioSeries impMaidAudioSeries;
+
+	private AudioSource impMistressAudioSource;
+
+	public AudioSeries impMistressAudioSeries;
+
+	private AudioSource impHRAudioSource;
+
+	public AudioSeries impHRAudioSeries;
+
+	public GameObject currentEventUI;
+
+	public int RandomEventsDevilsHalfPrizeTime = 0;
+
+	public float RandomEventsDevilsHalfPrizeValue = 0f;
+
+	public bool RandomEventsFreeDevil = false;
+
+	public int RandomEventsExecutionDoubleTime = 0;
+
+	public int RandomEventsExecutionDoubleType = 0;
+
+	public int RandomEventsOffLightsTime = 0;
+
+	public int RandomEventsWaterProductionTime = 0;
+
+	public string RandomEventResearchLowCostName = "";
+
+	public int RandomEventsHeatTime = 0;
+
+	public float RandomEventsHeatValue = 0f;
+
+	public int RandomEventsHealthInspectionTime = 0;
+
+	public int RandomEventsHealthInspectionA = 0;
+
+	public int RandomEventsHealthInspectionB = 0;
+
+	public int RandomEventsHealthInspectionC = 0;
+
+	public int RandomEventsHealthInspectionD = 0;
+
+	public int RandomEventsSummoningIsueTime = 0;
+
+	public int RandomEventsWorkForMeConstrID = 0;
+
+	public int RandomEventEcologyTime = 0;
+
+	public int RandomEventEcologyType = 0;
+
+	public int RandomEventsBeautyContestTime = 0;
+
+	public int RandomEventsNewDecoTime = 0;
+
+	public int RandomEventsNewDecoID = 0;
+
+	public int RandomEventsOveruseTime = 0;
+
+	public float RandomEventsOveruseValue = 0f;
+
+	public int RandomEventsOveruseID = 0;
+
+	private Character _CharacterToReplace;
+
+	private float _ImpHRAnimTime = 0f;
+
+	private bool _ImpHRHide = false;
+
+	private Animator evaDemonAnimator;
+
+	private Animator throneAnimator;
+
+	public GameObject hellCurrentLevelUI;
+
+	[SerializeField]
+	private Image[] _Stars;
+
+	[SerializeField]
+	private Sprite[] _StarSprites;
+
+	[SerializeField]
+	private Sprite _StarSpriteFull;
+
+	public bool IsPerkActive(HellProgressPerkName perk)
+	{
+		if (ActivePerks != null)
+		{
+			return ActivePerks[(int)perk];
+		}
+		return false;
+	}
+
+	private void RecalculateMaxSinners()
+	{
+		if (Config == null)
+		{
+			MaxSinners = 50;
+		}
+		else
+		{
+			// Sinner cap grows by MaxSinnersPerLevel for each level but never exceeds 50. The
+			// literal 50 matches _MaxSinnersWithoutConfig.
+			MaxSinners = Mathf.Min(Config.StartMaxSinners + HellLevel * Config.MaxSinnersPerLevel, 50);
+		}
+		// Refresh the on-screen character counter so it reflects the new cap immediately.
+		GlobalDataContainer.It.charsMgr.updateCharactersCounter();
+	}
+
+	public void ReactivatePerk(HellProgressPerkName name)
+	{
+		if (Config != null && IsPerkActive(name))
+		{
+			for (int i = 0; i < Config.AllPerks.Length; i++)
+			{
+				if (Config.AllPerks[i].ID.Equals((int)name))
+				{
+					Config.AllPerks[i].Activate();
+					break;
+				}
+			}
+		}
+		HellProgressController.HandToolChanged?.Invoke();
+	}
+
+	public override void init()
+	{
+		hellCurrentLevelUI.SetActive(true);
+		OverloadSparksTimes = new float[4];
+		ScenarioConfig currentScenario = GlobalDataContainer.It.scenarioController.currentScenario;
+		if (currentScenario == null)
+		{
+			return;
+		}
+		Config = currentScenario.hellProgressConfig;
+		// On a fresh game the perk and task containers are created here. On a loaded game Load
+		// supplies them instead, so calling Load after init is required.
+		if (!GlobalDataContainer.It.mainSettings.loadedGame)
+		{
+			// Perk IDs index this array directly, so every HellProgressPerkName value and perk ID
+			// must be below 100.
+			ActivePerks = new bool[100];
+			DoneTasks = new List<int>();
+			DonePerks = new List<int>();
+		}
+		CommandHandlers.RegisterCommandHandlers(this);
+		RecalculateMaxSinners();
+	}
+
+	public bool RunReplace(Character ch)
+	{
+		ResourcesController resourcesControl = GlobalDataContainer.It.resourcesControl;
+		float value = resourcesControl.resourceData.getValue(ResourceType.BLUE_CRYSTALS);
+		// ImpHRMode indexes both ImpHR tables, so it must be 0, 1 or 2. Crystals are spent up
+		// front, and the timer starts from the table, for example 420 seconds for mode 1.
+		int num = HellProgressController.ImpHRCost[ImpHRMode];
+		if (value >= (float)num)
+		{
+			_CharacterToReplace = ch;
+			resourcesControl.resourceData.add(ResourceType.BLUE_CRYSTALS, -num);
+			ImpHRTime = HellProgressController.ImpHRTimes[ImpHRMode];
+			return true;
+		}
+		return false;
+	}
+
+	public bool RunOverloadSparks(ConstructionObject constr)
+	{
+		if (_OverloadSparksTime <= 0f)
+		{
+			for (int i = 0; i < OverloadSparks.Length; i++)
+			{
+				OverloadSparks[i].ResetTrigger("Run");
+				OverloadSparks[i].gameObject.SetActive(value: false);
+				OverloadSparks[i].transform.position = constr.transform.position + new Vector3(constr.construct.centerPoint.x, 0f, 0f);
+			}
+			// Random.Range with int bounds excludes the upper bound, so num is always 2. Indices
+			// may repeat, so one or two sparks are actually enabled.
+			int num = Random.Range(2, 3);
+			for (int k = 0; k < num; k++)
+			{
+				OverloadSparks[Random.Range(0, OverloadSparks.Length)].gameObject.SetActive(value: true);
+			}
+			// A positive time marks the burst as running. onUpdate advances it and ends it after 3
+			// seconds, and no new burst can start until then.
+			_OverloadSparksTime = 0.1f;
+			return true;
+		}
+		return false;
+	}
+
+	private void Update()
+	{
+		// All prop animators follow the game's time scale and freeze while the game is paused.
+		float num = ((!GlobalDataContainer.It.timeController.isPaused) ? Timer.TimeScale : 0f);
+		if (!(Config != null))
+		{
+			return;
+		}
+		for (int i = 0; i < OverloadSparks.Length; i++)
+		{
+			OverloadSparks[i].speed = num;
+		}
+		foreach (Animator activeOverload in ActiveOverloads)
+		{
+			if (activeOverload != null)
+			{
+				activeOverload.speed = num;
+			}
+		}
+		ImpHRAssistant.speed = num;
+		ImpMaid.speed = num;
+		ImpMistress.speed = num;
+		if (evaDemonAnimator == null)
+		{
+			evaDemonAnimator = evaDemonForm.GetComponent<Animator>();
+		}
+		if (throneAnimator == null)
+		{
+			throneAnimator = evesThrone.GetComponent<Animator>();
+		}
+		evaDemonForm.GetComponent<Animator>().speed = num;
+		evesThrone.GetComponent<Animator>().speed = num;
+	}
+
+	private void UpdateHellLevelUI()
+	{
+		// Stars are filled up to the current level. The next star shows a partial sprite picked by
+		// TotalTalents % 3 (0, 1 or 2 talents toward the next level). For example, level 2 with 7
+		// talents fills stars 0 to 2 and gives star 3 sprite index 1.
+		int num = HellLevel + 1;
+		for (int i = 0; i < _Stars.Length; i++)
+		{
+			Sprite sprite = _StarSprites[0];
+			if (num > i)
+			{
+				sprite = _StarSpriteFull;
+			}
+			else if (num < i)
+			{
+				sprite = _StarSprites[0];
+			}
+			else
+			{
+				sprite = _StarSprites[TotalTalents % 3];
+			}
+			_Stars[i].sprite = sprite;
+		}
+	}
+
+	private void SetEventUI()
+	{
+		currentEventUI.SetActive(value: true);
+	}
+
+	public override void onUpdate(float delta)
+	{
+		bool flag = false;
+		// Whole-second tick: flag is true only on frames where the integer part of the accumulated
+		// time changes, so the countdowns below drop by one per elapsed second of game time,
+		// whatever the frame rate. For example, 0.9 plus 0.2 gives 1.1 and the flag is set once.
+		int num = (int)_LastUpdate;
+		_LastUpdate += delta;
+		if (num != (int)_LastUpdate)
+		{
+			flag = true;
+			UpdateHellLevelUI();
+			if (RandomEventsExecutionDoubleTime > 0)
+			{
+				RandomEventsExecutionDoubleTime--;
+				SetEventUI();
+			}
+			if (RandomEventEcologyTime > 0)
+			{
+				SetEventUI();
+				RandomEventEcologyTime--;
+				if (RandomEventEcologyTime == 0)
+				{
+					RandomEventEcologyType = 0;
+				}
+			}
+			if (RandomEventsBeautyContestTime > 0)
+			{
+				SetEventUI();
+				RandomEventsBeautyContestTime--;
+				if (RandomEventsBeautyContestTime == 0)
+				{
+					CalculateBeautyContestTime();
+				}
+			}
+			if (RandomEventsNewDecoTime > 0)
+			{
+				SetEventUI();
+				RandomEventsNewDecoTime--;
+				if (RandomEventsNewDecoTime == 0)
+				{
+					RandomEventsNewDecoID = 0;
+				}
+			}
+			if (RandomEventsDevilsHalfPrizeTime > 0)
+			{
+				SetEventUI();
+				RandomEventsDevilsHalfPrizeTime--;
+			}
+			if (RandomEventsWaterProductionTime > 0)
+			{
+				SetEventUI();
+				RandomEventsWaterProductionTime--;
+			}
+			if (RandomEventsHeatTime > 0)
+			{
+				SetEventUI();
+				RandomEventsHeatTime--;
+			}
+			if (RandomEventsHealthInspectionTime > 0)
+			{
+				RandomEventsHealthInspectionTime--;
+				if (RandomEventsHealthInspectionTime == 0)
+				{
+					ResourcesData resourceData = GlobalDataContainer.It.resourcesControl.resourceData;
+					resourceData.add(ResourceType.TASTELESS_GLOOP, RandomEventsHealthInspectionA);
+					resourceData.add(ResourceType.SIMPLE_MEAL, RandomEventsHealthInspectionB);
+					resourceData.add(ResourceType.TASTY_MEAL, RandomEventsHealthInspectionC);
+					resourceData.add(ResourceType.DIVINE_MEAL, RandomEventsHealthInspectionD);
+				}
+			}
+			if (RandomEventsSummoningIsueTime > 0)
+			{
+				SetEventUI();
+				RandomEventsSummoningIsueTime--;
+				if (RandomEventsSummoningIsueTime == 0)
+				{
+					ResourcesData resourceData2 = GlobalDataContainer.It.resourcesControl.resourceData;
+					float value = resourceData2.getValue(ResourceType.SUFFERING);
+					float num2 = Mathf.Min(300f, value);
+					resourceData2.add(ResourceType.SUFFERING, 0f - num2);
+				}
+			}
+			if (RandomEventsOffLightsTime > 0)
+			{
+				SetEventUI();
+				RandomEventsOffLightsTime--;
+				if (RandomEventsOffLightsTime == 0)
+				{
+					GlobalDataContainer.It.LightsManager.SetLightsTo(1f, 100f, 0f, LightTypes.Global, 0f);
+					GlobalDataContainer.It.SimLightsManager.RemoveLightsFromSims();
+				}
+			}
+		}
+		if (!(Config != null))
+		{
+			return;
+		}
+		if (OverloadSparksTimes != null)
+		{
+			for (int i = 0; i < OverloadSparks.Length; i++)
+			{
+				if (OverloadSparksTimes[i] > 0f)
+				{
+					OverloadSparksTimes[i] -= delta;
+					if (OverloadSparksTimes[i] <= 0f)
+					{
+						OverloadSparks[i].gameObject.SetActive(value: false);
+					}
+				}
+			}
+		}
+		// HR imp cycle: the imp walks to the character chosen in RunReplace and plays Hide. At 1.2
+		// s into the animation the character is removed from buildings, and at 1.3 s it is
+		// destroyed. The checks test crossing the threshold, so each step runs exactly once.
+		if (IsPerkActive(HellProgressPerkName.ImpHRAssistant))
+		{
+			if (_ImpHRHide)
+			{
+				if (_CharacterToReplace != null)
+				{
+					if (_ImpHRAnimTime < 1.2f && _ImpHRAnimTime + delta >= 1.2f)
+					{
+						_CharacterToReplace.RemoveFromBuildings();
+					}
+					if (_ImpHRAnimTime < 1.3f && _ImpHRAnimTime + delta >= 1.3f)
+					{
+						GlobalDataContainer.It.charsMgr.DestroyCharacter(_CharacterToReplace);
+						_CharacterToReplace = null;
+						ImpHRAssistant.gameObject.SetActive(value: false);
+					}
+				}
+				_ImpHRAnimTime += delta;
+			}
+			else
+			{
+				Vector3 vector = ImpHRDesk.transform.position + Vector3.up * 1f;
+				if (_CharacterToReplace != null)
+				{
+					vector = _CharacterToReplace.stateController.animControl.transform.position;
+				}
+				Vector3 normalized = (vector - ImpHRAssistant.transform.position).normalized;
+				float num3 = Vector2.Distance(ImpHRAssistant.transform.position, vector);
+				// The imp stops moving within 0.1 of the target but triggers within 0.5, so the
+				// trigger fires before it settles. While idle at the desk it keeps replaying the
+				// sound, because that branch also runs with no target.
+				if (num3 > 0.1f)
+				{
+					ImpHRAssistant.transform.position += normalized * delta * 3f;
+				}
+				if (num3 < 0.5f)
+				{
+					ImpHRPlaySound();
+					if (_CharacterToReplace != null)
+					{
+						_ImpHRAnimTime = 0f;
+						_ImpHRHide = true;
+						ImpHRAssistant.ResetTrigger("Show");
+						ImpHRAssistant.ResetTrigger("Hide");
+						ImpHRAssistant.SetTrigger("Hide");
+					}
+				}
+				else
+				{
+					ImpHRAssistant.transform.localScale = new Vector3((!(normalized.x > 0f)) ? 1 : (-1), 1f, 1f);
+				}
+			}
+		}
+		if (IsPerkActive(HellProgressPerkName.ImpMaid))
+		{
+			if (_ImpMaidTarget == null)
+			{
+				_ImpMaidWait += delta;
+				if (_ImpMaidWait > 1f)
+				{
+					_ImpMaidWait = 0f;
+					List<ConstructionObject> list = new List<ConstructionObject>();
+					for (int j = 0; j < GlobalDataContainer.It.constrMgr.constructions.Count; j++)
+					{
+						if (GlobalDataContainer.It.constrMgr.constructions[j].status == ConstructionObject.ConstructionStatus.WORKING && GlobalDataContainer.It.constrMgr.constructions[j].construct.role == BaseConstruction.BuildingRole.DECORATION && GlobalDataContainer.It.constrMgr.constructions[j].CleanTime <= 0f)
+						{
+							list.Add(GlobalDataContainer.It.constrMgr.constructions[j]);
+						}
+					}
+					_ImpMaidTarget = ((list.Count <= 0) ? null : list[Random.Range(0, list.Count)]);
+				}
+			}
+			else
+			{
+				Vector3 normalized2 = (_ImpMaidTarget.transform.position - ImpMaid.transform.position).normalized;
+				// Speed scales with distance, clamped to 2 through 30 units per second, so far
+				// targets are reached fast without overshooting much up close.
+				float num4 = Mathf.Clamp(Vector2.Distance(ImpMaid.transform.position, _ImpMaidTarget.transform.position), 2f, 30f) * Time.deltaTime;
+				ImpMaid.transform.position += normalized2 * num4;
+				ImpMaid.transform.localScale = new Vector3((!(normalized2.x > 0f)) ? 1 : (-1), 1f, 1f);
+				if (Vector2.Distance(ImpMaid.transform.position, _ImpMaidTarget.transform.position) < 1f)
+				{
+					ImpMaid.ResetTrigger("Clean");
+					ImpMaid.SetTrigger("Clean");
+					ImpMaidPlaySound();
+					// A cleaned decoration gets a 60 s CleanTime, and only decorations with
+					// CleanTime at or below 0 are picked again.
+					_ImpMaidTarget.CleanTime = 60f;
+					_ImpMaidTarget = null;
+				}
+			}
+		}
+		if (IsPerkActive(HellProgressPerkName.ImpMistress))
+		{
+			// After a stab, the mistress rides on the victim for just over 1 s (the second target)
+			// before looking for a new one.
+			if (_ImpMistressTarget2 != null)
+			{
+				_ImpMistressWait += delta;
+				Vector3 normalized3 = (_ImpMistressTarget2.stateController.animControl.transform.position - ImpMistress.transform.parent.position).normalized;
+				ImpMistress.transform.parent.position = _ImpMistressTarget2.stateController.animControl.transform.position;
+				if (Vector2.Distance(ImpMistress.transform.parent.position, _ImpMistressTarget2.stateController.animControl.transform.position) > 0.1f)
+				{
+					ImpMistress.transform.parent.localScale = new Vector3((!(normalized3.x > 0f)) ? 1 : (-1), 1f, 1f);
+				}
+				if (_ImpMistressWait > 1f)
+				{
+					_ImpMistressTarget2 = null;
+					_ImpMistressWait = 0f;
+				}
+			}
+			else if (_ImpMistressTarget == null)
+			{
+				_ImpMistressWait += delta;
+				if (_ImpMistressWait > 3f)
+				{
+					// Victims are walking or thinking sinners within 10 tiles of construction 26.
+					// The code assumes construction 26 exists and would throw if it does not.
+					Vector2 pos = GlobalDataContainer.It.constrMgr.getConstructionByID(26).pos;
+					_ImpMistressWait = 0f;
+					List<Character> list2 = new List<Character>();
+					for (int k = 0; k < GlobalDataContainer.It.charsMgr.characters.Count; k++)
+					{
+						Character character = GlobalDataContainer.It.charsMgr.characters[k];
+						if (!character.IsInLimbo && (character.stateController.walker.IsWalking || character.stateController.isInBrainState()) && !(Vector2.Distance(pos, new Vector2(character.MapPositionX, character.MapPositionY)) >= 10f))
+						{
+							list2.Add(character);
+						}
+					}
+					_ImpMistressTarget = ((list2.Count <= 0) ? null : list2[Random.Range(0, list2.Count)]);
+				}
+			}
+			else
+			{
+				Vector3 normalized4 = (_ImpMistressTarget.stateController.animControl.transform.position - ImpMistress.transform.parent.position).normalized;
+				Vector3 position = _ImpMistressTarget.stateController.animControl.transform.position;
+				float num5 = Vector2.Distance(ImpMistress.transform.parent.position, position);
+				// Chase speed is twice the distance, clamped to 2 through 10, so it ranges from 4
+				// to 20 units per second.
+				float num6 = Mathf.Clamp(num5, 2f, 10f) * Time.deltaTime * 2f;
+				ImpMistress.transform.parent.position += normalized4 * num6;
+				ImpMistress.transform.parent.localScale = new Vector3((!(normalized4.x > 0f)) ? 1 : (-1), 1f, 1f);
+				if (num5 < 0.3f)
+				{
+					ImpMistress.ResetTrigger("Attack");
+					ImpMistress.SetTrigger("Attack");
+					ImpMistressPlaySound();
+					ResourcesController resourcesControl = GlobalDataContainer.It.resourcesControl;
+					resourcesControl.resourceData.add(ResourceType.SUFFERING, 5f);
+					resourcesControl.updateUI();
+					CharacterModifier_Stab stab = GlobalDataContainer.It.mainSettings.modifiersData.stab;
+					_ImpMistressTarget.modifiers.addModifier(stab);
+					_ImpMistressTarget2 = _ImpMistressTarget;
+					_ImpMistressTarget = null;
+				}
+			}
+		}
+		if (IsPerkActive(HellProgressPerkName.Volcano))
+		{
+			ConstructionObject constructionByID = GlobalDataContainer.It.constrMgr.getConstructionByID(150);
+			if (constructionByID != null && constructionByID.status == ConstructionObject.ConstructionStatus.WORKING)
+			{
+				// The volcano cycle lasts 180 s. The visual effect starts once when the timer
+				// crosses 178 s, 2 s before every non-limbo sinner is set on fire with a random
+				// timer of 0 to 4.
+				bool flag2 = _VolcanoTime <= 178f;
+				_VolcanoTime += delta;
+				if (flag2 && _VolcanoTime > 178f)
+				{
+					Vector2 pos2 = constructionByID.pos + constructionByID.construct.centerPoint;
+					StartCoroutine(VolcanoEffectUpdate(pos2));
+				}
+				if (_VolcanoTime > 180f)
+				{
+					_VolcanoTime = 0f;
+					CharacterModifier_OnFire onFire = GlobalDataContainer.It.mainSettings.modifiersData.onFire;
+					for (int l = 0; l < GlobalDataContainer.It.charsMgr.characters.Count; l++)
+					{
+						Character character2 = GlobalDataContainer.It.charsMgr.characters[l];
+						if (!character2.IsInLimbo)
+						{
+							character2.modifiers.addModifier(onFire).timer = Random.Range(0, 5);
+						}
+					}
+				}
+			}
+		}
+		if (flag)
+		{
+			if (ImpHRTime > 0)
+			{
+				ImpHRTime--;
+				// When the HR countdown ends after a replacement, a new character is spawned at
+				// the first HELLPROGRESS building and the imp reappears at its desk. This requires
+				// at least one such building.
+				if (ImpHRTime <= 0 && _ImpHRHide)
+				{
+					ImpHRTime = 0;
+					_ImpHRHide = false;
+					List<ConstructionObject> constructionByRole = GlobalDataContainer.It.constrMgr.getConstructionByRole(BaseConstruction.BuildingRole.HELLPROGRESS);
+					Vector2Int vector2Int = new Vector2Int((int)constructionByRole[0].pos.x, (int)constructionByRole[0].pos.y);
+					GlobalDataContainer.It.charsInstancer.addCharacterToSystem(vector2Int);
+					ImpHRAssistant.transform.position = ImpHRDesk.transform.position + Vector3.up * 2f;
+					ImpHRAssistant.gameObject.SetActive(value: true);
+					ImpHRAssistant.ResetTrigger("Show");
+					ImpHRAssistant.ResetTrigger("Hide");
+					ImpHRAssistant.SetTrigger("Show");
+					ImpHRPlaySound();
+				}
+			}
+			CheckEndGoalActive();
+			CheckEndGoal();
+			if (IsPerkActive(HellProgressPerkName.ExpandingCold))
+			{
+				List<Character> list3 = new List<Character>();
+				for (int num7 = 0; num7 < GlobalDataContainer.It.charsMgr.characters.Count; num7++)
+				{
+					Character character3 = GlobalDataContainer.It.charsMgr.characters[num7];
+					if (character3.modifiers.hasModifier("PersistingChill"))
+					{
+						list3.Add(character3);
+					}
+				}
+				// Expanding cold spreads to any non-chilled sinner within 5 tiles of a chilled
+				// one. A sinner near several chilled ones is added more than once, which only
+				// affects Contains.
+				if (list3.Count > 0)
+				{
+					List<Character> list4 = new List<Character>();
+					for (int num8 = 0; num8 < GlobalDataContainer.It.charsMgr.characters.Count; num8++)
+					{
+						Character character4 = GlobalDataContainer.It.charsMgr.characters[num8];
+						if (list3.Contains(character4))
+						{
+							continue;
+						}
+						for (int num9 = 0; num9 < list3.Count; num9++)
+						{
+							if (!(Vector2.Distance(new Vector2(list3[num9].MapPositionX, list3[num9].MapPositionY), new Vector2(character4.MapPositionX, character4.MapPositionY)) >= 5f))
+							{
+								list4.Add(character4);
+							}
+						}
+					}
+					for (int num10 = 0; num10 < GlobalDataContainer.It.charsMgr.characters.Count; num10++)
+					{
+						Character character5 = GlobalDataContainer.It.charsMgr.characters[num10];
+						bool flag3 = list4.Contains(character5);
+						if (character5.ExpandingColdActive)
+						{
+							if (!flag3)
+							{
+								// The slowdown is undone by dividing by the same 0.8 it was
+								// multiplied by. The ExpandingColdActive flag keeps the two
+								// operations paired so speeds do not drift.
+								character5.stateController.walker.moveSpeed /= 0.8f;
+								character5.ExpandingColdActive = false;
+							}
+						}
+						else if (flag3)
+						{
+							character5.stateController.walker.moveSpeed *= 0.8f;
+							character5.ExpandingColdActive = true;
+						}
+						if (flag3)
+						{
+							ResourcesController resourcesControl2 = GlobalDataContainer.It.resourcesControl;
+							resourcesControl2.resourceData.add(ResourceType.SUFFERING, 1f);
+							resourcesControl2.updateUI();
+						}
+					}
+				}
+			}
+			if (IsPerkActive(HellProgressPerkName.ColdPlace))
+			{
+				CharacterModifier_PersistingChill persistingChill = GlobalDataContainer.It.mainSettings.modifiersData.persistingChill;
+				Vector2 pos3 = GlobalDataContainer.It.constrMgr.getConstructionByID(26).pos;
+				for (int num11 = 0; num11 < GlobalDataContainer.It.charsMgr.characters.Count; num11++)
+				{
+					Character character6 = GlobalDataContainer.It.charsMgr.characters[num11];
+					if (Vector2.Distance(pos3, new Vector2(character6.MapPositionX - 2, character6.MapPositionY)) < 6f && !character6.modifiers.hasModifier("PersistingChill"))
+					{
+						character6.ColdPlaceActive = true;
+						character6.modifiers.addModifier(persistingChill);
+					}
+				}
+			}
+			if (IsPerkActive(HellProgressPerkName.TheyThinkTheyCanEscape))
+			{
+				// The escape multiplier is the distance from map point (50, 50) divided by 50, for
+				// example 0.5 at 25 tiles away.
+				Vector2 end = new Vector2(50f, 50f);
+				for (int num12 = 0; num12 < GlobalDataContainer.It.charsMgr.characters.Count; num12++)
+				{
+					Character character7 = GlobalDataContainer.It.charsMgr.characters[num12];
+					if (character7.characterTraits.hasTrait("Small Spaces") != -1)
+					{
+						float num13 = Vector2.Distance(new Vector2(character7.MapPositionX, character7.MapPositionY), end);
+						character7.TheyThinkTheyCanEscapeMultiplier = num13 / 50f;
+					}
+				}
+			}
+			if (IsPerkActive(HellProgressPerkName.BloodCrypt))
+			{
+				// If construction 1105 does not exist yet, ReplaceCrypt is started every second
+				// until the swap succeeds. Otherwise, every 15 s while an artifact is active, one
+				// random non-limbo sinner is crippled.
+				if (GlobalDataContainer.It.constrMgr.getConstructionByID(1105) == null)
+				{
+					StartCoroutine(ReplaceCrypt());
+				}
+				else
+				{
+					_BloodCryptTime--;
+					if (_BloodCryptTime <= 0)
+					{
+						_BloodCryptTime = 15;
+						if (GlobalDataContainer.It.ArtifactsController.ActiveArtifact != null)
+						{
+							List<Character> list5 = new List<Character>();
+							for (int num14 = 0; num14 < GlobalDataContainer.It.charsMgr.characters.Count; num14++)
+							{
+								Character character8 = GlobalDataContainer.It.charsMgr.characters[num14];
+								if (!character8.IsInLimbo)
+								{
+									list5.Add(character8);
+								}
+							}
+							if (list5.Count > 0)
+							{
+								CharacterModifier_Crippled crippled = GlobalDataContainer.It.mainSettings.modifiersData.crippled;
+								list5[Random.Range(0, list5.Count)].modifiers.addModifier(crippled);
+							}
+						}
+					}
+				}
+			}
+			if (IsPerkActive(HellProgressPerkName.BuriedAlive))
+			{
+				MapDataInfo mapInfo = GlobalDataContainer.It.mapInfo;
+				for (int num15 = 0; num15 < GlobalDataContainer.It.charsMgr.characters.Count; num15++)
+				{
+					Character character9 = GlobalDataContainer.It.charsMgr.characters[num15];
+					// Claustrophobia is cleared for everyone each second and set again only for
+					// buried sinners who have the trait.
+					character9.stateController.animControl.setClaustrophobia(value: false);
+					if (character9.IsInLimbo)
+					{
+						continue;
+					}
+					bool flag4 = true;
+					// Buried means none of the 8 surrounding tiles is dug. Buried sinners with
+					// Small Spaces gain 1 point up to 150; others with at most one trait gain that
+					// trait.
+					for (int num16 = -1; num16 < 2; num16++)
+					{
+						for (int num17 = -1; num17 < 2; num17++)
+						{
+							if (num17 != 0 || num16 != 0)
+							{
+								if (mapInfo.map.IsDiggedAt(character9.MapPositionX + num17, character9.MapPositionY + num16))
+								{
+									flag4 = false;
+									break;
+								}
+							}
+						}
+						if (!flag4)
+						{
+							break;
+						}
+					}
+					if (!flag4)
+					{
+						continue;
+					}
+					int num18 = character9.characterTraits.hasTrait("Small Spaces");
+					if (num18 != -1)
+					{
+						character9.stateController.animControl.setClaustrophobia(value: true);
+						float traitsValue = character9.characterTraits.getTraitsValue(num18);
+						if ((double)traitsValue < 150.0)
+						{
+							character9.characterTraits.changeTraitValue(num18, (int)traitsValue + 1);
+						}
+					}
+					else if (character9.characterTraits.traits.Length == 0 || character9.characterTraits.traits.Length == 1)
+					{
+						character9.characterTraits.AddTrait("Small Spaces", 1);
+					}
+				}
+			}
+		}
+		if (!(_OverloadSparksTime > 0f))
+		{
+			return;
+		}
+		_OverloadSparksTime += delta;
+		for (int num19 = 0; num19 < OverloadSparks.Length; num19++)
+		{
+			if (OverloadSparksTimes[num19] > 0f)
+			{
+				continue;
+			}
+			// Spark size follows the curve over the 3 s burst, sampled from 0 to 1. Sparks that
+			// already hit something keep their last size.
+			OverloadSparks[num19].transform.localScale = _SparkSizeCurve.Evaluate(_OverloadSparksTime / 3f) * Vector3.one;
+			if (!OverloadSparks[num19].gameObject.activeInHierarchy)
+			{
+				continue;
+			}
+			OverloadSparks[num19].transform.position += 10f * new Vector3(_OverloadSparksDir[num19].x, _OverloadSparksDir[num19].y, 0f) * delta;
+			// For the first 0.5 s the sparks only fly outward, so they do not hit the source
+			// building.
+			if (!(_OverloadSparksTime > 0.5f))
+			{
+				continue;
+			}
+			int num20 = (int)OverloadSparks[num19].transform.position.x;
+			int num21 = (int)OverloadSparks[num19].transform.position.y;
+			ConstructionObject constructionByPos = GlobalDataContainer.It.constrMgr.getConstructionByPos(new Vector2(num20, num21));
+			if (constructionByPos != null && constructionByPos.ApplyOverloadSpark())
+			{
+				OverloadSparks[num19].SetTrigger("Run");
+				OverloadSparksTimes[num19] = 1f;
+			}
+			Character firstSimOnPos = GlobalDataContainer.It.charsMgr.GetFirstSimOnPos(num20, num21);
+			if (firstSimOnPos != null)
+			{
+				CharacterModifier_Energize energize = GlobalDataContainer.It.mainSettings.modifiersData.energize;
+				// The modifier is removed before it is added again, so a repeat spark restarts
+				// Energize rather than stacking it.
+				firstSimOnPos.modifiers.removeModifier(energize);
+				firstSimOnPos.modifiers.addModifier(energize);
+				OverloadSparks[num19].SetTrigger("Run");
+				OverloadSparksTimes[num19] = 1f;
+			}
+		}
+		if (!(_OverloadSparksTime > 3f))
+		{
+			return;
+		}
+		for (int num22 = 0; num22 < OverloadSparks.Length; num22++)
+		{
+			OverloadSparks[num22].gameObject.SetActive(value: false);
+		}
+		_OverloadSparksTime = 0f;
+	}
+
+	private void ImpMaidPlaySound()
+	{
+		if (impMaidAudioSource == null)
+		{
+			impMaidAudioSource = ImpMaid.GetComponent<AudioSource>();
+		}
+		if ((bool)impMaidAudioSource && (bool)impMaidAudioSeries && impMaidAudioSeries.audioSeries != null && impMaidAudioSeries.audioSeries.Count > 0)
+		{
+			impMaidAudioSource.clip = impMaidAudioSeries.audioSeries[Random.Range(0, impMaidAudioSeries.audioSeries.Count)].clip;
+			impMaidAudioSource.Play();
+		}
+	}
+
+	private void ImpMistressPlaySound()
+	{
+		if (impMistressAudioSource == null)
+		{
+			impMistressAudioSource = ImpMistress.GetComponent<AudioSource>();
+		}
+		if ((bool)impMistressAudioSource)
+		{
+			impMistressAudioSource.clip = impMistressAudioSeries.audioSeries[Random.Range(0, impMistressAudioSeries.audioSeries.Count)].clip;
+			impMistressAudioSource.Play();
+		}
+	}
+
+	private void ImpHRPlaySound()
+	{
+		if (impHRAudioSource == null)
+		{
+			impHRAudioSource = ImpHRAssistant.GetComponent<AudioSource>();
+		}
+		if ((bool)impHRAudioSource)
+		{
+			impHRAudioSource.clip = impHRAudioSeries.audioSeries[Random.Range(0, impHRAudioSeries.audioSeries.Count)].clip;
+			impHRAudioSource.Play();
+		}
+	}
+
+	private IEnumerator ReplaceCrypt()
+	{
+		ConstructionsManager constrMgr = GlobalDataContainer.It.constrMgr;
+		ConstructionObject constr = constrMgr.getConstructionByID(105);
+		SpriteConstruction bloodCrypt = GlobalDataContainer.It.mainSettings.AllBuildings.getConstructionByID(1105);
+		if (constr != null && constr.isConstructed() && bloodCrypt != null)
+		{
+			Vector2 pos = constr.pos;
+			// The old crypt is removed first and the new one is placed a frame or so later at the
+			// same position, so the two never overlap.
+			constrMgr.QueueConstructionForRemove(constr);
+			yield return new WaitForSeconds(0.1f);
+			ConstructionObject constructionObject = constrMgr.addConstruction(pos, bloodCrypt, callBuildAnimation: true, silentMode: true);
+			constructionObject.setAsBuild();
+			constructionObject.resetWorkPointsToMax();
+		}
+	}
+
+	private void OnDestroy()
+	{
+		CommandHandlers.UnregisterCommandHandlers(this);
+	}
+
+	private void CalculateBeautyContestTime()
+	{
+		List<ConstructionObject> constructionByType = GlobalDataContainer.It.constrMgr.getConstructionByType(BuildingType.Type.DECORATION);
+		List<ConstructionObject> constructionByType2 = GlobalDataContainer.It.constrMgr.getConstructionByType(BuildingType.Type.LIGHT);
+		List<ConstructionObject> list = new List<ConstructionObject>();
+		list.AddRange(constructionByType);
+		list.AddRange(constructionByType2);
+		Dictionary<int, int> dictionary = new Dictionary<int, int>();
+		float num = 0f;
+		for (int i = 0; i < list.Count; i++)
+		{
+			int constructionID = list[i].construct.constructionID;
+			if (dictionary.TryGetValue(constructionID, out var value))
+			{
+				// Each repeat of a construction ID adds 0.01 less chance than the last: 0.04,
+				// 0.03, 0.02, 0.01, then 0. For example, three copies of one decoration plus one
+				// other add up to 0.13, which is a 13% chance.
+				float num2 = Mathf.Max(0f, 0.04f - (float)value * 0.01f);
+				num += num2;
+				dictionary[constructionID]++;
+			}
+			else
+			{
+				num += 0.04f;
+				dictionary.Add(constructionID, 1);
+			}
+		}
+		if (Random.Range(0f, 1f) < num)
+		{
+			GlobalDataContainer.It.resourcesControl.resourceData.add(ResourceType.EXCREMENT, 150f);
+		}
+	}
+
+	public void Load(HellProgressData save)
+	{
+		ScenarioConfig currentScenario = GlobalDataContainer.It.scenarioController.currentScenario;
+		Config = currentScenario.hellProgressConfig;
+		HellLevel = save.HellLevel;
+		AvailableTalents = save.AvailableTalents;
+		TotalTalents = save.TotalTalents;
+		DoneTasks = new List<int>();
+		if (save.DoneTasks != null && save.DoneTasks.Length != 0)
+		{
+			DoneTasks.AddRange(save.DoneTasks);
+		}
+		DonePerks = new List<int>();
+		if (save.DonePerks != null && save.DonePerks.Length != 0)
+		{
+			DonePerks.AddRange(save.DonePerks);
+		}
+		// Older saves without perk flags get an empty array, but DonePerks still re-runs
+		// OnGameLoad for each perk bought.
+		ActivePerks = ((save.ActivePerks != null) ? save.ActivePerks : new bool[100]);
+		RecalculateMaxSinners();
+		for (int i = 0; i < DonePerks.Count; i++)
+		{
+			Config.GetPerk(DonePerks[i]).OnGameLoad();
+		}
+		ImpHRMode = save.ImpHRMode;
+		ImpHRTime = save.ImpHRTime;
+		ElectricalInfusionCount = save.ElectricalInfusionCount;
+		_BigMommaTime = save.BigMommaTime;
+		_BloodCryptTime = save.BloodCryptTime;
+		_ImpMistressWait = save.ImpMistressWait;
+		_ImpMaidWait = save.ImpMaidWait;
+		_VolcanoTime = save.VolcanoTime;
+		RandomEventsDevilsHalfPrizeTime = save.RandomEventsDevilsHalfPrizeTime;
+		RandomEventsDevilsHalfPrizeValue = save.RandomEventsDevilsHalfPrizeValue;
+		RandomEventsFreeDevil = save.RandomEventsFreeDevil;
+		RandomEventsExecutionDoubleTime = save.RandomEventsExecutionDoubleTime;
+		RandomEventsExecutionDoubleType = save.RandomEventsExecutionDoubleType;
+		RandomEventsWaterProductionTime = save.RandomEventsWaterProductionTime;
+		RandomEventsOffLightsTime = save.RandomEventsOffLightsTime;
+		RandomEventResearchLowCostName = save.RandomEventResearchLowCostName;
+		RandomEventsHeatTime = save.RandomEventsHeatTime;
+		RandomEventsHeatValue = save.RandomEventsHeatValue;
+		RandomEventsHealthInspectionTime = save.RandomEventsHealthInspectionTime;
+		RandomEventsHealthInspectionA = save.RandomEventsHealthInspectionA;
+		RandomEventsHealthInspectionB = save.RandomEventsHealthInspectionB;
+		RandomEventsHealthInspectionC = save.RandomEventsHealthInspectionC;
+		RandomEventsHealthInspectionD = save.RandomEventsHealthInspectionD;
+		RandomEventsSummoningIsueTime = save.RandomEventsSummoningIsueTime;
+		RandomEventsWorkForMeConstrID = save.RandomEventsWorkForMeConstrID;
+		RandomEventsBeautyContestTime = save.RandomEventsBeautyContestTime;
+		RandomEventEcologyType = save.RandomEventEcologyType;
+		RandomEventEcologyTime = save.RandomEventEcologyTime;
+		RandomEventsNewDecoTime = save.RandomEventsNewDecoTime;
+		RandomEventsNewDecoID = save.RandomEventsNewDecoID;
+		RandomEventsOveruseTime = save.RandomEventsOveruseTime;
+		RandomEventsOveruseValue = save.RandomEventsOveruseValue;
+		RandomEventsOveruseID = save.RandomEventsOveruseID;
+		// Saves without this field load as null, so the array is rebuilt with two slots for the
+		// two legends.
+		isLegendHovered = save.isLegendHovered;
+		if (isLegendHovered == null)
+		{
+			isLegendHovered = new bool[2];
+		}
+		EvaDemon = save.EvaDemon;
+		if (EvaDemon)
+		{
+			evaDemonForm.SetActive(value: true);
+			evesThrone.SetActive(value: true);
+			// These fixed positions and the animation states restore the end state of the throne
+			// scene without replaying it.
+			evaDemonForm.transform.position = new Vector3(50.1f, 54f, 0f);
+			evaDemonForm.transform.localScale = new Vector3(-1f, 1f, 1f);
+			evesThrone.transform.position = new Vector3(49.97f, 50.9f, 0f);
+			evaDemonForm.GetComponent<Animator>().Play("LA_Eve_Lvl4_idle2throne");
+			evesThrone.GetComponent<Animator>().Play("ThroneEve_Bend1");
+		}
+		HellProgressController.OnLevelChanged?.Invoke();
+	}
+
+	public HellProgressData Save()
+	{
+		HellProgressData hellProgressData = new HellProgressData();
+		hellProgressData.HellLevel = HellLevel;
+		hellProgressData.AvailableTalents = AvailableTalents;
+		hellProgressData.TotalTalents = TotalTalents;
+		hellProgressData.DoneTasks = ((DoneTasks != null) ? DoneTasks.ToArray() : null);
+		hellProgressData.DonePerks = ((DonePerks != null) ? DonePerks.ToArray() : null);
+		hellProgressData.ActivePerks = ActivePerks;
+		hellProgressData.ElectricalInfusionCount = ElectricalInfusionCount;
+		hellProgressData.ImpHRMode = ImpHRMode;
+		hellProgressData.ImpHRTime = ImpHRTime;
+		hellProgressData.BigMommaTime = _BigMommaTime;
+		hellProgressData.BloodCryptTime = _BloodCryptTime;
+		hellProgressData.ImpMistressWait = _ImpMistressWait;
+		hellProgressData.ImpMaidWait = _ImpMaidWait;
+		hellProgressData.VolcanoTime = _VolcanoTime;
+		hellProgressData.RandomEventsDevilsHalfPrizeTime = RandomEventsDevilsHalfPrizeTime;
+		hellProgressData.RandomEventsDevilsHalfPrizeValue = RandomEventsDevilsHalfPrizeValue;
+		hellProgressData.RandomEventsFreeDevil = RandomEventsFreeDevil;
+		hellProgressData.RandomEventsExecutionDoubleType = RandomEventsExecutionDoubleType;
+		hellProgressData.RandomEventsExecutionDoubleTime = RandomEventsExecutionDoubleTime;
+		hellProgressData.RandomEventsWaterProductionTime = RandomEventsWaterProductionTime;
+		hellProgressData.RandomEventsOffLightsTime = RandomEventsOffLightsTime;
+		hellProgressData.RandomEventResearchLowCostName = RandomEventResearchLowCostName;
+		hellProgressData.RandomEventsHeatTime = RandomEventsHeatTime;
+		hellProgressData.RandomEventsHeatValue = RandomEventsHeatValue;
+		hellProgressData.RandomEventsHealthInspectionTime = RandomEventsHealthInspectionTime;
+		hellProgressData.RandomEventsHealthInspectionA = RandomEventsHealthInspectionA;
+		hellProgressData.RandomEventsHealthInspectionB = RandomEventsHealthInspectionB;
+		hellProgressData.RandomEventsHealthInspectionC = RandomEventsHealthInspectionC;
+		hellProgressData.RandomEventsHealthInspectionD = RandomEventsHealthInspectionD;
+		hellProgressData.RandomEventsSummoningIsueTime = RandomEventsSummoningIsueTime;
+		hellProgressData.RandomEventsWorkForMeConstrID = RandomEventsWorkForMeConstrID;
+		hellProgressData.RandomEventsBeautyContestTime = RandomEventsBeautyContestTime;
+		hellProgressData.RandomEventEcologyType = RandomEventEcologyType;
+		hellProgressData.RandomEventEcologyTime = RandomEventEcologyTime;
+		hellProgressData.RandomEventsNewDecoTime = RandomEventsNewDecoTime;
+		hellProgressData.RandomEventsNewDecoID = RandomEventsNewDecoID;
+		hellProgressData.RandomEventsOveruseTime = RandomEventsOveruseTime;
+		hellProgressData.RandomEventsOveruseValue = RandomEventsOveruseValue;
+		hellProgressData.RandomEventsOveruseID = RandomEventsOveruseID;
+		hellProgressData.isLegendHovered = isLegendHovered;
+		hellProgressData.evesThrone = evesThrone.transform.position.ToSerializable();
+		hellProgressData.evaDemonForm = evaDemonForm.transform.position.ToSerializable();
+		hellProgressData.EvaDemon = EvaDemon;
+		return hellProgressData;
+	}
+
+	public void CheckTasks()
+	{
+		if (!(Config != null))
+		{
+			return;
+		}
+		for (int i = 0; i < Config.AllTasks.Length; i++)
+		{
+			if (!DoneTasks.Contains(Config.AllTasks[i].ID) && Config.AllTasks[i].CheckIsDone())
+			{
+				DoneTask(Config.AllTasks[i].ID);
+			}
+		}
+	}
+
+	public void CheckEndGoalActive()
+	{
+		// The end goal unlocks only at the top level of 9 with at least 49 characters, and it is
+		// picked once.
+		if (!EndGoalActive && HellLevel == 9 && GlobalDataContainer.It.charsMgr.characters.Count >= 49)
+		{
+			EndGoalActive = true;
+			EndGoalType = GetRandomValidEndGoal();
+		}
+	}
+
+	public void CheckEndGoal()
+	{
+		if (EndGoalActive && IsEndGoalDone(EndGoalType))
+		{
+			EndGoalDone = true;
+			EndGoalActive = false;
+			HellProgressHighscore.SetCompleted(GlobalDataContainer.It.mapInfo.map.name);
+		}
+	}
+
+	private HellProgressEndGoalType GetRandomValidEndGoal()
+	{
+		List<HellProgressEndGoalType> list = new List<HellProgressEndGoalType>();
+		// Enum values 1 through 9 are the real goals. Goals already met are skipped, and None is
+		// returned when all are met; IsEndGoalDone treats None as done.
+		for (int i = 1; i <= 9; i++)
+		{
+			HellProgressEndGoalType hellProgressEndGoalType = (HellProgressEndGoalType)i;
+			if (!IsEndGoalDone(hellProgressEndGoalType))
+			{
+				list.Add(hellProgressEndGoalType);
+			}
+		}
+		if (list.Count == 0)
+		{
+			return HellProgressEndGoalType.None;
+		}
+		return list[Random.Range(0, list.Count)];
+	}
+
+	private bool IsEndGoalDone(HellProgressEndGoalType type)
+	{
+		switch (type)
+		{
+		case HellProgressEndGoalType.Build10Cafe:
+			return GlobalDataContainer.It.constrMgr.getConstructedCount(66, onlyBuilded: true) >= 10;
+		case HellProgressEndGoalType.Build25Deco:
+		{
+			List<ConstructionObject> constructionByRole3 = GlobalDataContainer.It.constrMgr.getConstructionByRole(BaseConstruction.BuildingRole.DECORATION);
+			List<int> list3 = new List<int>();
+			if (constructionByRole3 != null && constructionByRole3.Count > 0)
+			{
+				for (int j = 0; j < constructionByRole3.Count; j++)
+				{
+					int constructionID2 = constructionByRole3[j].construct.constructionID;
+					if (!list3.Contains(constructionID2))
+					{
+						list3.Add(constructionID2);
+					}
+				}
+			}
+			return list3.Count >= 25;
+		}
+		case HellProgressEndGoalType.BuildAllTortures:
+		{
+			List<ConstructionObject> constructionByRole2 = GlobalDataContainer.It.constrMgr.getConstructionByRole(BaseConstruction.BuildingRole.TORTURE);
+			List<int> list2 = new List<int>();
+			if (constructionByRole2 != null && constructionByRole2.Count > 0)
+			{
+				for (int k = 0; k < constructionByRole2.Count; k++)
+				{
+					int constructionID = constructionByRole2[k].construct.constructionID;
+					if (!list2.Contains(constructionID))
+					{
+						list2.Add(constructionID);
+					}
+				}
+			}
+			// This requires 19 distinct torture construction IDs. Duplicates count once.
+			return list2.Count >= 19;
+		}
+		case HellProgressEndGoalType.BuildMarket5:
+		{
+			List<ConstructionObject> constructionByRole = GlobalDataContainer.It.constrMgr.getConstructionByRole(BaseConstruction.BuildingRole.MARKET);
+			if (constructionByRole != null && constructionByRole.Count > 0)
+			{
+				// Only the first MARKET building's upgrade count is checked.
+				if (constructionByRole[0].TimesUpgraded < 5)
+				{
+					return false;
+				}
+				return true;
+			}
+			return false;
+		}
+		case HellProgressEndGoalType.CollectSuffering:
+			return GlobalDataContainer.It.resourcesControl.resourceData.getValue(ResourceType.SUFFERING) >= 100000f;
+		case HellProgressEndGoalType.CollectMetal:
+			return GlobalDataContainer.It.resourcesControl.resourceData.getValue(ResourceType.METAL) >= 10000f;
+		case HellProgressEndGoalType.CollectCoal:
+			return GlobalDataContainer.It.resourcesControl.resourceData.getValue(ResourceType.COAL) >= 10000f;
+		case HellProgressEndGoalType.CollectGreenCristals:
+			return GlobalDataContainer.It.resourcesControl.resourceData.getValue(ResourceType.GREEN_CRYSTAL) >= 2000f;
+		case HellProgressEndGoalType.CollectBlueCristals:
+			return GlobalDataContainer.It.resourcesControl.resourceData.getValue(ResourceType.BLUE_CRYSTALS) >= 2000f;
+		case HellProgressEndGoalType.None:
+			return true;
+		default:
+			return false;
+		}
+	}
+
+	[CommandHandler]
+	private void DoneTask(int id)
+	{
+		DoneTasks.Add(id);
+		Config.GetTask(id);
+		AddTalents(1);
+	}
+
+	[CommandHandler]
+	private void AddTalents(int value)
+	{
+		// Talents are added to both totals. BuyPerk lowers only AvailableTalents, so TotalTalents
+		// alone drives the level and the partial star.
+		TotalTalents += value;
+		AvailableTalents += value;
+		// A level is earned for every three total talents. For example, 7 total talents gives
+		// level 2; HellLevel is capped at 9 below while num keeps growing, so the window call
+		// repeats on every later talent once num passes 9.
+		int num = TotalTalents / 3;
+		if (num > HellLevel)
+		{
+			HPC2.UpdateAndDisplayLevelUpWindow();
+			int hellLevel = HellLevel;
+			HellLevel = Mathf.Min(num, 9);
+			int num2 = HellLevel - hellLevel;
+			if ((bool)GlobalDataContainer.It.mapInfo && (bool)GlobalDataContainer.It.mapInfo.map)
+			{
+				HellProgressHighscore.TrySetBestLevel(GlobalDataContainer.It.mapInfo.map.name, HellLevel);
+			}
+			// OnLevelUp is suppressed while a save is loading, but OnLevelChanged still fires so
+			// listeners can refresh.
+			if (!SaveLoadSystem.LoadingNow && num2 != 0)
+			{
+				HellProgressController.OnLevelUp?.Invoke();
+			}
+			HellProgressController.OnLevelChanged?.Invoke();
+		}
+		RecalculateMaxSinners();
+	}
+
+	[CommandHandler]
+	public bool BuyPerk(int id)
+	{
+		HellProgressPerk perkByID = GetPerkByID(id);
+		// This assumes the ID exists in Config.AllPerks; an unknown ID returns null and would
+		// throw here.
+		if (AvailableTalents >= perkByID.Talents)
+		{
+			AvailableTalents -= perkByID.Talents;
+			DonePerks.Add(id);
+			ActivePerks[id] = true;
+			perkByID.Activate();
+			HellProgressController.HandToolChanged?.Invoke();
+			return true;
+		}
+		return false;
+	}
+
+	public bool HasPerk(int id)
+	{
+		return DonePerks.Contains(id);
+	}
+
+	public bool IsPerkBlocked(int id)
+	{
+		HellProgressPerk perkByID = GetPerkByID(id);
+		if (!perkByID.HasBlockingPerk)
+		{
+			return false;
+		}
+		return HasPerk((int)perkByID.BlockingPerk);
+	}
+
+	public bool HasTask(int id)
+	{
+		return DoneTasks.Contains(id);
+	}
+
+	public HellProgressPerk GetPerkByID(int id)
+	{
+		for (int i = 0; i < Config.AllPerks.Length; i++)
+		{
+			if (Config.AllPerks[i].ID == id)
+			{
+				return Config.AllPerks[i];
+			}
+		}
+		return null;
+	}
+
+	[CommandHandler]
+	public void HellProgressLog()
+	{
+		Debug.LogError("MAX=" + MaxSinners + "; LVL=" + HellLevel + "; TALENTS=" + AvailableTalents + "/" + TotalTalents);
+	}
+
+	public void RunImpMaid()
+	{
+		ImpMaid.gameObject.SetActive(value: true);
+	}
+
+	public void RunImpMistress()
+	{
+		ImpMistress.gameObject.SetActive(value: true);
+	}
+
+	public void RunImpHRAssistant()
+	{
+		List<ConstructionObject> constructionByRole = GlobalDataContainer.It.constrMgr.getConstructionByRole(BaseConstruction.BuildingRole.HELLPROGRESS);
+		if (constructionByRole != null && constructionByRole.Count > 0)
+		{
+			Vector2 vector = constructionByRole[0].pos + constructionByRole[0].construct.centerPoint + new Vector2(-1.5f, -2.2f);
+			ImpHRDesk.transform.position = vector;
+		}
+		ImpHRAssistant.transform.position = ImpHRDesk.transform.position + Vector3.up * 2f;
+		ImpHRDesk.SetActive(value: true);
+		ImpHRAssistant.gameObject.SetActive(value: true);
+	}
+
+	private IEnumerator VolcanoEffectUpdate(Vector2 pos)
+	{
+		GameObject newEffect = Object.Instantiate(VolcanoEffect);
+		newEffect.transform.position = pos;
+		yield return new WaitForSeconds(2.3f);
+		Object.Destroy(newEffect);
+	}
+
+	public void VolcanoBuildHandler()
+	{
+		StartCoroutine(VolcanoBuildHandlerUpdate());
+	}
+
+	private IEnumerator VolcanoBuildHandlerUpdate()
+	{
+		yield return new WaitForSeconds(1f);
+		List<Character> list = GlobalDataContainer.It.charsMgr.characters;
+		if (list != null)
+		{
+			for (int i = 0; i < list.Count; i++)
+			{
+				int num = list[i].characterTraits.hasTrait("Fire");
+				if (num != -1)
+				{
+					int num2 = (int)list[i].characterTraits.getTraitsValue(num);
+					list[i].characterTraits.changeTraitValue(num, num2 + 50);
+				}
+			}
+		}
+	}
+
+	public void ApplyWind()
+	{
+		List<ConstructionObject> constructionByRole = GlobalDataContainer.It.constrMgr.getConstructionByRole(BaseConstruction.BuildingRole.HELLPROGRESS);
+		if (constructionByRole != null && constructionByRole.Count > 0)
+		{
+			Vector2 position = constructionByRole[0].pos + constructionByRole[0].construct.centerPoint;
+			GameObject obj = Object.Instantiate(WindEffect);
+			obj.transform.position = position;
+		}
+	}
+
+	[CommandHandler]
+	public void RunEvaDemon(Character oldEwa)
+	{
+		EvaDemon = true;
+		List<ConstructionObject> constructionByRole = GlobalDataContainer.It.constrMgr.getConstructionByRole(BaseConstruction.BuildingRole.HELLPROGRESS);
+		if (constructionByRole != null && constructionByRole.Count > 0)
+		{
+			evaDemonForm.SetActive(value: true);
+			LockCameraForEvesTransformation();
+			// The demon form walks from the camera anchor to just above the HELLPROGRESS
+			// building's centre.
+			evaDemonForm.GetComponent<EvaDemon>().RunFromGameplay(evaDemonForm.transform.localPosition, constructionByRole[0].transform.position + (Vector3)(constructionByRole[0].construct.centerPoint + new Vector2(0.1f, 0f)) + Vector3.up * 2f);
+			SpawnEvesThrone(constructionByRole[0]);
+			StartCoroutine(EvesRewardPopUp());
+			// The throne scene grants 5 spendable talents without raising TotalTalents, so the
+			// level does not change.
+			AvailableTalents += 5;
+		}
+	}
+
+	private void SpawnEvesThrone(ConstructionObject gate)
+	{
+		evesThrone.SetActive(value: true);
+		evesThrone.transform.localPosition = new Vector3(49.97f, 50.9f, 0f);
+	}
+
+	private void LockCameraForEvesTransformation()
+	{
+		StartCoroutine(BlackoutEffect());
+		SimpleCamera2D componentInParent = Object.FindObjectOfType<SimpleCamera2D>();
+		componentInParent.gameObject.transform.localPosition = new Vector3(60f, 50f, 0f);
+		componentInParent.isLocked = true;
+		evaDemonForm.transform.localPosition = new Vector3(60f, 50f, 0f);
+		componentInParent.cameraFollowTarget = evaDemonForm.transform;
+		componentInParent.cameraState = SimpleCamera2D.CameraWorkingState.FOLLOW_TARGET;
+		componentInParent.currentCameraOrthoTarget = 7f;
+		StartCoroutine(ZoomInOverTime(componentInParent));
+	}
+
+	private IEnumerator EvesRewardPopUp()
+	{
+		yield return new WaitForSeconds(13.5f);
+		evesHellars[0].SetActive(value: true);
+		Color[] colors = new Color[3]
+		{
+			evesHellars[0].GetComponent<Image>().color,
+			evesHellars[1].GetComponent<Image>().color,
+			evesHellars[2].GetComponent<TextMeshProUGUI>().color
+		};
+		float elapsedTime = 0f;
+		float waitTime = 2f;
+		while (elapsedTime < waitTime)
+		{
+			for (int i = 0; i < colors.Length; i++)
+			{
+				// The computed colours are written to the local array only, so the images
+				// themselves are not faded.
+				colors[i] = new Color(1f, 1f, 1f, Mathf.Lerp(255f, 200f, elapsedTime / waitTime));
+			}
+			elapsedTime += Time.deltaTime;
+			yield return null;
+		}
+		evesHellars[0].SetActive(value: false);
+	}
+
+	private IEnumerator BlackoutEffect()
+	{
+		blackout.SetActive(value: true);
+		float elapsedTime = 0f;
+		float waitTime = 1f;
+		while (elapsedTime < waitTime)
+		{
+			elapsedTime += Time.deltaTime;
+			yield return null;
+		}
+		blackout.SetActive(value: false);
+	}
+
+	private IEnumerator ZoomInOverTime(SimpleCamera2D cam)
+	{
+		yield return new WaitForSeconds(3.5f);
+		float time = 3f;
+		// For 3 s the orthographic target shrinks by one unit per second, from 7 down to about 4,
+		// after which the camera is unlocked.
+		while (time >= 0f)
+		{
+			time -= Time.deltaTime;
+			cam.currentCameraOrthoTarget -= Time.deltaTime;
+			yield return null;
+		}
+		cam.isLocked = false;
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether a light is being added or removed.
+/// </summary>
+public enum LightsStatus
+{
+    Add,
+    Remove
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Severity level for log messages.
+/// </summary>
+public enum LogType
+{
+    INFO, WARNING, ERROR
+}

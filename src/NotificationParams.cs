@@ -1,0 +1,6 @@
+/// <summary>
+/// Base for per-type notification payloads; receivers cast it to the matching subtype.
+/// </summary>
+public class NotificationParams
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Whether an object is working or paused.
+/// </summary>
+public enum ObjectState
+{
+    PAUSED, WORKING
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Sign marker for an effect.
+/// </summary>
+public enum PositNegat
+{
+    POSITIVE, NEGATIVE
+}

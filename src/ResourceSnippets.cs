@@ -1,0 +1,9 @@
+/// <summary>
+/// Text snippet bound to a resource type.
+/// </summary>
+[System.Serializable]
+public struct ResourceSnippets
+{
+    public ResourceType Type;
+    public string Snippet;
+}

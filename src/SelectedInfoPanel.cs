@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+public class SelectedInfoPanel : PanelWindow
+{
+    /// <summary>
+    /// Does nothing here; subclasses override it to fill the panel.
+    /// </summary>
+    public virtual void setPanelData() {
+
+    }
+}

@@ -1,0 +1,14 @@
+using Steamworks;
+using UnityEngine;
+
+public class SteamTest : MonoBehaviour
+{
+    void Start()
+    {
+        if (!SteamManager.Initialized)
+        {
+            return;
+        }
+        Debug.Log(SteamFriends.GetPersonaName());
+    }
+}

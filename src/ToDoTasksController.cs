@@ -1,0 +1,6 @@
+using UnityEngine;
+using ZalvaTor;
+
+public class ToDoTasksController : BaseObject
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Shared UI state flags.
+/// </summary>
+public class UtilityFlags
+{
+    public bool IsPopulationTabOpen; 
+}

@@ -1,0 +1,15 @@
+using System;
+using UnityEngine;
+using NaughtyAttributes;
+
+namespace ZalvaTor
+{
+    /// <summary>
+    /// Sheet-backed record with no fields beyond DataAbstract.
+    /// </summary>
+    [System.Serializable]
+    public class DataExample : DataAbstract
+    {
+
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ZalvaTor.HellArchitect.Character
+{
+    [CreateAssetMenu(menuName = "HellAssets/Data/Characters/CharacterNeedMultiplierEffect")]
+    public class CharacterNeedMultiplierEffect : ScriptableObject
+    {
+        [SerializeField] private float multiplier;
+        public float Multiplier => multiplier;
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+namespace ZalvaTor.HellArchitect.Map.Types
+{
+    [CreateAssetMenu(menuName = "HellAssets/Data/MapSpecialObjects/MapSpecialConfusionBox")]
+    public class MapSpecialConfusionBox : MapSpecialObjectData
+    {
+        [Header("ConfusionBox")]
+        public CharacterModifier modifierToAdd;//confusion modifier
+
+        public override void setSpecialAsActive()
+        {
+            base.setSpecialAsActive();
+
+            GlobalDataContainer.It.charsMgr.addModifierToAll(modifierToAdd);
+        }
+
+        /// <summary>
+        /// Stays active while any character still carries the modifier and finishes when nobody
+        /// does.
+        /// </summary>
+        public override bool updateSpecialObject(float fixedDelta)
+        {
+            if (GlobalDataContainer.It.charsMgr.doesnAnyoneHaveModifier(modifierToAdd))
+            {
+                return false;
+            }
+
+            return true;
+        }
+    }
+}
