@@ -1,5 +1,4 @@
 using UnityEngine;
-using CommandTerminal;
 
 [System.Serializable]
 [CreateAssetMenu (menuName = "HellAssets/Data/Scenario/ScenarioBaseSettings")]

@@ -1,5 +1,4 @@
 using System;
-using Duck;
 using PixelCrushers.DialogueSystem;
 using UnityEngine;
 using UnityEngine.InputSystem;

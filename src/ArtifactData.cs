@@ -1,5 +1,4 @@
 using UnityEngine;
-using ZalvaTor.HellArchitect.NotificationsModule;
 
 [CreateAssetMenu(menuName = "HellAssets/Data/Artifact/ArtifactData")]
 public class ArtifactData : ScriptableObject, INotifier

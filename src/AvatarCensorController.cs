@@ -16,7 +16,7 @@ public class AvatarCensorController : MonoBehaviour
     {
         bottomCensoredSlot.gameObject.SetActive(true);
 
-        if (character.sex == LegendParameters.GenderType.MALE)
+        if (character.sex == CharacterParameters.Sex.MAN)
         {
             upCensoredSlot.gameObject.SetActive(true);
         }

@@ -182,6 +182,8 @@ public class BaseConstruction : ScriptableObject, ISerializationCallbackReceiver
 	    HELLPROGRESS,
 	    REPLACE_SINNER,
 	    OVEN,
+	    FLOOR,
+	    LESS_EXPENSIVE,
     }
    
     [Header("Add to building List")]

@@ -383,7 +383,7 @@ public class BaseConstructionPanel : BaseCardPanel
 
         // Male characters get the top overlay as well as the bottom one. A legend outfit flagged
         // as already covering a part turns that overlay back off.
-        if (character.charParams.sex == CharacterParameters.Sex.Male)
+        if (character.charParams.sex == CharacterParameters.Sex.MAN)
         {
             upCensoredSlot.gameObject.SetActive(true);
         }
@@ -1220,7 +1220,7 @@ public class BaseConstructionPanel : BaseCardPanel
                         {
                             if (effects[j] != null)
                             {
-                                if (effects[j].type.needType == CharacterNeedType.WALK && effects[j].type.positOrNeg == PositNegat.POSITIVE)
+                                if (effects[j].type.needType == CharacterNeedType.EVACUATION && effects[j].type.positOrNeg == PositNegat.POSITIVE)
                                 {
                                     actionsList[i] = actionSpritesData[0];
                                     break;
@@ -1256,7 +1256,7 @@ public class BaseConstructionPanel : BaseCardPanel
                         {
                             if (effects[j] != null)
                             {
-                                if (effects[j].type.needType == CharacterNeedType.WALK && effects[j].type.positOrNeg == PositNegat.POSITIVE)
+                                if (effects[j].type.needType == CharacterNeedType.EVACUATION && effects[j].type.positOrNeg == PositNegat.POSITIVE)
                                 {
                                     actionsList[i] = actionSpritesData[0];
                                     break;
@@ -1292,7 +1292,7 @@ public class BaseConstructionPanel : BaseCardPanel
                         {
                             if (effects[j] != null)
                             {
-                                if (effects[j].type.needType == CharacterNeedType.WALK && effects[j].type.positOrNeg == PositNegat.POSITIVE)
+                                if (effects[j].type.needType == CharacterNeedType.EVACUATION && effects[j].type.positOrNeg == PositNegat.POSITIVE)
                                 {
                                     actionsList[i] = actionSpritesData[0];
                                     break;
@@ -1384,10 +1384,10 @@ public class BaseConstructionPanel : BaseCardPanel
 
     public void updateWarningPanel(ConstructionObject obj)
     {
-        // States: in progress and in cycle show no warning. NO_RESOURCES shows the resource
+        // States: NONE and in cycle show no warning. NO_RESOURCES shows the resource
         // warning, and NO_WORKERS shows the worker warning. NO_WORKERS_AND_RESOURCES shows both,
         // and any other state leaves the panels as they were.
-        if (obj.ProductionState == ConstructionObject.BuildingProductionState.IN_PROGRESS || obj.ProductionState == ConstructionObject.BuildingProductionState.IN_CYCLE) 
+        if (obj.ProductionState == ConstructionObject.BuildingProductionState.NONE || obj.ProductionState == ConstructionObject.BuildingProductionState.IN_CYCLE) 
         {
             showWarningPanel(false);
             showWarningPanelSinners(false);

@@ -229,7 +229,7 @@ public class BaseConstructionPanelOverallCardBase
 
         if (charUsing == null ||
         charUsing.slotState == ConstructionObject.CharUsingConstruct.State.WaitingForFreeCharacter ||
-        charUsing.slotState == ConstructionObject.CharUsingConstruct.State.Free)
+        charUsing.slotState == ConstructionObject.CharUsingConstruct.State.Empty)
         {
             return;
         }

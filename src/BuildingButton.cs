@@ -4,12 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using UnityEngine.Events;
-using West;
-using ZalvaTor.HellArchitect.Research;
 using ZalvaTor.HellArchitect.ResearchModule;
-using Sirenix.Utilities;
-using Sirenix.OdinInspector;
-using ZalvaTor.HellArchitect.WiseDoggo.Extentions;
 using ZalvaTor.HellArchitect.Map.Actions;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PathologicalGames;
 
 [CreateAssetMenu(fileName = "BuildingsDlcPack", menuName = "Dlc/BuildingsDlcPack")]
 public class BuildingsDlcPack : DlcPack

@@ -509,7 +509,7 @@ public class Character : BaseObject, ICharacterSex, INotifier
     /// </summary>
     public bool isMale()
     {
-        return !(charParams != null && charParams.sex == CharacterParameters.CharSex.FEMALE);
+        return !(charParams != null && charParams.sex == CharacterParameters.Sex.WOMAN);
     }
 
     public bool isInAnyCriticalState()

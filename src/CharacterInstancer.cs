@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using DungeonGame;
-using DungeonGame.CommandDataBase;
-using dungeonpro.HellShatter;
 using Opencoding.CommandHandlerSystem;
 using TMPro;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using CharacterModifiers;
+using static CharacterModifiers;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,4 @@
-using ZalvaTor.HellArchitect.Character;
+using ZalvaTor.HellArchitect.Characters;
 
 public class CharacterNeedObject : UnityEngine.MonoBehaviour, ISanityFeeder
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Opencoding.CommandHandlerSystem;
 using UnityEngine;
-using ZalvaTor.HellArchitect.Character;
+using ZalvaTor.HellArchitect.Characters;
 
 public class CharacterNeedsController : MonoBehaviour
 {

@@ -14,8 +14,8 @@ public class CharacterParameters : ScriptableObject
 	{
 		public string hairString = "";
 
-		public CharacterVisualData.HairType_Female femaleHair = null;
-		public CharacterVisualData.HairType_Male maleHair = null;
+		public CharacterVisualData.HairType_Female femaleHair = 0;
+		public CharacterVisualData.HairType_Male maleHair = 0;
 	}
 
 	public bool isEveCounter = false;

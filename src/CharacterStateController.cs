@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.Experimental.U2D.Animation;
 
 using Random = UnityEngine.Random;
@@ -397,7 +396,7 @@ public class CharacterStateController : StateController {
                 // Assumes every USE command is a group whose second entry is the
                 // Command_UsingConstruction; any other shape throws a cast or index error.
                 if (((Command_UsingConstruction)((GroupPriorityCommand)commands[i]).commandsList[1]).construction == obj) {
-                    cancelCommand(i);
+                    cancelCommand(commands[i]);
                     return;
                 }
             }

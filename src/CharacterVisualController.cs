@@ -81,7 +81,7 @@ public class CharacterVisualController : MonoBehaviour {
     /// The same look is applied to the normal and the catching sprite sets so both always match.
     /// </summary>
     public void resolve(CharacterParameters info) {
-        if (info.sex == CharacterParameters.SexType.FEMALE) {
+        if (info.sex == CharacterParameters.Sex.WOMAN) {
             eyesResolver?.SetCategoryAndLabel(data.getEyesCategory(), data.getEyesForFemale());
             // An empty hairString falls back to the sex-specific hair choice; a set hairString
             // overrides it.

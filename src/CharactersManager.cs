@@ -1,4 +1,3 @@
-using Opencoding.Console;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -143,7 +143,7 @@ public class ConstructionLayerObject : BaseComponentCacheBehaviour
     }
 
     /// <summary>
-    /// Returns the state for the type, or else the first NONE entry as a fallback, or else null.
+    /// Returns the state for the type, or else the first DEFAULT entry as a fallback, or else null.
     /// </summary>
     private ConstructionLayerState getStateOfType(ConstructionObject.BuildingGameplayState type_)
     {
@@ -163,7 +163,7 @@ public class ConstructionLayerObject : BaseComponentCacheBehaviour
         
         foreach (var st in layerData.states)
         {
-            if (st.forState == ConstructionObject.BuildingGameplayState.NONE)
+            if (st.forState == ConstructionObject.BuildingGameplayState.DEFAULT)
             {
                 return st;
             }

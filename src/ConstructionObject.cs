@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
-using CharacterModifiers;
+using static CharacterModifiers;
 using DG.Tweening;
 using UnityEngine;
 using ZalvaTor.HellArchitect;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lean.Localization;
 
 [CreateAssetMenu(menuName = "HellAssets/Data/CustomToDoTasks/CustomTask")]
 public class CustomTask : ScriptableObject

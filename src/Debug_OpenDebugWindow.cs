@@ -1,5 +1,4 @@
 using UnityEngine;
-using Opencoding.Console;
 
 public class Debug_OpenDebugWindow : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using TMPro;
-using Extensions;
 
 [System.Serializable]
 [CreateAssetMenu (menuName = "HellAssets/Data/ResourcesData_Drink")]

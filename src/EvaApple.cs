@@ -64,7 +64,7 @@ public class EvaApple : MonoBehaviour
                     Destroy(gameObject);
                 }
                 
-                EvaChar.UpdateEwaEffect();
+                EvaChar.UpdateEwaEffect(true);
                 var constr = GetComponent<ConstructionObject>();
                 GlobalDataContainer.It.constrMgr.QueueConstructionForRemove(constr);
                 _Used = true;

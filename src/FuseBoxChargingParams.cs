@@ -1,4 +1,3 @@
-using LlamAcademy.Audio;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "Fuse Box Charging Params", menuName = "Scenario/Fuse Box Charging Params")]

@@ -1,6 +1,4 @@
-using LlamAcademy.Audio;
 using UnityEngine;
-using Utilities.Audio;
 
 /// <summary>
 /// Sums suffering from constructions within Distance of Position and flags the fuse as charged once

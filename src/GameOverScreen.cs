@@ -1,4 +1,3 @@
-using Lean.Localization;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;

@@ -22,7 +22,8 @@ public class GameSettings : ScriptableObject
         Chinese,
         Korean,
         Japanese,
-        Turkish
+        Turkish,
+        Portugese
     };
     public languages language;
     public bool censored;

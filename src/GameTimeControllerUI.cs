@@ -1,5 +1,5 @@
 using UnityEngine;
-using HellArchitect;
+using static HellArchitect;
 using TMPro;
 
 /// <summary>

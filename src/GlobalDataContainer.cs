@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Serialization;
 using ZalvaTor;
 using ZalvaTor.HellArchitect;
-using ZalvaTor.HellArchitect.CameraSystem;
 using ZalvaTor.HellArchitect.Difficulty;
 using ZalvaTor.HellArchitect.Map;
 using ZalvaTor.HellArchitect.Map.Marks;

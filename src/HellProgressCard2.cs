@@ -621,8 +621,8 @@ public class HellProgressCard2 : BaseConstructionPanel
         {
             bg = _EndGoalBackgrounds[2];
 
-            // A completed Join goal shows only the first goal text, without the "done" prefix.
-            if (hpc.EndGoalType == HellProgressEndGoalType.Join)
+            // A completed None goal shows only the first goal text, without the "done" prefix.
+            if (hpc.EndGoalType == HellProgressEndGoalType.None)
             {
                 t = EndGoalsTexts[0].getText();
             }

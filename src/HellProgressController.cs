@@ -8,6 +8,14 @@ using UnityEngine.UI;
 
 public class HellProgressController : BaseObject
 {
+	/// <summary>
+	/// Values of HellProgressTask.Type: 0 needs constructions, 1 a level, 2 a full trade, 3 a full document.
+	/// </summary>
+	public static class HellTaskType
+	{
+		public const int Build = 0, Flow = 1, Torture = 2, Special = 3;
+	}
+
 	public static UnityAction HandToolChanged { get; set; }
 
 	public static UnityAction OnLevelChanged { get; set; }
@@ -838,7 +846,7 @@ public class HellProgressController : BaseObject
 					Character character9 = GlobalDataContainer.It.charsMgr.characters[num15];
 					// Claustrophobia is cleared for everyone each second and set again only for
 					// buried sinners who have the trait.
-					character9.stateController.animControl.setClaustrophobia(value: false);
+					character9.stateController.animControl.setClaustrophobia(isOn: false);
 					if (character9.IsInLimbo)
 					{
 						continue;
@@ -872,7 +880,7 @@ public class HellProgressController : BaseObject
 					int num18 = character9.characterTraits.hasTrait("Small Spaces");
 					if (num18 != -1)
 					{
-						character9.stateController.animControl.setClaustrophobia(value: true);
+						character9.stateController.animControl.setClaustrophobia(isOn: true);
 						float traitsValue = character9.characterTraits.getTraitsValue(num18);
 						if ((double)traitsValue < 150.0)
 						{

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CommandTerminal;
 using System;
 
 [CreateAssetMenu (menuName = "HellAssets/Settings/HellSettings")]
@@ -104,7 +103,7 @@ public class HellSettings : ScriptableObject
 	public float[] simBiggerLevelPerc_Damage = { 0.75f, 0.5f };
 
 	[Header ("Characters")]
-	public ZalvaTor.HellArchitect.Character.SanitySharedData sanitySharedData;
+	public ZalvaTor.HellArchitect.Characters.SanitySharedData sanitySharedData;
 
 	[Header ("Traits")]
 	public int maxTraitValue = 200;

@@ -1,4 +1,3 @@
-using CSSFramework.Actions;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -222,12 +221,12 @@ public class KeyBindingController : BaseObject, HellArchitect.IKeybindingsAction
 	}
 
 	/// <summary>
-	/// A running game calls onPauseDisabled and any other state calls onPauseEnabled. What each of
+	/// A paused game calls onPauseDisabled and any other state calls onPauseEnabled. What each of
 	/// those does to the speed is decided by timeController.
 	/// </summary>
 	private void handlePlaySwitch()
 	{
-		if (timeController.gameSystem.gameState == GameState.running)
+		if (timeController.gameSystem.gameState == GameSystem.GameState.PAUSE)
 		{
 			timeController.onPauseDisabled();
 		}

@@ -1,5 +1,6 @@
 using TMPro;
 using UnityEngine;
+using Language = GameSettings.languages;
 
 [CreateAssetMenu (menuName = "HellAssets/Settings/LanguageConfig")]
 public class LanguageConfig : ScriptableObject

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using HellSteve;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using HellArchitect;
 /// <summary>
 /// Manages UI and logic for panel with cards that have Legend Modifier
 /// </summary>

@@ -1,5 +1,3 @@
-using HellArchitect;
-using HellSteve;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;

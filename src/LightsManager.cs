@@ -164,12 +164,12 @@ public class LightsManager : MonoBehaviour
 
     private void SetLightsNow()
     {
-        if (_targetLightTypes == LightTypes.Global || _targetLightTypes == LightTypes.Both)
+        if (_targetLightTypes == LightTypes.Global || _targetLightTypes == LightTypes.Every)
         {
             _mainLight.intensity = _lightsOriginalPowers[_mainLight] * _targetPower / 100f;
         }
         
-        if (_targetLightTypes == LightTypes.OtherLights || _targetLightTypes == LightTypes.Both)
+        if (_targetLightTypes == LightTypes.OtherLights || _targetLightTypes == LightTypes.Every)
         {
             // _currentPower follows only the other lights, never the main light alone.
             _currentPower = _targetPower;
@@ -259,12 +259,12 @@ public class LightsManager : MonoBehaviour
                     }
                     
                     var normalizedTime = timer / lerpDuration;
-                    if (_targetLightTypes == LightTypes.Global || _targetLightTypes == LightTypes.Both)
+                    if (_targetLightTypes == LightTypes.Global || _targetLightTypes == LightTypes.Every)
                     {
                         LerpMainLight(_targetPower, normalizedTime);
                     }
         
-                    if (_targetLightTypes == LightTypes.OtherLights || _targetLightTypes == LightTypes.Both)
+                    if (_targetLightTypes == LightTypes.OtherLights || _targetLightTypes == LightTypes.Every)
                     {
                         LerpOtherLights(_targetPower, normalizedTime);
                     }
@@ -331,13 +331,13 @@ public class LightsManager : MonoBehaviour
             for (float timer = 0; timer < _lerpDuration; timer += Time.deltaTime)
             {
                 float normalizedTime = timer / _lerpDuration;
-                if (lightType == LightTypes.Global || lightType == LightTypes.Both)
+                if (lightType == LightTypes.Global || lightType == LightTypes.Every)
                 {
                     float targetIntensity = Mathf.Lerp(_lightsCurrentPowers[_mainLight], _lightsOriginalPowers[_mainLight], normalizedTime);
                     _mainLight.intensity = targetIntensity;
                 }
 
-                if (lightType == LightTypes.OtherLights || lightType == LightTypes.Both)
+                if (lightType == LightTypes.OtherLights || lightType == LightTypes.Every)
                 {
                     foreach (Light2D light2D in _lights)
                     {
@@ -356,12 +356,12 @@ public class LightsManager : MonoBehaviour
 
     private void SetLightsToNormalNow(LightTypes lightType)
     {
-        if (lightType == LightTypes.Global || lightType == LightTypes.Both)
+        if (lightType == LightTypes.Global || lightType == LightTypes.Every)
         {
             _mainLight.intensity = _lightsOriginalPowers[_mainLight];
         }
         
-        if (lightType == LightTypes.OtherLights || lightType == LightTypes.Both)
+        if (lightType == LightTypes.OtherLights || lightType == LightTypes.Every)
         {
             foreach (Light2D light2D in _lights)
             {
@@ -379,12 +379,12 @@ public class LightsManager : MonoBehaviour
         for (float timer = 0; timer < _lerpDuration; timer += Time.deltaTime)
         {
             var normalizedTime = timer / _lerpDuration;
-            if (lightType == LightTypes.Global || lightType == LightTypes.Both)
+            if (lightType == LightTypes.Global || lightType == LightTypes.Every)
             {
                 LerpMainLight(_targetPower, normalizedTime);
             }
         
-            if (lightType == LightTypes.OtherLights || lightType == LightTypes.Both)
+            if (lightType == LightTypes.OtherLights || lightType == LightTypes.Every)
             {
                 LerpOtherLights(_targetPower, normalizedTime);
             }

@@ -1,4 +1,3 @@
-using FendeLin.FX;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ZalvaTor.HellArchitect.Character;
-using ZalvaTor.HellArchitect.LocalizableUI;
+using ZalvaTor.HellArchitect.Characters;
 
 
 /// <summary>
@@ -328,7 +327,7 @@ public class LocalizationSOUpdater : MonoBehaviour
     public ObjectLocalizedText GetNoResourceNotificationDescriptionText(bool twoResources)
     {
         foreach (NotificationLocalizedText element in NotificationDescriptions)
-            if (element.Type == NotificationType.NoResource && element.IsTwoResourcesNotifications == twoResources)
+            if (element.Type == NotificationType.NO_RESOURCES && element.IsTwoResourcesNotifications == twoResources)
                 return element.NotificationText;
         return null;
     }

@@ -6,7 +6,6 @@ using UnityEngine.InputSystem;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using ZalvaTor;
-using ZalvaTor.AudioController.Stable;
 using ZalvaTor.HellArchitect.Map;
 
 /// <summary>

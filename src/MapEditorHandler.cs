@@ -229,7 +229,7 @@ public class MapEditorHandler : MonoBehaviour
                     {                      
                         TileGroundType t = testerLayer.layerData.usedTiles[i];
 
-                        if(cell.GetRotation() == CrystalRotation.crystalRotation0)
+                        if(cell.GetRotation() == CrystalRotation.Up)
                         {
                             t = testerLayer.layerData.usedTiles[i];
 

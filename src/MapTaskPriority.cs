@@ -1,4 +1,3 @@
-using Opencoding.CommandHandlers;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Opencoding.CommandHandlers;
 using UnityEngine;
 using UnityEngine.UI;
 using ZalvaTor.HellArchitect.Map.Marks;

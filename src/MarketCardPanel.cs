@@ -1,7 +1,5 @@
 using Opencoding.CommandHandlerSystem;
-using Opencoding.CommandHandlerSystem.Rendering;
 using TMPro;
-using UI_Base_Scripts;
 using UnityEngine;
 using UnityEngine.UI;
 

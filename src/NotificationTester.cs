@@ -11,7 +11,7 @@ public class NotificationTester : MonoBehaviour
     {
         foreach (TestNotification notification in _testNotifications)
         {
-            if (notification.Type == NotificationType.NO_RESOURCE)
+            if (notification.Type == NotificationType.NO_RESOURCES)
             {
                 NoResourcesParams noResourceParams = new NoResourcesParams();
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Text;
-using UI_Base_Scripts;
 using UnityEngine;
 
 /// <summary>

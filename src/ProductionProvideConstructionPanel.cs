@@ -67,7 +67,7 @@ public class ProductionProvideConstructionPanel : BaseConstructionPanel
     /// </summary>
     public override void onStartHoverProduct(Vector2 p, int index)
     {
-        string typeToUse = _Type;
+        string typeToUse = _Type.ToString();
         string name = selectedBuilding.construct.productManagement.productLocalizationDescriptionCategories[index];
 
         ResourceType producedRes = selectedBuilding.construct.productManagement.productionProvideType.resourceType;

@@ -75,7 +75,7 @@ public class ProvideConstructionPanel : BaseConstructionPanel
     /// </summary>
     public override void onStartHoverProduct(Vector2 p, int index)
     {
-        string typeToUse = _Type;
+        string typeToUse = _Type.ToString();
        
         ResourceType producedRes = selectedBuilding.construct.productManagement.provideType.resourceType;
         float productPerCycle = selectedBuilding.construct.productManagement.provideType.productPerCycle;

@@ -56,7 +56,7 @@ public class RandomEventAction_RunWorkForMe : ScenarioAction
 
                         // A building qualifies when its tech is developed and none exist on the
                         // map; a building listed twice can be added twice, raising its odds.
-                        if( ( constr is not null ) && constr == buildings[ i ] && tech.CurrentState == State.DEVELOPED && GlobalDataContainer.It.constrMgr.getConstructedCount( buildings[ i ] ) == 0 )
+                        if( ( constr is not null ) && constr == buildings[ i ] && tech.CurrentState == ZalvaTor.HellArchitect.ResearchModule.State.DEVELOPED && GlobalDataContainer.It.constrMgr.getConstructedCount( buildings[ i ] ) == 0 )
                         {
                             possibleBuildsing.Add( buildings[ i ] );
                         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Opencoding.CommandHandlerSystem;
-using Opencoding.Console;
 using UnityEngine;
 
 /// <summary>

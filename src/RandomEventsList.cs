@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TetrisHell;
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "HellAssets/Data/RandomEvents/RandomEventList")]

@@ -1,11 +1,9 @@
 using System;
 using DG.Tweening;
 using Opencoding.CommandHandlerSystem;
-using Opencoding.Console;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using ZalvaTor.HellArchitect.Init;
 
 /// <summary>
 /// Owns the resource totals, credits digs and refunds, and shows floating labels for gains and for

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Linq;
-using Opencoding.CommandHandlers;
 using ZalvaTor.HellArchitect.ResearchModule;
 using System.Collections.Generic;
 
@@ -406,7 +405,7 @@ public class CharModifierSave
 public class ResearchNode_Save
 {
     public string nodeId;
-    public State state;
+    public ZalvaTor.HellArchitect.ResearchModule.State state;
     public float timer;
 }
 

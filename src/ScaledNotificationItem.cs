@@ -245,7 +245,7 @@ public class ScaledNotificationItem : MonoBehaviour
                 BaseConstruction construction = researchDone.Construction;
                 if (construction)
                 {
-                    GlobalDataContainer.It.buldingsPanelOpenerController.OpenBuildingPanelforConstruction(construction, showBlink: true);
+                    GlobalDataContainer.It.buldingsPanelOpenerController.OpenBuildingPanelforConstruction(construction, playAnimation: true);
                 }
             }
         }

@@ -37,7 +37,7 @@ public class ScenarioActionLowCostResearch : ScenarioAction
         {
             for( int i = 0; i < nodes.Count; i++ )
             {
-                if( nodes[ i ] is not null && nodes[ i ].CurrentState == State.RESERCHABLE )
+                if( nodes[ i ] is not null && nodes[ i ].CurrentState == ZalvaTor.HellArchitect.ResearchModule.State.RESERCHABLE )
                 {
                     possibleNodes.Add( nodes[ i ] );
                 }

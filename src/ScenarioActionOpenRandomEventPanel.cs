@@ -28,8 +28,8 @@ public class ScenarioActionOpenRandomEventPanel : ScenarioAction
 
         RandomEventController randomEventController = GlobalDataContainer.It.RandomEventCtrl;
 
-        // Completion waits for any option other than NoneOptionChoosed.
-        if (GlobalDataContainer.It.RandomEventCtrl == null || GlobalDataContainer.It.RandomEventCtrl.ChoosedOption == RandomEventController.OptionChoosed.NoneOptionChoosed)
+        // Completion waits for any option other than Null.
+        if (GlobalDataContainer.It.RandomEventCtrl == null || GlobalDataContainer.It.RandomEventCtrl.ChoosedOption == RandomEventController.OptionChoosed.Null)
         {
             return false;
         }

@@ -19,10 +19,10 @@ public class ScenarioActionSinnersLights : ScenarioAction
         
         switch (_lightsStatus)
         {
-            case LightsStatus.ON:
+            case LightsStatus.Add:
                 GlobalDataContainer.It.SimLightsManager.AddLightsToSims();
                 break;
-            // Any status other than ON removes the lights.
+            // Any status other than Add removes the lights.
             default:
                 GlobalDataContainer.It.SimLightsManager.RemoveLightsFromSims();
                 break;

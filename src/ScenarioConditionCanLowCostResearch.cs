@@ -21,7 +21,7 @@ public class ScenarioConditionCanLowCostResearch : ScenarioCondition
             {
                 if (nodes[i] != null)
                 {
-                    if (nodes[i].CurrentState == State.RESERCHABLE)
+                    if (nodes[i].CurrentState == ZalvaTor.HellArchitect.ResearchModule.State.RESERCHABLE)
                     {             
                         return true;
                     }

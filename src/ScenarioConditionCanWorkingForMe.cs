@@ -21,7 +21,7 @@ public class ScenarioConditionCanWorkingForMe : ScenarioCondition
                     {
                         if (node._nodeData.technologies[0].Data is BaseConstruction data)
                         {
-                            if (data == buildings[i] && node.CurrentState == State.DEVELOPED)
+                            if (data == buildings[i] && node.CurrentState == ZalvaTor.HellArchitect.ResearchModule.State.DEVELOPED)
                             {
                                 if (GlobalDataContainer.It.constrMgr.getConstructedCount(buildings[i]) == 0)
                                 {

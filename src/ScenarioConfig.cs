@@ -1,5 +1,4 @@
 using Opencoding.CommandHandlerSystem;
-using Opencoding.Commands;
 using PixelCrushers.DialogueSystem;
 using System;
 using System.Collections.Generic;
@@ -8,7 +7,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using ZalvaTor.HellArchitect.Data;
 using ZalvaTor.HellArchitect.Data.Research;
-using ZalvaTor.HellArchitect.Exploration;
 
 [System.Serializable]
 public class ConstructionPosition

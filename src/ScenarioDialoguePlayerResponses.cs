@@ -61,7 +61,7 @@ public class ScenarioDialoguePlayerResponseButtonView : MonoBehaviour
         if (aPlayerResponse == null)
         {
             string lng = GlobalDataContainer.It.mainSettings.language.selectedLanguageCode;
-            string field = gotit.textTableFieldID;
+            string field = gotit.textTableFieldID.ToString();
         }
     }
 

@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityHelpers;
 
 /// <summary>
 /// One tile in the scenario picker; shows either an unlocked config or a locked placeholder.

@@ -3,8 +3,7 @@ using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using ZalvaTor.Extensions;
-using ZalvaTor.HellArchitect.UI.Character;
+using ZalvaTor.HellArchitect.UI.Characters;
 using Button = UnityEngine.UI.Button;
 
 /// <summary>
@@ -602,7 +601,7 @@ public class SelectedInfoPanel_Character : BaseCardPanel
         uiData[0].text = paramsChar.GetSimName();
         uiData[1].text = paramsChar.age.ToString();
         // Hard-coded English labels with padding spaces. These are not localized.
-        uiData[2].text = paramsChar.sex == SIM_Sex.FEMALE ? " Female " : " Male ";
+        uiData[2].text = paramsChar.sex == CharacterParameters.Sex.WOMAN ? " Female " : " Male ";
         portraitImage.sprite = paramsChar.charPortrait;
         portraitImage.color = new Color(1, 1, 1);
         // Slots from index 4 upward are cleared. Only slots 0 to 2 are filled above.

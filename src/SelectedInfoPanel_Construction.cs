@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using ZalvaTor.Extensions;
-using ZalvaTor.HellArchitect.Effects;
 using ZalvaTor.HellArchitect.UI;
 
 /// <summary>

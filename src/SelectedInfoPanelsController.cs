@@ -1,5 +1,4 @@
 using UnityEngine;
-using Opencoding.CommandHandlers;
 
 
 public class SelectedInfoPanelsController : MonoBehaviour

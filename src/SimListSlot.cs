@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using ZalvaTor.HellArchitect.UI.Handlers;
-using ZalvaTor.HellArchitect.LocalizableUI;
 
 /// <summary>
 /// One row of the worker roster; updateElementValues redraws every column from the assigned

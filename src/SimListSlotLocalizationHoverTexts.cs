@@ -1,5 +1,4 @@
 using UnityEngine;
-using ZalvaTor.HellArchitect.LocalizableUI;
 
 /// <summary>
 /// Holds the hover tip texts for a roster row; initLocalization refreshes every field, so none of

@@ -1,6 +1,7 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using ZalvaTor.HellArchitect.Character;
+using ZalvaTor.HellArchitect.Characters;
 
 /// <summary>
 /// Shows a three-step sanity icon for one character.
@@ -14,7 +15,7 @@ public class SimListStateColumn : MonoBehaviour
     {
         float sanity = c.needsControl.sanityController.CurrentSanity;
         SanitySharedData sanityScritpableData = GlobalDataContainer.It.mainSettings.sanitySharedData;
-        NeedThreshold[] thresholds = sanityScritpableData.getThresholds();
+        NeedThreshold[] thresholds = sanityScritpableData.getThresholds().ToArray();
         // Position in the max range picks the step: 50 of 100 gives (int)1.5 = 1, clamped to 0..2.
         int spriteIndex = getThresholdIndex(sanity, c.needsControl.sanityController.MaxSanityValue);
         if(reversed)

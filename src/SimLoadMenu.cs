@@ -1,4 +1,3 @@
-using DungeonGame;
 using UnityEngine;
 
 /// <summary>

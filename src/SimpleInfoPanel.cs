@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using TMPro;
-using Opencoding.CommandHandlers;
-using Opencoding.Console;
 
 public class SimpleInfoPanel : BaseObject
 {

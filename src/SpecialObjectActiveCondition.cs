@@ -1,5 +1,4 @@
 using UnityEngine;
-using DevionGames.UIWidgets;
 
 using ZalvaTor.HellArchitect.Map.Types;
 

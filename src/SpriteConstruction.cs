@@ -128,7 +128,7 @@ public class SpriteConstruction : BaseConstruction
             {
                 render.sprite = getDestroyingSprite(obj);
             }
-            else if (obj.status == ConstructionObject.ConstructionStatus.PROGRESSING)
+            else if (obj.status == ConstructionObject.ConstructionStatus.PREPARE)
             {
                 render.sprite = getPrepareSprite(obj);
             }

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using JetBrains.Annotations;
-using UnityEngine.Profiling;
 using Debug = UnityEngine.Debug;
 
 [CreateAssetMenu(menuName = "HellAssets/TaskControl/SubpriorityMiddleware")]

@@ -103,7 +103,7 @@ public class TaskInfoWindow : BaseComponentCacheBehaviour
         devils_names[1].enabled = false;
         devils_names[2].enabled = false;
 
-        if (type == TaskToDoGroup.CharacterToUse.RED_DEVIL)
+        if (type == TaskToDoGroup.CharacterToUse.DEVIL_0)
         {
             devils_names[0].enabled = true;
         }

@@ -1,4 +1,3 @@
-using HellArchitect;
 using UnityEngine;
 using UnityEngine.Serialization;
 public class TestDataInput : MonoBehaviour

@@ -339,7 +339,7 @@ public class TortureConstructionPanel : BaseConstructionPanel
 
     public override void onStartHoverProduct(Vector2 p, int index)
     {
-        string typeToUse = _Type;
+        string typeToUse = _Type.ToString();
         string name = selectedBuilding.construct.productManagement.productLocalizationDescriptionCategories[index];
 
         ResourceType producedRes = ResourceType.SUFFERING;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Events;
-using ZalvaTor.HellArchitect.Audio;
 using ZalvaTor.HellArchitect.Map.Marks;
 using Random = UnityEngine.Random;
 
@@ -91,7 +90,7 @@ public class TutorialEnd : MonoBehaviour
 		// audio objects are gone.
 		if (GlobalDataContainer.It != null && GlobalDataContainer.It.audioManager != null && GlobalDataContainer.It.audioManager.musicPlayer != null)
 		{
-			GlobalDataContainer.It.audioManager.musicPlayer.chooseGameplayPlaylist();
+			GlobalDataContainer.It.audioManager.musicPlayer.chooseGameplayPlaylist(0);
 		}
 		actionsOnHide?.Invoke();
 	}

@@ -40,14 +40,14 @@ public class WalkOverDecision : Decision
 
                 if( controller.commands[0].getCommandType() == CommandType.BUILD ) 
                 {
-                    construct4User = (Command_Construct) controller.commands[0];
+                    construct4User = (Command_Construct) ((GroupPriorityCommand) controller.commands[0]).commandsList[1];
                 } 
                 else if( 
                     controller.commands[0].getCommandType() == CommandType.WALK && 
                     controller.commands.Count > 1 && 
                     controller.commands[1].getCommandType() == CommandType.BUILD
                 ) {
-                    construct4User = (Command_Construct) controller.commands[1];
+                    construct4User = (Command_Construct) ((GroupPriorityCommand) controller.commands[1]).commandsList[1];
                 }
 
                 // A blocked walk to a build site drops all commands and reports the walk as not

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using TMPro;
 using UnityEngine.UI;
-using HellSteve;
 public class WallOfLegendsPanel : BaseConstructionPanel
 {
     [Header("Wall Of Legends Panel")]

@@ -1,4 +1,3 @@
-using OC;
 using RavingBots.Water2D;
 using UnityEngine;
 

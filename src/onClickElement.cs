@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
-using Opencoding.CommandHandlers;
 
-using Pathfinding;
 
 
 

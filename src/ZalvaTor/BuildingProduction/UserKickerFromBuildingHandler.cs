@@ -1,4 +1,3 @@
-using ZalvaTor.Constructions;
 using System.Collections.Generic;
 using UnityEngine;
 using ZalvaTor;

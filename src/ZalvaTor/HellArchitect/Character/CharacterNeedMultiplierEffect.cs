@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace ZalvaTor.HellArchitect.Character
+namespace ZalvaTor.HellArchitect.Characters
 {
     [CreateAssetMenu(menuName = "HellAssets/Data/Characters/CharacterNeedMultiplierEffect")]
     public class CharacterNeedMultiplierEffect : ScriptableObject

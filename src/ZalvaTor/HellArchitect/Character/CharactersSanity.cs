@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace ZalvaTor.HellArchitect.Character
+namespace ZalvaTor.HellArchitect.Characters
 {
     /// <summary>
     /// Per-character sanity, driven by the average of its feeders each tick and clamped to between

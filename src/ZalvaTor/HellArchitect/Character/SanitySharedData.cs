@@ -4,7 +4,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.Serialization;
 
-namespace ZalvaTor.HellArchitect.Character
+namespace ZalvaTor.HellArchitect.Characters
 {
     /// <summary>
     /// Sanity tuning and threshold colours shared by all characters.

@@ -65,14 +65,14 @@ namespace ZalvaTor.HellArchitect.ResearchModule
             {
                 ResearchManager.UpdateNodesFromSave(saveData);
                 // Save data is consumed once so a repeated init does not apply it again.
-                saveData = new Data.Research.ResearchNode_Save[0];
+                saveData = new ResearchNode_Save[0];
             }
 
             researchTechPanel.CreateGraph(ResearchManager.NodeObjects);
             GlobalDataContainer.It.MapInteractionController.selection.OnSelectionChanged += OnMapSelection;
         }
 
-        internal Data.Research.ResearchNode_Save[] saveData = new Data.Research.ResearchNode_Save[0];
+        internal ResearchNode_Save[] saveData = new ResearchNode_Save[0];
 
         protected override void OnDestroy()
         {

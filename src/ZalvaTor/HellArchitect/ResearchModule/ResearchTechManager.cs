@@ -1,7 +1,6 @@
 using Opencoding.CommandHandlerSystem;
 using System.Collections.Generic;
 using ZalvaTor.HellArchitect.Data.Research;
-using ZalvaTor.HellArchitect.Model;
 
 namespace ZalvaTor.HellArchitect.ResearchModule
 {

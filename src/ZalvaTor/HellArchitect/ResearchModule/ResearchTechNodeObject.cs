@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using ZalvaTor.HellArchitect.Data.Research;
-using ZalvaTor.HellArchitect.Model;
 using PixelCrushers;
 
 namespace ZalvaTor.HellArchitect.ResearchModule

@@ -143,16 +143,16 @@ namespace ZalvaTor.HellArchitect.UI
                             // icon but the loop keeps going, so a later match can still set it.
                             for (int i = 0; i < effects.Length; i++ ) {
                                 if (effects[i] != null) {
-                                    if (effects[i].type.needType == CharacterNeedType.HEALTH && effects[i].type.positOrNeg == CharacterNeedTypeObject.PositOrNegative.positive) {
+                                    if (effects[i].type.needType == CharacterNeedType.EVACUATION && effects[i].type.positOrNeg == PositNegat.POSITIVE) {
                                         actionSprite = _ActionSpritesData[0];
                                         break;
-                                    } else if (effects[i].type.needType == CharacterNeedType.HUNGER && effects[i].type.positOrNeg == CharacterNeedTypeObject.PositOrNegative.positive) {
+                                    } else if (effects[i].type.needType == CharacterNeedType.HUNGER && effects[i].type.positOrNeg == PositNegat.POSITIVE) {
                                         actionSprite = _ActionSpritesData[1];
                                         break;
-                                    } else if (effects[i].type.needType == CharacterNeedType.THIRST && effects[i].type.positOrNeg == CharacterNeedTypeObject.PositOrNegative.positive) {
+                                    } else if (effects[i].type.needType == CharacterNeedType.THIRST && effects[i].type.positOrNeg == PositNegat.POSITIVE) {
                                         actionSprite = _ActionSpritesData[2];
                                         break;
-                                    } else if (effects[i].type.needType == CharacterNeedType.TIREDNESS && effects[i].type.positOrNeg == CharacterNeedTypeObject.PositOrNegative.positive) {
+                                    } else if (effects[i].type.needType == CharacterNeedType.TIREDNESS && effects[i].type.positOrNeg == PositNegat.POSITIVE) {
                                         actionSprite = _ActionSpritesData[3];
                                         break;
                                     }
@@ -165,16 +165,16 @@ namespace ZalvaTor.HellArchitect.UI
                             EffectOnCharAction[] effects = product.productionProvideType.effects;
                             for (int i = 0; i < effects.Length; i++) {
                                 if (effects[i] != null) {
-                                    if (effects[i].type.needType == CharacterNeedType.HEALTH && effects[i].type.positOrNeg == CharacterNeedTypeObject.PositOrNegative.positive) {
+                                    if (effects[i].type.needType == CharacterNeedType.EVACUATION && effects[i].type.positOrNeg == PositNegat.POSITIVE) {
                                         actionSprite = _ActionSpritesData[0];
                                         break;
-                                    } else if (effects[i].type.needType == CharacterNeedType.HUNGER && effects[i].type.positOrNeg == CharacterNeedTypeObject.PositOrNegative.positive) {
+                                    } else if (effects[i].type.needType == CharacterNeedType.HUNGER && effects[i].type.positOrNeg == PositNegat.POSITIVE) {
                                         actionSprite = _ActionSpritesData[1];
                                         break;
-                                    } else if (effects[i].type.needType == CharacterNeedType.THIRST && effects[i].type.positOrNeg == CharacterNeedTypeObject.PositOrNegative.positive) {
+                                    } else if (effects[i].type.needType == CharacterNeedType.THIRST && effects[i].type.positOrNeg == PositNegat.POSITIVE) {
                                         actionSprite = _ActionSpritesData[2];
                                         break;
-                                    } else if (effects[i].type.needType == CharacterNeedType.TIREDNESS && effects[i].type.positOrNeg == CharacterNeedTypeObject.PositOrNegative.positive) {
+                                    } else if (effects[i].type.needType == CharacterNeedType.TIREDNESS && effects[i].type.positOrNeg == PositNegat.POSITIVE) {
                                         actionSprite = _ActionSpritesData[3];
                                         break;
                                     }
@@ -186,16 +186,16 @@ namespace ZalvaTor.HellArchitect.UI
                             EffectOnCharAction[] effects = product.manufactureProvideType.effects;
                             for (int i = 0; i < effects.Length; i++) {
                                 if (effects[i] != null) {
-                                    if (effects[i].type.needType == CharacterNeedType.HEALTH && effects[i].type.positOrNeg == CharacterNeedTypeObject.PositOrNegative.positive) {
+                                    if (effects[i].type.needType == CharacterNeedType.EVACUATION && effects[i].type.positOrNeg == PositNegat.POSITIVE) {
                                         actionSprite = _ActionSpritesData[0];
                                         break;
-                                    } else if (effects[i].type.needType == CharacterNeedType.HUNGER && effects[i].type.positOrNeg == CharacterNeedTypeObject.PositOrNegative.positive) {
+                                    } else if (effects[i].type.needType == CharacterNeedType.HUNGER && effects[i].type.positOrNeg == PositNegat.POSITIVE) {
                                         actionSprite = _ActionSpritesData[1];
                                         break;
-                                    } else if (effects[i].type.needType == CharacterNeedType.THIRST && effects[i].type.positOrNeg == CharacterNeedTypeObject.PositOrNegative.positive) {
+                                    } else if (effects[i].type.needType == CharacterNeedType.THIRST && effects[i].type.positOrNeg == PositNegat.POSITIVE) {
                                         actionSprite = _ActionSpritesData[2];
                                         break;
-                                    } else if (effects[i].type.needType == CharacterNeedType.TIREDNESS && effects[i].type.positOrNeg == CharacterNeedTypeObject.PositOrNegative.positive) {
+                                    } else if (effects[i].type.needType == CharacterNeedType.TIREDNESS && effects[i].type.positOrNeg == PositNegat.POSITIVE) {
                                         actionSprite = _ActionSpritesData[3];
                                         break;
                                     }

@@ -79,9 +79,9 @@ namespace ZalvaTor.HellArchitect.UI
                 for (int i = 0; i < cnSlots; i++)
                 {
                     var state = slots[i].slotState;
-                    // Any state other than NONE or waiting for a free character counts as
+                    // Any state other than Empty or waiting for a free character counts as
                     // occupied.
-                    if ( (state != ConstructionObject.CharUsingConstruct.State.NONE)
+                    if ( (state != ConstructionObject.CharUsingConstruct.State.Empty)
                         && (state != ConstructionObject.CharUsingConstruct.State.WaitingForFreeCharacter))
                     {
                         hasSinner = true;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using Opencoding.CommandHandlerSystem;
 using UnityEngine;
-using ZalvaTor.HellArchitect.Map.Channels;
 using ZalvaTor.HellArchitect.Map.Marks;
 using ZalvaTor.HellArchitect.UI.Map;
 using Color = UnityEngine.Color;
@@ -134,7 +133,7 @@ namespace ZalvaTor.HellArchitect.Map.Actions
             visualTile.setVisible(false);
             visualGroup.hideAll();
             currentBuildingOutline.setVisible(false);
-            currentBuildingOutline.layersSprites[0] = constr.getPrepareSprite();
+            currentBuildingOutline.layersSprites[0] = (constr as SpriteConstruction)?.getPrepareSprite(null);
             currentBuildingOutline.switchSpriteLayer(0);
         }
 

@@ -46,7 +46,7 @@ namespace ZalvaTor.HellArchitect.Map.Actions
         public override void onMouseMove(Vector2 pos)
         {
             base.onMouseMove(pos);
-            setInfoMap(pos);
+            setInfoMap(pos, 0);
             currentMousePos = pos;
         }
 

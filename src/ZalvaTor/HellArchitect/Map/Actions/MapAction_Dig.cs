@@ -2,12 +2,12 @@ using System.Collections.Generic;
 using System.Linq;
 using ZalvaTor.HellArchitect.Map.Marks;
 using ZalvaTor.HellArchitect.UI.Map;
-using Command = Opencoding.CommandHandlerSystem.CommandHandlerAttribute;
 using CommandHandlers = Opencoding.CommandHandlerSystem.CommandHandlers;
 using UnityEngine;
 
 namespace ZalvaTor.HellArchitect.Map.Actions
 {
+    using Command = Opencoding.CommandHandlerSystem.CommandHandlerAttribute;
     public class MapAction_Dig : MapActionBase
     {
         [Header("Selection Frame")]

@@ -460,7 +460,7 @@ namespace ZalvaTor.HellArchitect.Map.Actions
                     return;
                 }
 
-                if (cObj.status == ConstructionObject.ConstructionStatus.NOT_CONSTRUCTED)
+                if (cObj.status == ConstructionObject.ConstructionStatus.PREPARE)
                 {
                     MapMark tMarkBuild = marksController.getMarkForConstruction(cObj);
                     if (tMarkBuild != null)
@@ -486,7 +486,7 @@ namespace ZalvaTor.HellArchitect.Map.Actions
                 return;
             }
 
-            if (cObj.status == ConstructionObject.ConstructionStatus.NOT_CONSTRUCTED)
+            if (cObj.status == ConstructionObject.ConstructionStatus.PREPARE)
             {
                 // Only a character who is digging, in a brain state or walking can be moved to a
                 // build mark. Otherwise the code falls through with nothing done, and onRelease is

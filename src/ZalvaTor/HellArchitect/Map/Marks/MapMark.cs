@@ -106,14 +106,14 @@ namespace ZalvaTor.HellArchitect.Map.Marks
         }
 
         /// <summary>
-        /// Only unfinished results in the INITING or WORKING state switch the mark to InProgress;
+        /// Only unfinished results in the NEW or WORKING state switch the mark to InProgress;
         /// any other result leaves the mark unchanged.
         /// </summary>
         public void onCommandListen(CommandResult res, bool finished)
         {
             if (finished == false)
             {
-                if (res == CommandResult.INITING || res == CommandResult.WORKING)
+                if (res == CommandResult.NEW || res == CommandResult.WORKING)
                 {
                     Sprite sp = controller.spritesContainer.getSprite(commandType, MarksSpriteContainer.MarkVisualState.InWork, subType);
                     Color color = controller.spritesContainer.getColor(commandType, MarksSpriteContainer.MarkVisualState.InWork, subType);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ZalvaTor.HellArchitect.Managers;
 
 namespace ZalvaTor.HellArchitect.Map.Overlays
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
-namespace ZalvaTor.HellArchitect.UI.Character
+namespace ZalvaTor.HellArchitect.UI.Characters
 {
     /// <summary>
     /// Keeps the sanity tooltip text current every frame while it is open and the pointer is over

@@ -1,11 +1,10 @@
 using UnityEngine;
-using UnityEngine.Assertions;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine.UI;
 using System.Runtime.CompilerServices;
 
-namespace ZalvaTor.HellArchitect.UI.Character
+namespace ZalvaTor.HellArchitect.UI.Characters
 {
     /// <summary>
     /// Refreshes a character's sanity slider, icon target and limbo countdown every frame while a

@@ -1,6 +1,5 @@
 using UnityEngine;
-using ZalvaTor.HellArchitect.Character;
-using static ZalvaTor.HellArchitect.HellProgressController;
+using ZalvaTor.HellArchitect.Characters;
 
 namespace ZalvaTor.HellArchitect.UI.SimList
 {
@@ -131,7 +130,7 @@ namespace ZalvaTor.HellArchitect.UI.SimList
         {
 
             // Slot 0 is Fear, 1 is Sin, 2 is Joy, and any other index is Torture.
-            CharacterSkill.SkillType st = index == 2 ? CharacterSkill.SkillType.Joy : index == 1 ? CharacterSkill.SkillType.Sin : index==0?CharacterSkill.SkillType.Fear : CharacterSkill.SkillType.Torture;
+            CharacterSkill.SkillType st = (CharacterSkill.SkillType)(index >= 0 && index <= 2 ? index : 3);
             var us = simListData.character.modifiers.Skills.usedSkills[(int)st];
             string header = us.Skill.usedSkillName.getText();
             string description = us.Skill.usedSkillTextLocalization.getText();
@@ -169,7 +168,7 @@ namespace ZalvaTor.HellArchitect.UI.SimList
             if (hoveredNeed == null)
                 return;
             string header = hoveredNeed.need.localizedName.getText();
-            string description = hoveredNeed.need.getFormatedDescriptionWithValues(hoveredNeed.currentNeedValue);
+            string description = hoveredNeed.need.getFormatedDescriptionWithValues(hoveredNeed.currentNeedValue, true);
             updateTipWindowWith(header, description);
         }
 

@@ -1,6 +1,5 @@
 using System;
 using ZalvaTor.HellArchitect.Data.Research;
-using ZalvaTor.HellArchitect.ResearchModule;
 using PixelCrushers;
 using TMPro;
 using UnityEngine;
@@ -8,6 +7,7 @@ using UnityEngine.UI;
 
 namespace ZalvaTor.HellArchitect.Hell.UI.Research
 {
+    using ZalvaTor.HellArchitect.ResearchModule;
     /// <summary>
     /// Hover tooltip for a research node with title, description, state, cost and time.
     /// </summary>

@@ -1,16 +1,15 @@
 using System.Collections;
 using DG.Tweening;
-using Gameplay;
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
 using System.Linq;
 using ZalvaTor.HellArchitect.Data.Research;
 using ZalvaTor.HellArchitect.Hell.UI.Research.Node;
-using ZalvaTor.HellArchitect.ResearchModule;
 
 namespace ZalvaTor.HellArchitect.Hell.UI.Research
 {
+    using ZalvaTor.HellArchitect.ResearchModule;
     /// <summary>
     /// One node in the research tree: shows its state, price, icons and progress, and places
     /// connection sockets on its edges.

@@ -1,13 +1,9 @@
 using System.Collections.Generic;
-using Event;
-using Event.EventSO;
 using JetBrains.Annotations;
 using TMPro;
 using UnityEngine;
 using ZalvaTor.HellArchitect.Hell.UI.Research.Node;
 using ZalvaTor.HellArchitect.ResearchModule;
-using ZalvaTor.HellArchitect.Sound;
-using ZalvaTor.HellArchitect.TechTree.Logic;
 
 namespace ZalvaTor.HellArchitect.Hell.UI.Research {
     public class ResearchTechPanel : MonoBehaviour {

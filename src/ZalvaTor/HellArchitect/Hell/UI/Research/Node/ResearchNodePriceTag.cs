@@ -2,9 +2,9 @@ using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using ZalvaTor.HellArchitect.ResearchModule;
 
 namespace ZalvaTor.HellArchitect.Hell.UI.Research.Node {
+    using ZalvaTor.HellArchitect.ResearchModule;
     [RequireComponent(typeof(Image))]
     public class ResearchNodePriceTag : MonoBehaviour {
         [HideInInspector]

@@ -1,0 +1,100 @@
+// Stand-in for Unity (UnityEngine): StandInInput — the host's side of the keyboard and mouse; fed between frames, applied at the start of each frame.
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public static class StandInInput
+    {
+        static readonly HashSet<KeyCode> pending = new HashSet<KeyCode>(), tapped = new HashSet<KeyCode>();
+        static HashSet<KeyCode> held = new HashSet<KeyCode>(), previous = new HashSet<KeyCode>();
+        static Vector2 pendingPosition;
+        static float pendingScroll;
+        static GameObject hovered;
+        internal static Vector2 mousePosition, mouseDelta, scroll;
+
+        static StandInInput() => StandIn.EarlyUpdate += Apply;
+
+        /// <summary>Presses or releases a key; a key pressed and released before the next frame still counts as down for that frame.</summary>
+        public static void SetKey(KeyCode key, bool down)
+        {
+            if (down)
+            {
+                pending.Add(key);
+                tapped.Add(key);
+            }
+            else
+                pending.Remove(key);
+        }
+
+        /// <summary>0 left, 1 right, 2 middle.</summary>
+        public static void SetMouseButton(int button, bool down) => SetKey(KeyCode.Mouse0 + button, down);
+        public static void SetMousePosition(Vector2 position) => pendingPosition = position;
+
+        /// <summary>Wheel notches, positive away from the user; added up until the next frame.</summary>
+        public static void AddScroll(float delta) => pendingScroll += delta;
+
+        internal static bool Held(KeyCode key) => held.Contains(key);
+        internal static bool Down(KeyCode key) => held.Contains(key) && !previous.Contains(key);
+        internal static bool Up(KeyCode key) => !held.Contains(key) && previous.Contains(key);
+        internal static bool AnyDown => !previous.IsSupersetOf(held);
+
+        static void Apply()
+        {
+            previous = held;
+            held = new HashSet<KeyCode>(pending);
+            held.UnionWith(tapped);
+            tapped.Clear();
+            mouseDelta = pendingPosition - mousePosition;
+            mousePosition = pendingPosition;
+            scroll = new Vector2(0f, pendingScroll);
+            pendingScroll = 0f;
+            InputSystem.InputAction.UpdateEnabled();
+        }
+
+        /// <summary>
+        /// A left click on the object's centre, as Unity's EventSystem sends it: pointer exit to what was hovered
+        /// and enter to the object and its parents, then down to the first handler up the hierarchy, up to that
+        /// pressed object, and click when the object's click handler is that same object. Inactive objects get nothing.
+        /// </summary>
+        public static void Click(GameObject target)
+        {
+            if (!target.activeInHierarchy)
+                return;
+            var rect = target.transform is RectTransform rt ? EventSystem.WorldRect(rt) : default;
+            var data = new PointerEventData(EventSystem.current)
+            {
+                position = rect.center, button = PointerEventData.InputButton.Left, clickCount = 1, useDragThreshold = true,
+            };
+            Hover(target, data);
+            GameObject press = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(target, data, (h, d) => h.OnPointerDown(d))
+                ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+            data.pointerPress = press;
+            ExecuteEvents.Execute<IPointerUpHandler>(press, data, (h, d) => h.OnPointerUp(d));
+            if (press != null && press == ExecuteEvents.GetEventHandler<IPointerClickHandler>(target))
+                ExecuteEvents.Execute<IPointerClickHandler>(press, data, (h, d) => h.OnPointerClick(d));
+            data.pointerPress = null;
+        }
+
+        /// <summary>Exit to the old hovered object and its parents, enter to the new one and its parents, below their common parent.</summary>
+        static void Hover(GameObject target, PointerEventData data)
+        {
+            if (hovered == target)
+                return;
+            Transform common = null;
+            for (Transform a = hovered != null ? hovered.transform : null; a != null && common == null; a = a.parent)
+                for (Transform b = target.transform; b != null; b = b.parent)
+                    if (a == b)
+                    {
+                        common = a;
+                        break;
+                    }
+            for (Transform t = hovered != null ? hovered.transform : null; t != null && t != common; t = t.parent)
+                ExecuteEvents.Execute<IPointerExitHandler>(t.gameObject, data, (h, d) => h.OnPointerExit(d));
+            hovered = target;
+            data.pointerEnter = target;
+            for (Transform t = target.transform; t != null && t != common; t = t.parent)
+                ExecuteEvents.Execute<IPointerEnterHandler>(t.gameObject, data, (h, d) => h.OnPointerEnter(d));
+        }
+    }
+}

@@ -1,0 +1,65 @@
+// Stand-in for Unity (UnityEngine.UI): Dropdown — options, chosen value with change event, caption text; no pop-up list.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public class Dropdown : Selectable
+    {
+        [Serializable]
+        public class OptionData
+        {
+            [SerializeField] string m_Text;
+            public OptionData() { }
+            public OptionData(string text) { m_Text = text; }
+            public string text { get => m_Text; set => m_Text = value; }
+        }
+
+        [Serializable]
+        public class DropdownEvent : UnityEvent<int> { }
+
+        [SerializeField] Text m_CaptionText;
+        [SerializeField] List<OptionData> m_Options = new List<OptionData>();
+        [SerializeField] int m_Value;
+        [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
+
+        public Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
+        public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
+        public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+
+        /// <summary>Clamped to the options; a change shows the option's text and raises onValueChanged.</summary>
+        public int value
+        {
+            get => m_Value;
+            set
+            {
+                if (value == m_Value || options.Count == 0)
+                    return;
+                m_Value = Mathf.Clamp(value, 0, options.Count - 1);
+                RefreshShownValue();
+                onValueChanged.Invoke(m_Value);
+            }
+        }
+
+        protected override void Start()
+        {
+            base.Start();
+            RefreshShownValue();
+        }
+
+        public void RefreshShownValue()
+        {
+            if (m_CaptionText)
+                m_CaptionText.text = options.Count > 0 ? options[Mathf.Clamp(m_Value, 0, options.Count - 1)].text ?? "" : "";
+        }
+
+        public void ClearOptions()
+        {
+            options.Clear();
+            m_Value = 0;
+            RefreshShownValue();
+        }
+    }
+}
