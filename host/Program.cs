@@ -1,11 +1,23 @@
 using System;
+using Host;
 
-/// <summary>The start: builds each scene in code, runs frames and feeds the user's typed input.</summary>
+/// <summary>
+/// The start: `dotnet run --project host [-- --data <dir>]`. Starts the game at its first scene, then reads input lines
+/// (see `help`) from standard input until it ends or the game quits, printing the screen after each line.
+/// </summary>
 public static class Program
 {
     public static int Main(string[] args)
     {
-        Console.WriteLine("Hell Architect host: nothing to start yet.");
+        int data = Array.IndexOf(args, "--data");
+        Game.Start(data >= 0 && data + 1 < args.Length ? args[data + 1] : null);
+        Console.WriteLine(Game.Screen());
+        string line;
+        while (!Game.Quit && (line = Console.ReadLine()) != null)
+        {
+            Console.WriteLine("> " + line);
+            Console.WriteLine(Game.Send(line));
+        }
         return 0;
     }
 }

@@ -1,0 +1,110 @@
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>The map: ground types, the grid (made by its generator, as the editor saved it), its tiles and the scenario map.</summary>
+    public static partial class Assets
+    {
+        /// <summary>Cells per side; the grid is square (cells are indexed x * columns + y).</summary>
+        public const int MapSize = 50;
+
+        /// <summary>The start cave: empty from (StartPos.x ± 6, StartPos.y .. +4), soil below it.</summary>
+        public static readonly Vector2Int StartPos = new Vector2Int(25, 30);
+
+        public static GroundType Empty, Soil, Coal, Metal, GreenCrystal, BlueCrystal;
+        public static ResourceMapCellData SoilCells, CoalCells, MetalCells, GreenCrystalCells, BlueCrystalCells;
+        public static MapDataInfo Map;
+        public static GameEvent DigEvent, SpecialObjectsEvent;
+        /// <summary>The marks over cells with work to do (dig, build, deconstruct ...), one sprite set per command.</summary>
+        public static ZalvaTor.HellArchitect.Map.Marks.MarksSpriteContainer MarkSprites;
+
+        static GroundType Ground(string name, int id, GroundType.GroundTypeEnum type, int points, int extra = 0)
+        {
+            var g = SceneKit.Asset<GroundType>(name);
+            g.typeID = id;
+            g.groundName = name;
+            g.type = type;
+            g.workPointsToDig_Default = points;
+            g.workPointsToDig_Small = extra;
+            g.workPointsToDig_Medium = extra * 2;
+            g.workPointsToDig_Big = extra * 3;
+            return g;
+        }
+
+        static TileGroundType Tile(string name, GroundType ground)
+        {
+            var t = SceneKit.Asset<TileGroundType>(name);
+            t.groundType = ground;
+            return t;
+        }
+
+        static ResourceMapCellData Cells(GroundType ground)
+        {
+            var c = SceneKit.Asset<ResourceMapCellData>(ground.name + "Cells");
+            c.groundType = ground;
+            c.defaultCell = Tile(ground.name + "Tile", ground);
+            c.usedOnDig = Tile(ground.name + "DugTile", Empty);
+            c.usedTilesRanges = c.usedTilesRanges2 = c.usedTilesRanges3 = new[] { 5, 10, 15 };
+            return c;
+        }
+
+        static void MakeMap()
+        {
+            Empty = Ground("Empty", 0, GroundType.GroundTypeEnum.GTE_EMPTY, 0);
+            Soil = Ground("Soil", 1, GroundType.GroundTypeEnum.GTE_SOIL, 30);
+            Metal = Ground("Metal", 2, GroundType.GroundTypeEnum.GTE_METAL, 30, 10);
+            Coal = Ground("Coal", 3, GroundType.GroundTypeEnum.GTE_COAL, 30, 10);
+            GreenCrystal = Ground("GreenCrystal", 5, GroundType.GroundTypeEnum.GTE_GREEN_CRYSTAL, 60, 20);
+            BlueCrystal = Ground("BlueCrystal", 6, GroundType.GroundTypeEnum.GTE_BLUE_CRYSTAL, 60, 20);
+            SoilCells = Cells(Soil);
+            CoalCells = Cells(Coal);
+            MetalCells = Cells(Metal);
+            GreenCrystalCells = Cells(GreenCrystal);
+            BlueCrystalCells = Cells(BlueCrystal);
+            DigEvent = SceneKit.Asset<GameEvent>("DigEvent");
+            SpecialObjectsEvent = SceneKit.Asset<GameEvent>("SpecialObjectsEvent");
+
+            var grid = SceneKit.Asset<MapGrid>("MapGrid");
+            grid.columnsCount = grid.rowsCount = MapSize;
+            grid.seed = 7;
+            var generator = SceneKit.Asset<BaseMapGenerator>("MapGenerator");
+            generator.map = grid;
+            generator.minMapSize = SceneKit.Asset<Vector2Value>("MinMapSize");
+            generator.fillPercent = 100;
+            generator.startPos = StartPos;
+            generator.empty = Empty;
+            generator.baseSoil = Soil;
+            generator.additionalGrounds = new[]
+            {
+                Group(Coal, 4, 8, 2, 4), Group(Metal, 5, 10, 2, 4),
+            };
+            grid.generator = generator;
+            // The editor saved the generated grid into the asset; the game never generates it.
+            Random.InitState(7);
+            generator.generate();
+            grid.empty = Empty;
+
+            MarkSprites = new ZalvaTor.HellArchitect.Map.Marks.MarksSpriteContainer();
+            var marks = new System.Collections.Generic.List<ZalvaTor.HellArchitect.Map.Marks.MarksSpriteContainer.SpriteMark>();
+            foreach (CommandType command in System.Enum.GetValues(typeof(CommandType)))
+                marks.Add(new ZalvaTor.HellArchitect.Map.Marks.MarksSpriteContainer.SpriteMark
+                {
+                    typeCommand = command, freeState = SceneKit.BlankSprite, assignedState = SceneKit.BlankSprite, inWork = SceneKit.BlankSprite,
+                    freeState_Color = Color.white, assignedState_Color = Color.yellow, inWork_Color = Color.green,
+                });
+            MarkSprites.marksType = marks.ToArray();
+
+            Map = SceneKit.Asset<MapDataInfo>("MapData");
+            Map.settings = Settings;
+            Map.map = grid;
+        }
+
+        static BaseMapGenerator.GroundTypeForAddInfo Group(GroundType ground, int minRadius, int maxRadius, int minCount, int maxCount) =>
+            new BaseMapGenerator.GroundTypeForAddInfo
+            {
+                resourceType = ground, resourceValues = new[] { 5f, 10f, 15f },
+                minRadiusBetweenGroups = minRadius, maxRadiusBetweenGroups = maxRadius,
+                minSingleGroupCount = minCount, maxSingleGroupCount = maxCount,
+            };
+    }
+}

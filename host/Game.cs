@@ -1,0 +1,212 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Opencoding.CommandHandlerSystem;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// Unity's part, driven by typed lines: registers the scenes, loads the first one, applies each line as input,
+    /// runs frames and describes what the screen shows. Program reads the lines from standard input; tests call it too.
+    /// </summary>
+    public static class Game
+    {
+        public const float FrameTime = 1f / 30f;
+        const int FramesPerLine = 10;
+        static int logShown;
+
+        public const string Help =
+@"Input lines:
+  key <KeyCode>               press and release a key (e.g. key Space, key Escape, key A)
+  hold <KeyCode>              press a key and keep it down; release <KeyCode> lets it go
+  mouse <x> <y>               move the mouse to a screen point (pixels, 0,0 bottom left)
+  click <x> <y> [left|right|middle]   click the mouse at a screen point (the game's map)
+  ui <name or path>           click the active UI object of that name or path ending
+  type <name> <text>          set the text of the input field of that name or path ending
+  console <line>              run a debug console command (console help lists them)
+  wait <seconds>              let the game run that long (frames of 1/30 s)
+  frames <n>                  run n frames
+  screen                      show the screen again
+  log                         show the whole log
+  help                        this text
+  quit                        leave
+After each input line the game runs 10 frames; the screen is printed with the log lines since the last print.";
+
+        /// <summary>Application.Quit was called.</summary>
+        public static bool Quit => StandIn.QuitRequested;
+
+        /// <summary>
+        /// A fresh start: the engine is reset, the persistent data folder set (dataDir, else `--data` given to Program,
+        /// else HELL_DATA_DIR, else ./PersistentData), the scenes registered and the first scene loaded.
+        /// </summary>
+        public static void Start(string dataDir = null)
+        {
+            StandIn.Reset();
+            dataDir ??= Environment.GetEnvironmentVariable("HELL_DATA_DIR");
+            dataDir = Path.GetFullPath(string.IsNullOrEmpty(dataDir) ? "PersistentData" : dataDir);
+            Directory.CreateDirectory(dataDir);
+            StandIn.SetPersistentDataPath(dataDir);
+            StandIn.SetVersion("1.0");
+            Assets.AddResources();
+            StandIn.RegisterScene("Intro", 0, IntroScene.Build);
+            StandIn.RegisterScene("MainMenu", 1, MainMenuScene.Build);
+            StandIn.RegisterScene("LoadMenu", 2, LoadMenuScene.Build);
+            StandIn.RegisterScene("HellArchitect_Dev", 3, GameScene.Build);
+            StandIn.RegisterScene("PrologueIntro", 4, PrologueIntroScene.Build);
+            StandIn.RegisterScene("PrizeVideo", 5, PrizeVideoScene.Build);
+            logShown = 0;
+            SceneManager.LoadScene(0);
+            Frames(FramesPerLine);
+        }
+
+        public static void Frames(int count)
+        {
+            for (int i = 0; i < count && !Quit; i++)
+                StandIn.RunFrame(FrameTime);
+        }
+
+        /// <summary>Applies one input line (see Help), runs frames and returns what the screen shows.</summary>
+        public static string Send(string line)
+        {
+            string[] words = (line ?? "").Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            string command = words.Length > 0 ? words[0].ToLowerInvariant() : "";
+            string rest = words.Length > 1 ? words[1].Trim() : "";
+            string note = null;
+            int frames = FramesPerLine;
+            switch (command)
+            {
+                case "":
+                case "screen":
+                    frames = 0;
+                    break;
+                case "help":
+                    return Help;
+                case "log":
+                    logShown = StandIn.Log.Count;
+                    return string.Join("\n", StandIn.Log.Select(Describe));
+                case "quit":
+                    Application.Quit();
+                    frames = 1;
+                    break;
+                case "key":
+                case "hold":
+                case "release":
+                    if (!Enum.TryParse(rest, true, out KeyCode key))
+                        return $"No key '{rest}'. Key names are Unity's KeyCode names: A, Space, Escape, Return, Alpha1, LeftArrow ...";
+                    StandInInput.SetKey(key, command != "release");
+                    if (command == "key")
+                        StandInInput.SetKey(key, false);
+                    break;
+                case "mouse":
+                case "click":
+                    string[] args = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    if (args.Length < 2 || !float.TryParse(args[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+                        || !float.TryParse(args[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
+                        return $"Usage: {command} <x> <y>" + (command == "click" ? " [left|right|middle]" : "");
+                    StandInInput.SetMousePosition(new Vector2(x, y));
+                    if (command == "click")
+                    {
+                        int button = args.Length > 2 ? Array.IndexOf(new[] { "left", "right", "middle" }, args[2].ToLowerInvariant()) : 0;
+                        if (button < 0)
+                            return "The button is left, right or middle.";
+                        StandIn.RunFrame(FrameTime);
+                        StandInInput.SetMouseButton(button, true);
+                        StandIn.RunFrame(FrameTime);
+                        StandInInput.SetMouseButton(button, false);
+                    }
+                    break;
+                case "ui":
+                    var target = FindActive(rest);
+                    if (target == null)
+                        note = $"No active UI object '{rest}'.";
+                    else
+                        StandInInput.Click(target);
+                    break;
+                case "type":
+                    string[] parts = rest.Split(' ', 2);
+                    var field = FindActive(parts[0]);
+                    string text = parts.Length > 1 ? parts[1] : "";
+                    if (field != null && field.GetComponent<TMP_InputField>() is TMP_InputField tmpField && tmpField)
+                        tmpField.text = text;
+                    else
+                        note = $"No active input field '{parts[0]}'.";
+                    break;
+                case "console":
+                    CommandHandlers.Execute(rest);
+                    break;
+                case "wait":
+                    if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
+                        return "Usage: wait <seconds>";
+                    frames = Mathf.RoundToInt(seconds / FrameTime);
+                    break;
+                case "frames":
+                    if (!int.TryParse(rest, out frames))
+                        return "Usage: frames <n>";
+                    break;
+                default:
+                    return $"Unknown input '{command}'. Type help.";
+            }
+            Frames(frames);
+            return (note != null ? note + "\n" : "") + Screen();
+        }
+
+        /// <summary>
+        /// The active scene, every active text (path: text, indented by depth), every usable button and toggle, and the
+        /// log lines since the last print.
+        /// </summary>
+        public static string Screen()
+        {
+            var sb = new StringBuilder();
+            sb.AppendLine(Quit ? "== quit ==" : $"== scene {SceneManager.GetActiveScene().name} ==");
+            foreach (var root in StandIn.AllGameObjects.Where(g => !Quit && g.transform.parent == null && g.activeSelf))
+                Describe(root.transform, 0, sb);
+            for (; logShown < StandIn.Log.Count; logShown++)
+                sb.AppendLine(Describe(StandIn.Log[logShown]));
+            return sb.ToString().TrimEnd();
+        }
+
+        static void Describe(Transform t, int depth, StringBuilder sb)
+        {
+            string indent = new string(' ', depth * 2);
+            foreach (var c in t.GetComponents<Component>())
+            {
+                string text = c is TMP_Text tmp && tmp.enabled ? tmp.text : c is Text ui && ui.enabled ? ui.text : null;
+                if (!string.IsNullOrWhiteSpace(text))
+                    sb.AppendLine($"{indent}{PathOf(t)}: {text.Replace("\n", " / ")}");
+                else if (c is Toggle toggle && toggle.enabled && toggle.interactable)
+                    sb.AppendLine($"{indent}[toggle {(toggle.isOn ? "on" : "off")}] {PathOf(t)}");
+                else if (c is Button button && button.enabled && button.interactable)
+                    sb.AppendLine($"{indent}[button] {PathOf(t)}");
+            }
+            for (int i = 0; i < t.childCount; i++)
+                if (t.GetChild(i).gameObject.activeSelf)
+                    Describe(t.GetChild(i), depth + 1, sb);
+        }
+
+        static string Describe(StandIn.LogEntry entry) => entry.Type switch
+        {
+            UnityEngine.LogType.Log => "log: " + entry.Message,
+            UnityEngine.LogType.Warning => "WARNING: " + entry.Message,
+            _ => $"{entry.Type.ToString().ToUpperInvariant()}: {entry.Message}",
+        };
+
+        static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+
+        /// <summary>The first active object whose name is the given one or whose path ends with it.</summary>
+        static GameObject FindActive(string nameOrPath)
+        {
+            if (string.IsNullOrEmpty(nameOrPath))
+                return null;
+            var active = StandIn.AllGameObjects.Where(g => g.activeInHierarchy).ToList();
+            return active.FirstOrDefault(g => g.name == nameOrPath)
+                ?? active.FirstOrDefault(g => (PathOf(g.transform)).EndsWith("/" + nameOrPath.Trim('/')) || PathOf(g.transform) == nameOrPath)
+                ?? active.FirstOrDefault(g => g.name.Equals(nameOrPath, StringComparison.OrdinalIgnoreCase));
+        }
+    }
+}
