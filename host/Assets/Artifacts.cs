@@ -50,8 +50,8 @@ namespace Host
         /// <summary>Where a scenario buries its artifacts: left and right of the start cave, in the rock.</summary>
         static List<MapArtifactsPosition> ArtifactsOnMap() => new List<MapArtifactsPosition>
         {
-            new MapArtifactsPosition { prefab = scarabOnMap, position = new Vector2(StartPos.x - 10, StartPos.y + 1) },
-            new MapArtifactsPosition { prefab = pickaxeOnMap, position = new Vector2(StartPos.x + 10, StartPos.y + 1) },
+            new MapArtifactsPosition { prefab = scarabOnMap, position = new Vector2(StartPos.x - 15, StartPos.y + 2) },
+            new MapArtifactsPosition { prefab = pickaxeOnMap, position = new Vector2(StartPos.x + 15, StartPos.y + 2) },
         };
     }
 }

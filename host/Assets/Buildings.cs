@@ -21,11 +21,13 @@ namespace Host
         public static BuildingTypes BuildingTypes;
         public static TaskByTypeImage TaskTypes;
         public static SpriteConstruction Ladder, Platform, MushroomFarm, Canteen, WaterPump, Bar, Bed, Toilet, Rack, Whiteboard, Statue,
-            Market, SummoningCircle, Kitchen, Gate;
+            Market, SummoningCircle, Kitchen, Altar, Gate, Imp;
         public static EffectOnCharType[] NeedEffects;
         public static DevilsPerScenarioSO DevilsPerScenario;
         public static ConstructionPanelUniversalData PanelData;
         public static DevilTypeAndIconContainerSO DevilTypes;
+        /// <summary>The building slot's layout for every role (no extra sections).</summary>
+        public static BuildingSlotSpecificPreset SlotPreset;
 
         static void MakeBuildings(HellSettings s)
         {
@@ -84,6 +86,14 @@ namespace Host
             Statue = Building(40, "Statue", Role.DECORATION, BuildingType.Type.DECORATION, 1, 2, Cost((ResourceType.DIRT, 5)), Task.BUILD);
             Market = Building(50, "Market", Role.MARKET, BuildingType.Type.SPECIAL, 3, 2, Cost((ResourceType.DIRT, 20)), Task.BUILD);
             SummoningCircle = Building(60, "Summoning circle", Role.SUMMON_DEVIL, BuildingType.Type.DEVIL, 2, 2, Cost((ResourceType.DIRT, 20), (ResourceType.COAL, 5)), Task.BUILD);
+            // The market grows with its level: each level up replaces it by the next one (free of cost).
+            var market3 = Building(52, "Market", Role.MARKET, BuildingType.Type.SPECIAL, 3, 2, Cost(), Task.BUILD);
+            var market2 = Building(51, "Market", Role.MARKET, BuildingType.Type.SPECIAL, 3, 2, Cost(), Task.BUILD);
+            market3.name = "Market3";
+            market2.name = "Market2";
+            market2.desc.upgradeBuildingOption = market3;
+            Market.desc.upgradeBuildingOption = market2;
+            Altar = Building(80, "Altar", Role.ARTIFACTS, BuildingType.Type.SPECIAL, 2, 2, Cost((ResourceType.DIRT, 10)), Task.BUILD);
             Gate = Building(1000, "Gate", Role.DEFAULT, BuildingType.Type.SPECIAL, 2, 3, Cost(), Task.BUILD);
             Gate.lockDeconstruction = true;
 
@@ -92,8 +102,24 @@ namespace Host
                 = PanelData._ArrowRedUp = PanelData._ArrowRedDown = SceneKit.BlankSprite;
             PanelData._TimerAnimationSprites = new List<Sprite>(SceneKit.Sprites(4));
             DevilTypes = SceneKit.Asset<DevilTypeAndIconContainerSO>("DevilTypes");
+            foreach (var aura in new[] { "imp", "default" })
+                DevilTypes.DevilTypeAndIcons.Add(SceneKit.Set(new DevilTypeAndIcon(), ("devilsTypeOfAura", aura),
+                    ("devilsIcon", SceneKit.BlankSprite), ("typeText", Loc("Devils", "Type_" + aura, aura == "imp" ? "Tormentor" : "Devil"))));
+            SlotPreset = SceneKit.Asset<BuildingSlotSpecificPreset>("DefaultSlotPreset");
+            SlotPreset.role.Add(Role.DEFAULT);
+            // A devil, bought with essence at the summoning circle and placed like a building; it stays for its time and
+            // makes the buildings around it give more suffering.
+            Imp = Building(90, "Imp", Role.DEVIL, BuildingType.Type.DEVIL, 1, 2, Cost((ResourceType.ESSENCE, 300)), Task.BUILD);
+            Imp.isDevil = true;
+            Imp.devilTime = Imp.devilTimeMin = Imp.devilTimeMax = 120f;
+            Imp.devilEffect = SceneKit.Asset<SufferingDevilEffect>("ImpEffect");
+            SceneKit.Set(Imp.devilEffect, ("Range", 5));
+            Imp.DevilGenericName = Loc("Devils", "Imp", "Imp");
+            Imp.DevilDescText = Loc("Devils", "ImpDesc", "Its victims suffer more.");
+            Imp.DevilAvatar = SceneKit.BlankSprite;
+            Imp.desc.needSimToBuild = false;
             DevilsPerScenario = SceneKit.Asset<DevilsPerScenarioSO>("DevilsPerScenario");
-            SceneKit.Set(DevilsPerScenario, ("defaultDevilsForScenario", new BaseConstruction[0]), ("devilsPerScenario", new DevilsPanelPerScenario[0]));
+            SceneKit.Set(DevilsPerScenario, ("defaultDevilsForScenario", new BaseConstruction[] { Imp }), ("devilsPerScenario", new DevilsPanelPerScenario[0]));
 
             Buildings = SceneKit.Asset<ConstructionsHolder>("Buildings");
             Buildings.gate = Gate;
@@ -101,7 +127,7 @@ namespace Host
             {
                 Group(Basic, "Basic", Ladder, Platform, Toilet, Market, SummoningCircle), Group(Tortures, "Tortures", Rack),
                 Group(Food, "Food", MushroomFarm, Canteen), Group(Refinement, "Refinement", Kitchen), Group(Drink, "Drink", WaterPump, Bar),
-                Group(Rest, "Rest", Bed), Group(Research, "Research", Whiteboard), Group(Decorations, "Decorations", Statue),
+                Group(Rest, "Rest", Bed), Group(Research, "Research", Whiteboard), Group(Decorations, "Decorations", Statue, Altar),
             };
             BuildingCategories = SceneKit.Asset<ConstructionHolderCategories>("BuildingCategories");
             foreach (var g in Buildings.buildings)

@@ -18,6 +18,8 @@ namespace Host
         public static InfoCloudsSetting Clouds;
         public static CharacterVisualData Visuals;
         public static CharacterNeedsColors NeedColors;
+        /// <summary>The hats and masks the sinners can be given (and the map textures), as sprite lists.</summary>
+        public static TexturesContainerSO Hats, Masks, MapTextures;
         /// <summary>The AI's states: idle is the brain state the others return to.</summary>
         public static State Idle, Fall, Walk, WalkToCenter, Dig, Construct, Deconstruct, Use;
 
@@ -88,6 +90,11 @@ namespace Host
             Clouds.evacuationCloud = Clouds.hungerCloud = Clouds.thirstCloud = Clouds.tirednessCloud = Clouds.nowayCloud = Clouds.limboCloud = SceneKit.BlankSprite;
             Clouds.evacuationHigherToShow = Clouds.hungerHigherToShow = Clouds.thirstHigherToShow = Clouds.tirednessHigherToShow = 700f;
             Visuals = SceneKit.Asset<CharacterVisualData>("CharacterVisuals");
+            Hats = SceneKit.Asset<TexturesContainerSO>("Hats");
+            Masks = SceneKit.Asset<TexturesContainerSO>("Masks");
+            MapTextures = SceneKit.Asset<TexturesContainerSO>("MapTextures");
+            foreach (var container in new[] { Hats, Masks, MapTextures })
+                SceneKit.Set(container, ("_allMapSprites", new List<Sprite>(SceneKit.Sprites(2))));
 
             Sinners = SceneKit.Asset<CharacterParametersData>("Sinners");
             Sinners.characters = new List<CharacterParameters>
@@ -168,7 +175,15 @@ namespace Host
             p.sin = sin;
             p.skinColor = p.skinColorFreeze = p.eyeColor = Color.white;
             p.workPointsPerTick_Digging = p.workPointsPerTick_Constructing = p.workPointsPerTick_Deconstructing = 10;
+            // Each sinner starts with one need well on its way, so the needs show early.
             p.startHunger = p.startThirst = p.startTiredness = p.startEvacuation = 100f;
+            switch (name.Length % 4)
+            {
+                case 0: p.startHunger = 720f; break;
+                case 1: p.startThirst = 720f; break;
+                case 2: p.startTiredness = 720f; break;
+                default: p.startEvacuation = 720f; break;
+            }
             p.traits = new[] { Traits[name.Length % Traits.Length] };
             p.traitsValue = new[] { 50 };
             p.traitsValue_Mul = new[] { 1f };

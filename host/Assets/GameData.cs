@@ -31,11 +31,18 @@ namespace Host
             MakeBuildings(s);
             MakeArtifacts();
             MakeMarket();
+            MakeNotifications();
+            MakeResearch();
+            MakeRandomEvents();
             GlowGroup = SceneKit.Asset<MapRandomSpriteGroup>("GlowGroup");
             GlowGroup.usedMap = Map;
         }
 
         public static MapRandomSpriteGroup GlowGroup;
+
+        /// <summary>A building on the start cave's floor, x cells right of the start.</summary>
+        static ConstructionPosition At(SpriteConstruction building, int x) =>
+            new ConstructionPosition { costruction = building, position = new UnityEngine.Vector2(StartPos.x + x, StartPos.y) };
 
         /// <summary>What a scenario takes from the game data.</summary>
         static void ScenarioData(ScenarioConfig c)
@@ -45,13 +52,22 @@ namespace Host
             c.scenarioPlaylist = Playlist;
             c.mapArtifacts = ArtifactsOnMap();
             c.marketConfig = MarketConfig;
+            c.researchTechTree = ResearchTree;
             c.startingCharacters = new[] { Sinners.characters[0], Sinners.characters[1], Sinners.characters[2] };
+            // The start cave holds a building for each need and a farm; the sinners stand between them.
+            c.startingConstructions = new List<ConstructionPosition>
+            {
+                At(Canteen, -12), At(Bar, -11), At(Bed, -10), At(Toilet, -9), At(Market, -8), At(Altar, -5), At(MushroomFarm, 3),
+                At(Whiteboard, 6), At(SummoningCircle, 9),
+            };
             c.startingRandomCharacters = new CharacterParameters[0];
             c.startingResources = new List<ResourceValue>
             {
                 new ResourceValue { type = ResourceType.DIRT, value = 100 }, new ResourceValue { type = ResourceType.COAL, value = 20 },
                 new ResourceValue { type = ResourceType.METAL, value = 10 }, new ResourceValue { type = ResourceType.MUSHROOMS, value = 20 },
-                new ResourceValue { type = ResourceType.WATER, value = 20 },
+                new ResourceValue { type = ResourceType.WATER, value = 20 }, new ResourceValue { type = ResourceType.GREEN_CRYSTAL, value = 10 },
+                new ResourceValue { type = ResourceType.SUFFERING, value = 50 }, new ResourceValue { type = ResourceType.BLUE_CRYSTALS, value = 100 },
+                new ResourceValue { type = ResourceType.ESSENCE, value = 400 },
             };
         }
 

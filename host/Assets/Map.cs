@@ -6,10 +6,10 @@ namespace Host
     public static partial class Assets
     {
         /// <summary>Cells per side; the grid is square (cells are indexed x * columns + y).</summary>
-        public const int MapSize = 50;
+        public const int MapSize = 100;
 
-        /// <summary>The start cave: empty from (StartPos.x ± 6, StartPos.y .. +4), soil below it.</summary>
-        public static readonly Vector2Int StartPos = new Vector2Int(25, 30);
+        /// <summary>The start cave: empty from x = StartPos.x - 12 to + 11 and y = StartPos.y to + 4, soil below it.</summary>
+        public static readonly Vector2Int StartPos = new Vector2Int(50, 50);
 
         public static GroundType Empty, Soil, Coal, Metal, GreenCrystal, BlueCrystal;
         public static ResourceMapCellData SoilCells, CoalCells, MetalCells, GreenCrystalCells, BlueCrystalCells;
@@ -72,6 +72,7 @@ namespace Host
             generator.minMapSize = SceneKit.Asset<Vector2Value>("MinMapSize");
             generator.fillPercent = 100;
             generator.startPos = StartPos;
+            generator.startPosWidthHalf = 12;
             generator.empty = Empty;
             generator.baseSoil = Soil;
             generator.additionalGrounds = new[]
@@ -79,10 +80,11 @@ namespace Host
                 Group(Coal, 4, 8, 2, 4), Group(Metal, 5, 10, 2, 4),
             };
             grid.generator = generator;
-            // The editor saved the generated grid into the asset; the game never generates it.
+            // The editor saved the generated grid into the asset (generated, then its resources laid again, which leaves
+            // the cells without a resource holding none); the game never generates it.
             Random.InitState(7);
             generator.generate();
-            grid.empty = Empty;
+            generator.updateResources();
 
             MarkSprites = new ZalvaTor.HellArchitect.Map.Marks.MarksSpriteContainer();
             var marks = new System.Collections.Generic.List<ZalvaTor.HellArchitect.Map.Marks.MarksSpriteContainer.SpriteMark>();
@@ -102,7 +104,7 @@ namespace Host
         static BaseMapGenerator.GroundTypeForAddInfo Group(GroundType ground, int minRadius, int maxRadius, int minCount, int maxCount) =>
             new BaseMapGenerator.GroundTypeForAddInfo
             {
-                resourceType = ground, resourceValues = new[] { 5f, 10f, 15f },
+                resourceType = ground, resourceValues = new[] { 3f, 6f, 10f },
                 minRadiusBetweenGroups = minRadius, maxRadiusBetweenGroups = maxRadius,
                 minSingleGroupCount = minCount, maxSingleGroupCount = maxCount,
             };

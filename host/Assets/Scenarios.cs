@@ -13,6 +13,8 @@ namespace Host
         static SandboxRandomMapsHolderSO sandboxMaps;
         static SceneLoaderSO sceneLoader;
         static MenuUniversalData menuData;
+        /// <summary>The version the saves are written with (and checked against when read).</summary>
+        public static SavedGameVersionSO SaveVersion;
         static ScenarioConfig[] tutorials;
         static bool making;
 
@@ -69,6 +71,7 @@ namespace Host
         static void MakeScenarios(HellSettings s)
         {
             var main = Scenario("Scenario_1", "The First Circle");
+            main.elements = Goals(main.name);
             var tutorial = Scenario("Tutorial", "Tutorial", tutorial: true);
             var intermediate = Scenario("Tutorial_Intermediate", "Intermediate tutorial", tutorial: true);
             var advanced = Scenario("Tutorial_Advanced", "Advanced tutorial", tutorial: true);
@@ -89,6 +92,8 @@ namespace Host
             sceneLoader = SceneKit.Asset<SceneLoaderSO>("SceneLoader");
             SceneKit.Set(sceneLoader, ("hellSettings", s), ("_sandbox", sandbox), ("_testScenarioToLoad", main));
             menuData = SceneKit.Asset<MenuUniversalData>("MenuUniversalData");
+            SaveVersion = SceneKit.Asset<SavedGameVersionSO>("SavedGameVersionSO");
+            SceneKit.Set(SaveVersion, ("currentVersionOfTheGame", "1.0"));
             s.scenarioName = main.name;
         }
     }

@@ -62,7 +62,9 @@ namespace Host
         /// <summary>What Resources.Load finds by path.</summary>
         public static void AddResources()
         {
+            Make();
             StandIn.AddResource("LanguageConfig", Language);
+            StandIn.AddResource("SavedGameVersionSO", SaveVersion);
         }
 
         /// <summary>A text row (added to Texts if new) and a localized text that looks it up, written into the label if given.</summary>
@@ -71,14 +73,16 @@ namespace Host
             var cat = Texts.datas.Find(c => c.name == category);
             if (cat == null)
                 Texts.datas.Add(cat = new DataLocalizationByCategory { name = category });
-            if (!cat.texts.Exists(t => t.name == name))
+            var row = cat.texts.Find(t => t.name == name);
+            if (row == null)
             {
                 var languages = new string[System.Enum.GetValues(typeof(GameSettings.languages)).Length];
                 for (int i = 0; i < languages.Length; i++)
                     languages[i] = text;
-                cat.texts.Add(new DataLocalizationText { id = cat.texts.Count, name = name, languages = languages });
+                cat.texts.Add(row = new DataLocalizationText { id = cat.texts.Count, name = name, languages = languages });
             }
-            var loc = new ObjectLocalizedText();
+            // The found row is kept in the text, as the asset files saved it.
+            var loc = new ObjectLocalizedText { textLocalized = row };
             loc.textSearch = new GameTextSingle();
             loc.textSearch.Set(name, category);
             loc.usedDocLoc = Texts;
@@ -131,6 +135,8 @@ namespace Host
             s.enoughResourceColorText = Color.white;
             s.notEnoughResourceColorText = Color.red;
             s.gameMapWidth = s.gameMapHeight = MapSize;
+            // Saves are listed in savesData.json (one "s<slot>_<name>.save" file each), not in PlayerPrefs.
+            s.loadSavesFromPrefs = false;
             return s;
         }
     }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using static Host.SceneKit;
 
 namespace Host
@@ -18,6 +19,7 @@ namespace Host
             Add<ObjectsPoolManager>("ObjectsPoolManager");
             MakeBuildingPrefabs();
             constrMgr = Ctrl<ConstructionsManager>("ConstructionsManager", OrderManagers);
+            constrMgr.constructionsBlueprints = Assets.Buildings;
             constrMgr.constructionCategories = Assets.BuildingCategories;
             constrMgr.constructionTypes = Assets.BuildingTypes;
             constrMgr.constructionPrefab = constructionPrefab.GetComponent<ConstructionObject>();
@@ -34,7 +36,8 @@ namespace Host
 
         /// <summary>
         /// The building panel: the category bar (one button per category, "Category1" basic .. "Category10" decorations)
-        /// and the choice panel with four slots "BuildSlot0".."BuildSlot3", each with a "Build" button.
+        /// and the choice panel with four slots "BuildSlot0".."BuildSlot3", each with a "Build" button. The panel wakes when it
+        /// first shows (after the scenario started); its slots sit beside it and wake with the scene.
         /// </summary>
         static void BuildBuildingPanel()
         {
@@ -54,6 +57,7 @@ namespace Host
             constrController.ui = bar;
 
             var choice = Ui<BuildingChoiceUI>("BuildingPanel", hud, active: false);
+            var slots = Ui("BuildingSlots", hud);
             choice.interactionController = mapInteraction;
             choice.mapActionType = constructType;
             choice.constrsManager = constrMgr;
@@ -62,11 +66,19 @@ namespace Host
             {
                 var slot = choice.buildingsVisual[i];
                 slot.name = "BuildSlot" + i;
+                slot.transform.SetParent(slots, false);
                 slot.choiceUI = choice;
                 slot.action = mapActionsConstruct;
-                slot.buttonBuild.buttonBuild.name = "Build";
+                // The build button is the ButtonBuild's own object: "BuildSlot<i>/Build".
+                var build = slot.buttonBuild;
+                build.buttonBuild.gameObject.SetActive(false);
+                build.name = "Build";
+                build.buttonBuild = build.gameObject.AddComponent<Button>();
+                build.buttonBuild.targetGraphic = build.buttonBuild.image = build.gameObject.AddComponent<Image>();
             }
+            Set(choice, ("researchNotificationController", Panel<BuildingPanelResearchNotificationController>("ResearchNotifications", slots)));
             Fill(choice, 3);
+            choice._UI_AnimationPlayer = null;    // set when a building's animation is played
             constrController.uiBuildings = choice;
             gdc.buldingsPanelOpenerController.buildingChoiceUI = choice;
         }
@@ -91,6 +103,7 @@ namespace Host
             warning.noResources = warning.noSinners = warning.notReachable = BlankSprite;
 
             progressBarPrefab = StandIn.NewPrefab("ProgressBar");
+            progressBarPrefab.AddComponent<SpriteRenderer>();
             var bar = Go("Bar", progressBarPrefab.transform);
             var barRenderer = bar.AddComponent<SpriteRenderer>();
             var progress = progressBarPrefab.AddComponent<SimpleProgressBar>();

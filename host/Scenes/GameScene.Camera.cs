@@ -16,7 +16,8 @@ namespace Host
     /// </summary>
     public static partial class GameScene
     {
-        /// <summary>The view: 100 screen pixels per cell; the screen's centre (960, 540) shows map point (25, 30).</summary>
+        /// <summary>The view: 100 screen pixels per cell; the screen's centre (960, 540) shows map point (50, 50), so cell (x, y) is at
+        /// screen (960 + 100 * (x - 50) + 50, 540 + 100 * (y - 50) + 50).</summary>
         public const float PixelsPerCell = 100f;
 
         static SimpleCamera2D camera2D;
@@ -31,6 +32,7 @@ namespace Host
             camera.transform.position = new Vector3(Assets.StartPos.x, Assets.StartPos.y, -10f);
             camera2D = camera.gameObject.AddComponent<SimpleCamera2D>();
             camera2D.usedCamera = camera;
+            camera.gameObject.AddComponent<ScreenshotTaker>();    // the pause menu's save thumbnail
             var cameras = Add<CamerasManager>("CamerasManager");
             cameras.baseCamera = camera2D;
             cameras.cameraShake = Ctrl<SimpleCameraShake>("CameraShake", OrderControllers, cameras.transform);
@@ -82,6 +84,7 @@ namespace Host
             construct.resourcesControl = gdc.resourcesControl;
             construct.constrControler = constrController;
             Fill(construct, 2);
+            Set(gdc.DevilsManager, ("_BuildAction", construct));
             var deconstruct = MapAction<MapAction_Deconstruct>("Deconstruct", deconstructType, actions);
             var cancel = MapAction<MapAction_Cancel>("Cancel", cancelType, actions);
             mapInteraction.mapActions.AddRange(new MapActionBase[] { select, dig, construct, deconstruct, cancel });

@@ -24,7 +24,7 @@ namespace Host
             charsMgr.constructionState = Assets.Construct;
             charsMgr.deconstructionState = Assets.Deconstruct;
             charsMgr.useState = Assets.Use;
-            Set(charsMgr, ("limboBuyoutCost", Assets.Cost((ResourceType.SUFFERING, 50))));
+            Set(charsMgr, ("limboBuyoutCost", Assets.Cost((ResourceType.SUFFERING, 50))), ("_hatsContainer", Assets.Hats), ("_masksContainer", Assets.Masks));
             gdc.charsMgr = charsMgr;
 
             instancer = Ctrl<CharacterInstancer>("CharacterInstancer", OrderScenario + 1);
@@ -35,6 +35,8 @@ namespace Host
             instancer.charactersParent = Go("Characters").transform;
             instancer.timerText = Add<TMPro.TextMeshPro>("NextSinnerTimer", instancer.transform);
             instancer.timerInfo = Add<TMPro.TextMeshPro>("NextSinnerInfo", instancer.transform);
+            // Texts in the world, not on a canvas: no target of UI clicks.
+            instancer.timerText.raycastTarget = instancer.timerInfo.raycastTarget = false;
             instancer.NextSinerTime = Assets.Loc("Characters", "NextSinnerTime", "{0}:{1:D2}");
             instancer.NextSinerTranslation = Assets.Loc("Characters", "NextSinner", "Next sinner in");
             instancer.nextSinnerBoard = Add<SpriteRenderer>("NextSinnerBoard", instancer.transform);
@@ -129,6 +131,7 @@ namespace Host
             character.visualController = visual;
             character.censorControl = censor;
             character.skinController = skin;
+            character.cookiesEffectTimers = new float[5];
             state.character = character;
             modifiers.c = state;
             return go;

@@ -10,6 +10,7 @@ namespace Host
     public static partial class GameScene
     {
         static RectTransform hud;
+        static ResourcesInfoUI resourcesPanel;
 
         static void BuildTexts()
         {
@@ -27,6 +28,8 @@ namespace Host
             texts.modifiers = new List<CharacterModifier>(Assets.Modifiers);
             texts.sins = new List<CharacterModifier>(Assets.Sins);
             texts.effectsOnChar = new List<EffectOnCharType>(Assets.NeedEffects);
+            texts.NotificationTitles = Assets.NotificationTexts(true);
+            texts.NotificationDescriptions = Assets.NotificationTexts(false);
             Fill(texts);
             gdc.localizationHandler = texts;
             gdc.constructionPanelUniversalData = Assets.PanelData;
@@ -43,7 +46,9 @@ namespace Host
             Set(hellProgress, ("_Stars", new[] { Image("Star1", level), Image("Star2", level), Image("Star3", level) }),
                 ("_StarSprites", Sprites(3)), ("_StarSpriteFull", BlankSprite));
             hellProgress.currentEventUI = Ui("CurrentEvent", hud, active: false).gameObject;
+            Fill(hellProgress);
 
+            resourcesPanel = Panel<ResourcesInfoUI>("Resources", hud);
             charsMgr.uiControl = Panel<PopulationUIControl>("Population", hud);
             charsMgr.simList = Panel<SimListPanel>("SimList", hud);
             Set(charsMgr.simList, ("manager", charsMgr), ("slotPrefab", UiPrefab<SimListSlot>("SimListSlot").gameObject));
@@ -53,6 +58,11 @@ namespace Host
             gdc.timeController.uiControl = Panel<GameTimeControllerUI>("TimePanel", hud);
 
             Panel<ScenarioOpeningHandler>("ScenarioOpening", hud);
+            // The objectives container GameTypeController shows in tutorials. The task list panel (ScenarioTasksController)
+            // is left out: its pooled task views are copies of a deactivated template, and ScenarioTaskView.SetTask finds
+            // no category row on an inactive copy (GetComponentInChildren), which breaks the scenario's update.
+            var gameType = Ctrl<GameTypeController>("GameTypeController", OrderScenario + 2);
+            gameType.objectivesContainer = Ui("Objectives", hud, active: false).gameObject;
             gdc.scenarioDialoguesController = Panel<ScenarioDialoguesController>("ScenarioDialogues", hud);
             Panel<ScenarioEndPopUpController>("ScenarioEndPopUp", hud);
             gdc.mapTaskPriorityController = Panel<MapTaskPriorityController>("MapTaskPriority", hud);
@@ -60,6 +70,7 @@ namespace Host
             gdc.infoPanelCtrl = Panel<InfoPanelsControler>("InfoPanels", hud);
             Sized(gdc.infoPanelCtrl, "infoPanels", 3);
             gdc.selectionPanelsCtrl = Panel<SelectedInfoPanelsController>("SelectedInfoPanels", hud);
+            BuildCards(gdc.selectionPanelsCtrl.constructionPanel);
             gdc.taskUIControl = Panel<TasksListUIControl>("TasksList", hud);
             Sized(gdc.taskUIControl, "elements", 8);
             gdc.taskUIControl.taskSprites = Sprites(System.Enum.GetValues(typeof(CommandType)).Length);
@@ -75,7 +86,7 @@ namespace Host
             gdc.ExecutionManager = Thing<ExecutionManager>("ExecutionManager");
             gdc.SteamAchievmentHandler = Thing<SteamAchievmentHandler>("SteamAchievmentHandler");
             gdc.TipWindow = Panel<OnHoverTipWindow>("TipWindow", hud);
-            gdc.RandomEventCtrl = Panel<RandomEventController>("RandomEvents", hud);
+            BuildRandomEvents();
             gdc.actionsStatusListen = Thing<GameActionsStatusListener>("GameActionsStatusListener");
             gdc.LightsManager = Thing<LightsManager>("LightsManager");
             gdc.MapTextureChanger = Thing<MapTextureChanger>("MapTextureChanger");
@@ -91,8 +102,110 @@ namespace Host
             gdc.DevilsOverlay = Overlay<ZalvaTor.HellArchitect.Map.Overlays.DevilsOverlayController>("DevilsOverlay");
             gdc.buldingsPanelOpenerController = Ctrl<BuldingsPanelOpenerController>("BuldingsPanelOpener", OrderUi);
             gdc.buldingsPanelOpenerController._keyBindingController = keyBindings;
+            BuildPauseMenu();
+            BuildResearchPanel();
+            BuildOverlays();
             BuildBuildingPanel();
             Fill(gdc.buldingsPanelOpenerController);
+        }
+
+        /// <summary>The research panel: the graph's node panels are copies of a node prefab named after their node
+        /// ("Cooking", "Art", "Pain"); a click on a node's button buys or opens it.</summary>
+        static void BuildResearchPanel()
+        {
+            var panel = Panel<ZalvaTor.HellArchitect.Hell.UI.Research.ResearchTechPanel>("ResearchPanel", hud, depth: 3);
+            panel.ResourcesController = gdc.resourcesControl;
+            var node = UiPrefab<ZalvaTor.HellArchitect.Hell.UI.Research.ResearchNodePanel>("ResearchNode");
+            node.button.onClick.AddListener(node.onNodeClick);
+            panel.GraphPanel.nodePanel = node;
+            Set(gdc.researchController, ("researchTechPanel", panel));
+            Fill(gdc.researchController);
+        }
+
+        /// <summary>
+        /// The random events: the controller (events come in the sandbox scenario), the single and two-option panels
+        /// ("RandomEventSingle" with "OptionA"; "RandomEventOption" with "OptionA" / "OptionB") and the current event's bar.
+        /// </summary>
+        static void BuildRandomEvents()
+        {
+            var events = Ui<RandomEventController>("RandomEvents", hud);
+            Set(events, ("randomEvents", Assets.RandomEvents), ("sandboxScenarioConfig", Assets.Scenarios.GetScenario("ScenarioData_Sandbox")));
+            events.timer = 0f;
+            events.timeBetweenEvents = 120f;
+            var single = Panel<RandomEventUIPanelSingle>("RandomEventSingle", events.transform, active: false);
+            single.Type = RandomEventUIPanel.RandomEventPanelType.SINGLE;
+            Button("OptionA", single.transform, "OK", events.OptionAChoosed);
+            var option = Panel<RandomEventUIPanelMulti>("RandomEventOption", events.transform, active: false);
+            option.Type = RandomEventUIPanel.RandomEventPanelType.OPTION;
+            Button("OptionA", option.transform, "Accept", events.OptionAChoosed);
+            Button("OptionB", option.transform, "Refuse", events.OptionBChoosed);
+            Set(events, ("randomEventPanels", new List<RandomEventUIPanel> { single, option }));
+            events.singleRandomEventAnimator = single.gameObject.AddComponent<Animator>();
+            events.optionRandomEventAnimator = option.gameObject.AddComponent<Animator>();
+            events.currentRandomEventUI = Panel<CurrentRandomEventUI>("CurrentRandomEvent", events.transform, active: false);
+            events.currentRandomEventUI.randomEventController = events;
+            events.currentRandomEventUI.randomEvents = Assets.RandomEvents;
+            events.currentRandomEventUI.hpc = gdc.hellProgressController;
+            events.currentEventUI = events.currentRandomEventUI.gameObject;
+            Fill(events);
+            gdc.RandomEventCtrl = events;
+        }
+
+        /// <summary>
+        /// The overlay bar: toggles "Lights", "Decorations", "Priorities", "Legends", "SimList", "Research", "Devils" whose
+        /// changes switch the overlays, the sinner list and the research panel as the scene wired them.
+        /// </summary>
+        static void BuildOverlays()
+        {
+            var overlays = Ctrl<ZalvaTor.HellArchitect.Map.Overlays.OverlayController>("OverlayController", OrderUi);
+            overlays.PostProcessControl = Ctrl<PostProcessControl>("PostProcess", OrderControllers, overlays.transform);
+            var volume = overlays.PostProcessControl.gameObject.AddComponent<UnityEngine.Rendering.Volume>();
+            volume.profile = Asset<UnityEngine.Rendering.VolumeProfile>("PostProcessProfile");
+            volume.profile.Add<UnityEngine.Rendering.Universal.ColorAdjustments>();
+            overlays.MapTaskPriorityController = gdc.mapTaskPriorityController;
+            Set(overlays, ("OverlayControllers", new ZalvaTor.HellArchitect.Map.Overlays.BaseMapOverlayController[]
+            {
+                gdc.decorsController, gdc.lightsController, gdc.legendsOverlay, gdc.DevilsOverlay,
+            }));
+            var bar = Ui<OverlayUI>("Overlays", hud);
+            bar.lightButton = Toggle("Lights", bar.transform, on => overlays.onLightsClick());
+            bar.decorationButton = Toggle("Decorations", bar.transform, on => overlays.onDecorsClick());
+            bar.prioritiesButton = Toggle("Priorities", bar.transform, on => gdc.mapTaskPriorityController.switchPriorityView());
+            bar.legendsOverlayButton = Toggle("Legends", bar.transform, on => overlays.onLegendsClick());
+            bar.simListButton = Toggle("SimList", bar.transform, on => charsMgr.simList.showHideList());
+            bar.researchButton = Toggle("Research", bar.transform, on => gdc.researchController.TogglePanel());
+            bar.devilsButton = Toggle("Devils", bar.transform, on => overlays.OnDevilsClick());
+            Fill(bar);
+            overlays.OverLayUiController = bar;
+            Set(gdc.researchController, ("OverlayUI", bar), ("researchToggle", bar.researchButton));
+            charsMgr.simList.overlayCtrl = overlays;
+            Set(keyBindings, ("overlayController", overlays));
+        }
+
+        static Toggle Toggle(string name, Transform parent, UnityEngine.Events.UnityAction<bool> onChange)
+        {
+            var toggle = Ui<Toggle>(name, parent);
+            toggle.targetGraphic = toggle.gameObject.AddComponent<Image>();
+            Label("Text", toggle.transform, name);
+            toggle.onValueChanged.AddListener(onChange);
+            return toggle;
+        }
+
+        /// <summary>
+        /// The building cards the selection shows by role: "MarketCard" (regular offers "_RegularOfferSlots<i>" with
+        /// "BuyButton", "UpButton", "DownButton"; special "_SpecialOfferSlots<i>/BuyButton"), "ArtifactsCard" (slots
+        /// "CardSlots<i>/UseButton1", then "UseAcceptButton"), "DevilSummonCard" (slots "CardSlots<i>/buyButton").
+        /// </summary>
+        static void BuildCards(SelectedInfoPanel_Construction selected)
+        {
+            var cards = selected.transform;
+            var market = Panel<MarketCardPanel>("MarketCard", cards, active: false, depth: 3);
+            market.role = BaseConstruction.BuildingRole.MARKET;
+            var artifacts = Panel<ArtifactsCardPanel>("ArtifactsCard", cards, active: false, depth: 3);
+            artifacts.role = BaseConstruction.BuildingRole.ARTIFACTS;
+            var devils = Panel<DevilSummonCardPanel>("DevilSummonCard", cards, active: false, depth: 3);
+            devils.role = BaseConstruction.BuildingRole.SUMMON_DEVIL;
+            selected.allPanels.AddRange(new BaseCardPanel[] { market, artifacts, devils });
         }
 
         static T Overlay<T>(string name) where T : BaseObject
@@ -114,6 +227,7 @@ namespace Host
         {
             var go = StandIn.NewPrefab("Text3D");
             var text = go.AddComponent<TMPro.TextMeshPro>();
+            text.raycastTarget = false;
             var element = go.AddComponent<TextElement>();
             Set(element, ("text", text));
             return element;

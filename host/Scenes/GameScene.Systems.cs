@@ -51,6 +51,7 @@ namespace Host
             var devils = Ctrl<DevilsController>("DevilsController", OrderControllers);
             devils.hellSettings = Assets.Settings;
             devils.devilsPerScenario = Assets.DevilsPerScenario;
+            devils.devilNames.AddRange(new[] { "Azazel", "Belial", "Mammon" });
             gdc.DevilsManager = devils;
 
             gdc.SimLightsManager = Add<SimLightsManager>("SimLightsManager");
@@ -70,6 +71,7 @@ namespace Host
             Set(gdc.BattleRoyaleController, ("_MapLayer", Layer<BattleRoyaleMapLayer>("BattleRoyaleLayer", Assets.SoilCells, mapLayers.transform)),
                 ("darkGroundType", Assets.Empty), ("redGroundType", Assets.Empty));
             gdc.marketController = Ctrl<MarketController>("MarketController", OrderControllers);
+            gdc.researchController = Ctrl<ZalvaTor.HellArchitect.ResearchModule.ResearchTechController>("ResearchTechController", OrderUi + 5);
         }
     }
 }

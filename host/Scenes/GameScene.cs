@@ -47,6 +47,10 @@ namespace Host
             system.managers.Add(Characters);
 
             canvas = Canvas();
+            // The HUD's panels keep no screen layout here (they all sit at their parent's origin), so they are placed off
+            // the screen as a whole: the pointer over the map is never over them, and `ui <name>` clicks them by name.
+            canvas = Ui("Screen", canvas);
+            canvas.localPosition = new Vector3(-10000f, -10000f, 0f);
             BuildTexts();
             BuildCamera();
             BuildMap();
@@ -57,7 +61,15 @@ namespace Host
             BuildHud();
             // The key bindings name the scene's controllers and panels, which all exist now.
             Set(keyBindings, ("timeController", gdc.timeController), ("mapInteractionController", mapInteraction),
-                ("constructionsController", constrController), ("priorityController", gdc.mapTaskPriorityController), ("simListPanel", charsMgr.simList));
+                ("constructionsController", constrController), ("priorityController", gdc.mapTaskPriorityController), ("simListPanel", charsMgr.simList), ("resourceInfoUI", resourcesPanel));
+            saveLoad.resources = gdc.resourcesControl;
+            saveLoad.charsManager = charsMgr;
+            saveLoad.constrManager = constrMgr;
+            saveLoad.constructions = Assets.Buildings;
+            saveLoad.researchController = gdc.researchController;
+            saveLoad.charsInstancer = instancer;
+            saveLoad.grounds = new[] { Assets.Empty, Assets.Soil, Assets.Metal, Assets.Coal, Assets.GreenCrystal, Assets.BlueCrystal };
+            saveLoad.decors = new DecorationType[0];
             keyBindings.pausePanel = pausePanel;
             keyBindings.PriorityOverlay = Ui("PriorityOverlay", hud, active: false).gameObject;
             Fill(keyBindings);

@@ -1,0 +1,77 @@
+using UnityEngine;
+using UnityEngine.UI;
+using static Host.SceneKit;
+
+namespace Host
+{
+    /// <summary>
+    /// The pause menu (Escape while selecting): "Resume", "Save", "Load", "Options", "QuitToMenu". Saving: "SaveSlot<i>"
+    /// then (for an empty slot) "type SaveName <name>" and "SaveApply", or for a used slot "SaveYes" first. Loading:
+    /// "LoadSlot<i>". The settings panel is the game's GameSettingsPanel.
+    /// </summary>
+    public static partial class GameScene
+    {
+        const int SaveSlots = 5;
+
+        static void BuildPauseMenu()
+        {
+            var pause = Ctrl<PauseMenuControl>("PauseMenuControl", OrderUi);
+            pause.timerController = gdc.timeController;
+            pause.pausePanelObject = pausePanel;
+            pause.languageChangedEvent = Assets.Language.languageChangedEvent;
+            pause.cursorUI = Image("PauseCursor", pausePanel.transform);
+            pause.cursorUI.raycastTarget = false;
+            Button("Resume", pausePanel.transform, "Resume", pause.resumeClicked);
+            pause.saveButton = Button("Save", pausePanel.transform, "Save", pause.saveClicked);
+            Button("Load", pausePanel.transform, "Load", pause.loadClicked);
+            Button("Options", pausePanel.transform, "Options", pause.optionsClicked);
+            Button("QuitToMenu", pausePanel.transform, "Quit to menu", pause.quitToMenuClicked);
+            pause.quitToMainMenuControl = Ui("QuitConfirm", pausePanel.transform, active: false).gameObject;
+
+            var save = Ui<SaveMenuControl>("SaveMenu", pausePanel.transform, active: false);
+            save.saveSystem = saveLoad;
+            save.cameraControl = camera2D;
+            save.savedGameVersionSO = Assets.SaveVersion;
+            save.elements = Slots("SaveSlot", save.transform, save.elementClicked);
+            save.inputPanel = Ui<NewTextFromInputPanel>("SaveNamePanel", save.transform, active: false);
+            save.inputPanel.inputNameField = Ui<TMPro.TMP_InputField>("SaveName", save.inputPanel.transform);
+            save.inputPanel.inputNameField.onValueChanged.AddListener(save.inputPanel.nameChanged);
+            save.inputPanel.onApplyEvent.AddListener(save.saveClicked);
+            save.inputPanel.onDenyEvent.AddListener(save.denyClicked);
+            Button("SaveApply", save.inputPanel.transform, "Save", save.inputPanel.applyClicked);
+            Button("SaveDeny", save.inputPanel.transform, "Cancel", save.inputPanel.denyClicked);
+            save.yesNoPanel = Ui<YesOrNoPanel>("OverwritePanel", save.transform, active: false);
+            save.yesNoPanel.onYesEvent.AddListener(save.yesNoClicked_Yes);
+            save.yesNoPanel.onNoEvent.AddListener(save.yesNoClicked_No);
+            Button("SaveYes", save.yesNoPanel.transform, "Yes", save.yesNoPanel.yesClicked);
+            Button("SaveNo", save.yesNoPanel.transform, "No", save.yesNoPanel.noClicked);
+            Fill(save.inputPanel);
+            Fill(save.yesNoPanel);
+            Fill(save);
+            pause.saveMenuControl = save;
+
+            var load = Ui<LoadMenuControl>("LoadMenu", pausePanel.transform, active: false);
+            load.elements = Slots("LoadSlot", load.transform, load.elementClicked);
+            Fill(load);
+            pause.loadMenuControl = load;
+
+            pause.gameSettingsPanel = Panel<GameSettingsPanel>("SettingsMenu", pausePanel.transform, depth: 2);
+            pause.gameSettingsPanel.panel.SetActive(false);
+            Fill(pause);
+        }
+
+        /// <summary>Save or load slots, each a button that picks its index.</summary>
+        static LoadGameElement[] Slots(string name, Transform parent, System.Action<int> clicked)
+        {
+            var slots = new LoadGameElement[SaveSlots];
+            for (int i = 0; i < SaveSlots; i++)
+            {
+                int index = i;
+                var button = Button(name + i, parent, null, () => clicked(index));
+                slots[i] = button.gameObject.AddComponent<LoadGameElement>();
+                Fill(slots[i], 1);
+            }
+            return slots;
+        }
+    }
+}
