@@ -78,7 +78,7 @@ public class ArchitectModeItem : MonoBehaviour
                 {
                     if (compatibleSaves[i].MapName.Equals(data.map.name))
                     {
-                        System.DateTime time = System.DateTime.Parse(compatibleSaves[i].date);
+                        System.DateTime time = System.DateTime.ParseExact(compatibleSaves[i].date, "HH:mm:ss dd/MM/yyyy", null);
                         KeyValuePair<System.DateTime, SaveInfoData> pair = new KeyValuePair<System.DateTime, SaveInfoData>(time, compatibleSaves[i]);
                         datakeys.Add(pair);
                     }

@@ -142,7 +142,7 @@ public class MainMenuController : MonoBehaviour {
             
             for (int i = 0; i < validSaveData.Count; i++) {
                 try {
-                    var date = DateTime.Parse(validSaveData[i].date);
+                    var date = DateTime.ParseExact(validSaveData[i].date, "HH:mm:ss dd/MM/yyyy", null);
                     KeyValuePair<DateTime, SaveInfoData> timeStamp =
                         new KeyValuePair<DateTime, SaveInfoData>(date, validSaveData[i]);
                     timeStampsSaves.Add(timeStamp);

@@ -133,14 +133,14 @@ public class ResourcesController : BaseObject
         if (data.groundType == resourceData.findResource(ResourceType.DIRT).GroundType.typeID)
         {
             // Truncates toward zero, so a dirt value of 3 with a 0.5 multiplier gives 1.
-            var count = (int)(hellSettings.dirtResourcesValue * (resourceModifier));
+            var count = (int)(hellSettings.dirtResourcesValue * (resourceModifier * artifactResourceModifier));
             AddResourceAndPrintLabel(ResourceType.DIRT, count, data.pos);
         }
 
         if (data.value > 0)
         {
             // Only the first resource whose ground type matches the dug type is credited.
-            int value = (int)(data.value * (resourceModifier));
+            int value = (int)(data.value * (resourceModifier * artifactResourceModifier));
             for (int i = 0; i < resourceData.resources.Count; i++)
             {
                 if (data.type == resourceData.resources[i].GroundType.typeID)

@@ -153,7 +153,7 @@ public class SaveLoadSystem : BaseObject {
 
         saveValidator.updateFromJSON();
         if (saveValidator.data.saveDataToLoad != null &&
-           saveValidator.data.saveDataToLoad.path.Length >= 0)
+           saveValidator.data.saveDataToLoad.path.Length > 0)
         {
             path = saveValidator.data.saveDataToLoad.path;
         }

@@ -30,7 +30,8 @@ namespace Host
             a.Name = Loc("Artifacts", name, name);
             a.Desc = Loc("Artifacts", name + "Desc", description);
             a.Icon = SceneKit.BlankSprite;
-            a.Durability = 3;
+            // Seconds of use (two minutes), paid per second of use in blue crystals.
+            a.Durability = 120;
             a.CostPerSecond = 1;
             a.Effect = effect;
             a.Usable = true;

@@ -111,7 +111,9 @@ namespace Host
             // makes the buildings around it give more suffering.
             Imp = Building(90, "Imp", Role.DEVIL, BuildingType.Type.DEVIL, 1, 2, Cost((ResourceType.ESSENCE, 300)), Task.BUILD);
             Imp.isDevil = true;
-            Imp.devilTime = Imp.devilTimeMin = Imp.devilTimeMax = 120f;
+            // It appears over 5 s and stays a minute.
+            Imp.workPointsToBuild = 5;
+            Imp.devilTime = Imp.devilTimeMin = Imp.devilTimeMax = 60f;
             Imp.devilEffect = SceneKit.Asset<SufferingDevilEffect>("ImpEffect");
             SceneKit.Set(Imp.devilEffect, ("Range", 5));
             Imp.DevilGenericName = Loc("Devils", "Imp", "Imp");
@@ -193,7 +195,8 @@ namespace Host
             b.role = role;
             b.constructionTaskType = task;
             b.workPointsToBuild = 60;
-            b.canBeUsedByCharacter = role != Role.DEFAULT && role != Role.DECORATION;
+            // The player may also drop a sinner into any building sinners use.
+            b.canBeUsedByCharacter = b.canByUsedDirectlyByPlayer = role != Role.DEFAULT && role != Role.DECORATION;
             b.maxCharsUsingObject = role == Role.PROVIDE ? 1 : 2;
             b.sizeSquare = Mathf.Max(width, height);
             b.centerPoint = new Vector2(width * 0.5f, height * 0.5f);

@@ -13,8 +13,8 @@ namespace Host
             // Each level lists as many regular offers as the market card has rows (3).
             MarketConfig.Levels = new[]
             {
-                Level(5, 60, Offer(ResourceType.COAL, 5, 2), Offer(ResourceType.METAL, 5, 3), Offer(ResourceType.WATER, 5, 1)),
-                Level(20, 60, Offer(ResourceType.COAL, 10, 2), Offer(ResourceType.METAL, 10, 3), Offer(ResourceType.MUSHROOMS, 10, 1)),
+                Level(5, 60, Offer(ResourceType.COAL, 10, 2), Offer(ResourceType.METAL, 5, 3), Offer(ResourceType.WATER, 5, 1)),
+                Level(20, 30, Offer(ResourceType.COAL, 10, 2), Offer(ResourceType.METAL, 10, 3), Offer(ResourceType.MUSHROOMS, 10, 1)),
                 Level(50, 60, Offer(ResourceType.STEEL, 5, 5), Offer(ResourceType.WATER, 10, 1), Offer(ResourceType.MUSHROOMS, 20, 1)),
             };
             MarketConfig.SpecialOffers = new[]

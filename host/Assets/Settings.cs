@@ -92,6 +92,9 @@ namespace Host
             return loc;
         }
 
+        /// <summary>The language codes the Dialogue System texts are kept under.</summary>
+        static readonly string[] Languages = { "pl", "en", "fr", "it", "de", "es", "ru", "zh", "ko", "ja", "tr", "ptbr" };
+
         /// <summary>A Dialogue System item holding one text per language code; returns the key for a LocalizedItem.</summary>
         public static LocalizedItem Item(string key, string text)
         {
@@ -99,7 +102,7 @@ namespace Host
             {
                 var item = new Item { id = Dialogues.items.Count + 1 };
                 item.fields.Add(new Field("Name", key));
-                foreach (var code in new[] { "pl", "en", "fr", "it", "de", "es", "ru", "zh", "ko", "ja", "tr", "ptbr" })
+                foreach (var code in Languages)
                     item.fields.Add(new Field(code, text));
                 Dialogues.items.Add(item);
             }
@@ -125,8 +128,6 @@ namespace Host
         {
             var s = SceneKit.Asset<HellSettings>("HellSettings");
             s.language = Language;
-            // The game scene reads the scenario, difficulty and tutorial flag the menu left in PlayerPrefs.
-            s.getGameTypeFromThis = false;
             s.normalSpeed = 1f;
             s.forwardSpeed = 2f;
             s.forwardX2Speed = 4f;
@@ -135,7 +136,8 @@ namespace Host
             s.enoughResourceColorText = Color.white;
             s.notEnoughResourceColorText = Color.red;
             s.gameMapWidth = s.gameMapHeight = MapSize;
-            // Saves are listed in savesData.json (one "s<slot>_<name>.save" file each), not in PlayerPrefs.
+            // Saves are listed in savesData.json (one "s<slot>_<name>.save" file each), not in PlayerPrefs: the main menu's
+            // Continue and the architect mode's last save read only that list.
             s.loadSavesFromPrefs = false;
             return s;
         }

@@ -49,6 +49,7 @@ namespace Host
                 var map = Assets.SceneActions.AddActionMap("Map");
                 map.AddAction("LeftClick", InputActionType.Button, "<Mouse>/leftButton");
                 map.AddAction("LeftRelease", InputActionType.PassThrough, "<Mouse>/leftButton");
+                map.AddAction("LeftHold", InputActionType.Button, "<Mouse>/leftButton", "hold");
                 map.AddAction("RightClick", InputActionType.Button, "<Mouse>/rightButton");
                 map.AddAction("RightRelease", InputActionType.PassThrough, "<Mouse>/rightButton");
                 map.AddAction("Position", InputActionType.PassThrough, "<Mouse>/position");
@@ -71,6 +72,7 @@ namespace Host
             var actions = mapInteraction.transform;
             var select = MapAction<MapAction_Select>("Select", selectType, actions);
             select.cachedTexts = Ctrl<CachedTexts>("CachedTexts", OrderControllers, select.transform);
+            MakeCatcher(select.catcher);
             var dig = MapAction<MapAction_Dig>("Dig", digType, actions);
             var construct = Add<MapAction_Construct>("Construct", actions);
             construct.type = constructType;
@@ -99,6 +101,8 @@ namespace Host
             var mapMap = Assets.SceneActions.FindActionMap("Map");
             mapMap.FindAction("LeftClick").started += mapInteraction.OnMouseLeftClick;
             mapMap.FindAction("LeftRelease").performed += c => { if (c.ReadValue<float>() == 0f) mapInteraction.OnMouseLeftClick(c); };
+            // Holding the button picks up the sinner under the pointer (released over a building, it goes to work there).
+            mapMap.FindAction("LeftHold").performed += mapInteraction.OnMouseLeftHold;
             mapMap.FindAction("RightClick").started += mapInteraction.OnMouseRightClick;
             mapMap.FindAction("RightRelease").performed += c => { if (c.ReadValue<float>() == 0f) mapInteraction.OnMouseRightClick(c); };
             mapMap.FindAction("Position").performed += mapInteraction.OnMousePosition;

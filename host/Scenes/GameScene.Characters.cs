@@ -14,6 +14,8 @@ namespace Host
     {
         static CharactersManager charsMgr;
         static CharacterInstancer instancer;
+        /// <summary>The sinners' layer: the hand that picks sinners up (the select action's catcher) looks on it.</summary>
+        public const int SinnerLayer = 8;
 
         static void BuildCharacters()
         {
@@ -47,12 +49,24 @@ namespace Host
         }
 
         /// <summary>
+        /// The hand that picks sinners up: it looks on the sinners' layer and finds its cursor bone by its path in the hand.
+        /// </summary>
+        static void MakeCatcher(CharacterCatcher catcher)
+        {
+            catcher.catchMask = 1 << SinnerLayer;
+            var bone = catcher.transform;
+            foreach (var part in new[] { "TransformCatch", "Human_Catch", "bone_1", "Cursor" })
+                bone = Go(part, bone).transform;
+        }
+
+        /// <summary>
         /// A sinner: Character and its state controller (both driven by the characters' manager), physics body, needs (one
         /// child per need), modifiers, visuals (animator, skin, censor bars, hat, mask), the thought cloud.
         /// </summary>
         static GameObject SinnerTemplate(Transform parent)
         {
             var go = Go("Sinner", parent, active: false);
+            go.layer = SinnerLayer;
             var body = Go("Body", go.transform);
             var bodyRenderer = body.AddComponent<SpriteRenderer>();
             var ghost = Go("Ghost", go.transform);

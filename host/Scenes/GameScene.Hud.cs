@@ -58,13 +58,12 @@ namespace Host
             gdc.timeController.uiControl = Panel<GameTimeControllerUI>("TimePanel", hud);
 
             Panel<ScenarioOpeningHandler>("ScenarioOpening", hud);
-            // The objectives container GameTypeController shows in tutorials. The task list panel (ScenarioTasksController)
-            // is left out: its pooled task views are copies of a deactivated template, and ScenarioTaskView.SetTask finds
-            // no category row on an inactive copy (GetComponentInChildren), which breaks the scenario's update.
+            BuildGoals();
+            // The objectives container GameTypeController shows in tutorials.
             var gameType = Ctrl<GameTypeController>("GameTypeController", OrderScenario + 2);
             gameType.objectivesContainer = Ui("Objectives", hud, active: false).gameObject;
-            gdc.scenarioDialoguesController = Panel<ScenarioDialoguesController>("ScenarioDialogues", hud);
-            Panel<ScenarioEndPopUpController>("ScenarioEndPopUp", hud);
+            gdc.scenarioDialoguesController = BuildDialogues();
+            BuildScenarioEnd();
             gdc.mapTaskPriorityController = Panel<MapTaskPriorityController>("MapTaskPriority", hud);
             gdc.mapTaskPriorityController.simpleCamera2D = camera2D;
             gdc.infoPanelCtrl = Panel<InfoPanelsControler>("InfoPanels", hud);
@@ -115,6 +114,9 @@ namespace Host
         {
             var panel = Panel<ZalvaTor.HellArchitect.Hell.UI.Research.ResearchTechPanel>("ResearchPanel", hud, depth: 3);
             panel.ResourcesController = gdc.resourcesControl;
+            // What the panel shows lies on its visual, which the panel hides and shows.
+            foreach (var part in new Component[] { panel.ResourcesPanel, panel.GraphPanel, panel.PanelHeader, panel.PanelHeaderTranlsation.optionalTextContainer })
+                part.transform.SetParent(panel.ResearchPanelVisual.transform, false);
             var node = UiPrefab<ZalvaTor.HellArchitect.Hell.UI.Research.ResearchNodePanel>("ResearchNode");
             node.button.onClick.AddListener(node.onNodeClick);
             panel.GraphPanel.nodePanel = node;
@@ -193,7 +195,7 @@ namespace Host
 
         /// <summary>
         /// The building cards the selection shows by role: "MarketCard" (regular offers "_RegularOfferSlots<i>" with
-        /// "BuyButton", "UpButton", "DownButton"; special "_SpecialOfferSlots<i>/BuyButton"), "ArtifactsCard" (slots
+        /// "BuyButton", "UpButton", "DownButton"; special "_SpecialOfferSlots<i>/_RegularView/BuyButton"), "ArtifactsCard" (slots
         /// "CardSlots<i>/UseButton1", then "UseAcceptButton"), "DevilSummonCard" (slots "CardSlots<i>/buyButton").
         /// </summary>
         static void BuildCards(SelectedInfoPanel_Construction selected)

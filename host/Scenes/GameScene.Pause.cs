@@ -7,7 +7,7 @@ namespace Host
     /// <summary>
     /// The pause menu (Escape while selecting): "Resume", "Save", "Load", "Options", "QuitToMenu". Saving: "SaveSlot<i>"
     /// then (for an empty slot) "type SaveName <name>" and "SaveApply", or for a used slot "SaveYes" first. Loading:
-    /// "LoadSlot<i>". The settings panel is the game's GameSettingsPanel.
+    /// "LoadSlot<i>". Options opens the settings panel that the main menu has too (MainMenuScene.BuildSettings).
     /// </summary>
     public static partial class GameScene
     {
@@ -45,6 +45,8 @@ namespace Host
             save.yesNoPanel.onNoEvent.AddListener(save.yesNoClicked_No);
             Button("SaveYes", save.yesNoPanel.transform, "Yes", save.yesNoPanel.yesClicked);
             Button("SaveNo", save.yesNoPanel.transform, "No", save.yesNoPanel.noClicked);
+            save.yesNoLoadGame = Ui<YesOrNoLoadGame>("YesOrNoLoadGame", save.transform, active: false);
+            save.yesNoDeleteSavePanel = Ui<YesOrNoDeleteSavePanel>("YesOrNoDeleteSave", save.transform, active: false);
             Fill(save.inputPanel);
             Fill(save.yesNoPanel);
             Fill(save);
@@ -55,8 +57,8 @@ namespace Host
             Fill(load);
             pause.loadMenuControl = load;
 
-            pause.gameSettingsPanel = Panel<GameSettingsPanel>("SettingsMenu", pausePanel.transform, depth: 2);
-            pause.gameSettingsPanel.panel.SetActive(false);
+            pause.gameSettingsPanel = MainMenuScene.BuildSettings(pausePanel.transform, p => p.SaveAndExit(), p => p.ShowOrNotWannaSaveChangedSettingsPanel(),
+                p => p.SaveAndExit(), p => p.Hide());
             Fill(pause);
         }
 

@@ -47,10 +47,9 @@ namespace Host
             system.managers.Add(Characters);
 
             canvas = Canvas();
-            // The HUD's panels keep no screen layout here (they all sit at their parent's origin), so they are placed off
-            // the screen as a whole: the pointer over the map is never over them, and `ui <name>` clicks them by name.
+            // The HUD sits where a screen-space canvas has it: its origin at the screen's centre (pointer pixels).
             canvas = Ui("Screen", canvas);
-            canvas.localPosition = new Vector3(-10000f, -10000f, 0f);
+            canvas.localPosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
             BuildTexts();
             BuildCamera();
             BuildMap();

@@ -52,11 +52,8 @@ namespace Host
             BuildDeletePanel(deletePanel, loadPanel);
             var tutorials = BuildTutorials(canvas);
             var scenariosPanel = BuildScenarios(canvas, difficulty);
-            var saveSettings = SceneKit.Ui<YesOrNoSaveSettings>("YesOrNoSaveSettings", canvas, active: false);
-            var settingsPanel = BuildSettings(canvas, saveSettings);
-            Label("Header", saveSettings.transform, "Save the changed settings?");
-            Button("Yes", saveSettings.transform, "Yes", () => { settingsPanel.SaveAndExit(settingsButton); saveSettings.Hide(); });
-            Button("No", saveSettings.transform, "No", () => { settingsPanel.Hide(settingsButton); saveSettings.Hide(); });
+            var settingsPanel = BuildSettings(canvas, p => p.SaveAndExitWithColor(menu.settings), p => p.ShowOrNotWannaSaveChangedSettingsPanel(menu.settings),
+                p => p.SaveAndExit(settingsButton), p => p.Hide(settingsButton));
 
             var credits = SceneKit.Add<CreditsMenuControl>("Credits", canvas);
             var creditsView = SceneKit.Ui("Panel", credits.transform, active: false);
@@ -100,7 +97,7 @@ namespace Host
             menu.creditsTexts = new List<ObjectLocalizedText>();
             menu.difficultyPopup = difficulty;
             menu.yesNoDeleteSavePanel = menu.yesOrNoDelete = deletePanel;
-            menu.yesOrNoSaveSettings = saveSettings;
+            menu.yesOrNoSaveSettings = settingsPanel.yesOrNoSaveSettings;
             menu.careerPanel = career;
             menu.loadPanel = loadPanel;
             menu.tutorialsPanel = tutorials;
@@ -289,14 +286,26 @@ namespace Host
             return panel;
         }
 
-        static GameSettingsPanel BuildSettings(Transform canvas, YesOrNoSaveSettings saveSettings)
+        /// <summary>
+        /// The settings panel of the main menu and of the pause menu: its controls under "Panel", which the Animator's Open
+        /// and Close clips switch on and off; Save and Back, and Yes and No of the "save the changes?" question, do what
+        /// the menu wires them to.
+        /// </summary>
+        public static GameSettingsPanel BuildSettings(Transform parent, System.Action<GameSettingsPanel> save, System.Action<GameSettingsPanel> back,
+            System.Action<GameSettingsPanel> yes, System.Action<GameSettingsPanel> no)
         {
-            var s = SceneKit.Ui<GameSettingsPanel>("SettingsPanel", canvas);
+            var saveSettings = SceneKit.Ui<YesOrNoSaveSettings>("YesOrNoSaveSettings", parent, active: false);
+            var s = SceneKit.Ui<GameSettingsPanel>("SettingsPanel", parent);
             var view = SceneKit.Ui("Panel", s.transform, active: false);
             s.panel = view.gameObject;
             s.controlsPanel = SceneKit.Ui("ControlsPanel", view, active: false).gameObject;
             s.headerRect = SceneKit.Ui("Header", view);
             s.settingsTexts = new List<ObjectLocalizedText> { Assets.Loc("Settings", "Header", "Settings", Label("Text", s.headerRect, "")) };
+            System.Action<string, Transform, string, UnityEngine.Events.UnityAction> button = (name, at, caption, click) =>
+                s.settingsTexts.Add(Assets.Loc("Settings", at.name + name, caption, SceneKit.Button(name, at, caption, click).GetComponentInChildren<TextMeshProUGUI>(true)));
+            s.settingsTexts.Add(Assets.Loc("Settings", "Question", "Save the changed settings?", Label("Header", saveSettings.transform, "")));
+            button("Yes", saveSettings.transform, "Yes", () => { yes(s); saveSettings.Hide(); });
+            button("No", saveSettings.transform, "No", () => { no(s); saveSettings.Hide(); });
             s.controlTexts = new List<ObjectLocalizedText>();
             s.LanguageDropdown = Dropdown("Language", view, System.Enum.GetNames(typeof(GameSettings.languages)));
             s.ResolutionDropdown = Dropdown("Resolution", view);
@@ -314,10 +323,10 @@ namespace Host
             s.censoredBloodToggle = Toggle("Blood", view);
             s.vSyncToggle = Toggle("VSync", view);
             s.tutorialToggle = Toggle("Tutorial", view);
-            Button("Controls", view, "Controls", s.showControlsPanel);
-            Button("Save", view, "Save", () => s.SaveAndExitWithColor(menu.settings));
-            Button("Close", view, "Back", () => s.ShowOrNotWannaSaveChangedSettingsPanel(menu.settings));
-            Button("Close", s.controlsPanel.transform, "Back", s.hideControlsPanel);
+            button("Controls", view, "Controls", s.showControlsPanel);
+            button("Save", view, "Save", () => save(s));
+            button("Close", view, "Back", () => back(s));
+            button("Close", s.controlsPanel.transform, "Back", s.hideControlsPanel);
             s.yesOrNoSaveSettings = saveSettings;
             s.defaultSettings = Assets.DefaultGameSettings;
             s.audioSettings = Assets.Audio;
@@ -325,7 +334,10 @@ namespace Host
             s.menuUniversalData = Assets.MenuData;
             s.docLoc = Assets.Texts;
             s.localizationEvent = Assets.Language.languageChangedEvent;
-            SceneKit.Set(s, ("_Animator", s.gameObject.AddComponent<Animator>()));
+            var animator = s.gameObject.AddComponent<Animator>();
+            StandIn.OnAnimator(animator, "Open", () => view.gameObject.SetActive(true));
+            StandIn.OnAnimator(animator, "Close", () => view.gameObject.SetActive(false));
+            SceneKit.Set(s, ("_Animator", animator));
             return s;
         }
 

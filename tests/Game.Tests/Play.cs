@@ -5,17 +5,18 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Plays the game as a person would, through the start (Host.Game) and typed input lines, for the job tests.
-/// Each test class that uses it derives from it, so every test starts clean and leaves its data folder behind it.
+/// Each test class that uses it derives from it, so every test starts clean and empties the data folder after it.
+/// The folder is one per process, as a player has one (the game fixes some paths under it once).
 /// </summary>
 public abstract class Play : System.IDisposable
 {
-    protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "hell-tests-" + System.Guid.NewGuid().ToString("N"));
+    protected static readonly string dataDir = Path.Combine(Path.GetTempPath(), "hell-tests-" + System.Environment.ProcessId);
 
     public virtual void Dispose()
     {
         StandIn.Reset();
-        if (Directory.Exists(dataDir))
-            Directory.Delete(dataDir, true);
+        foreach (var file in Directory.Exists(dataDir) ? Directory.GetFiles(dataDir, "*", SearchOption.AllDirectories) : new string[0])
+            File.Delete(file);
     }
 
     /// <summary>Runs the lines one after another and returns the screen after the last.</summary>

@@ -64,11 +64,13 @@ namespace UnityEngine
 
     /// <summary>
     /// Keeps parameters and the state last played. A state's time runs with game time times speed from
-    /// when it was played; its length is its clip's (1 second when it has none).
+    /// when it was played; its length is its clip's (1 second when it has none). What a clip does to the scene (e.g. switch
+    /// a panel on) the host says per trigger or state with StandIn.OnAnimator; it runs when that trigger is set or state played.
     /// </summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
+        internal readonly Dictionary<int, System.Action> clipEffects = new Dictionary<int, System.Action>();
         RuntimeAnimatorController controller;
         string state = "";
         float stateTime, stamp = Time.time, rate = 1f;
@@ -92,6 +94,13 @@ namespace UnityEngine
             state = stateName;
             stamp = Time.time;
             stateTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * StateLength();
+            RunClip(StringToHash(stateName));
+        }
+
+        void RunClip(int id)
+        {
+            if (clipEffects.TryGetValue(id, out System.Action effect))
+                effect();
         }
 
         public void ForceStateNormalizedTime(float normalizedTime) => Play(state, 0, normalizedTime);
@@ -114,8 +123,12 @@ namespace UnityEngine
         public void SetFloat(int id, float value) => parameters[id] = value;
         public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
         public void SetInteger(int id, int value) => parameters[id] = value;
-        public void SetTrigger(string name) => parameters[StringToHash(name)] = true;
-        public void SetTrigger(int id) => parameters[id] = true;
+        public void SetTrigger(string name) => SetTrigger(StringToHash(name));
+        public void SetTrigger(int id)
+        {
+            parameters[id] = true;
+            RunClip(id);
+        }
         public void ResetTrigger(string name) => parameters[StringToHash(name)] = false;
         public void ResetTrigger(int id) => parameters[id] = false;
     }

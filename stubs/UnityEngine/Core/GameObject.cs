@@ -88,19 +88,22 @@ namespace UnityEngine
 
         public Component GetComponentInChildren(Type type, bool includeInactive) => FirstInChildren(includeInactive, type.IsInstanceOfType);
 
+        /// <summary>
+        /// Unity's search from this object down: the object itself always (active or not), then its children depth first,
+        /// where an inactive child (and all under it) is searched only with includeInactive; the parents play no part.
+        /// </summary>
         Component FirstInChildren(bool includeInactive, Func<object, bool> match)
         {
-            if (includeInactive || activeInHierarchy)
-                foreach (var c in components)
-                    if (match(c))
-                        return c;
+            foreach (var c in components)
+                if (match(c))
+                    return c;
             foreach (var child in transform.children)
-                if (child.gameObject.FirstInChildren(includeInactive, match) is Component found)
+                if ((includeInactive || child.gameObject.activeSelf) && child.gameObject.FirstInChildren(includeInactive, match) is Component found)
                     return found;
             return null;
         }
 
-        /// <summary>This object and its descendants, depth first; inactive ones only with includeInactive.</summary>
+        /// <summary>This object and its descendants, depth first, searched as GetComponentInChildren does.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
@@ -110,9 +113,10 @@ namespace UnityEngine
 
         void CollectChildren<T>(List<T> found, bool includeInactive)
         {
-            Collect(found, includeInactive, false);
+            Collect(found, includeInactive, true);
             foreach (var child in transform.children)
-                child.gameObject.CollectChildren(found, includeInactive);
+                if (includeInactive || child.gameObject.activeSelf)
+                    child.gameObject.CollectChildren(found, includeInactive);
         }
 
         void Collect<T>(List<T> found, bool includeInactive, bool self)

@@ -306,6 +306,8 @@ namespace UnityEngine
                 Time.fixedTimeD += Time.fixedDeltaTime;
                 Time.inFixed = true;
                 Run(fixedUpdates, m => m.FixedUpdate);
+                if (Physics2D.autoSimulation)
+                    Physics2D.Step(Time.fixedDeltaTime);
                 Time.inFixed = false;
             }
             Run(updates, m => m.Update);
@@ -467,7 +469,7 @@ namespace UnityEngine
         {
             quitDone = true;
             var roots = gameObjects.Where(g => !g.destroyed && !g.asset && g.transform.parent == null).ToList();
-            foreach (var go in roots)
+            foreach (var go in roots.Where(g => g.activeSelf))
                 foreach (var b in go.GetComponentsInChildren<Behaviour>())
                     Call(b, b.M.OnApplicationQuit);
             Application.RaiseQuitting();

@@ -57,6 +57,10 @@ namespace UnityEngine
             Resources.assets.Add((path.Trim('/'), asset));
         }
 
+        /// <summary>What the animator's clip for this trigger or state does to the scene, run when it is set or played.</summary>
+        public static void OnAnimator(Animator animator, string triggerOrState, Action effect) =>
+            animator.clipEffects[Animator.StringToHash(triggerOrState)] = effect;
+
         /// <summary>A new prefab root: its scripts never run; Instantiate makes running copies.</summary>
         public static GameObject NewPrefab(string name) => new GameObject(name) { asset = true };
 
@@ -69,10 +73,11 @@ namespace UnityEngine
 
         static bool IsPrefabPart(GameObject g) => g.transform.root.gameObject.asset;
 
-        /// <summary>Destroys every object and forgets scenes, resources, cached preferences, time, log and the quit flag.</summary>
+        /// <summary>Destroys every object and forgets scenes, resources, cached preferences, input, time, log and the quit flag.</summary>
         public static void Reset()
         {
             Loop.Reset();
+            StandInInput.Reset();
             Resources.assets.Clear();
             PlayerPrefs.values = null;
             Log.Clear();

@@ -39,7 +39,13 @@ namespace UnityEngine
 
     public sealed class Canvas : Behaviour
     {
+        /// <summary>The enabled canvases: the EventSystem raycasts the UI under them.</summary>
+        internal static readonly System.Collections.Generic.List<Canvas> all = new System.Collections.Generic.List<Canvas>();
+
         public static void ForceUpdateCanvases() { }
+
+        void OnEnable() => all.Add(this);
+        void OnDisable() => all.Remove(this);
     }
 
     public sealed class CanvasGroup : Behaviour

@@ -42,49 +42,29 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>
-        /// The active raycast-target Graphics, and active objects with pointer handlers, whose rect holds the point
-        /// and whose CanvasGroups block raycasts; topmost (last in hierarchy order) first.
+        /// The active raycast-target Graphics, and active objects with pointer handlers, under the enabled canvases,
+        /// whose rect holds the point and whose CanvasGroups block raycasts; topmost (last in hierarchy order) first.
         /// </summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
+            var canvases = Canvas.all.FindAll(c => c.transform.parentT?.GetComponentInParent<Canvas>() == null);
+            if (canvases.Count > 1)
+                canvases.Sort((a, b) => CompareOrder(a.transform, b.transform));
             var hits = new List<GameObject>();
-            foreach (var b in FindObjectsOfType<MonoBehaviour>())
-            {
-                bool target = b is UI.Graphic g ? g.raycastTarget : b is IEventSystemHandler;
-                if (target && b.isActiveAndEnabled && !hits.Contains(b.gameObject) && b.transform is RectTransform rt
-                    && WorldRect(rt).Contains(eventData.position) && BlocksRaycasts(rt))
-                    hits.Add(b.gameObject);
-            }
-            hits.Sort((a, b) => CompareOrder(b.transform, a.transform));
+            foreach (var canvas in canvases)
+                Collect(canvas.transform, eventData.position, hits);
             for (int i = 0; i < hits.Count; i++)
-                raycastResults.Add(new RaycastResult { gameObject = hits[i], index = i, screenPosition = eventData.position });
+                raycastResults.Add(new RaycastResult { gameObject = hits[hits.Count - 1 - i], index = i, screenPosition = eventData.position });
         }
 
-        /// <summary>The rect in world space (rotation left out).</summary>
-        internal static Rect WorldRect(RectTransform rt)
-        {
-            Rect r = rt.rect;
-            Vector3 s = rt.lossyScale, p = rt.position;
-            return new Rect(p.x + r.xMin * s.x, p.y + r.yMin * s.y, r.width * s.x, r.height * s.y);
-        }
-
-        static bool BlocksRaycasts(Transform t)
-        {
-            for (; t != null; t = t.parent)
-            {
-                var group = t.GetComponent<CanvasGroup>();
-                if (group != null && group.enabled && !group.blocksRaycasts)
-                    return false;
-            }
-            return true;
-        }
-
+        /// <summary>The places from the root down: among the scene's objects, then among each parent's children.</summary>
         static List<int> Path(Transform t)
         {
             var path = new List<int>();
-            for (; t != null; t = t.parent)
-                path.Insert(0, t.GetSiblingIndex());
+            for (; t.parentT != null; t = t.parentT)
+                path.Insert(0, t.parentT.children.IndexOf(t));
+            path.Insert(0, Loop.gameObjects.IndexOf(t.gameObject));
             return path;
         }
 
@@ -95,6 +75,38 @@ namespace UnityEngine.EventSystems
                 if (pa[i] != pb[i])
                     return pa[i].CompareTo(pb[i]);
             return pa.Count.CompareTo(pb.Count);
+        }
+
+        /// <summary>The hits at and below t in hierarchy order (depth first); inactive objects and those under a
+        /// CanvasGroup that lets rays through are left out with what they hold. Only UI objects (RectTransforms) are looked at.</summary>
+        static void Collect(Transform t, Vector2 point, List<GameObject> hits)
+        {
+            var go = t.gameObject;
+            if (!go.active || go.dying || go.destroyed)
+                return;
+            if (t is RectTransform rt)
+            {
+                bool target = false;
+                foreach (var c in go.components)
+                {
+                    if (c is CanvasGroup group && group.enabled && !group.blocksRaycasts)
+                        return;
+                    if (!target && c is MonoBehaviour b && b.isActiveAndEnabled)
+                        target = b is UI.Graphic g ? g.raycastTarget : b is IEventSystemHandler;
+                }
+                if (target && WorldRect(rt).Contains(point))
+                    hits.Add(go);
+            }
+            foreach (var child in t.children)
+                Collect(child, point, hits);
+        }
+
+        /// <summary>The rect in world space (rotation left out).</summary>
+        internal static Rect WorldRect(RectTransform rt)
+        {
+            Rect r = rt.rect;
+            Vector3 s = rt.lossyScale, p = rt.position;
+            return new Rect(p.x + r.xMin * s.x, p.y + r.yMin * s.y, r.width * s.x, r.height * s.y);
         }
     }
 

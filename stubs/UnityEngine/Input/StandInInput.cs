@@ -34,6 +34,18 @@ namespace UnityEngine
         /// <summary>Wheel notches, positive away from the user; added up until the next frame.</summary>
         public static void AddScroll(float delta) => pendingScroll += delta;
 
+        /// <summary>No key or button down, the mouse at the origin, nothing hovered.</summary>
+        internal static void Reset()
+        {
+            pending.Clear();
+            tapped.Clear();
+            held = new HashSet<KeyCode>();
+            previous = new HashSet<KeyCode>();
+            pendingPosition = mousePosition = mouseDelta = scroll = Vector2.zero;
+            pendingScroll = 0f;
+            hovered = null;
+        }
+
         internal static bool Held(KeyCode key) => held.Contains(key);
         internal static bool Down(KeyCode key) => held.Contains(key) && !previous.Contains(key);
         internal static bool Up(KeyCode key) => !held.Contains(key) && previous.Contains(key);

@@ -23,16 +23,21 @@ namespace UnityEngine.InputSystem
         object value;
         bool actuated;
 
-        public InputAction(string name = null, InputActionType type = default, string binding = null)
+        public InputAction(string name = null, InputActionType type = default, string binding = null, string interactions = null)
         {
             this.name = name;
             this.type = type;
+            this.interactions = interactions;
             if (binding != null)
                 m_Bindings.Add(new InputBinding(binding, name));
         }
 
         public string name { get; }
         public InputActionType type { get; }
+        /// <summary>"hold": the action starts on press, performs once held 0.4 s (Unity's default hold time) and cancels on
+        /// release.</summary>
+        public string interactions { get; }
+        float pressTime;
         public InputActionMap actionMap { get; internal set; }
         public IReadOnlyList<InputBinding> bindings => m_Bindings;
         public bool enabled { get; private set; }
@@ -95,6 +100,19 @@ namespace UnityEngine.InputSystem
                 return;
             bool wasActuated = actuated, changed = value != null ? !now.Equals(value) : magnitude > 0f;
             actuated = type == InputActionType.Button ? magnitude >= 0.5f : magnitude > 0f;
+            if (interactions == "hold")
+            {
+                if (actuated && !wasActuated)
+                {
+                    pressTime = Time.unscaledTime;
+                    Raise(InputActionPhase.Started, started, now);
+                }
+                else if (actuated && phase == InputActionPhase.Started && Time.unscaledTime - pressTime >= 0.4f)
+                    Raise(InputActionPhase.Performed, performed, now);
+                else if (!actuated && wasActuated)
+                    Raise(InputActionPhase.Canceled, canceled, now);
+                return;
+            }
             if (type == InputActionType.PassThrough && changed)
             {
                 Raise(InputActionPhase.Performed, performed, now);
@@ -234,9 +252,9 @@ namespace UnityEngine.InputSystem
             return map;
         }
 
-        public static InputAction AddAction(this InputActionMap map, string name, InputActionType type = default, string binding = null)
+        public static InputAction AddAction(this InputActionMap map, string name, InputActionType type = default, string binding = null, string interactions = null)
         {
-            var action = new InputAction(name, type, binding) { actionMap = map };
+            var action = new InputAction(name, type, binding, interactions) { actionMap = map };
             map.m_Actions.Add(action);
             return action;
         }

@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine): Physics2D queries, Collider2D shapes, Rigidbody2D — plain geometry over the scene's colliders, no simulation.
+// Stand-in for Unity (UnityEngine): Physics2D queries, Collider2D shapes, Rigidbody2D — plain geometry over the scene's colliders; bodies fall, nothing collides.
 using System;
 using System.Collections.Generic;
 
@@ -76,6 +76,11 @@ namespace UnityEngine
 
     public sealed class Rigidbody2D : Component
     {
+        /// <summary>The bodies made so far; destroyed ones leave at the next physics step.</summary>
+        internal static readonly List<Rigidbody2D> all = new List<Rigidbody2D>();
+
+        public Rigidbody2D() => all.Add(this);
+
         public RigidbodyType2D bodyType { get; set; }
         public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public float gravityScale { get; set; } = 1f;
@@ -86,6 +91,19 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
         public static bool autoSimulation { get; set; } = true;
+
+        /// <summary>One fixed step of the simulation: dynamic bodies in the scene gain Unity's gravity (9.81 down, times
+        /// their gravityScale) and move their transform by their velocity.</summary>
+        internal static void Step(float deltaTime)
+        {
+            Rigidbody2D.all.RemoveAll(b => b.destroyed);
+            foreach (var b in Rigidbody2D.all)
+                if (b.bodyType == RigidbodyType2D.Dynamic && b.gameObject.Running)
+                {
+                    b.velocity += new Vector2(0f, -9.81f * b.gravityScale * deltaTime);
+                    b.transform.position += (Vector3)(b.velocity * deltaTime);
+                }
+        }
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {

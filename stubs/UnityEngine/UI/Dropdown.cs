@@ -1,12 +1,16 @@
-// Stand-in for Unity (UnityEngine.UI): Dropdown — options, chosen value with change event, caption text; no pop-up list.
+// Stand-in for Unity (UnityEngine.UI): Dropdown (and the part TMP_Dropdown shares) — options, chosen value with change event, caption text; no pop-up list.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
+    /// <summary>
+    /// The stand-in's common part of Dropdown and TMP_Dropdown (which differ only in the caption's text component):
+    /// options, the chosen value with its change event, the caption showing the chosen option.
+    /// </summary>
     [RequireComponent(typeof(RectTransform))]
-    public class Dropdown : Selectable
+    public abstract class DropdownBase<TCaption> : Selectable where TCaption : Graphic
     {
         [Serializable]
         public class OptionData
@@ -20,12 +24,12 @@ namespace UnityEngine.UI
         [Serializable]
         public class DropdownEvent : UnityEvent<int> { }
 
-        [SerializeField] Text m_CaptionText;
+        [SerializeField] TCaption m_CaptionText;
         [SerializeField] List<OptionData> m_Options = new List<OptionData>();
-        [SerializeField] int m_Value;
+        [SerializeField] private protected int m_Value;
         [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
 
-        public Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
+        public TCaption captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
         public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
@@ -52,8 +56,16 @@ namespace UnityEngine.UI
         public void RefreshShownValue()
         {
             if (m_CaptionText)
-                m_CaptionText.text = options.Count > 0 ? options[Mathf.Clamp(m_Value, 0, options.Count - 1)].text ?? "" : "";
+                ShowCaption(options.Count > 0 ? options[Mathf.Clamp(m_Value, 0, options.Count - 1)].text ?? "" : "");
         }
+
+        /// <summary>Puts the text into the caption component.</summary>
+        private protected abstract void ShowCaption(string text);
+    }
+
+    public class Dropdown : DropdownBase<Text>
+    {
+        private protected override void ShowCaption(string text) => captionText.text = text;
 
         public void ClearOptions()
         {
