@@ -73,6 +73,7 @@ namespace Host
             var select = MapAction<MapAction_Select>("Select", selectType, actions);
             select.cachedTexts = Ctrl<CachedTexts>("CachedTexts", OrderControllers, select.transform);
             MakeCatcher(select.catcher);
+            select.selectionMask = 1 << SinnerLayer;
             var dig = MapAction<MapAction_Dig>("Dig", digType, actions);
             var construct = Add<MapAction_Construct>("Construct", actions);
             construct.type = constructType;

@@ -83,6 +83,9 @@ namespace Host
             rigid.bodyType = RigidbodyType2D.Kinematic;
             rigid.gravityScale = 0f;
             go.AddComponent<BoxCollider2D>();
+            var info = go.AddComponent<CharacterGameObjectInfo>();
+            info.type = Asset<GameObjectType>("CharacterType");
+            info.type.type = GameObjectType.ObjectType.OT_CHARACTER;
 
             var needs = go.AddComponent<CharacterNeedsController>();
             needs.needs = new List<CharacterNeedObject>();

@@ -68,6 +68,7 @@ namespace Host
             gdc.mapTaskPriorityController.simpleCamera2D = camera2D;
             gdc.infoPanelCtrl = Panel<InfoPanelsControler>("InfoPanels", hud);
             Sized(gdc.infoPanelCtrl, "infoPanels", 3);
+            gdc.TipWindow = Panel<OnHoverTipWindow>("TipWindow", hud);
             gdc.selectionPanelsCtrl = Panel<SelectedInfoPanelsController>("SelectedInfoPanels", hud);
             BuildCards(gdc.selectionPanelsCtrl.constructionPanel);
             gdc.taskUIControl = Panel<TasksListUIControl>("TasksList", hud);
@@ -84,7 +85,6 @@ namespace Host
             gdc.SimExecutedPanel = Panel<ExecutionDonePopUp>("ExecutionDonePopUp", hud, active: false);
             gdc.ExecutionManager = Thing<ExecutionManager>("ExecutionManager");
             gdc.SteamAchievmentHandler = Thing<SteamAchievmentHandler>("SteamAchievmentHandler");
-            gdc.TipWindow = Panel<OnHoverTipWindow>("TipWindow", hud);
             BuildRandomEvents();
             gdc.actionsStatusListen = Thing<GameActionsStatusListener>("GameActionsStatusListener");
             gdc.LightsManager = Thing<LightsManager>("LightsManager");

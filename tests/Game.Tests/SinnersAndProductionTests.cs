@@ -100,6 +100,29 @@ public class SinnersAndProductionTests : Play
     }
 
     [Fact]
+    public void AClickOnASinnerOpensItsCardWhereItsSkillPrioritiesAreSetAndItsCloseButtonEndsTheSelection()
+    {
+        NewGame();
+        var adam = Sinner("Adam");
+        Vector3 p = adam.transform.position;
+        string on = $"{Screen.width / 2 + 100 * (p.x - 50)} {Screen.height / 2 + 100 * (p.y + 0.2f - 50)}";
+
+        string screen = Send("mouse " + on, "click " + on);
+        Assert.Same(adam, G.MapInteractionController.selection.getCurrentSelectionSingle().getCharacter());
+        Assert.Contains("characterPanel/uiData0: Adam", screen);
+        Assert.Contains($"characterPanel/hungerTextValue: {(int)Need("Adam", CharacterNeedType.HUNGER).currentNeedValue}/1000", screen);
+
+        // The second page's first row is cooking: its low-priority mark turns it high.
+        Assert.False(adam.modifiers.Skills.findSkillOfType(CharacterSkill.SkillType.COOKING).Prio);
+        Send("ui secondPanel_Button", "ui secondPanelPrioLow0");
+        Assert.True(adam.modifiers.Skills.findSkillOfType(CharacterSkill.SkillType.COOKING).Prio);
+
+        screen = Send("ui _closeButtonSingleCard");
+        Assert.Null(G.MapInteractionController.selection.getCurrentSelectionSingle());
+        Assert.DoesNotContain("characterPanel", screen);
+    }
+
+    [Fact]
     public void EachSinnerOfThePoolComesOnceBeforeAnyComesAgain()
     {
         NewGame();
