@@ -207,7 +207,17 @@ namespace Host
             artifacts.role = BaseConstruction.BuildingRole.ARTIFACTS;
             var devils = Panel<DevilSummonCardPanel>("DevilSummonCard", cards, active: false, depth: 3);
             devils.role = BaseConstruction.BuildingRole.SUMMON_DEVIL;
+            // The work buildings' cards: their sinner slots ("_SimAddRemoveButtons<i>") take a sinner out.
+            var production = Panel<ProductionConstructionPanel>("ProductionCard", cards, active: false, depth: 3);
+            production.role = BaseConstruction.BuildingRole.PRODUCTION;
+            var manufacture = Panel<ManufactureConstructionPanel>("ManufactureCard", cards, active: false, depth: 3);
+            manufacture.role = BaseConstruction.BuildingRole.MANUFACTURE;
+            var provide = Panel<ProvideConstructionPanel>("ProvideCard", cards, active: false, depth: 3);
+            provide.role = BaseConstruction.BuildingRole.PROVIDE;
+            var torture = Panel<TortureConstructionPanel>("TortureCard", cards, active: false, depth: 3);
+            torture.role = BaseConstruction.BuildingRole.TORTURE;
             selected.allPanels.AddRange(new BaseCardPanel[] { market, artifacts, devils });
+            selected.allPanels.AddRange(new BaseCardPanel[] { production, manufacture, provide, torture });
         }
 
         static T Overlay<T>(string name) where T : BaseObject

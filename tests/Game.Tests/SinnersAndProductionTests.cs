@@ -314,6 +314,27 @@ public class SinnersAndProductionTests : Play
     }
 
     [Fact]
+    public void AWorkBuildingsCardShowsItsSinnerWhomItsSlotButtonTakesOut()
+    {
+        NewGame();
+        PlaceRack();
+        Send("key Alpha3", "wait 8");
+        var rack = BuildingAt(51, 50);
+        Send(Drag(Sinner("Adam"), 51, 50));
+        Send("wait 1");
+        Assert.Equal(ConstructionObject.BuildingProductionState.IN_CYCLE, rack.ProductionState);
+
+        string screen = Send("mouse " + At(52, 51), "click " + At(52, 51));
+        Assert.Contains("TortureCard/_Name: Rack", screen);
+        Assert.Contains("TortureCard/_SimNames0: Adam", screen);
+
+        Send("ui TortureCard/_SimAddRemoveButtons0", "wait 1");
+        Assert.Equal(ConstructionObject.CharUsingConstruct.State.Empty, SlotOf(rack, "Adam"));
+        Assert.Null(Sinner("Adam").stateController.CurrentConstruction);
+        Assert.Equal(ConstructionObject.BuildingProductionState.NO_WORKERS, rack.ProductionState);
+    }
+
+    [Fact]
     public void ADevilSummonedFromItsCardActsAroundItUntilItsTimeRunsOut()
     {
         NewGame();
