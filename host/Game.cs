@@ -29,6 +29,7 @@ namespace Host
   click <x> <y> [left|right|middle]   click the mouse at a screen point (the game's map)
   ui <name or path>           click the active UI object of that name or path ending
   type <name> <text>          set the text of the input field of that name or path ending
+  set <name> <value>          move the slider of that name to a value, or choose a dropdown's option (its number or text)
   console <line>              run a debug console command (console help lists them)
   wait <seconds>              let the game run that long (frames of 1/30 s)
   frames <n>                  run n frames
@@ -137,6 +138,23 @@ After each input line the game runs 10 frames; the screen is printed with the lo
                     else
                         note = $"No active input field '{parts[0]}'.";
                     break;
+                case "set":
+                    string[] choice = rest.Split(' ', 2);
+                    var control = FindActive(choice[0]);
+                    string value = choice.Length > 1 ? choice[1].Trim() : "";
+                    if (control != null && control.GetComponent<Slider>() is Slider slider && slider && slider.interactable)
+                    {
+                        if (!float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float number))
+                            return "Usage: set <slider> <number>";
+                        slider.value = number;
+                    }
+                    else if (control != null && control.GetComponent<Dropdown>() is Dropdown dropdown && dropdown && dropdown.interactable)
+                        note = Choose(dropdown.options.Select(o => o.text).ToList(), value, i => dropdown.value = i);
+                    else if (control != null && control.GetComponent<TMP_Dropdown>() is TMP_Dropdown tmpDropdown && tmpDropdown && tmpDropdown.interactable)
+                        note = Choose(tmpDropdown.options.Select(o => o.text).ToList(), value, i => tmpDropdown.value = i);
+                    else
+                        note = $"No active slider or dropdown '{choice[0]}'.";
+                    break;
                 case "console":
                     CommandHandlers.Execute(rest);
                     break;
@@ -156,8 +174,18 @@ After each input line the game runs 10 frames; the screen is printed with the lo
             return (note != null ? note + "\n" : "") + Screen();
         }
 
+        /// <summary>Chooses the option given by its number or its text; else says which there are.</summary>
+        static string Choose(System.Collections.Generic.List<string> options, string value, Action<int> choose)
+        {
+            int index = int.TryParse(value, out int number) ? number : options.FindIndex(o => o.Equals(value, StringComparison.OrdinalIgnoreCase));
+            if (index < 0 || index >= options.Count)
+                return $"No option '{value}'; the options are: " + string.Join(", ", options.Select((o, i) => $"{i} {o}"));
+            choose(index);
+            return null;
+        }
+
         /// <summary>
-        /// The active scene, every active text (path: text, indented by depth), every usable button and toggle, and the
+        /// The active scene, every active text (path: text, indented by depth), every usable button, toggle and slider, and the
         /// log lines since the last print.
         /// </summary>
         public static string Screen()
@@ -181,6 +209,8 @@ After each input line the game runs 10 frames; the screen is printed with the lo
                     sb.AppendLine($"{indent}{PathOf(t)}: {text.Replace("\n", " / ")}");
                 else if (c is Toggle toggle && toggle.enabled && toggle.interactable)
                     sb.AppendLine($"{indent}[toggle {(toggle.isOn ? "on" : "off")}] {PathOf(t)}");
+                else if (c is Slider slider && slider.enabled && slider.interactable)
+                    sb.AppendLine($"{indent}[slider {slider.value.ToString("0.###", CultureInfo.InvariantCulture)}] {PathOf(t)}");
                 else if (c is Button button && button.enabled && button.interactable)
                     sb.AppendLine($"{indent}[button] {PathOf(t)}");
             }

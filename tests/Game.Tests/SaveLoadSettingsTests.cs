@@ -142,6 +142,27 @@ public class SaveLoadSettingsTests : Play
     }
 
     [Fact]
+    public void AVolumeSliderAndTheResolutionDropdownApplyAtOnceAndAreKeptAcrossARestart()
+    {
+        Game.Start(dataDir);
+        Assert.Contains("[slider 0.5] Canvas/SettingsPanel/Panel/AudioVolume", Send("wait 6", "ui Settings"));
+        // The slider's 0..1 is heard in decibels: 0.1 is -20 dB.
+        Send("set AudioVolume 0.1");
+        Assert.Equal(-20f, Assets.Audio.mainVolume, 3);
+        var third = Send("set Resolution 2");
+        Assert.Equal(2, StandIn.AllGameObjects.First(g => g.name == "Resolution").GetComponent<UnityEngine.UI.Dropdown>().value);
+        Assert.Contains("Resolution/Label: 1366 x 768 @", third);
+        Assert.Equal(1366, Screen.width);
+        Send("ui Panel/Save");
+
+        Game.Start(dataDir);
+        Send("wait 6");
+        Assert.Equal(-20f, Assets.Audio.mainVolume, 3);
+        Assert.Equal(1366, Screen.width);
+        Assert.Contains("[slider 0.1] Canvas/SettingsPanel/Panel/AudioVolume", Send("ui Settings"));
+    }
+
+    [Fact]
     public void UnsavedSettingsAreDroppedOnClosingAndOnceAFileIsKeptClosingAsksFirst()
     {
         NewGame();
