@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Elvero.HellArchitect.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -52,6 +53,10 @@ namespace Host
             charsMgr.uiControl = Panel<PopulationUIControl>("Population", hud);
             charsMgr.simList = Panel<SimListPanel>("SimList", hud);
             Set(charsMgr.simList, ("manager", charsMgr), ("slotPrefab", UiPrefab<SimListSlot>("SimListSlot").gameObject));
+            // The list's rows lie on its visual, shut until the overlay's SimList toggle (or its key) opens it.
+            foreach (var part in new Component[] { charsMgr.simList.viewport, charsMgr.simList.slotsContent, charsMgr.simList.scrollBar })
+                part.transform.SetParent(charsMgr.simList.visualParent.transform, false);
+            charsMgr.simList.visualParent.SetActive(false);
             Set(charsMgr, ("legendSummonCardPanel", Panel<LegendSummonCardPanel>("LegendSummonCardPanel", hud)));
             instancer.simListPanel = charsMgr.simList;
 
@@ -201,6 +206,10 @@ namespace Host
         static void BuildCards(SelectedInfoPanel_Construction selected)
         {
             var cards = selected.transform;
+            // The monument's and limbo's cards show what lies on their visual.
+            foreach (var card in new[] { selected.monumentPanel, selected.limboPanel })
+                foreach (var part in Enumerable.Range(0, card.transform.childCount).Select(card.transform.GetChild).Where(t => t.gameObject != card.visual).ToList())
+                    part.SetParent(card.visual.transform, false);
             var market = Panel<MarketCardPanel>("MarketCard", cards, active: false, depth: 3);
             market.role = BaseConstruction.BuildingRole.MARKET;
             var artifacts = Panel<ArtifactsCardPanel>("ArtifactsCard", cards, active: false, depth: 3);

@@ -123,6 +123,17 @@ public class SinnersAndProductionTests : Play
     }
 
     [Fact]
+    public void TheSimListOpensFromItsToggleWithARowForEachSinner()
+    {
+        NewGame();
+        Assert.DoesNotContain("SimListSlot", Send("screen"));
+        string screen = Send("ui Overlays/SimList");
+        foreach (var name in new[] { "Adam", "Berta", "Cyryl" })
+            Assert.Contains("SimListSlot(Clone)/simName: " + name, screen);
+        Assert.DoesNotContain("SimListSlot", Send("ui Overlays/SimList"));
+    }
+
+    [Fact]
     public void EachSinnerOfThePoolComesOnceBeforeAnyComesAgain()
     {
         NewGame();
