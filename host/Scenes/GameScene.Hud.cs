@@ -88,7 +88,7 @@ namespace Host
             gdc.GameOverScreen = Panel<GameOverScreen>("GameOverScreen", hud, active: false);
             gdc.goToLimboPanel = Panel<GoToLimboScreen>("GoToLimboScreen", hud, active: false);
             gdc.SimExecutedPanel = Panel<ExecutionDonePopUp>("ExecutionDonePopUp", hud, active: false);
-            gdc.ExecutionManager = Thing<ExecutionManager>("ExecutionManager");
+            gdc.ExecutionManager = BuildExecution();
             gdc.SteamAchievmentHandler = Thing<SteamAchievmentHandler>("SteamAchievmentHandler");
             BuildRandomEvents();
             gdc.actionsStatusListen = Thing<GameActionsStatusListener>("GameActionsStatusListener");
@@ -227,6 +227,26 @@ namespace Host
             torture.role = BaseConstruction.BuildingRole.TORTURE;
             selected.allPanels.AddRange(new BaseCardPanel[] { market, artifacts, devils });
             selected.allPanels.AddRange(new BaseCardPanel[] { production, manufacture, provide, torture });
+        }
+
+        /// <summary>
+        /// The execution menu a right click on a sinner opens over him: a button per kind of execution ("Execution1" to
+        /// "Execution5"). The essence he gives grows with how well his needs are met (the reward curve, 0 to 100).
+        /// </summary>
+        static ExecutionManager BuildExecution()
+        {
+            var manager = Thing<ExecutionManager>("ExecutionManager");
+            Set(manager, ("_rewardCurve", new AnimationCurve(new Keyframe(0f, 0f, 100f, 100f), new Keyframe(1f, 100f, 100f, 100f))));
+            var effect = StandIn.NewPrefab("ExecutionEffect").AddComponent<ExecutionExtraEffectPlayer>();
+            Set(manager.GetComponent<ExecutionExtraEffectsHandler>(), ("_playerPrefab", effect), ("_offsets", new ExecutionOffset[0]));
+            var menu = (ExecutionChoiceUI)Get(manager, "_executionUI");
+            Set(menu, ("_animator", menu.gameObject.AddComponent<Animator>()), ("_backgroundScaleCurve", new AnimationCurve(new Keyframe(0f, 1f))));
+            for (int i = 1; i <= 5; i++)
+            {
+                int type = i;
+                Button("Execution" + i, menu.transform, "Execution " + i, () => menu.ExecuteChosenSinner(type));
+            }
+            return manager;
         }
 
         static T Overlay<T>(string name) where T : BaseObject

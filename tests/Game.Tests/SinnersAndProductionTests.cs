@@ -134,6 +134,28 @@ public class SinnersAndProductionTests : Play
     }
 
     [Fact]
+    public void ARightClickOnASinnerOpensHisExecutionMenuWhoseChoiceSendsHimToLimboForEssence()
+    {
+        NewGame();
+        var adam = Sinner("Adam");
+        Vector3 p = adam.transform.position;
+        string on = $"{Screen.width / 2 + 100 * (p.x - 50)} {Screen.height / 2 + 100 * (p.y + 0.2f - 50)}";
+        float essence = Res(ResourceType.ESSENCE);
+
+        Assert.Contains("[button] ExecutionManager/_executionUI/Execution2", Send("mouse " + on, "click " + on + " right"));
+        Assert.True(G.timeController.isPaused);
+        // The better his needs are met, the more essence: the curve gives 100 for needs all at 0, none at their maximum.
+        float met = adam.needsControl.needs.Sum(n => n.need.maxValue - (int)n.currentNeedValue) / (float)adam.needsControl.needs.Sum(n => n.need.maxValue);
+
+        string screen = Send("ui Execution2", "wait 3");
+        Assert.True(adam.IsInLimbo);
+        Assert.Equal(2, G.charsMgr.characters.Count(c => !c.IsInLimbo));
+        Assert.InRange(Res(ResourceType.ESSENCE) - essence, Mathf.Ceil(100 * met) - 1, Mathf.Ceil(100 * met));
+        Assert.DoesNotContain("_executionUI", screen);
+        Assert.False(G.timeController.isPaused);
+    }
+
+    [Fact]
     public void EachSinnerOfThePoolComesOnceBeforeAnyComesAgain()
     {
         NewGame();
