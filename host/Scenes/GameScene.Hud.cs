@@ -49,6 +49,8 @@ namespace Host
             hellProgress.currentEventUI = Ui("CurrentEvent", hud, active: false).gameObject;
             Fill(hellProgress);
 
+            // The tooltip window every panel shares is made first, so that each finds it.
+            gdc.TipWindow = Panel<OnHoverTipWindow>("TipWindow", hud);
             resourcesPanel = Panel<ResourcesInfoUI>("Resources", hud);
             charsMgr.uiControl = Panel<PopulationUIControl>("Population", hud);
             charsMgr.simList = Panel<SimListPanel>("SimList", hud);
@@ -73,7 +75,6 @@ namespace Host
             gdc.mapTaskPriorityController.simpleCamera2D = camera2D;
             gdc.infoPanelCtrl = Panel<InfoPanelsControler>("InfoPanels", hud);
             Sized(gdc.infoPanelCtrl, "infoPanels", 3);
-            gdc.TipWindow = Panel<OnHoverTipWindow>("TipWindow", hud);
             gdc.selectionPanelsCtrl = Panel<SelectedInfoPanelsController>("SelectedInfoPanels", hud);
             BuildCards(gdc.selectionPanelsCtrl.constructionPanel);
             gdc.taskUIControl = Panel<TasksListUIControl>("TasksList", hud);
@@ -100,10 +101,10 @@ namespace Host
             Listen(gdc.specialObjsController.gameObject, Assets.DigEvent, gdc.specialObjsController.onDigAt);
             gdc.marksController = Ctrl<ZalvaTor.HellArchitect.Map.Marks.MapMarksController>("MapMarksController", OrderMapParts);
             gdc.marksController.spritesContainer = Assets.MarkSprites;
-            gdc.decorsController = Overlay<ZalvaTor.HellArchitect.Map.Overlays.DecorationsOverlaysController>("DecorationsOverlay");
-            gdc.lightsController = Overlay<ZalvaTor.HellArchitect.Map.Overlays.Lights2DController>("LightsOverlay");
-            gdc.legendsOverlay = Overlay<ZalvaTor.HellArchitect.Map.Overlays.LegendsOverlay>("LegendsOverlay");
-            gdc.DevilsOverlay = Overlay<ZalvaTor.HellArchitect.Map.Overlays.DevilsOverlayController>("DevilsOverlay");
+            gdc.decorsController = Overlay<ZalvaTor.HellArchitect.Map.Overlays.DecorationsOverlaysController>("DecorationsOverlay", ZalvaTor.HellArchitect.Map.Overlays.Overlay.MapType.Decoration);
+            gdc.lightsController = Overlay<ZalvaTor.HellArchitect.Map.Overlays.Lights2DController>("LightsOverlay", ZalvaTor.HellArchitect.Map.Overlays.Overlay.MapType.Light);
+            gdc.legendsOverlay = Overlay<ZalvaTor.HellArchitect.Map.Overlays.LegendsOverlay>("LegendsOverlay", ZalvaTor.HellArchitect.Map.Overlays.Overlay.MapType.Legends);
+            gdc.DevilsOverlay = Overlay<ZalvaTor.HellArchitect.Map.Overlays.DevilsOverlayController>("DevilsOverlay", ZalvaTor.HellArchitect.Map.Overlays.Overlay.MapType.Devils);
             gdc.buldingsPanelOpenerController = Ctrl<BuldingsPanelOpenerController>("BuldingsPanelOpener", OrderUi);
             gdc.buldingsPanelOpenerController._keyBindingController = keyBindings;
             BuildPauseMenu();
@@ -249,9 +250,11 @@ namespace Host
             return manager;
         }
 
-        static T Overlay<T>(string name) where T : BaseObject
+        /// <summary>A map overlay of its type (the overlay bar's toggles find it by that).</summary>
+        static T Overlay<T>(string name, ZalvaTor.HellArchitect.Map.Overlays.Overlay.MapType type) where T : ZalvaTor.HellArchitect.Map.Overlays.BaseMapOverlayController
         {
             var overlay = Ctrl<T>(name, OrderUi);
+            overlay.OverlayType = type;
             Fill(overlay);
             return overlay;
         }

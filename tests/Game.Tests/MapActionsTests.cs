@@ -4,7 +4,7 @@ using ZalvaTor.HellArchitect.Map.Marks;
 
 /// <summary>
 /// The map actions by typed input in the first scenario: digging marked rock, placing a building from the build panel,
-/// deconstructing and cancelling, with the rules the marks, the map and the payment put on them. The start cave's floor
+/// deconstructing and cancelling, with the rules the marks, the map and the payment put on them; the map overlays. The start cave's floor
 /// is row 50; row 49 under it is rock; the mushroom farm stands on cells 53..54 x 50..51.
 /// </summary>
 public class MapActionsTests : Play
@@ -176,5 +176,22 @@ public class MapActionsTests : Play
         Assert.False(Cell(51, 49).digged);
         Assert.True(farm);
         Assert.Equal(ConstructionObject.ConstructionStatus.WORKING, farm.status);
+    }
+
+    [Fact]
+    public void TheOverlayBarsTogglesTurnTheirMapOverlaysOnAndOff()
+    {
+        NewGame();
+        var overlays = new (string toggle, ZalvaTor.HellArchitect.Map.Overlays.BaseMapOverlayController overlay)[]
+        {
+            ("Lights", G.lightsController), ("Decorations", G.decorsController), ("Legends", G.legendsOverlay), ("Devils", G.DevilsOverlay),
+        };
+        foreach (var (toggle, overlay) in overlays)
+        {
+            Send("ui Overlays/" + toggle);
+            Assert.True(overlay.IsTurnedOn(), toggle);
+            Send("ui Overlays/" + toggle);
+            Assert.False(overlay.IsTurnedOn(), toggle);
+        }
     }
 }
