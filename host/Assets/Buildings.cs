@@ -101,6 +101,20 @@ namespace Host
             PanelData._NoSkillRequiredImage = PanelData._Add = PanelData._Cancel = PanelData._ArrowGreenUp = PanelData._ArrowGreenDown
                 = PanelData._ArrowRedUp = PanelData._ArrowRedDown = SceneKit.BlankSprite;
             PanelData._TimerAnimationSprites = new List<Sprite>(SceneKit.Sprites(4));
+            // The texts every building card shares.
+            PanelData.cycleName = Loc("BuildingCard", "Cycle", "Cycle");
+            PanelData.cycleDescription = Loc("BuildingCard", "CycleDescription", "The time one cycle takes");
+            PanelData.cycleInSummaryName = Loc("BuildingCard", "CycleInSummary", "Cycle time");
+            PanelData.cycleInSummary = Loc("BuildingCard", "CycleInSummaryDescription", "The time one cycle takes with the sinners at work");
+            PanelData.typeName = Loc("BuildingCard", "Type", "Type");
+            PanelData.typeDescription = Loc("BuildingCard", "TypeDescription", "What the building does");
+            PanelData.productName = Loc("BuildingCard", "Product", "Product");
+            PanelData.productDescription = Loc("BuildingCard", "ProductDescription", "What the building gives each cycle");
+            PanelData.noResourcesWarning = Loc("BuildingCard", "NoResources", "Not enough resources");
+            PanelData.disabledLabel = Loc("BuildingCard", "Disabled", "Disabled");
+            PanelData.noSinnersWarning = Loc("BuildingCard", "NoSinners", "No sinners");
+            PanelData.upgradeeDescriptionName = Loc("BuildingCard", "Upgrade", "Upgrade");
+            PanelData.upgradeeDescription = Loc("BuildingCard", "UpgradeDescription", "Upgrades the building to its next level");
             DevilTypes = SceneKit.Asset<DevilTypeAndIconContainerSO>("DevilTypes");
             foreach (var aura in new[] { "imp", "default" })
                 DevilTypes.DevilTypeAndIcons.Add(SceneKit.Set(new DevilTypeAndIcon(), ("devilsTypeOfAura", aura),
