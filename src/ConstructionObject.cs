@@ -1754,7 +1754,7 @@ public class ConstructionObject : BaseComponentCacheBehaviour, INotifier
     {
         if (construct != null && construct.role == BaseConstruction.BuildingRole.SUMMON && status != ConstructionStatus.DESTROYING)
         {
-            GlobalDataContainer.It.constrMgr.limboBuildingsBuilt++;
+            GlobalDataContainer.It.constrMgr.limboBuildingsBuilt--;
         }
 
         status = ConstructionStatus.DESTROYING;

@@ -21,7 +21,7 @@ namespace Host
         public static BuildingTypes BuildingTypes;
         public static TaskByTypeImage TaskTypes;
         public static SpriteConstruction Ladder, Platform, MushroomFarm, Canteen, WaterPump, Bar, Bed, Toilet, Rack, Whiteboard, Statue,
-            Market, SummoningCircle, Kitchen, Altar, Gate, Imp;
+            Market, SummoningCircle, Kitchen, Altar, Limbo, Gate, Imp;
         public static EffectOnCharType[] NeedEffects;
         public static DevilsPerScenarioSO DevilsPerScenario;
         public static ConstructionPanelUniversalData PanelData;
@@ -94,6 +94,9 @@ namespace Host
             market2.desc.upgradeBuildingOption = market3;
             Market.desc.upgradeBuildingOption = market2;
             Altar = Building(80, "Altar", Role.ARTIFACTS, BuildingType.Type.SPECIAL, 2, 2, Cost((ResourceType.DIRT, 10)), Task.BUILD);
+            // Where the sinners in limbo wait: its card buys one back for suffering.
+            Limbo = Building(26, "Limbo", Role.SUMMON, BuildingType.Type.SPECIAL, 2, 2, Cost((ResourceType.DIRT, 10)), Task.BUILD);
+            Limbo.canBeUsedByCharacter = Limbo.canByUsedDirectlyByPlayer = false;
             Gate = Building(1000, "Gate", Role.DEFAULT, BuildingType.Type.SPECIAL, 2, 3, Cost(), Task.BUILD);
             Gate.lockDeconstruction = true;
 
@@ -143,7 +146,7 @@ namespace Host
             {
                 Group(Basic, "Basic", Ladder, Platform, Toilet, Market, SummoningCircle), Group(Tortures, "Tortures", Rack),
                 Group(Food, "Food", MushroomFarm, Canteen), Group(Refinement, "Refinement", Kitchen), Group(Drink, "Drink", WaterPump, Bar),
-                Group(Rest, "Rest", Bed), Group(Research, "Research", Whiteboard), Group(Decorations, "Decorations", Statue, Altar),
+                Group(Rest, "Rest", Bed), Group(Research, "Research", Whiteboard), Group(Decorations, "Decorations", Statue, Altar, Limbo),
             };
             BuildingCategories = SceneKit.Asset<ConstructionHolderCategories>("BuildingCategories");
             foreach (var g in Buildings.buildings)

@@ -226,8 +226,11 @@ namespace Host
             provide.role = BaseConstruction.BuildingRole.PROVIDE;
             var torture = Panel<TortureConstructionPanel>("TortureCard", cards, active: false, depth: 3);
             torture.role = BaseConstruction.BuildingRole.TORTURE;
+            // The limbo's card: a page of sinners in limbo, each with a buy-back button ("cardSlots<i>/limboBuySinnerButton").
+            var limbo = Panel<LimboCardPanel>("LimboCard", cards, active: false, depth: 3);
+            limbo.role = BaseConstruction.BuildingRole.SUMMON;
             selected.allPanels.AddRange(new BaseCardPanel[] { market, artifacts, devils });
-            selected.allPanels.AddRange(new BaseCardPanel[] { production, manufacture, provide, torture });
+            selected.allPanels.AddRange(new BaseCardPanel[] { production, manufacture, provide, torture, limbo });
         }
 
         /// <summary>

@@ -155,6 +155,60 @@ public class SinnersAndProductionTests : Play
         Assert.False(G.timeController.isPaused);
     }
 
+    /// <summary>Adam executed from his execution menu: he waits in limbo.</summary>
+    static Character ExecuteAdam()
+    {
+        Vector3 p = Sinner("Adam").transform.position;
+        string on = $"{Screen.width / 2 + 100 * (p.x - 50)} {Screen.height / 2 + 100 * (p.y + 0.2f - 50)}";
+        Send("mouse " + on, "click " + on + " right", "ui Execution1", "wait 3");
+        Assert.True(Sinner("Adam").IsInLimbo);
+        return Sinner("Adam");
+    }
+
+    /// <summary>The limbo (decorations, its third slot) placed on cells 47..48 and built by the sinners.</summary>
+    static ConstructionObject BuildLimbo()
+    {
+        Send("key Alpha3", "ui Category10", "ui BuildSlot2/Build", "mouse 0 0", "mouse " + At(47, 50), "click " + At(47, 50), "key Escape", "wait 20");
+        Assert.Equal(ConstructionObject.ConstructionStatus.WORKING, BuildingAt(47, 50).status);
+        return BuildingAt(47, 50);
+    }
+
+    [Fact]
+    public void ASinnerInLimboIsBoughtBackFromTheLimbosCardForSuffering()
+    {
+        NewGame();
+        var adam = ExecuteAdam();
+        BuildLimbo();
+        Send("console addResource 500 SUFFERING");
+        float suffering = Res(ResourceType.SUFFERING);
+
+        string screen = Send("mouse " + At(47, 51), "click " + At(47, 51));
+        Assert.Contains("LimboCard/cardSlots0/sinnerName: Adam", screen);
+        Assert.Contains("LimboCard/cardSlots0/limboBuySinnerButton/buyButtonCostText: 50", screen);
+        Send("ui cardSlots0/limboBuySinnerButton", "wait 1");
+        Assert.False(adam.IsInLimbo);
+        Assert.Equal(suffering - 50, Res(ResourceType.SUFFERING));
+    }
+
+    /// <summary>The sinner's row in the sim list (the list makes its rows anew when it reloads).</summary>
+    static SimListSlot RowOf(Character sinner) =>
+        StandIn.AllGameObjects.Select(g => g.GetComponent<SimListSlot>()).First(s => s && s.getAssignedValue()?.character == sinner);
+
+    [Fact]
+    public void TakingTheLimboDownLocksTheSimListsBuyBack()
+    {
+        NewGame();
+        var adam = ExecuteAdam();
+        BuildLimbo();
+        Send("ui Overlays/SimList", "wait 1");
+        Assert.True(RowOf(adam).limboButton.interactable);
+
+        Send("ui ActionPanel/Deconstruct", "mouse " + At(47, 50), "click " + At(47, 50), "ui ActionPanel/Select", "wait 25");
+        Assert.Null(BuildingAt(47, 50));
+        Send("wait 1");
+        Assert.False(RowOf(adam).limboButton.interactable);
+    }
+
     [Fact]
     public void EachSinnerOfThePoolComesOnceBeforeAnyComesAgain()
     {
