@@ -211,26 +211,27 @@ namespace Host
             foreach (var card in new[] { selected.monumentPanel, selected.limboPanel })
                 foreach (var part in Enumerable.Range(0, card.transform.childCount).Select(card.transform.GetChild).Where(t => t.gameObject != card.visual).ToList())
                     part.SetParent(card.visual.transform, false);
-            var market = Panel<MarketCardPanel>("MarketCard", cards, active: false, depth: 3);
-            market.role = BaseConstruction.BuildingRole.MARKET;
-            var artifacts = Panel<ArtifactsCardPanel>("ArtifactsCard", cards, active: false, depth: 3);
-            artifacts.role = BaseConstruction.BuildingRole.ARTIFACTS;
-            var devils = Panel<DevilSummonCardPanel>("DevilSummonCard", cards, active: false, depth: 3);
-            devils.role = BaseConstruction.BuildingRole.SUMMON_DEVIL;
-            // The work buildings' cards: their sinner slots ("_SimAddRemoveButtons<i>") take a sinner out.
-            var production = Panel<ProductionConstructionPanel>("ProductionCard", cards, active: false, depth: 3);
-            production.role = BaseConstruction.BuildingRole.PRODUCTION;
-            var manufacture = Panel<ManufactureConstructionPanel>("ManufactureCard", cards, active: false, depth: 3);
-            manufacture.role = BaseConstruction.BuildingRole.MANUFACTURE;
-            var provide = Panel<ProvideConstructionPanel>("ProvideCard", cards, active: false, depth: 3);
-            provide.role = BaseConstruction.BuildingRole.PROVIDE;
-            var torture = Panel<TortureConstructionPanel>("TortureCard", cards, active: false, depth: 3);
-            torture.role = BaseConstruction.BuildingRole.TORTURE;
-            // The limbo's card: a page of sinners in limbo, each with a buy-back button ("cardSlots<i>/limboBuySinnerButton").
-            var limbo = Panel<LimboCardPanel>("LimboCard", cards, active: false, depth: 3);
-            limbo.role = BaseConstruction.BuildingRole.SUMMON;
-            selected.allPanels.AddRange(new BaseCardPanel[] { market, artifacts, devils });
-            selected.allPanels.AddRange(new BaseCardPanel[] { production, manufacture, provide, torture, limbo });
+            selected.allPanels.AddRange(new BaseCardPanel[]
+            {
+                Card<MarketCardPanel>("MarketCard", cards, BaseConstruction.BuildingRole.MARKET),
+                Card<ArtifactsCardPanel>("ArtifactsCard", cards, BaseConstruction.BuildingRole.ARTIFACTS),
+                Card<DevilSummonCardPanel>("DevilSummonCard", cards, BaseConstruction.BuildingRole.SUMMON_DEVIL),
+                // The work buildings' cards: their sinner slots ("_SimAddRemoveButtons<i>") take a sinner out.
+                Card<ProductionConstructionPanel>("ProductionCard", cards, BaseConstruction.BuildingRole.PRODUCTION),
+                Card<ManufactureConstructionPanel>("ManufactureCard", cards, BaseConstruction.BuildingRole.MANUFACTURE),
+                Card<ProvideConstructionPanel>("ProvideCard", cards, BaseConstruction.BuildingRole.PROVIDE),
+                Card<TortureConstructionPanel>("TortureCard", cards, BaseConstruction.BuildingRole.TORTURE),
+                // The limbo's card: a page of sinners in limbo, each with a buy-back button ("cardSlots<i>/limboBuySinnerButton").
+                Card<LimboCardPanel>("LimboCard", cards, BaseConstruction.BuildingRole.SUMMON),
+            });
+        }
+
+        /// <summary>A building card, hidden until a building of its role is selected.</summary>
+        static T Card<T>(string name, Transform cards, BaseConstruction.BuildingRole role) where T : BaseCardPanel
+        {
+            var card = Panel<T>(name, cards, active: false, depth: 3);
+            card.role = role;
+            return card;
         }
 
         /// <summary>

@@ -14,11 +14,17 @@ public class SinnersAndProductionTests : Play
     /// <summary>The screen point over the centre of cell (x, y): 100 pixels per cell, the screen's centre shows map point (50, 50).</summary>
     static string At(int x, int y) => $"{Screen.width / 2 + 100 * (x - 50) + 50} {Screen.height / 2 + 100 * (y - 50) + 50}";
 
+    /// <summary>The screen point over the sinner (a little above his feet).</summary>
+    static string On(Character sinner)
+    {
+        Vector3 p = sinner.transform.position;
+        return $"{Screen.width / 2 + 100 * (p.x - 50)} {Screen.height / 2 + 100 * (p.y + 0.2f - 50)}";
+    }
+
     /// <summary>Picks the sinner up (the button held over it), carries it to the cell and lets it go there.</summary>
     static string[] Drag(Character sinner, int x, int y)
     {
-        Vector3 p = sinner.transform.position;
-        string on = $"{Screen.width / 2 + 100 * (p.x - 50)} {Screen.height / 2 + 100 * (p.y + 0.2f - 50)}";
+        string on = On(sinner);
         return new[] { "mouse " + on, "hold Mouse0", "wait 0.5", "mouse " + At(x, y), "frames 3", "release Mouse0" };
     }
 
@@ -104,8 +110,7 @@ public class SinnersAndProductionTests : Play
     {
         NewGame();
         var adam = Sinner("Adam");
-        Vector3 p = adam.transform.position;
-        string on = $"{Screen.width / 2 + 100 * (p.x - 50)} {Screen.height / 2 + 100 * (p.y + 0.2f - 50)}";
+        string on = On(adam);
 
         string screen = Send("mouse " + on, "click " + on);
         Assert.Same(adam, G.MapInteractionController.selection.getCurrentSelectionSingle().getCharacter());
@@ -138,8 +143,7 @@ public class SinnersAndProductionTests : Play
     {
         NewGame();
         var adam = Sinner("Adam");
-        Vector3 p = adam.transform.position;
-        string on = $"{Screen.width / 2 + 100 * (p.x - 50)} {Screen.height / 2 + 100 * (p.y + 0.2f - 50)}";
+        string on = On(adam);
         float essence = Res(ResourceType.ESSENCE);
 
         Assert.Contains("[button] ExecutionManager/_executionUI/Execution2", Send("mouse " + on, "click " + on + " right"));
@@ -158,8 +162,7 @@ public class SinnersAndProductionTests : Play
     /// <summary>Adam executed from his execution menu: he waits in limbo.</summary>
     static Character ExecuteAdam()
     {
-        Vector3 p = Sinner("Adam").transform.position;
-        string on = $"{Screen.width / 2 + 100 * (p.x - 50)} {Screen.height / 2 + 100 * (p.y + 0.2f - 50)}";
+        string on = On(Sinner("Adam"));
         Send("mouse " + on, "click " + on + " right", "ui Execution1", "wait 3");
         Assert.True(Sinner("Adam").IsInLimbo);
         return Sinner("Adam");
