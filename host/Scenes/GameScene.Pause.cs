@@ -11,7 +11,7 @@ namespace Host
     /// </summary>
     public static partial class GameScene
     {
-        const int SaveSlots = 5;
+        public const int SaveSlots = 5;
 
         static void BuildPauseMenu()
         {

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 namespace Host
 {
     /// <summary>
-    /// "MainMenu": MainMenuController with its buttons (Continue, New game, Load game, Settings, Credits, Quit) and the
+    /// "MainMenu": MainMenuController with its buttons (Continue, New game, New career, Load game, Settings, Credits, Quit) and the
     /// panels they open: the game mode choice (tutorial, scenario, architect mode), the tutorials, the scenario tiles,
     /// the difficulty choice, the saved games list, the new career name, settings and credits.
     /// </summary>
@@ -29,7 +29,8 @@ namespace Host
             menuTexts = new List<ObjectLocalizedText>();
             var buttons = SceneKit.Ui("MainMenu", canvas);
             var resume = State(Button("Continue", buttons, "Continue", () => menu.resumeClicked()));
-            var newGame = State(Button("NewGame", buttons, "New game", () => menu.startNewGame()));
+            Button("NewGame", buttons, "New game", () => menu.startNewGame());
+            var newCareer = State(Button("NewCareer", buttons, "New career", () => menu.newCareerClicked()));
             var loadGame = State(Button("LoadGame", buttons, "Load game", () => menu.loadGameClicked()));
             var settingsButton = State(Button("Settings", buttons, "Settings", () => menu.settingsClicked()));
             var creditsButton = State(Button("Credits", buttons, "Credits", () => menu.creditsClicked()));
@@ -83,7 +84,7 @@ namespace Host
             menu.hellSettings = menu.gameSettings = settings;
             menu.toggle = tutorialToggle;
             menu.resume = resume;
-            menu.newCareer = newGame;
+            menu.newCareer = newCareer;
             menu.loadGame = loadGame;
             menu.chooseTutorial = tutorialButton;
             menu.scenarios = scenarioButton;
@@ -144,11 +145,29 @@ namespace Host
             var popup = SceneKit.Ui<DifficultyPopup>("DifficultyPopup", canvas, active: false);
             var texts = new List<ObjectLocalizedText> { Assets.Loc("Difficulty", "Header", "Choose the difficulty", Label("Header", popup.transform, "")) };
             string[] names = { "Heaven", "Hell", "Inferno" };
+            // A level's description shows while the pointer is over its button: three traits and a summary.
+            string[] descriptions =
+            {
+                "Plenty of sinners. Patient devils. Cheap buildings. A calm start",
+                "Steady sinners. Demanding devils. Fair prices. Hell as it is",
+                "Few sinners. Furious devils. Costly buildings. Only for the damned",
+            };
+            var levels = popup.gameObject.AddComponent<DifficultyLevelsControl>();
+            var shows = new UnityEngine.Events.UnityAction[] { levels.ShowHeaven, levels.ShowHell, levels.ShowInferno };
+            var hides = new UnityEngine.Events.UnityAction[] { levels.HideHeaven, levels.HideHell, levels.HideInferno };
             for (int i = 0; i < names.Length; i++)
             {
                 int level = i;
                 var button = SceneKit.Button(names[i], popup.transform, names[i], () => popup.ChooseDifficulty(level));
                 texts.Add(Assets.Loc("Difficulty", names[i], names[i], button.GetComponentInChildren<TextMeshProUGUI>(true)));
+                var description = SceneKit.Ui<DifficultyLevel>(names[i] + "Description", popup.transform, active: false);
+                SceneKit.Set(description, ("firstLine", Label("FirstLine", description.transform, "")), ("secondLine", Label("SecondLine", description.transform, "")),
+                    ("thirdLine", Label("ThirdLine", description.transform, "")), ("summary", Label("Summary", description.transform, "")),
+                    ("languageChangedEvent", Assets.Language.languageChangedEvent), ("docLoc", Assets.Texts), ("gameSettings", Assets.Settings),
+                    ("difficultyText", Assets.Loc("Difficulty", names[i] + "Description", descriptions[i])));
+                SceneKit.Set(levels, (names[i].ToLowerInvariant(), description));
+                GameScene.On(button, UnityEngine.EventSystems.EventTriggerType.PointerEnter, shows[i]);
+                GameScene.On(button, UnityEngine.EventSystems.EventTriggerType.PointerExit, hides[i]);
             }
             SceneKit.Button("Close", popup.transform, "Back", popup.Hide);
             SceneKit.Set(popup, ("_labelTranslations", texts));
@@ -177,7 +196,8 @@ namespace Host
             var panel = SceneKit.Ui<LoadMenuControl>("LoadGamePanel", canvas, active: false);
             var header = SceneKit.Ui("Header", panel.transform);
             panel.loadMenuTexts = new List<ObjectLocalizedText> { Assets.Loc("LoadGame", "Header", "Load game", Label("Text", header, "")) };
-            var elements = new LoadGameElement[3];
+            // One element a save slot of the pause menu: a save's slot number is its element's index.
+            var elements = new LoadGameElement[GameScene.SaveSlots];
             for (int i = 0; i < elements.Length; i++)
             {
                 int slot = i;
@@ -400,7 +420,7 @@ namespace Host
             SceneKit.Set(popup, ("_MainMenu", menu), ("_Artbook", artbook), ("_View", view.gameObject), ("_Items", items),
                 ("_ItemsView", itemsView.gameObject), ("_PrizeView", prizeView.gameObject), ("_PageLabel", pageLabel),
                 ("_PrevPageButton", prev), ("_NextPageButton", next), ("_PrizeRenderer", SceneKit.Image("PrizeProgress", view)),
-                ("_PrizeProgressSprites", SceneKit.Sprites(4)), ("_TakePrizeButton", takePrize), ("_BackFromPrizeButton", backFromPrize),
+                ("_PrizeProgressSprites", SceneKit.Sprites(maps.Count + 1)), ("_TakePrizeButton", takePrize), ("_BackFromPrizeButton", backFromPrize),
                 ("_MapPreviews", SceneKit.Sprites(maps.Count)),
                 ("_MapNames", maps.Select(m => Assets.Loc("Maps", m.name, m.name)).ToArray()),
                 ("_HeaderLabelNotFinished", Label("HeaderNotFinished", view, "Finish every map to win the prize").gameObject),
