@@ -53,9 +53,6 @@ public class ArchitectModePopup : MonoBehaviour
 
         _View.SetActive(true);
         _Page = 0;
-        // Refresh runs before _PrizeProgress is recounted, so this first draw uses the count left
-        // over from the previous session.
-        Refresh();
         _PrizeProgress = 0;
         var maps_infos = _MainMenu.sandboxRandomMapLoader.MapsHolder.SandboxRandomMaps;
         // Counts completed sandbox maps; the count indexes _PrizeProgressSprites, so it must stay
@@ -67,6 +64,7 @@ public class ArchitectModePopup : MonoBehaviour
                 _PrizeProgress++;
             }
         }
+        Refresh();
     }
 
     public bool IsVisible

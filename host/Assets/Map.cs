@@ -45,6 +45,7 @@ namespace Host
             c.defaultCell = Tile(ground.name + "Tile", ground);
             c.usedOnDig = Tile(ground.name + "DugTile", Empty);
             c.usedTilesRanges = c.usedTilesRanges2 = c.usedTilesRanges3 = new[] { 5, 10, 15 };
+            c.usedTiles = new[] { Tile(ground.name + "SmallTile", ground), Tile(ground.name + "MediumTile", ground), Tile(ground.name + "BigTile", ground) };
             return c;
         }
 
@@ -64,27 +65,7 @@ namespace Host
             DigEvent = SceneKit.Asset<GameEvent>("DigEvent");
             SpecialObjectsEvent = SceneKit.Asset<GameEvent>("SpecialObjectsEvent");
 
-            var grid = SceneKit.Asset<MapGrid>("MapGrid");
-            grid.columnsCount = grid.rowsCount = MapSize;
-            grid.seed = 7;
-            var generator = SceneKit.Asset<BaseMapGenerator>("MapGenerator");
-            generator.map = grid;
-            generator.minMapSize = SceneKit.Asset<Vector2Value>("MinMapSize");
-            generator.fillPercent = 100;
-            generator.startPos = StartPos;
-            generator.startPosWidthHalf = 12;
-            generator.empty = Empty;
-            generator.baseSoil = Soil;
-            generator.additionalGrounds = new[]
-            {
-                Group(Coal, 4, 8, 2, 4), Group(Metal, 5, 10, 2, 4),
-            };
-            grid.generator = generator;
-            // The editor saved the generated grid into the asset (generated, then its resources laid again, which leaves
-            // the cells without a resource holding none); the game never generates it.
-            Random.InitState(7);
-            generator.generate();
-            generator.updateResources();
+            var grid = Grid("MapGrid", 7);
 
             MarkSprites = new ZalvaTor.HellArchitect.Map.Marks.MarksSpriteContainer();
             var marks = new System.Collections.Generic.List<ZalvaTor.HellArchitect.Map.Marks.MarksSpriteContainer.SpriteMark>();
@@ -99,6 +80,50 @@ namespace Host
             Map = SceneKit.Asset<MapDataInfo>("MapData");
             Map.settings = Settings;
             Map.map = grid;
+        }
+
+        /// <summary>A grid of MapSize cells a side with its own generator, generated from the seed.</summary>
+        static MapGrid Grid(string name, int seed)
+        {
+            var grid = SceneKit.Asset<MapGrid>(name);
+            grid.columnsCount = grid.rowsCount = MapSize;
+            grid.seed = seed;
+            var generator = SceneKit.Asset<BaseMapGenerator>(name + "Generator");
+            generator.map = grid;
+            generator.minMapSize = SceneKit.Asset<Vector2Value>("MinMapSize");
+            generator.fillPercent = 100;
+            generator.startPos = StartPos;
+            generator.startPosWidthHalf = 12;
+            generator.empty = Empty;
+            generator.baseSoil = Soil;
+            generator.additionalGrounds = new[]
+            {
+                Group(Coal, 4, 8, 2, 4), Group(Metal, 5, 10, 2, 4),
+            };
+            grid.generator = generator;
+            // The editor saved the generated grid into the asset (generated, then its resources laid again, which leaves
+            // the cells without a resource holding none); the game never generates it.
+            Random.InitState(seed);
+            generator.generate();
+            generator.updateResources();
+            return grid;
+        }
+
+        /// <summary>The architect mode's maps: as many as its prize counts, each its own asset with its own grid, a star harder each.</summary>
+        public static readonly string[] ArchitectMapNames = { "Pit", "Furnace", "Abyss" };
+
+        static System.Collections.Generic.List<MapDataInfo> ArchitectMaps()
+        {
+            var maps = new System.Collections.Generic.List<MapDataInfo>();
+            for (int i = 0; i < ArchitectMapNames.Length; i++)
+            {
+                var map = SceneKit.Asset<MapDataInfo>(ArchitectMapNames[i]);
+                map.settings = Settings;
+                map.map = Grid(ArchitectMapNames[i] + "Grid", 11 + i);
+                map.Difficulty = i + 1;
+                maps.Add(map);
+            }
+            return maps;
         }
 
         static BaseMapGenerator.GroundTypeForAddInfo Group(GroundType ground, int minRadius, int maxRadius, int minCount, int maxCount) =>

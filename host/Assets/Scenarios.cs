@@ -88,7 +88,8 @@ namespace Host
             menuScenarios = SceneKit.Asset<ScenariosListConfig>("MenuScenariosList");
             menuScenarios.scenarios = new List<ScenarioConfig> { main, prologue };
             sandboxMaps = SceneKit.Asset<SandboxRandomMapsHolderSO>("SandboxRandomMaps");
-            sandboxMaps.SandboxRandomMaps.Add(Map);
+            sandboxMaps.SandboxRandomMaps.AddRange(ArchitectMaps());
+            sandbox.scenarioMap = sandboxMaps.SandboxRandomMaps[0];
             sceneLoader = SceneKit.Asset<SceneLoaderSO>("SceneLoader");
             SceneKit.Set(sceneLoader, ("hellSettings", s), ("_sandbox", sandbox), ("_testScenarioToLoad", main));
             menuData = SceneKit.Asset<MenuUniversalData>("MenuUniversalData");
