@@ -44,9 +44,10 @@ After each input line the game runs 10 frames; the screen is printed with the lo
 
         /// <summary>
         /// A fresh start: the engine is reset, the persistent data folder set (dataDir, else `--data` given to Program,
-        /// else HELL_DATA_DIR, else ./PersistentData), the scenes registered and the first scene loaded.
+        /// else HELL_DATA_DIR, else ./PersistentData), the scenes registered and the first scene loaded (or the scene of
+        /// that name, as the editor opens one).
         /// </summary>
-        public static void Start(string dataDir = null)
+        public static void Start(string dataDir = null, string scene = null)
         {
             StandIn.Reset();
             dataDir ??= Environment.GetEnvironmentVariable("HELL_DATA_DIR");
@@ -61,8 +62,12 @@ After each input line the game runs 10 frames; the screen is printed with the lo
             StandIn.RegisterScene("HellArchitect_Dev", 3, GameScene.Build);
             StandIn.RegisterScene("PrologueIntro", 4, PrologueIntroScene.Build);
             StandIn.RegisterScene("PrizeVideo", 5, PrizeVideoScene.Build);
+            StandIn.RegisterScene("MapEditor", -1, MapEditorScene.Build);
             logShown = 0;
-            SceneManager.LoadScene(0);
+            if (scene != null)
+                SceneManager.LoadScene(scene);
+            else
+                SceneManager.LoadScene(0);
             Frames(FramesPerLine);
         }
 
