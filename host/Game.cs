@@ -73,8 +73,13 @@ After each input line the game runs 10 frames; the screen is printed with the lo
 
         public static void Frames(int count)
         {
-            for (int i = 0; i < count && !Quit; i++)
+            // A quit ends the frame it was asked in (Unity's quit sequence runs at its end); no frame runs after it.
+            for (int i = 0; i < count; i++)
+            {
                 StandIn.RunFrame(FrameTime);
+                if (Quit)
+                    break;
+            }
         }
 
         /// <summary>Applies one input line (see Help), runs frames and returns what the screen shows.</summary>

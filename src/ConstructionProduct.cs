@@ -612,13 +612,13 @@ public class ConstructionProduct
     public static event Action<ConstructionObject> OnCycleEnded;
 
     /// <summary>
-    /// Returns frame time scaled by the global multiplier. Torture buildings also apply the
-    /// artifact speed multiplier; every other role uses 1.
+    /// Returns frame time scaled by the global multiplier, none while the game is paused. Torture
+    /// buildings also apply the artifact speed multiplier; every other role uses 1.
     /// </summary>
     public float getCycleTimer(BaseConstruction construction)
     {
         bool isTorture = construction != null && construction.role == BaseConstruction.BuildingRole.TORTURE;
-        return Time.deltaTime * globalCycleMultiplier * (isTorture ? GlobalDataContainer.It.ArtifactsController.ChangeTimeTorturesSpeedMultiplier : 1);
+        return Time.deltaTime * (GlobalDataContainer.It.timeController.isPaused ? 0 : 1) * globalCycleMultiplier * (isTorture ? GlobalDataContainer.It.ArtifactsController.ChangeTimeTorturesSpeedMultiplier : 1);
     }
 
     /// <summary>

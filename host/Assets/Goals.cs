@@ -63,7 +63,7 @@ namespace Host
                 entry.fields.Add(new Field("Actor", actor.ToString()));
                 entry.fields.Add(new Field("Mood", "NEUTRAL"));
                 foreach (var code in Languages)
-                    entry.fields.Add(new Field(code, text));
+                    entry.fields.Add(new Field(code, InLanguage(code, text)));
                 if (entry.id < 2)
                     entry.outgoingLinks.Add(new Link { destinationDialogueID = entry.id + 1 });
                 conversation.dialogueEntries.Add(entry);

@@ -53,7 +53,7 @@ namespace Host
             }
         }
 
-        /// <summary>The game's texts: categories of named rows, one text per language (the plain form: English in every slot).</summary>
+        /// <summary>The game's texts: categories of named rows, one text per language (English, and Polish where the table in Polish.cs has the words).</summary>
         public static GoogleSheetDocumentLocalization Texts => texts ? texts : texts = SceneKit.Asset<GoogleSheetDocumentLocalization>("GameTexts");
 
         /// <summary>The Dialogue System database that LocalizedItem keys (scenario names, dialogues) are looked up in.</summary>
@@ -78,7 +78,7 @@ namespace Host
             {
                 var languages = new string[System.Enum.GetValues(typeof(GameSettings.languages)).Length];
                 for (int i = 0; i < languages.Length; i++)
-                    languages[i] = text;
+                    languages[i] = InLanguage(Languages[i], text);
                 cat.texts.Add(row = new DataLocalizationText { id = cat.texts.Count, name = name, languages = languages });
             }
             // The found row is kept in the text, as the asset files saved it.
@@ -103,7 +103,7 @@ namespace Host
                 var item = new Item { id = Dialogues.items.Count + 1 };
                 item.fields.Add(new Field("Name", key));
                 foreach (var code in Languages)
-                    item.fields.Add(new Field(code, text));
+                    item.fields.Add(new Field(code, InLanguage(code, text)));
                 Dialogues.items.Add(item);
             }
             return new LocalizedItem { dialogueDatabase = Dialogues, localizationKey = key };

@@ -63,6 +63,7 @@ namespace Host
             instancer.simListPanel = charsMgr.simList;
 
             gdc.timeController.uiControl = Panel<GameTimeControllerUI>("TimePanel", hud);
+            BindTimePanel(gdc.timeController.uiControl);
 
             Panel<ScenarioOpeningHandler>("ScenarioOpening", hud);
             BuildGoals();

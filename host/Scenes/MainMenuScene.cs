@@ -230,7 +230,7 @@ namespace Host
             return panel;
         }
 
-        static void BuildDeletePanel(YesOrNoDeleteSavePanel panel, LoadMenuControl loadPanel)
+        internal static void BuildDeletePanel(YesOrNoDeleteSavePanel panel, LoadMenuControl loadPanel)
         {
             var t = panel.transform;
             TextMeshProUGUI header = Label("Header", t, ""), text = Label("Text", t, "");
@@ -327,7 +327,8 @@ namespace Host
             button("Yes", saveSettings.transform, "Yes", () => { yes(s); saveSettings.Hide(); });
             button("No", saveSettings.transform, "No", () => { no(s); saveSettings.Hide(); });
             s.controlTexts = new List<ObjectLocalizedText>();
-            s.LanguageDropdown = Dropdown("Language", view, System.Enum.GetNames(typeof(GameSettings.languages)));
+            // The languages that have words (the option's number is the language's: Polish 0, English 1).
+            s.LanguageDropdown = Dropdown("Language", view, nameof(GameSettings.languages.Polish), nameof(GameSettings.languages.English));
             s.ResolutionDropdown = Dropdown("Resolution", view);
             s.QualityDropdown = Dropdown("Quality", view);
             s.languagesAvailableTexts = new List<ObjectLocalizedText>();

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+
+namespace Host
+{
+    /// <summary>
+    /// The game's second language: the Polish words of the texts that the menus, the HUD and the dialogue show. A text
+    /// not in the table keeps its English words in every language; the settings' language list offers Polish and English.
+    /// </summary>
+    public static partial class Assets
+    {
+        static readonly Dictionary<string, string> PolishWords = new Dictionary<string, string>
+        {
+            ["Press any key to skip"] = "Naciśnij dowolny klawisz, aby pominąć",
+            ["Continue"] = "Kontynuuj",
+            ["New game"] = "Nowa gra",
+            ["Load game"] = "Wczytaj grę",
+            ["Settings"] = "Ustawienia",
+            ["Credits"] = "Twórcy",
+            ["Quit"] = "Wyjdź",
+            ["Save"] = "Zapisz",
+            ["Load"] = "Wczytaj",
+            ["Back"] = "Wróć",
+            ["Controls"] = "Sterowanie",
+            ["Yes"] = "Tak",
+            ["No"] = "Nie",
+            ["Save the changed settings?"] = "Zapisać zmienione ustawienia?",
+            ["Resume"] = "Wznów",
+            ["Options"] = "Opcje",
+            ["Quit to menu"] = "Wyjdź do menu",
+            ["Empty slot"] = "Pusty slot",
+            ["Delete"] = "Usuń",
+            ["Delete save"] = "Usuń zapis",
+            ["Do you want to delete this save?"] = "Czy chcesz usunąć ten zapis?",
+            ["Loading..."] = "Wczytywanie...",
+            ["Press any key to continue"] = "Naciśnij dowolny klawisz, aby kontynuować",
+            ["Select"] = "Zaznacz",
+            ["Dig"] = "Kop",
+            ["Build"] = "Buduj",
+            ["Deconstruct"] = "Rozbierz",
+            ["Cancel"] = "Anuluj",
+            ["Next sinner in"] = "Następny grzesznik za",
+            ["The First Circle"] = "Pierwszy krąg",
+            ["The first dig"] = "Pierwszy wykop",
+            ["Dig out 20 dirt"] = "Wykop 20 ziemi",
+            ["A proper meal"] = "Porządny posiłek",
+            ["Build a kitchen"] = "Zbuduj kuchnię",
+            ["Make them suffer"] = "Niech cierpią",
+            ["Collect 200 suffering"] = "Zbierz 200 cierpienia",
+            ["Not bad for a start. Now feed them: research Cooking and build a kitchen."] = "Nieźle jak na początek. Teraz ich nakarm: zbadaj gotowanie i zbuduj kuchnię.",
+            ["Yes, Bob."] = "Tak, Bob.",
+        };
+
+        /// <summary>The text in the language of that Dialogue System code: Polish from the table, else the English words.</summary>
+        static string InLanguage(string code, string text)
+            => code == "pl" && text != null && PolishWords.TryGetValue(text, out var polish) ? polish : text;
+    }
+}
