@@ -29,7 +29,7 @@ namespace Host
   click <x> <y> [left|right|middle]   click the mouse at a screen point (the game's map)
   ui <name or path>           click the active UI object of that name or path ending
   type <name> <text>          set the text of the input field of that name or path ending
-  set <name> <value>          move the slider of that name to a value, or choose a dropdown's option (its number or text)
+  set <name> <value>          move the slider or scrollbar of that name to a value, or choose a dropdown's option (its number or text)
   console <line>              run a debug console command (console help lists them)
   wait <seconds>              let the game run that long (frames of 1/30 s)
   frames <n>                  run n frames
@@ -158,12 +158,18 @@ After each input line the game runs 10 frames; the screen is printed with the lo
                             return "Usage: set <slider> <number>";
                         slider.value = number;
                     }
+                    else if (control != null && control.GetComponent<Scrollbar>() is Scrollbar bar && bar && bar.interactable)
+                    {
+                        if (!float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float number))
+                            return "Usage: set <scrollbar> <number>";
+                        bar.value = number;
+                    }
                     else if (control != null && control.GetComponent<Dropdown>() is Dropdown dropdown && dropdown && dropdown.interactable)
                         note = Choose(dropdown.options.Select(o => o.text).ToList(), value, i => dropdown.value = i);
                     else if (control != null && control.GetComponent<TMP_Dropdown>() is TMP_Dropdown tmpDropdown && tmpDropdown && tmpDropdown.interactable)
                         note = Choose(tmpDropdown.options.Select(o => o.text).ToList(), value, i => tmpDropdown.value = i);
                     else
-                        note = $"No active slider or dropdown '{choice[0]}'.";
+                        note = $"No active slider, scrollbar or dropdown '{choice[0]}'.";
                     break;
                 case "console":
                     CommandHandlers.Execute(rest);
@@ -221,6 +227,8 @@ After each input line the game runs 10 frames; the screen is printed with the lo
                     sb.AppendLine($"{indent}[toggle {(toggle.isOn ? "on" : "off")}] {PathOf(t)}");
                 else if (c is Slider slider && slider.enabled && slider.interactable)
                     sb.AppendLine($"{indent}[slider {slider.value.ToString("0.###", CultureInfo.InvariantCulture)}] {PathOf(t)}");
+                else if (c is Scrollbar scrollbar && scrollbar.enabled && scrollbar.interactable)
+                    sb.AppendLine($"{indent}[scrollbar {scrollbar.value.ToString("0.###", CultureInfo.InvariantCulture)}] {PathOf(t)}");
                 else if (c is Button button && button.enabled && button.interactable)
                     sb.AppendLine($"{indent}[button] {PathOf(t)}");
             }

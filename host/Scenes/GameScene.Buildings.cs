@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using static Host.SceneKit;
@@ -36,8 +37,9 @@ namespace Host
 
         /// <summary>
         /// The building panel: the category bar (one button per category, "Category1" basic .. "Category10" decorations)
-        /// and the choice panel with four slots "BuildSlot0".."BuildSlot3", each with a "Build" button. The panel wakes when it
-        /// first shows (after the scenario started); its slots sit beside it and wake with the scene.
+        /// and the choice panel "BuildingPanel" with four slots "BuildSlot0".."BuildSlot3", each with a "Build" button and, on it
+        /// for a building still to research, a "Research" button ("BuildSlot0/Build/Research"); its arrows "upImage" and "downImage" page the category. The panel
+        /// and its slots wake when it first shows (after the scenario started).
         /// </summary>
         static void BuildBuildingPanel()
         {
@@ -57,7 +59,7 @@ namespace Host
             constrController.ui = bar;
 
             var choice = Ui<BuildingChoiceUI>("BuildingPanel", hud, active: false);
-            var slots = Ui("BuildingSlots", hud);
+            var slots = Ui("BuildingSlots", choice.transform);
             choice.interactionController = mapInteraction;
             choice.mapActionType = constructType;
             choice.constrsManager = constrMgr;
@@ -69,16 +71,33 @@ namespace Host
                 slot.transform.SetParent(slots, false);
                 slot.choiceUI = choice;
                 slot.action = mapActionsConstruct;
-                // The build button is the ButtonBuild's own object: "BuildSlot<i>/Build".
-                var build = slot.buttonBuild;
-                build.buttonBuild.gameObject.SetActive(false);
-                build.name = "Build";
-                build.buttonBuild = build.gameObject.AddComponent<Button>();
-                build.buttonBuild.targetGraphic = build.buttonBuild.image = build.gameObject.AddComponent<Image>();
+                // The build and research buttons are the ButtonBuild's own objects: "BuildSlot<i>/Build", ".../Research".
+                foreach (var (build, caption) in new[] { (slot.buttonBuild, "Build"), (slot.buttonResearch, "Research"), (slot.buttonResearchLocked, "ResearchLocked") })
+                {
+                    build.buttonBuild.gameObject.SetActive(false);
+                    build.name = caption;
+                    build.buttonBuild = build.gameObject.AddComponent<Button>();
+                    build.buttonBuild.targetGraphic = build.buttonBuild.image = build.gameObject.AddComponent<Image>();
+                    build.buttonLocalizedText = Assets.Loc("BuildingPanel", caption, caption == "Build" ? "Build" : "Research", build.buttonText);
+                }
+                // What a building shows lies on the slot's pages, which an empty slot hides: the first is the build button with
+                // the costs, type and research buttons on it, the second holds the description (shown while hovered).
+                UnityEngine.Object.Destroy(slot.page1);
+                slot.page1 = slot.buttonBuild.gameObject;
+                foreach (var part in new Component[] { slot.buttonResearch, slot.buttonResearchLocked, slot.buildingTypeText }.Concat(slot.values).Concat(slot.images))
+                    part.transform.SetParent(slot.page1.transform, false);
+                slot.buildingDesc.transform.SetParent(slot.page2.transform, false);
             }
-            Set(choice, ("researchNotificationController", Panel<BuildingPanelResearchNotificationController>("ResearchNotifications", slots)));
+            Set(choice, ("researchNotificationController", Panel<BuildingPanelResearchNotificationController>("ResearchNotifications", hud)));
             Fill(choice, 3);
             choice._UI_AnimationPlayer = null;    // set when a building's animation is played
+            // The arrows page the category: up to the earlier buildings, down to the later ones.
+            foreach (var (arrow, scroll) in new (Image, UnityEngine.Events.UnityAction)[] { (choice.upImage, choice.onScrollDown), (choice.downImage, choice.onScrollUp) })
+            {
+                var button = arrow.gameObject.AddComponent<Button>();
+                button.targetGraphic = button.image = arrow;
+                button.onClick.AddListener(scroll);
+            }
             constrController.uiBuildings = choice;
             gdc.buldingsPanelOpenerController.buildingChoiceUI = choice;
         }

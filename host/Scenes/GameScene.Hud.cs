@@ -61,6 +61,8 @@ namespace Host
             charsMgr.simList.visualParent.SetActive(false);
             Set(charsMgr, ("legendSummonCardPanel", Panel<LegendSummonCardPanel>("LegendSummonCardPanel", hud)));
             instancer.simListPanel = charsMgr.simList;
+            PrepareSimList(charsMgr.simList);
+            Set(charsMgr, ("mirrorOfTheSoulPanel", MirrorOfTheSoul()));
 
             gdc.timeController.uiControl = Panel<GameTimeControllerUI>("TimePanel", hud);
             BindTimePanel(gdc.timeController.uiControl);
@@ -222,8 +224,9 @@ namespace Host
                 Card<ManufactureConstructionPanel>("ManufactureCard", cards, BaseConstruction.BuildingRole.MANUFACTURE),
                 Card<ProvideConstructionPanel>("ProvideCard", cards, BaseConstruction.BuildingRole.PROVIDE),
                 Card<TortureConstructionPanel>("TortureCard", cards, BaseConstruction.BuildingRole.TORTURE),
-                // The limbo's card: a page of sinners in limbo, each with a buy-back button ("cardSlots<i>/limboBuySinnerButton").
+                // The limbo's card: a page of sinners in limbo, each with a buy-back button on its page ("cardSlots<i>/sinnerToBuyPage/limboBuySinnerButton").
                 Card<LimboCardPanel>("LimboCard", cards, BaseConstruction.BuildingRole.SUMMON),
+                DevilCard(cards), ReplaceSinnerCard(cards),
             });
         }
 
@@ -232,6 +235,9 @@ namespace Host
         {
             var card = Panel<T>(name, cards, active: false, depth: 3);
             card.role = role;
+            // What the card shows and hides (its visual) is the card itself, with all its parts.
+            UnityEngine.Object.Destroy(card.visual);
+            card.visual = card.gameObject;
             return card;
         }
 

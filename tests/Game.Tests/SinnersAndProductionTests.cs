@@ -186,9 +186,9 @@ public class SinnersAndProductionTests : Play
         float suffering = Res(ResourceType.SUFFERING);
 
         string screen = Send("mouse " + At(47, 51), "click " + At(47, 51));
-        Assert.Contains("LimboCard/cardSlots0/sinnerName: Adam", screen);
-        Assert.Contains("LimboCard/cardSlots0/limboBuySinnerButton/buyButtonCostText: 50", screen);
-        Send("ui cardSlots0/limboBuySinnerButton", "wait 1");
+        Assert.Contains("LimboCard/cardSlots0/sinnerToBuyPage/sinnerName: Adam", screen);
+        Assert.Contains("LimboCard/cardSlots0/sinnerToBuyPage/limboBuySinnerButton/buyButtonCostText: 50", screen);
+        Send("ui cardSlots0/sinnerToBuyPage/limboBuySinnerButton", "wait 1");
         Assert.False(adam.IsInLimbo);
         Assert.Equal(suffering - 50, Res(ResourceType.SUFFERING));
     }

@@ -77,6 +77,23 @@ namespace UnityEngine
             (to as ISerializationCallbackReceiver)?.OnAfterDeserialize();
         }
 
+        /// <summary>
+        /// A listener's captured values (a lambda's closure) with their references into the original remapped, as Unity keeps
+        /// a persistent call's target and argument.
+        /// </summary>
+        static object Closure(object closure, Dictionary<object, object> map)
+        {
+            var copy = RuntimeHelpers.GetUninitializedObject(closure.GetType());
+            foreach (var f in closure.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                var value = f.GetValue(closure);
+                f.SetValue(copy, value is Object o ? (map.TryGetValue(o, out var mapped) ? mapped : o)
+                    : value is Delegate ? Copy(value, f.FieldType, map, 1)
+                    : value != null && value.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false) ? Closure(value, map) : value);
+            }
+            return copy;
+        }
+
         static object Copy(object v, Type t, Dictionary<object, object> map, int depth)
         {
             if (v == null || v is string || t.IsPrimitive || t.IsEnum)
@@ -85,7 +102,9 @@ namespace UnityEngine
                 return map.TryGetValue(o, out var mapped) ? mapped : o;
             if (v is Delegate d)
                 return Delegate.Combine(d.GetInvocationList().Select(e => e.Target != null && map.TryGetValue(e.Target, out var target)
-                    ? Delegate.CreateDelegate(e.GetType(), target, e.Method) : e).ToArray());
+                    ? Delegate.CreateDelegate(e.GetType(), target, e.Method)
+                    : e.Target != null && e.Target.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false)
+                    ? Delegate.CreateDelegate(e.GetType(), Closure(e.Target, map), e.Method) : e).ToArray());
             if (IsList(t, out var element))
             {
                 var source = (IList)v;
