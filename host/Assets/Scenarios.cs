@@ -79,6 +79,7 @@ namespace Host
             var sandbox = Scenario("ScenarioData_Sandbox", "Architect mode", sandbox: true);
             main.NextScenario = prologue;
             tutorial.NextScenario = main;
+            TutorialSteps(tutorial, intermediate, advanced, prologue);
             tutorials = new[] { tutorial, intermediate, advanced };
             foreach (var t in new[] { tutorial, intermediate, advanced, sandbox })
                 t.showInMenu = false;

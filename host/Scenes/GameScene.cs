@@ -59,6 +59,7 @@ namespace Host
             BuildInput();
             BuildHud();
             BuildUiScale();
+            BuildScenarioParts();
             // The key bindings name the scene's controllers and panels, which all exist now.
             Set(keyBindings, ("timeController", gdc.timeController), ("mapInteractionController", mapInteraction),
                 ("constructionsController", constrController), ("priorityController", gdc.mapTaskPriorityController), ("simListPanel", charsMgr.simList), ("resourceInfoUI", resourcesPanel));

@@ -11,7 +11,7 @@ namespace Host
     /// panels they open: the game mode choice (tutorial, scenario, architect mode), the tutorials, the scenario tiles,
     /// the difficulty choice, the saved games list, the new career name, settings and credits.
     /// </summary>
-    public static class MainMenuScene
+    public static partial class MainMenuScene
     {
         const string Cat = "MainMenu";
         static MainMenuController menu;
@@ -53,6 +53,7 @@ namespace Host
             BuildDeletePanel(deletePanel, loadPanel);
             var tutorials = BuildTutorials(canvas);
             var scenariosPanel = BuildScenarios(canvas, difficulty);
+            BuildPrologue(canvas, scenariosPanel.transform);
             var settingsPanel = BuildSettings(canvas, p => p.SaveAndExitWithColor(menu.settings), p => p.ShowOrNotWannaSaveChangedSettingsPanel(menu.settings),
                 p => p.SaveAndExit(settingsButton), p => p.Hide(settingsButton));
 

@@ -451,9 +451,15 @@ namespace UnityEngine
                         return;
                 }
                 sceneLoads.RemoveAt(0);
-                foreach (var go in gameObjects.ToArray())
-                    if (!go.destroyed && go.transform.parent == null && !go.asset && !go.keep)
-                        DestroyNow(go);
+                // As Unity unloads a scene: every object is disabled (OnDisable) before any is destroyed (OnDestroy).
+                var roots = gameObjects.Where(go => !go.destroyed && go.transform.parent == null && !go.asset && !go.keep).ToArray();
+                foreach (var go in roots)
+                {
+                    go.dying = true;
+                    RefreshTree(go);
+                }
+                foreach (var go in roots)
+                    DestroyNow(go);
                 activeScene = scene;
                 Build(scenes[scene.name].build);
                 if (op != null)

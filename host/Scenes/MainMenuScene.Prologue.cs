@@ -1,0 +1,40 @@
+using PixelCrushers;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// The main menu's word on the prologue: the card "PrologueCard" over the menu (behind it "PrologueCardBlocker"), shown
+    /// once a run, which "PrologueCard/Ok" sends away; and in the scenario choice "PrologueInfo", which opens
+    /// "PrologueInfoPopup" ("FullVersion", "Close").
+    /// </summary>
+    public static partial class MainMenuScene
+    {
+        static void BuildPrologue(Transform canvas, Transform scenarios)
+        {
+            var texts = SceneKit.Asset<TextTable>("PrologueCardTexts");
+            texts.languages.Add("en", 0);
+            texts.fields.Add(1, new TextTableField { fieldName = "main", texts = { [0] = "New: the prologue, how Hell began. Find it among the scenarios." } });
+            texts.fields.Add(2, new TextTableField { fieldName = "button", texts = { [0] = "Got it" } });
+            var blocker = SceneKit.Image("PrologueCardBlocker", canvas, active: false);
+            var card = SceneKit.Ui("PrologueCard", canvas);
+            var animator = card.gameObject.AddComponent<Animator>();
+            // The out animation's clip ends with the card put away.
+            StandIn.OnAnimator(animator, "playOutAnim", () => card.gameObject.SetActive(false));
+            var control = card.gameObject.AddComponent<PopupPrologueCardControl>();
+            var ok = SceneKit.Button("Ok", card, "", control.PlayOutAnim);
+            SceneKit.Set(control, ("textTable", texts), ("mainText", Label("Text", card, "")), ("buttonText", ok.GetComponentInChildren<TMPro.TextMeshProUGUI>()),
+                ("settings", Assets.Settings), ("blocker", blocker.gameObject));
+
+            var info = SceneKit.Add<PrologueInfo>("PrologueInfo", scenarios);
+            info.mainSettings = Assets.Settings;
+            var popup = SceneKit.Ui("PrologueInfoPopup", info.transform, active: false);
+            Label("Text", popup, "The prologue is a short chapter of its own; the full game goes on from there.");
+            Button("FullVersion", popup, "Get the full game", info.OnLinkClick);
+            Button("Close", popup, "Close", info.HidePopup);
+            Button("Open", info.transform, "About the prologue", info.ShowPopup);
+            // Any language past the list shows the second one: the one popup stands for them all.
+            SceneKit.Set(info, ("popups", new[] { popup.gameObject, popup.gameObject }));
+        }
+    }
+}
