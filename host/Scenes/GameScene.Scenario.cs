@@ -55,11 +55,12 @@ namespace Host
             // The popup of the scenario's end, its texts as the end popup writes them; the same one for every language.
             var popup = Ui<PrologueEndPopup>("PrologueEndPopup", end.transform, active: false);
             var texts = Ui("Animation", popup.transform, active: false);
-            Set(popup, ("_popupController", hud.GetComponentInChildren<ScenarioEndPopUpController>(true)), ("_animationElements", texts),
+            var endPopup = hud.GetComponentInChildren<ScenarioEndPopUpController>(true);
+            Set(popup, ("_popupController", endPopup), ("_animationElements", texts),
                 ("_descriptionNumberText", Label("Number", texts)), ("_descriptionTitleText", Label("Title", texts)));
             Button("FullVersion", popup.transform, "Get the full game", end.onLinkClick);
             Button("Close", popup.transform, "Close", end.hidePopup);
-            Button("MainMenu", popup.transform, "Main menu", () => Assets.SceneLoader.LoadMainMenu());
+            Button("MainMenu", popup.transform, "Main menu", endPopup.HandleMainMenuButton);
             var showPopup = new UnityEvent();
             showPopup.AddListener(end.showPopup);
             Set(end, ("animator", window), ("actionsOnShow2", showPopup),
