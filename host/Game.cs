@@ -27,7 +27,9 @@ namespace Host
   hold <KeyCode>              press a key and keep it down; release <KeyCode> lets it go
   mouse <x> <y>               move the mouse to a screen point (pixels, 0,0 bottom left)
   click <x> <y> [left|right|middle]   click the mouse at a screen point (the game's map)
+  scroll <notches>            turn the mouse wheel (positive away from the user: zoom in)
   ui <name or path>           click the active UI object of that name or path ending
+  hover [name or path]        rest the pointer on that active UI object (without a name: on none)
   type <name> <text>          set the text of the input field of that name or path ending
   set <name> <value>          move the slider or scrollbar of that name to a value, or choose a dropdown's option (its number or text)
   console <line>              run a debug console command (console help lists them)
@@ -138,6 +140,18 @@ After each input line the game runs 10 frames; the screen is printed with the lo
                         note = $"No active UI object '{rest}'.";
                     else
                         StandInInput.Click(target);
+                    break;
+                case "scroll":
+                    if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float notches))
+                        return "Usage: scroll <notches>";
+                    StandInInput.AddScroll(notches);
+                    break;
+                case "hover":
+                    var hovered = FindActive(rest);
+                    if (hovered == null && rest != "")
+                        note = $"No active UI object '{rest}'.";
+                    else
+                        StandInInput.Hover(hovered);
                     break;
                 case "type":
                     string[] parts = rest.Split(' ', 2);

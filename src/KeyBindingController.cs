@@ -187,8 +187,8 @@ public class KeyBindingController : BaseObject, HellArchitect.IKeybindingsAction
 		case keyBindingAction.action_Build_Research:
 			handleBuildCategoryKeyBind(9);
 			break;
-		// action_Build has no case body, so its key binding changes nothing.
 		case keyBindingAction.action_Build:
+			handleBuildCategoryKeyBind(1);
 			break;
 		case keyBindingAction.action_Build_Decor:
 			handleBuildCategoryKeyBind(10);

@@ -36,8 +36,20 @@ namespace Host
             SceneKit.Set(info, ("_type", type), ("_filter", NotificationFilters));
             info.MainIcon = info.OnTargetIcon = info.OnHighlightedIcon = info.OnPressedIcon = SceneKit.BlankSprite;
             info.OffTargetIcon = info.OffHighlightedIcon = info.OffPressedIcon = SceneKit.BlankSprite;
+            // The fonts as rich-text tags; a row takes the camera to its sources, and the research's to its building.
+            info.RubaFont = "<font=\"RUBA SDF\">";
+            info.VerverineFont = "<font=\"Verveine-Regular-prop-numb SDF\">";
+            info.DisplayShowButton = type != NotificationType.RESEARCH_DONE && type != NotificationType.NO_BUILDING;
+            info.DisplayBuildButton = type == NotificationType.RESEARCH_DONE;
             return info;
         }
+
+        /// <summary>The descriptions, by type: $name is the notifier, $resource1 and $resource2 what a building lacks, $effectResource what it makes.</summary>
+        static readonly string[] descriptions =
+        {
+            "$name lacks $resource1to make $effectResource.", "$name is in a critical state.", "$name can't reach what he needs.",
+            "No building serves this need.", "$name is researched.", "$name was found.",
+        };
 
         /// <summary>The titles and descriptions of the notifications, for the texts updater.</summary>
         public static NotificationLocalizedText[] NotificationTexts(bool titles)
@@ -48,10 +60,10 @@ namespace Host
                 string title = Title(type.ToString());
                 list.Add(new NotificationLocalizedText
                 {
-                    Type = type, NotificationText = titles ? Loc("Notifications", type + "Title", title) : Loc("Notifications", type + "Desc", title + ": <X>"),
+                    Type = type, NotificationText = titles ? Loc("Notifications", type + "Title", title) : Loc("Notifications", type + "Desc", descriptions[(int)type]),
                 });
                 if (!titles && type == NotificationType.NO_RESOURCES)
-                    list.Add(new NotificationLocalizedText { Type = type, IsTwoResourcesNotifications = true, NotificationText = Loc("Notifications", type + "Desc2", title + ": <X> and <Y>") });
+                    list.Add(new NotificationLocalizedText { Type = type, IsTwoResourcesNotifications = true, NotificationText = Loc("Notifications", type + "Desc2", "$name lacks $resource1and $resource2to make $effectResource.") });
             }
             return list.ToArray();
         }

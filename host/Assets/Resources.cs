@@ -19,8 +19,10 @@ namespace Host
                 if (type == ResourceType.NONE || type == ResourceType.ALL)
                     continue;
                 var r = SceneKit.Asset<Resource>(type.ToString());
+                // As the resources bar groups them: the meals are food, what kitchens make them of (steak to wheat) ingredients.
                 var category = ResourcesData.isDrinkType(type) ? Resource.ResourceCategory.Drink
-                    : ResourcesData.isMealType(type) ? Resource.ResourceCategory.Food : Resource.ResourceCategory.Standard;
+                    : type >= ResourceType.TASTELESS_GLOOP && type <= ResourceType.DIVINE_MEAL || type == ResourceType.PASTRIES ? Resource.ResourceCategory.Food
+                    : type >= ResourceType.STEAK && type <= ResourceType.WHEAT ? Resource.ResourceCategory.Ingridient : Resource.ResourceCategory.Standard;
                 SceneKit.Set(r, ("type", type), ("category", category), ("buildingPanelSprite", SceneKit.BlankSprite));
                 string title = Title(type.ToString());
                 r.NameText = Loc("Resources", type.ToString(), title);

@@ -16,8 +16,8 @@ namespace Host
     /// </summary>
     public static partial class GameScene
     {
-        /// <summary>The view: 100 screen pixels per cell; the screen's centre (960, 540) shows map point (50, 50), so cell (x, y) is at
-        /// screen (960 + 100 * (x - 50) + 50, 540 + 100 * (y - 50) + 50).</summary>
+        /// <summary>The view: 100 screen pixels per cell; the screen's centre (640, 360 at 1280x720) shows map point (50, 50), so cell (x, y)
+        /// is at screen (640 + 100 * (x - 50) + 50, 360 + 100 * (y - 50) + 50).</summary>
         public const float PixelsPerCell = 100f;
 
         static SimpleCamera2D camera2D;
@@ -72,6 +72,7 @@ namespace Host
             var actions = mapInteraction.transform;
             var select = MapAction<MapAction_Select>("Select", selectType, actions);
             select.cachedTexts = Ctrl<CachedTexts>("CachedTexts", OrderControllers, select.transform);
+            select.cachedTexts.diggableResourcesTexts = CellTexts();
             MakeCatcher(select.catcher);
             select.selectionMask = 1 << SinnerLayer;
             var dig = MapAction<MapAction_Dig>("Dig", digType, actions);

@@ -50,8 +50,8 @@ namespace Host
             Fill(hellProgress);
 
             // The tooltip window every panel shares is made first, so that each finds it.
-            gdc.TipWindow = Panel<OnHoverTipWindow>("TipWindow", hud);
-            resourcesPanel = Panel<ResourcesInfoUI>("Resources", hud);
+            gdc.TipWindow = Panel<OnHoverTipWindow>("TipWindow", hud, active: false);
+            resourcesPanel = ResourcesBar();
             charsMgr.uiControl = Panel<PopulationUIControl>("Population", hud);
             charsMgr.simList = Panel<SimListPanel>("SimList", hud);
             Set(charsMgr.simList, ("manager", charsMgr), ("slotPrefab", UiPrefab<SimListSlot>("SimListSlot").gameObject));
@@ -85,6 +85,7 @@ namespace Host
             gdc.taskUIControl.taskSprites = Sprites(System.Enum.GetValues(typeof(CommandType)).Length);
             Join(gdc.taskUIControl, OrderUi);
             gdc.NotificationsManager = Panel<NotificationsManager>("Notifications", hud);
+            BuildNotifications();
             gdc.textAnimManager = Add<TextElementsManager>("TextElements");
             gdc.textAnimManager.prefabs = new[] { TextPrefab() };
             gdc.qteController = Ctrl<QTEController>("QTEController", OrderControllers);
@@ -115,6 +116,7 @@ namespace Host
             BuildOverlays();
             BuildBuildingPanel();
             Fill(gdc.buldingsPanelOpenerController);
+            BindHud();
         }
 
         /// <summary>The research panel: the graph's node panels are copies of a node prefab named after their node
@@ -130,7 +132,6 @@ namespace Host
             node.button.onClick.AddListener(node.onNodeClick);
             panel.GraphPanel.nodePanel = node;
             Set(gdc.researchController, ("researchTechPanel", panel));
-            Fill(gdc.researchController);
         }
 
         /// <summary>
@@ -183,12 +184,13 @@ namespace Host
             bar.decorationButton = Toggle("Decorations", bar.transform, on => overlays.onDecorsClick());
             bar.prioritiesButton = Toggle("Priorities", bar.transform, on => gdc.mapTaskPriorityController.switchPriorityView());
             bar.legendsOverlayButton = Toggle("Legends", bar.transform, on => overlays.onLegendsClick());
-            bar.simListButton = Toggle("SimList", bar.transform, on => charsMgr.simList.showHideList());
+            bar.simListButton = Toggle("SimList", bar.transform, on => charsMgr.simList.switchSimListView());
             bar.researchButton = Toggle("Research", bar.transform, on => gdc.researchController.TogglePanel());
             bar.devilsButton = Toggle("Devils", bar.transform, on => overlays.OnDevilsClick());
             Fill(bar);
             overlays.OverLayUiController = bar;
             Set(gdc.researchController, ("OverlayUI", bar), ("researchToggle", bar.researchButton));
+            Fill(gdc.researchController);
             charsMgr.simList.overlayCtrl = overlays;
             Set(keyBindings, ("overlayController", overlays));
         }

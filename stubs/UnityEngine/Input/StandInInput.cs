@@ -88,6 +88,13 @@ namespace UnityEngine
             data.pointerPress = null;
         }
 
+        /// <summary>The pointer comes to rest on the object's centre (null: on no UI object), as Unity's EventSystem sends it.</summary>
+        public static void Hover(GameObject target)
+        {
+            var rect = target != null && target.transform is RectTransform rt ? EventSystem.WorldRect(rt) : default;
+            Hover(target, new PointerEventData(EventSystem.current) { position = rect.center });
+        }
+
         /// <summary>Exit to the old hovered object and its parents, enter to the new one and its parents, below their common parent.</summary>
         static void Hover(GameObject target, PointerEventData data)
         {
@@ -95,7 +102,7 @@ namespace UnityEngine
                 return;
             Transform common = null;
             for (Transform a = hovered != null ? hovered.transform : null; a != null && common == null; a = a.parent)
-                for (Transform b = target.transform; b != null; b = b.parent)
+                for (Transform b = target != null ? target.transform : null; b != null; b = b.parent)
                     if (a == b)
                     {
                         common = a;
@@ -105,7 +112,7 @@ namespace UnityEngine
                 ExecuteEvents.Execute<IPointerExitHandler>(t.gameObject, data, (h, d) => h.OnPointerExit(d));
             hovered = target;
             data.pointerEnter = target;
-            for (Transform t = target.transform; t != null && t != common; t = t.parent)
+            for (Transform t = target != null ? target.transform : null; t != null && t != common; t = t.parent)
                 ExecuteEvents.Execute<IPointerEnterHandler>(t.gameObject, data, (h, d) => h.OnPointerEnter(d));
         }
     }
