@@ -54,12 +54,13 @@ namespace Host
             c.marketConfig = MarketConfig;
             c.researchTechTree = ResearchTree;
             c.startingCharacters = new[] { Sinners.characters[0], Sinners.characters[1], Sinners.characters[2] };
-            // The start cave holds the gate the sinners come through, a building for each need and a farm; the sinners stand
-            // between them. The cave's floor row runs from x - 11 to x + 10 (its corners are rock).
+            // The start cave holds a building for each need and a farm; the sinners stand between them. The cave's floor
+            // row runs from x - 11 to x + 10 (its corners are rock). The gate the sinners come through hangs from its ceiling.
             c.startingConstructions = new List<ConstructionPosition>
             {
-                At(Bar, -11), At(Bed, -10), At(Toilet, -9), At(Market, -8), At(Altar, -5), At(Gate, -1), At(MushroomFarm, 3), At(Canteen, 5),
+                At(Bar, -11), At(Bed, -10), At(Toilet, -9), At(Market, -8), At(Altar, -5), At(MushroomFarm, 3), At(Canteen, 5),
                 At(Whiteboard, 6), At(SummoningCircle, 9),
+                new ConstructionPosition { costruction = Gate, position = new UnityEngine.Vector2(StartPos.x - 1, StartPos.y + 2) },
             };
             c.startingRandomCharacters = new CharacterParameters[0];
             c.startingResources = new List<ResourceValue>

@@ -4,8 +4,8 @@ using Xunit;
 
 /// <summary>
 /// The HUD by typed input in the first scenario: the camera (Home on the gate, the wheel's zoom, following a sinner), the
-/// cell info, tooltips, the priorities overlay, key B, the resources bar and the notifications. The gate stands on cells
-/// 49..50 x 50..52 of the start cave; the cell under the cave's floor at x 47 is coal.
+/// cell info, tooltips, the priorities overlay, key B, the resources bar and the notifications. The gate hangs on cells
+/// 49..50 x 52..54 of the start cave; the cell under the cave's floor at x 47 is coal.
 /// </summary>
 public class HudTests : Play
 {
@@ -22,7 +22,7 @@ public class HudTests : Play
 
         Send("key Home", "wait 3");
         Assert.Equal(50f, Cam.transform.position.x, 1);
-        Assert.Equal(51.5f, Cam.transform.position.y, 1);
+        Assert.Equal(53.5f, Cam.transform.position.y, 1);
         Assert.Equal(6f, Cam.orthographicSize, 1);
 
         // A notch away from the user zooms in by one; the zoom stays within its bounds.
