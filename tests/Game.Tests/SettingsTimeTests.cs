@@ -10,7 +10,7 @@ using Tech = ZalvaTor.HellArchitect.ResearchModule.State;
 /// </summary>
 public class SettingsTimeTests : Play
 {
-    static float Food => G.resourcesControl.resourceData.CalculateCategorySum(Resource.ResourceCategory.Food);
+    static float Food => G.resourcesControl.resourceData.getValue(ResourceType.MUSHROOMS);
 
     static Tech Node(string name) => G.researchController.ResearchManager.NodeObjects.Find(n => n.Name == name).CurrentState;
 
