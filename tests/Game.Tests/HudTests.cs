@@ -85,9 +85,10 @@ public class HudTests : Play
     public void KeyBOpensTheBuildPanelAsTheBuildButtonDoes()
     {
         NewGame();
+        Assert.DoesNotContain("BuildSlot0/Build", Send("screen"));
         string screen = Send("key B");
         Assert.Equal(ActionPanelUI.ActionPanelState.BUILD, G.MapInteractionController.currentMapAction.type.highlightActionButton);
-        Assert.Contains("[button] Canvas/Screen/HUD/BuildingSlots/BuildSlot0/Build", screen);
+        Assert.Contains("BuildingSlots/BuildSlot0/Build", screen);
     }
 
     [Fact]
