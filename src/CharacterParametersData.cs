@@ -69,7 +69,7 @@ public class CharacterParametersData : ScriptableObject
 	public CharacterParameters getRandomCharacterWithLegendFactor(List<CharacterSavedData> charactersAlreadySpawned)
 	{
 		var chance = Random.Range(0f, 1f);
-		bool canSpawnLegend = false;
+		bool canSpawnLegend = calculateIfSpawnLegendAbsolute();
 
 		getCharactersNotInList(charactersAlreadySpawned);
 		var pool = charactersNotInList;
@@ -93,8 +93,6 @@ public class CharacterParametersData : ScriptableObject
 			getRandomCharacterWithLegendFactor(savedPool); //refresh pool
 		}
 
-		// canSpawnLegend is never set true here, so this branch currently only returns basic
-		// characters.
 		if (canSpawnLegend)
 		{
 			//getLegend

@@ -152,8 +152,9 @@ public class LegendSummonCardPanel : BaseConstructionPanel
         csf2.horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
         csf2.verticalFit = ContentSizeFitter.FitMode.PreferredSize;
 
-        // Slots are filled before the spawned list is rebuilt, so the count text that follows
-        // reflects the current character pool.
+        // The legends are read from the character data first, then the slots are filled before the
+        // spawned list is rebuilt, so the count text that follows reflects the current character pool.
+        cacheLegends(GlobalDataContainer.It.charsInstancer.charsData);
         updateSlotByPage(currentPage);
         GetLegendsSpanwed();
         UpdateObtainedText();

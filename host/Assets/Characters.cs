@@ -162,9 +162,10 @@ namespace Host
             return sin;
         }
 
-        static CharacterParameters Sinner(string name, CharacterParameters.Sex sex, Sin sin)
+        /// <summary>A sinner's data, made here or (for a kind of sinner, as a legend) handed in.</summary>
+        static CharacterParameters Sinner(string name, CharacterParameters.Sex sex, Sin sin, CharacterParameters p = null)
         {
-            var p = SceneKit.Asset<CharacterParameters>(name);
+            p ??= SceneKit.Asset<CharacterParameters>(name);
             p.charName = name;
             SceneKit.Set(p, ("localizedName", Loc("Sinners", name, name)));
             p.charPortrait = p.charLimboPortrait = p.charFigure = SceneKit.BlankSprite;

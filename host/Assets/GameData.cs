@@ -29,6 +29,7 @@ namespace Host
             MakeResources();
             MakeCharacters(s);
             MakeBuildings(s);
+            MakeLegends();
             MakeArtifacts();
             MakeMarket();
             MakeNotifications();

@@ -44,7 +44,7 @@ namespace Host
             instancer.nextSinnerBoard = Add<SpriteRenderer>("NextSinnerBoard", instancer.transform);
             instancer.nextSinnerBoardHover = Add<SpriteRenderer>("NextSinnerBoardHover", instancer.transform);
             instancer.charactersToAdd = SinnerTemplate(instancer.transform);
-            instancer.legendBaseToAdd = instancer.charactersToAdd;
+            instancer.legendBaseToAdd = LegendTemplate(instancer.transform);
             gdc.charsInstancer = instancer;
         }
 
@@ -63,9 +63,9 @@ namespace Host
         /// A sinner: Character and its state controller (both driven by the characters' manager), physics body, needs (one
         /// child per need), modifiers, visuals (animator, skin, censor bars, hat, mask), the thought cloud.
         /// </summary>
-        static GameObject SinnerTemplate(Transform parent)
+        static GameObject SinnerTemplate(Transform parent, bool legend = false)
         {
-            var go = Go("Sinner", parent, active: false);
+            var go = Go(legend ? "Legend" : "Sinner", parent, active: false);
             go.layer = SinnerLayer;
             var body = Go("Body", go.transform);
             var bodyRenderer = body.AddComponent<SpriteRenderer>();
@@ -138,7 +138,7 @@ namespace Host
             state.animControl = anim;
             state.cloudContol = clouds;
 
-            var character = go.AddComponent<Character>();
+            var character = legend ? go.AddComponent<LegendCharacter>() : go.AddComponent<Character>();
             character.objectsManager = Characters;
             character.order = 1;
             character.stateController = state;

@@ -59,7 +59,6 @@ namespace Host
             foreach (var part in new Component[] { charsMgr.simList.viewport, charsMgr.simList.slotsContent, charsMgr.simList.scrollBar })
                 part.transform.SetParent(charsMgr.simList.visualParent.transform, false);
             charsMgr.simList.visualParent.SetActive(false);
-            Set(charsMgr, ("legendSummonCardPanel", Panel<LegendSummonCardPanel>("LegendSummonCardPanel", hud)));
             instancer.simListPanel = charsMgr.simList;
             PrepareSimList(charsMgr.simList);
             Set(charsMgr, ("mirrorOfTheSoulPanel", MirrorOfTheSoul()));
@@ -80,6 +79,7 @@ namespace Host
             Sized(gdc.infoPanelCtrl, "infoPanels", 3);
             gdc.selectionPanelsCtrl = Panel<SelectedInfoPanelsController>("SelectedInfoPanels", hud);
             BuildCards(gdc.selectionPanelsCtrl.constructionPanel);
+            BuildLegendCard(gdc.selectionPanelsCtrl.constructionPanel);
             gdc.taskUIControl = Panel<TasksListUIControl>("TasksList", hud);
             Sized(gdc.taskUIControl, "elements", 8);
             gdc.taskUIControl.taskSprites = Sprites(System.Enum.GetValues(typeof(CommandType)).Length);

@@ -1,0 +1,58 @@
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Legends (summoned at the Wall of Legends for their price, arriving by chance once the wall stands, acting with their
+/// modifier) and the hell progress (tasks, levels, talents and perks at the gate's card), played through typed input.
+/// </summary>
+public class LegendsHellProgressTests : Play
+{
+    static string At(int x, int y) => $"{Screen.width / 2 + 100 * (x - 50) + 50} {Screen.height / 2 + 100 * (y - 50) + 50}";
+
+    static float Res(ResourceType type) => G.resourcesControl.resourceData.getValue(type);
+
+    static bool InGame(LegendParameters legend) => G.charsMgr.characters.Any(c => c.charParams == legend && c is LegendCharacter);
+
+    /// <summary>The Wall of Legends (decorations, its fourth slot) placed on cells 47..48 and built by the sinners.</summary>
+    static void BuildWall()
+    {
+        Send("key Alpha3", "ui Category10", "ui BuildSlot3/Build", "mouse 0 0", "mouse " + At(47, 50), "click " + At(47, 50), "key Escape", "wait 20");
+        Assert.Equal(ConstructionObject.ConstructionStatus.WORKING, G.constrMgr.getConstructionByPos(new Vector2(47, 50)).status);
+    }
+
+    [Fact]
+    public void ALegendIsSummonedAtTheWallOfLegendsForItsPriceAndActsWithItsModifier()
+    {
+        NewGame();
+        BuildWall();
+        // One legend may have come by chance while the wall was built; Midas is summoned unless he came, else Herod.
+        var midas = Assets.Legends[1];
+        int slot = InGame(midas) ? 0 : 1, summoned = G.charsMgr.characters.Count(c => c is LegendCharacter);
+        float essence = Res(ResourceType.ESSENCE), crystals = Res(ResourceType.BLUE_CRYSTALS);
+
+        string screen = Send("mouse " + At(47, 51), "click " + At(47, 51));
+        Assert.Contains($"LegendSummonCard/visual/CardSlots{slot}/LegendNameText: {Assets.Legends[slot].charName}", screen);
+        Send($"ui CardSlots{slot}/buyButton", "wait 1");
+        Assert.True(InGame(Assets.Legends[slot]));
+        Assert.Equal(essence - 100 - 50 * summoned, Res(ResourceType.ESSENCE));
+        Assert.Equal(crystals - 10 - 5 * summoned, Res(ResourceType.BLUE_CRYSTALS));
+
+        // Midas's modifier gives 5 metal or coal every 10 s.
+        float ore = Res(ResourceType.METAL) + Res(ResourceType.COAL);
+        Send("wait 4");
+        Assert.True(Res(ResourceType.METAL) + Res(ResourceType.COAL) >= ore + 5);
+    }
+
+    [Fact]
+    public void LegendsArriveByChanceOnlyOnceTheWallOfLegendsStands()
+    {
+        NewGame();
+        Send("console SpawnSims 5");
+        Assert.DoesNotContain(G.charsMgr.characters, c => c is LegendCharacter);
+        BuildWall();
+        Send("console SpawnSims 6");
+        Assert.Contains(G.charsMgr.characters, c => c is LegendCharacter);
+    }
+}
