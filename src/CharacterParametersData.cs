@@ -75,7 +75,7 @@ public class CharacterParametersData : ScriptableObject
 		var pool = charactersNotInList;
 		var savedPool = GlobalDataContainer.It.charsMgr.CharacterUsedBlockingPool;
 
-		if (pool.Count <= 0)
+		if (!pool.Exists(c => !(c is LegendParameters)))
 		{
 			//if we dont have any new characters, spawn ones that can be spawned again (remove non-legend chars from blockingPool)
 			for (int i = 0; i < savedPool.Count; i++)

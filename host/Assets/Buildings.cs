@@ -97,8 +97,10 @@ namespace Host
             // Where the sinners in limbo wait: its card buys one back for suffering.
             Limbo = Building(26, "Limbo", Role.SUMMON, BuildingType.Type.SPECIAL, 2, 2, Cost((ResourceType.DIRT, 10)), Task.BUILD);
             Limbo.canBeUsedByCharacter = Limbo.canByUsedDirectlyByPlayer = false;
-            Gate = Building(1000, "Gate", Role.DEFAULT, BuildingType.Type.SPECIAL, 2, 3, Cost(), Task.BUILD);
+            // The gate the sinners come through; its card shows the hell's progress.
+            Gate = Building(1000, "Gate", Role.HELLPROGRESS, BuildingType.Type.SPECIAL, 2, 3, Cost(), Task.BUILD);
             Gate.lockDeconstruction = true;
+            Gate.canBeUsedByCharacter = Gate.canByUsedDirectlyByPlayer = false;
 
             PanelData = SceneKit.Asset<ConstructionPanelUniversalData>("ConstructionPanelData");
             PanelData._NoSkillRequiredImage = PanelData._Add = PanelData._Cancel = PanelData._ArrowGreenUp = PanelData._ArrowGreenDown

@@ -30,6 +30,7 @@ namespace Host
             MakeCharacters(s);
             MakeBuildings(s);
             MakeLegends();
+            MakeHellProgress();
             MakeArtifacts();
             MakeMarket();
             MakeNotifications();
@@ -54,6 +55,7 @@ namespace Host
             c.mapArtifacts = ArtifactsOnMap();
             c.marketConfig = MarketConfig;
             c.researchTechTree = ResearchTree;
+            c.hellProgressConfig = HellProgress;
             c.startingCharacters = new[] { Sinners.characters[0], Sinners.characters[1], Sinners.characters[2] };
             // The start cave holds a building for each need and a farm; the sinners stand between them. The cave's floor
             // row runs from x - 11 to x + 10 (its corners are rock). The gate the sinners come through hangs from its ceiling.

@@ -80,6 +80,7 @@ namespace Host
             gdc.selectionPanelsCtrl = Panel<SelectedInfoPanelsController>("SelectedInfoPanels", hud);
             BuildCards(gdc.selectionPanelsCtrl.constructionPanel);
             BuildLegendCard(gdc.selectionPanelsCtrl.constructionPanel);
+            BuildHellProgress(gdc.selectionPanelsCtrl.constructionPanel);
             gdc.taskUIControl = Panel<TasksListUIControl>("TasksList", hud);
             Sized(gdc.taskUIControl, "elements", 8);
             gdc.taskUIControl.taskSprites = Sprites(System.Enum.GetValues(typeof(CommandType)).Length);

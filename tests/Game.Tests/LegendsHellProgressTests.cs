@@ -55,4 +55,45 @@ public class LegendsHellProgressTests : Play
         Send("console SpawnSims 6");
         Assert.Contains(G.charsMgr.characters, c => c is LegendCharacter);
     }
+
+    static HellProgressController Progress => G.hellProgressController;
+
+    /// <summary>A click on the gate (cells 49..50, 52..54), the hell-progress building: it opens the hell's progress card.</summary>
+    static string Gate() => Send("mouse " + At(50, 54), "click " + At(50, 54));
+
+    [Fact]
+    public void AHellProgressTaskDoneGivesATalentAndEveryThirdTalentALevel()
+    {
+        NewGame();
+        Send("key Alpha3", "ui Category10", "ui BuildSlot2/Build", "mouse 0 0", "mouse " + At(47, 50), "click " + At(47, 50), "key Escape", "wait 20");
+        Assert.Equal(new[] { 1 }, Progress.DoneTasks);
+        string screen = Gate();
+        Assert.Contains("_TasksItems0/_TitleLabel: Limbo", screen);
+        Assert.Contains("_TasksItems0/_RewardLabel: 1", screen);
+        Assert.Contains("HellProgressCard/visual/_AvailableTalentsLabel: 1", screen);
+        Assert.Matches(@"Population/sinnersCount: \d\d/10\n", screen);
+
+        screen = Send("console AddTalents 2");
+        Assert.Equal(1, Progress.HellLevel);
+        Assert.Contains("levelUpObject/levelUpText: Hell has grown to level 2.", screen);
+        Assert.Matches(@"Population/sinnersCount: \d\d/15\n", screen);
+        Assert.DoesNotContain("levelUpObject", Send("ui levelUpObject/Close", "wait 2"));
+    }
+
+    [Fact]
+    public void APerkBoughtAtTheGateForItsTalentsTakesEffect()
+    {
+        NewGame();
+        Assert.DoesNotContain("_ExchangeButton", Send("ui Overlays/SimList", "ui Overlays/SimList"));
+        Gate();
+        Send("ui _PerksTopButton", "ui _PerksLeftButtons5", "ui _PerksNextPageButton");
+        // Without a talent the HR imp (page 13) can't be bought: pointing at him shows no buy button.
+        Assert.DoesNotContain("_PerksItems2/_BuyView", Send("ui _PerksItems2/_RegularView", "ui _PerksPageLabel"));
+
+        Send("console AddTalents 1", "ui _PerksItems2/_RegularView", "ui _PerksItems2/_BuyView");
+        Assert.True(Progress.IsPerkActive(HellProgressPerkName.ImpHRAssistant));
+        Assert.Equal(0, Progress.AvailableTalents);
+        // The HR imp lets a sinner be exchanged from his row in the sim list.
+        Assert.Contains("SimListSlot(Clone)/_ExchangeButton", Send("ui Overlays/SimList"));
+    }
 }

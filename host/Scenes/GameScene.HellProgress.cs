@@ -1,0 +1,124 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using static Host.SceneKit;
+
+namespace Host
+{
+    /// <summary>
+    /// The hell progress: its controller's parts (the imps, the level-up card) and the gate's card "HellProgressCard": the
+    /// header (level stars, talents, XP, room for sinners), the tasks page ("_TasksItems<i>", each with its "_BuildButton"),
+    /// the perks pages ("_PerksTopButton" opens them; "_PerksLeftButtons<i>" and "_PerksNextPageButton" page them; a perk's
+    /// "_BuyView" shows while it is pointed at and buys it) and the level-up window ("levelUpObject/Close").
+    /// </summary>
+    public static partial class GameScene
+    {
+        /// <summary>The first perks page of each left button's group.</summary>
+        static readonly int[] perkGroupPages = { 0, 3, 6, 9, 10, 11 };
+
+        static void BuildHellProgress(SelectedInfoPanel_Construction selected)
+        {
+            var progress = gdc.hellProgressController;
+            // Active in the scene: the card hides itself when it wakes.
+            var card = Ui<HellProgressCard2>("HellProgressCard", selected.transform);
+            card.role = BaseConstruction.BuildingRole.HELLPROGRESS;
+            Sized(card, "_TasksItems", 6, 2);
+            Sized(card, "_PerksItems", 3, 2);
+            Sized(card, "_Stars", 10);
+            Sized(card, "levelUpStars", 10);
+            Sized(card, "_TasksLeftButtons", 1);
+            Sized(card, "_PerksLeftButtons", perkGroupPages.Length);
+            Sized(card, "_TaskInfoLabels", 1);
+            Set(card, ("_StarSprites", Sprites(3)), ("levelUpStarsSprites", Sprites(2)), ("_EndGoalBackgrounds", Sprites(3)),
+                ("_TasksLeftButtonsRegularSprites", Sprites(1)), ("_TasksLeftButtonsActiveSprites", Sprites(1)),
+                ("_PerksLeftButtonsRegularSprites", Sprites(perkGroupPages.Length)), ("_PerksLeftButtonsActiveSprites", Sprites(perkGroupPages.Length)),
+                ("_TasksPerPage", new[] { new HellProgressCard2.HellProgressTaskPage { Tasks = Assets.HellProgress.AllTasks } }),
+                ("_TaskInfoTypePerPage", new[] { 0 }));
+            // The level-up window plays an opening and a closing clip per level.
+            card.levelUpAnimations = Enumerable.Range(0, 20).Select(i => new AnimationClip { name = "LevelUp" + i, length = 1f }).ToArray();
+            card.levelUpDescriptionDocLoc = Assets.Loc("HellProgress", "LevelUp", "Hell has grown to level {0}.");
+            card.levelUpHeaderDocLoc = Assets.Loc("HellProgress", "LevelUpHeader", "Level up!");
+            card.EndGoalsTexts = System.Enum.GetNames(typeof(HellProgressEndGoalType)).Select(n => Assets.Loc("HellProgress", "EndGoal" + n, n)).ToArray();
+            card.EndGoalsLocked = Assets.Loc("HellProgress", "EndGoalLocked", "The end goal opens at level 10 with 49 sinners.");
+            card.EndGoalsDone = Assets.Loc("HellProgress", "EndGoalDone", "Done:");
+            Fill(card, 3);
+            // The parts lie where the card shows and hides them: the tasks' list (hidden by the end goal) and page buttons on
+            // the tasks view, the perks and theirs on the perks view, the rest on the card's visual. The level-up window
+            // opens over the HUD whether the card is open or not.
+            Under(card, "_EndGoalViewToDisable", "_TasksItems");
+            Under(card, "_TaskInfo", "_TaskInfoLabels");
+            Under(card, "_EndGoalView", "_EndGoalText", "_EndGoalBg");
+            Under(card, "_ViewTasks", "_EndGoalViewToDisable", "_TaskInfo", "_EndGoalView", "_EndGoalButton", "_EndGoalPadlock", "_TasksPageLabel",
+                "_TasksNextPageButton", "_TasksPrevPageButton", "_TasksLeftButtons");
+            Under(card, "_ViewPerks", "_PerksItems", "_PerksPageLabel", "_PerksNextPageButton", "_PerksPrevPageButton", "_PerksLeftButtons");
+            Under(card, "levelUpObject", "levelUpStars", "levelUpText", "levelUpHeader");
+            foreach (var part in Enumerable.Range(0, card.transform.childCount).Select(card.transform.GetChild)
+                .Where(t => t.gameObject != card.visual && t.gameObject != card.levelUpObject).ToList())
+                part.SetParent(card.visual.transform, false);
+            card.levelUpObject.transform.SetParent(hud, false);
+            card.levelUpObject.SetActive(false);
+            card.levelUpAnimator = card.levelUpObject.AddComponent<Animator>();
+            Button("Close", card.levelUpObject.transform, "OK").onClick.AddListener(card.CloseLevelUpWindow);
+
+            On((Component)Get(card, "_TasksTopButton"), EventTriggerType.PointerClick, card.ShowTasks);
+            On((Component)Get(card, "_PerksTopButton"), EventTriggerType.PointerClick, card.ShowPerks);
+            Bind(card, "_TasksNextPageButton", card.TasksNextPage);
+            Bind(card, "_TasksPrevPageButton", card.TasksPrevPage);
+            Bind(card, "_PerksNextPageButton", card.PerksNextPage);
+            Bind(card, "_PerksPrevPageButton", card.PerksPrevPage);
+            Bind(card, "_EndGoalButton", card.ShowEndGoal);
+            ((Button[])Get(card, "_TasksLeftButtons"))[0].onClick.AddListener(() => card.TasksSetPage(0));
+            var groups = (Button[])Get(card, "_PerksLeftButtons");
+            for (int i = 0; i < groups.Length; i++)
+            {
+                int page = perkGroupPages[i];
+                groups[i].onClick.AddListener(() => card.PerksSetPage(page));
+            }
+            var tasks = (HellProgressCard_TaskItem[])Get(card, "_TasksItems");
+            for (int i = 0; i < tasks.Length; i++)
+            {
+                var task = tasks[i];
+                Set(task, ("_SlotIndex", i));
+                foreach (var sprites in new[] { "_LockedSprites", "_DoneSprites", "_InProgressSprites", "_BuildButtonRegular", "_BuildButtonHover", "_BuildButtonClick" })
+                    Set(task, (sprites, Sprites(tasks.Length)));
+                foreach (var sprites in new[] { "_FlowManufactureSprites", "_FlowProductionSprites", "_FlowProvideSprites", "_TortureDoneSprites", "_TortureInProgressSprites", "_TortureNotDoneSprites" })
+                    Set(task, (sprites, Sprites(3)));
+                Sized(task, "_FlowImages", 3);
+                Sized(task, "_FlowPlusImages", 2);
+                Sized(task, "_TortureImages", 3);
+                Bind(task, "_BuildButton", task.BuildClickHandler);
+            }
+            var perks = (HellProgressCard_PerkItem[])Get(card, "_PerksItems");
+            for (int i = 0; i < perks.Length; i++)
+            {
+                var perk = perks[i];
+                Set(perk, ("_SlotIndex", i));
+                foreach (var sprites in new[] { "_Backgrounds", "_RegularButtonSprite", "_LockedButtonSprite", "_BuyButtonSprite" })
+                    Set(perk, (sprites, Sprites(perks.Length)));
+                On(perk, EventTriggerType.PointerEnter, perk.HoverStart);
+                On(perk, EventTriggerType.PointerExit, perk.HoverEnd);
+                Bind(perk, "_BuyView", perk.BuyClickHandler);
+            }
+            selected.allPanels.Add(card);
+            progress.HPC2 = card;
+
+            // The imps show when their perks are bought; Eve's demon form and throne animate once the hell progress runs.
+            foreach (var imp in new Component[] { progress.ImpMaid, progress.ImpMistress, progress.ImpHRAssistant, progress.ImpHRDesk.transform })
+                imp.gameObject.SetActive(false);
+            progress.evaDemonForm.AddComponent<Animator>();
+            progress.evesThrone.AddComponent<Animator>();
+        }
+
+        /// <summary>Puts the card's parts (a field's object, or each of an array's) under the object of another field.</summary>
+        static void Under(Component card, string parent, params string[] parts)
+        {
+            var to = (GameObject)Get(card, parent);
+            foreach (var part in parts)
+                foreach (var o in Get(card, part) is System.Array array ? array.Cast<Object>() : new[] { (Object)Get(card, part) })
+                    (o is GameObject go ? go.transform : ((Component)o).transform).SetParent(to.transform, false);
+        }
+
+        static void Bind(Component c, string button, UnityEngine.Events.UnityAction handler) => ((Button)Get(c, button)).onClick.AddListener(handler);
+    }
+}
