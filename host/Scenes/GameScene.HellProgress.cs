@@ -43,9 +43,12 @@ namespace Host
             card.EndGoalsLocked = Assets.Loc("HellProgress", "EndGoalLocked", "The end goal opens at level 10 with 49 sinners.");
             card.EndGoalsDone = Assets.Loc("HellProgress", "EndGoalDone", "Done:");
             Fill(card, 3);
-            // The parts lie where the card shows and hides them: the tasks' list (hidden by the end goal) and page buttons on
-            // the tasks view, the perks and theirs on the perks view, the rest on the card's visual. The level-up window
-            // opens over the HUD whether the card is open or not.
+            // What the card shows and hides is the card itself. Its parts lie where it switches them: the tasks' list (hidden
+            // by the end goal) and page buttons on the tasks view, the perks and theirs on the perks view. The level-up
+            // window opens over the HUD whether the card is open or not.
+            UnityEngine.Object.Destroy(card.visual);
+            card.visual = card.gameObject;
+            card._DisableButton.gameObject.SetActive(false);
             Under(card, "_EndGoalViewToDisable", "_TasksItems");
             Under(card, "_TaskInfo", "_TaskInfoLabels");
             Under(card, "_EndGoalView", "_EndGoalText", "_EndGoalBg");
@@ -53,9 +56,6 @@ namespace Host
                 "_TasksNextPageButton", "_TasksPrevPageButton", "_TasksLeftButtons");
             Under(card, "_ViewPerks", "_PerksItems", "_PerksPageLabel", "_PerksNextPageButton", "_PerksPrevPageButton", "_PerksLeftButtons");
             Under(card, "levelUpObject", "levelUpStars", "levelUpText", "levelUpHeader");
-            foreach (var part in Enumerable.Range(0, card.transform.childCount).Select(card.transform.GetChild)
-                .Where(t => t.gameObject != card.visual && t.gameObject != card.levelUpObject).ToList())
-                part.SetParent(card.visual.transform, false);
             card.levelUpObject.transform.SetParent(hud, false);
             card.levelUpObject.SetActive(false);
             card.levelUpAnimator = card.levelUpObject.AddComponent<Animator>();

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -30,13 +29,14 @@ namespace Host
         /// <summary>The Wall of Legends' card; the characters' manager names it as the legends' panel.</summary>
         static void BuildLegendCard(SelectedInfoPanel_Construction selected)
         {
-            // Active in the scene: the card hides itself when it wakes.
+            // Active in the scene: the card hides itself when it wakes. What it shows and hides is the card itself; the time
+            // left to the next summon lies on the blocker screen.
             var card = Panel<LegendSummonCardPanel>("LegendSummonCard", selected.transform, depth: 3);
             card.role = BaseConstruction.BuildingRole.WALLOFLEGENDS;
+            UnityEngine.Object.Destroy(card.visual);
+            card.visual = card.gameObject;
+            card._DisableButton.gameObject.SetActive(false);
             Set(card, ("timeForNextLegend", 30f));
-            // The card shows what lies on its visual; the time left to the next summon lies on the blocker screen.
-            foreach (var part in Enumerable.Range(0, card.transform.childCount).Select(card.transform.GetChild).Where(t => t.gameObject != card.visual).ToList())
-                part.SetParent(card.visual.transform, false);
             var blocker = ((GameObject)Get(card, "timeoutBlockerScreen")).transform;
             foreach (var part in new[] { "timeLeftSlider", "timeLeftText", "legendBoughtNameText" })
                 ((Component)Get(card, part)).transform.SetParent(blocker, false);

@@ -33,7 +33,7 @@ public class LegendsHellProgressTests : Play
         float essence = Res(ResourceType.ESSENCE), crystals = Res(ResourceType.BLUE_CRYSTALS);
 
         string screen = Send("mouse " + At(47, 51), "click " + At(47, 51));
-        Assert.Contains($"LegendSummonCard/visual/CardSlots{slot}/LegendNameText: {Assets.Legends[slot].charName}", screen);
+        Assert.Contains($"LegendSummonCard/CardSlots{slot}/LegendNameText: {Assets.Legends[slot].charName}", screen);
         Send($"ui CardSlots{slot}/buyButton", "wait 1");
         Assert.True(InGame(Assets.Legends[slot]));
         Assert.Equal(essence - 100 - 50 * summoned, Res(ResourceType.ESSENCE));
@@ -70,7 +70,7 @@ public class LegendsHellProgressTests : Play
         string screen = Gate();
         Assert.Contains("_TasksItems0/_TitleLabel: Limbo", screen);
         Assert.Contains("_TasksItems0/_RewardLabel: 1", screen);
-        Assert.Contains("HellProgressCard/visual/_AvailableTalentsLabel: 1", screen);
+        Assert.Contains("HellProgressCard/_AvailableTalentsLabel: 1", screen);
         Assert.Matches(@"Population/sinnersCount: \d\d/10\n", screen);
 
         screen = Send("console AddTalents 2");
