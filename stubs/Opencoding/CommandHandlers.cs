@@ -51,11 +51,13 @@ namespace Opencoding.CommandHandlerSystem
         /// <summary>
         /// Runs a typed line `Name arg1 "arg two" ...`: the command of that name (any case) with the arguments converted to
         /// its parameter types (numbers, bools, enums by name or number, strings); trailing optional parameters may be left
-        /// out. `help` lists the commands. Returns the report, also written to the console and the Unity log.
+        /// out. `help` lists the commands. Returns the report, also written to the console and the Unity log (as an error when the
+        /// command threw).
         /// </summary>
         public static string Execute(string line)
         {
             string report;
+            bool failed = false;
             var words = Split(line);
             if (words.Count == 0)
                 report = "No command given.";
@@ -64,14 +66,18 @@ namespace Opencoding.CommandHandlerSystem
             else if (!commands.TryGetValue(words[0].ToLowerInvariant(), out var command))
                 report = $"Unknown command '{words[0]}'. Type help for the list.";
             else
-                report = Run(command.target, command.method, words.Skip(1).ToList());
+                report = Run(command.target, command.method, words.Skip(1).ToList(), out failed);
             Console.Out.WriteLine(report);
-            UnityEngine.Debug.Log(report);
+            if (failed)
+                UnityEngine.Debug.LogError(report);
+            else
+                UnityEngine.Debug.Log(report);
             return report;
         }
 
-        static string Run(object target, MethodInfo method, List<string> words)
+        static string Run(object target, MethodInfo method, List<string> words, out bool failed)
         {
+            failed = false;
             var parameters = method.GetParameters();
             if (words.Count > parameters.Length || words.Count < parameters.Count(p => !p.IsOptional))
                 return $"Wrong number of arguments. Usage: {Signature(method)}";
@@ -91,6 +97,7 @@ namespace Opencoding.CommandHandlerSystem
             }
             catch (TargetInvocationException e)
             {
+                failed = true;
                 return $"{call} failed: {e.InnerException.GetType().Name}: {e.InnerException.Message}";
             }
         }
