@@ -97,6 +97,7 @@ namespace Host
             SaveVersion = SceneKit.Asset<SavedGameVersionSO>("SavedGameVersionSO");
             SceneKit.Set(SaveVersion, ("currentVersionOfTheGame", "1.0"));
             s.scenarioName = main.name;
+            AchievementSteps(main);
         }
     }
 }

@@ -96,6 +96,8 @@ namespace Host
             gdc.SimExecutedPanel = Panel<ExecutionDonePopUp>("ExecutionDonePopUp", hud, active: false);
             gdc.ExecutionManager = BuildExecution();
             gdc.SteamAchievmentHandler = Thing<SteamAchievmentHandler>("SteamAchievmentHandler");
+            BuildAchievements(gdc.SteamAchievmentHandler);
+            BuildDebugWindow();
             BuildRandomEvents();
             gdc.actionsStatusListen = Thing<GameActionsStatusListener>("GameActionsStatusListener");
             gdc.LightsManager = Thing<LightsManager>("LightsManager");

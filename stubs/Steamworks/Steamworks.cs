@@ -48,7 +48,8 @@ namespace Steamworks
 
     /// <summary>
     /// The user's achievements and stats. As with Steam, reads and writes fail until RequestCurrentStats has loaded them;
-    /// StoreStats keeps them in steam_stats.json under Application.persistentDataPath.
+    /// StoreStats keeps them in steam_stats.json under Application.persistentDataPath, and unlocks an achievement whose
+    /// progress stat has reached its value (as Steam does with the app's achievements that follow a stat).
     /// </summary>
     public static class SteamUserStats
     {
@@ -60,6 +61,10 @@ namespace Steamworks
         }
 
         static Stats stats;
+        static readonly Dictionary<string, (string stat, int value)> progressStats = new Dictionary<string, (string, int)>();
+
+        /// <summary>Not Steamworks' API: the app's settings on Steam (given by the start), an achievement unlocked once a stat reaches a value.</summary>
+        public static void SetAchievementProgressStat(string achievement, string stat, int value) => progressStats[achievement] = (stat, value);
 
         static string FilePath => Path.Combine(Application.persistentDataPath, "steam_stats.json");
 
@@ -73,6 +78,9 @@ namespace Steamworks
         {
             if (stats == null)
                 return false;
+            foreach (var progress in progressStats)
+                if (stats.intStats.TryGetValue(progress.Value.stat, out int value) && value >= progress.Value.value)
+                    stats.achievements[progress.Key] = true;
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(FilePath, JsonConvert.SerializeObject(stats, Formatting.Indented));
             return true;
