@@ -33,6 +33,7 @@ namespace Host
   type <name> <text>          set the text of the input field of that name or path ending
   set <name> <value>          move the slider or scrollbar of that name to a value, or choose a dropdown's option (its number or text)
   console <line>              run a debug console command (console help lists them)
+  menu <object> <item>        run an object's or asset's [ContextMenu] item, or an asset's public method with no arguments
   wait <seconds>              let the game run that long (frames of 1/30 s)
   frames <n>                  run n frames
   screen                      show the screen again
@@ -40,6 +41,9 @@ namespace Host
   help                        this text
   quit                        leave
 After each input line the game runs 10 frames; the screen is printed with the log lines since the last print.";
+
+        /// <summary>The recording-only options (HellSettings.RecordOnlyOptionsOn), as a developer ticks them in the asset: off unless `--record` is given.</summary>
+        public static bool RecordOptions;
 
         /// <summary>Application.Quit was called.</summary>
         public static bool Quit => StandIn.QuitRequested;
@@ -187,6 +191,9 @@ After each input line the game runs 10 frames; the screen is printed with the lo
                     break;
                 case "console":
                     CommandHandlers.Execute(rest);
+                    break;
+                case "menu":
+                    note = Inspector.Run(rest);
                     break;
                 case "wait":
                     if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))

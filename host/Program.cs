@@ -12,6 +12,7 @@ public static class Program
     {
         int data = Array.IndexOf(args, "--data");
         int scene = Array.IndexOf(args, "--scene");
+        Game.RecordOptions = Array.IndexOf(args, "--record") >= 0;
         Game.Start(data >= 0 && data + 1 < args.Length ? args[data + 1] : null, scene >= 0 && scene + 1 < args.Length ? args[scene + 1] : null);
         Console.WriteLine(Game.Screen());
         string line;

@@ -139,6 +139,7 @@ namespace Host
             // Saves are listed in savesData.json (one "s<slot>_<name>.save" file each), not in PlayerPrefs: the main menu's
             // Continue and the architect mode's last save read only that list.
             s.loadSavesFromPrefs = false;
+            s.RecordOnlyOptionsOn = Game.RecordOptions;
             return s;
         }
     }
