@@ -111,6 +111,7 @@ namespace Host
             menu.architectModePopup = architect;
             menu.sandboxRandomMapLoader = sandbox;
             tutorialToggle.onValueChanged.AddListener(_ => menu.clickedToggle());
+            LocalizationTools.Build();
         }
 
         static Button Button(string name, Transform parent, string caption, UnityEngine.Events.UnityAction onClick)

@@ -22,11 +22,11 @@ namespace ZalvaTor
         {
             preparedObject = null;
 
-            // The file is read from C:/ plus fileName. The result replaces usedLocalization.datas
+            // The file is read where the exporter writes it. The result replaces usedLocalization.datas
             // outright.
             GoogleSheetDocumentLocalization newDataBase = (GoogleSheetDocumentLocalization)ScriptableObject.CreateInstance<GoogleSheetDocumentLocalization>();
 
-            using (StreamReader sr = new StreamReader("C:/" + fileName))
+            using (StreamReader sr = new StreamReader(Application.persistentDataPath + "/" + fileName))
             {
                 string currentLine;
                 // The first line is the header and is skipped.

@@ -70,6 +70,14 @@ namespace GoogleSheetsForUnity
             Reply(QueryType.createSpreadSheet, tableTypeName, JsonConvert.SerializeObject(headers));
         }
 
+        /// <summary>Not the plugin's API: the start fills a sheet as its editors left it (its headers, and its rows as a JSON array); no reply.</summary>
+        public static void SetTable(string[] headers, string tableTypeName, string jsonRows)
+        {
+            var table = tables[tableTypeName] = new Table { headers = headers };
+            foreach (JObject row in JArray.Parse(jsonRows))
+                table.rows.Add(new JObject(headers.Select(h => new JProperty(h, row[h] ?? "null"))));
+        }
+
         /// <summary>Adds rows from {"array":[...]} (or a bare array); missing fields read "null", unknown ones are dropped.</summary>
         public static void CreateObjects(string jsonObjects, string objTypeName)
         {
