@@ -1,81 +1,30 @@
-// Draft (h8): the generated-style input class routes each default key to its KeyBindingController callback.
-// RunFrame() stands for the stand-in's one-frame call (h1's StandIn API, not final when this was drafted).
-using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using Xunit;
 
-public class KeyBindingsTests
+/// <summary>
+/// The key bindings, played by typed input: the hints show each action's default key, and Home takes the camera back
+/// over the start cave. (The dig key and Space's time switch are played by the other tests.)
+/// </summary>
+public class KeyBindingsTests : Play
 {
-    /// <summary>Records every IKeybindingsActions call as "Method:Phase".</summary>
-    public class Recorder : DispatchProxy
+    [Fact]
+    public void TheHintsShowTheDefaultKeys()
     {
-        public readonly List<string> Calls = new List<string>();
-
-        protected override object Invoke(MethodInfo method, object[] args)
-        {
-            Calls.Add(method.Name + ":" + ((InputAction.CallbackContext)args[0]).phase);
-            return null;
-        }
-    }
-
-    static void RunFrame() => StandIn.RunFrame(1f / 60f);
-
-    static (HellArchitect input, Recorder recorder) Setup()
-    {
-        var input = new HellArchitect();
-        var actions = DispatchProxy.Create<HellArchitect.IKeybindingsActions, Recorder>();
-        input.Keybindings.SetCallbacks(actions);
-        input.Enable();
-        return (input, (Recorder)(object)actions);
+        NewGame();
+        string screen = Send("screen");
+        Assert.Contains("ActionPanel/Select/Text: Select (s)", screen);
+        Assert.Contains("ActionPanel/Deconstruct/Text: Deconstruct (x)", screen);
     }
 
     [Fact]
-    public void PressingAndReleasingDigKeyStartsPerformsAndCancelsDig()
+    public void HomeTakesTheCameraBackOverTheStartCave()
     {
-        var (input, recorder) = Setup();
-        StandInInput.SetKey(KeyCode.D, true);
-        RunFrame();
-        StandInInput.SetKey(KeyCode.D, false);
-        RunFrame();
-        Assert.Equal(new[] { "OnKeyBind_Dig:Started", "OnKeyBind_Dig:Performed", "OnKeyBind_Dig:Canceled" }, recorder.Calls);
-        input.Disable();
-    }
-
-    [Fact]
-    public void SpaceSwitchesTimeAndHomeCentresOnGate()
-    {
-        var (input, recorder) = Setup();
-        StandInInput.SetKey(KeyCode.Space, true);
-        StandInInput.SetKey(KeyCode.Home, true);
-        RunFrame();
-        Assert.Contains("OnKeyBind_Time_Switch:Started", recorder.Calls);
-        Assert.Contains("OnCenterOnGate:Started", recorder.Calls);
-        StandInInput.SetKey(KeyCode.Space, false);
-        StandInInput.SetKey(KeyCode.Home, false);
-        RunFrame();
-        input.Disable();
-    }
-
-    [Fact]
-    public void ClearedCallbacksReceiveNothing()
-    {
-        var (input, recorder) = Setup();
-        input.Keybindings.SetCallbacks(null);
-        StandInInput.SetKey(KeyCode.P, true);
-        RunFrame();
-        StandInInput.SetKey(KeyCode.P, false);
-        RunFrame();
-        Assert.Empty(recorder.Calls);
-        input.Disable();
-    }
-
-    [Fact]
-    public void HintsShowTheDefaultKeys()
-    {
-        var input = new HellArchitect();
-        Assert.Equal("space", KeyBindingController.getBindingString(input.Keybindings.KeyBind_Time_Switch));
-        Assert.Equal("s", input.Keybindings.KeyBind_Select.bindings[0].path[^1..]);
+        NewGame();
+        var camera = Camera.main.transform;
+        Send("hold RightArrow", "wait 1", "release RightArrow");
+        Assert.True(camera.position.x > 51f);
+        Send("key Home", "wait 2");
+        Assert.Equal(50f, camera.position.x, 1f);
+        Assert.Equal(50f, camera.position.y, 1f);
     }
 }

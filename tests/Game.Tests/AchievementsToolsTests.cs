@@ -1,0 +1,104 @@
+using System.IO;
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.Tilemaps;
+using Xunit;
+
+/// <summary>
+/// Steam's achievements from play, the console's errors, the recording keys of the start's option, the debug window and
+/// the editor's localization tools run by the `menu` line, played by typed input.
+/// </summary>
+public class AchievementsToolsTests : Play
+{
+    static string At(int x, int y) => $"{Screen.width / 2 + 100 * (x - 50) + 50} {Screen.height / 2 + 100 * (y - 50) + 50}";
+
+    static string SteamFile => File.ReadAllText(Path.Combine(dataDir, "steam_stats.json"));
+
+    public override void Dispose()
+    {
+        Game.RecordOptions = false;
+        base.Dispose();
+    }
+
+    [Fact]
+    public void ResearchingEveryTechOfTheArchitectModeUnlocksItsAchievementWhichSteamKeeps()
+    {
+        NewGame("Architect");
+        Send("ui Research", "ui Cooking/button", "ui Research", "key Alpha3", "wait 3");
+        Assert.DoesNotContain("ACH_RESEARCH_ALL_SANDBOX_TECH", File.Exists(Path.Combine(dataDir, "steam_stats.json")) ? SteamFile : "");
+        Send("ui Research", "ui Art/button", "ui Research", "wait 3", "ui Research", "ui Pain/button", "ui Research", "wait 3");
+        Assert.Contains("\"ACH_RESEARCH_ALL_SANDBOX_TECH\": true", SteamFile);
+    }
+
+    [Fact]
+    public void ACommandThatThrowsIsShownAsAnError()
+    {
+        NewGame();
+        Assert.Contains("ERROR: AddArtifact(99) failed: NullReferenceException", Send("console AddArtifact 99"));
+        Assert.Contains("log: Ran addResource(5, COAL)", Send("console addResource 5 COAL"));
+    }
+
+    [Fact]
+    public void TheRecordingKeysWorkOnlyWithTheStartsRecordOption()
+    {
+        NewGame();
+        int sinners = G.charsMgr.characters.Count;
+        Send("key Keypad3", "wait 1");
+        Assert.Equal(sinners, G.charsMgr.characters.Count);
+
+        StandIn.Reset();
+        Game.RecordOptions = true;
+        NewGame();
+        Send("key Keypad3", "wait 1");
+        Assert.Equal(sinners + 1, G.charsMgr.characters.Count);
+    }
+
+    [Fact]
+    public void TheDebugWindowsSwitchesShowThePathFindingGridAndDrawAPath()
+    {
+        NewGame();
+        var grid = G.aStarController.debugTilemap.tilemap.GetComponent<TilemapRenderer>();
+        Assert.False(grid.enabled);
+        Assert.Contains("[toggle off] Canvas/Screen/HUD/DebugWindow/PathFindingWindow/ShowDebugGrid", Send("ui OpenDebugWindow"));
+        Send("ui ShowDebugGrid");
+        Assert.True(grid.enabled);
+        Assert.True(G.mainSettings.pathFindingSettings.showDebugGrid);
+
+        var drawer = Object.FindObjectOfType<DebugPathDrawer>();
+        Send("ui DrawPath", "click " + At(42, 50), "click " + At(47, 50) + " right", "click " + At(47, 50) + " middle");
+        Assert.Equal(new Vector2(42, 50), drawer.pathArray.First());
+        Assert.Equal(new Vector2(47, 50), drawer.pathArray.Last());
+    }
+
+    [Fact]
+    public void ACsvExportOfTheTextsIsReadBackByTheImport()
+    {
+        Game.Start(dataDir);
+        Send("wait 6");
+        Assert.Contains("log: Ran LocalizationTools.exportCSV", Send("menu LocalizationTools CSV Export"));
+        string file = Path.Combine(dataDir, "documentLocalization.csv");
+        var lines = File.ReadAllLines(file);
+        Assert.StartsWith("CategoryName,ItemName,WhereIsUsed,Polish,English", lines[0].TrimStart('\uFEFF'));
+        int newGame = System.Array.FindIndex(lines, l => l.StartsWith("MainMenu,MainMenuNewGame,"));
+        lines[newGame] = lines[newGame].Replace(",New game,", ",\"A new, \"\"fresh\"\" game\",");
+        File.WriteAllLines(file, lines);
+
+        Send("menu LocalizationTools CSV Importer");
+        Assert.Equal("A new, \"fresh\" game", Assets.Texts.getByNameInCategory("MainMenuNewGame", "MainMenu").languages[1]);
+        Assert.Equal(lines.Length - 1, Assets.Texts.datas.Sum(c => c.texts.Count));
+    }
+
+    [Fact]
+    public void ADownloadFromTheSpreadsheetFillsTheTextsParser()
+    {
+        Game.Start(dataDir);
+        Send("wait 6");
+        Assert.Null(Assets.Texts.parser.dataContainer);
+        Send("menu GoogleSheetGlobalControl loadAll");
+        var downloaded = Assets.Texts.parser.dataContainer;
+        Assert.Equal(Assets.Texts.datas.Select(c => c.name), downloaded.Select(c => c.name));
+        Assert.Equal("New game", downloaded.Single(c => c.name == "MainMenu").texts.Single(t => t.name == "MainMenuNewGame").languages[1]);
+        Assert.False(ZalvaTor.SheetsHelper.busy);
+    }
+}
