@@ -32,6 +32,21 @@ public class AchievementsToolsTests : Play
     }
 
     [Fact]
+    public void TheLastOfTheThreeTutorialsFinishedAddsToItsStatAndUnlocksTheTutorialsAchievement()
+    {
+        // Steam keeps the stats of the two tutorials finished before.
+        Directory.CreateDirectory(dataDir);
+        File.WriteAllText(Path.Combine(dataDir, "steam_stats.json"),
+            "{\"intStats\": {\"STAT_TUTORIAL_COMPLETED\": 1, \"STAT_TUTORIAL_ADVANCED_COMPLETED\": 1}}");
+        Game.Start(dataDir);
+        Send("wait 6", "ui NewGame", "ui Tutorial", "ui IntermediateTutorial", "wait 3", "key Space", "wait 1", "ui BobDialogue/Responses/Response", "wait 1");
+        Assert.DoesNotContain("ACH_COMPLETE_ALL_TUTORIALS", SteamFile);
+        Send("key F1", "ui BuildSlot2/Build", "mouse 0 0", "mouse " + At(47, 50), "click " + At(47, 50), "key Escape", "wait 40");
+        Assert.Contains("\"STAT_TUTORIAL_INTERMEDIATE_COMPLETED\": 1", SteamFile);
+        Assert.Contains("\"ACH_COMPLETE_ALL_TUTORIALS\": true", SteamFile);
+    }
+
+    [Fact]
     public void ACommandThatThrowsIsShownAsAnError()
     {
         NewGame();
