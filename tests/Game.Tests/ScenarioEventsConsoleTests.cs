@@ -83,13 +83,14 @@ public class ScenarioEventsConsoleTests : Play
         var scenario = G.scenarioController.currentScenario;
         ScenarioConfig finished = null;
         G.scenarioController.OnScenarioFinished += s => finished = s;
-        scenario.GoToScenarioElementWithId(scenario.elements.Count - 1);
+        scenario.GoToScenarioElementWithId(scenario.elements.FindLastIndex(e => e is ScenarioTask));
         Assert.DoesNotContain("ScenarioEndPopUp/Window", Send("wait 1"));
 
         string screen = Send("console addResource 150 SUFFERING", "wait 1");
 
         Assert.True(scenario.IsCompleted());
         Assert.Same(scenario, finished);
+        Assert.True(G.SteamAchievmentHandler.IsAchieved("ACH_COMPLETE_SCENARIO_1"));
         Assert.Contains("ScenarioEndPopUp/Window/_headerText: Scenario completed", screen);
         Assert.Contains("ScenarioEndPopUp/Window/_descriptionTitleText: <color=#84563E><font=\"RUBA SDF\">The First Circle", screen);
         Send("ui NextScenario", "wait 3", "key Space", "wait 1");
