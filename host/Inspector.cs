@@ -44,12 +44,12 @@ namespace Host
             return $"No object or asset '{words[0]}' with the menu item '{item}'.";
         }
 
-        /// <summary>The scene's components on objects of that name, path end or type (active ones first), then the assets of that name.</summary>
+        /// <summary>The scene's components on objects of that name, path end or type (active ones first), then the assets of that name or type.</summary>
         static UnityEngine.Object[] Targets(string name)
         {
             var components = StandIn.AllGameObjects.OrderBy(g => g.activeInHierarchy ? 0 : 1).SelectMany(g => g.GetComponents<MonoBehaviour>()
                 .Where(c => c && (g.name == name || Path(g.transform).EndsWith("/" + name.Trim('/')) || c.GetType().Name == name)));
-            var assets = UnityEngine.Resources.FindObjectsOfTypeAll(typeof(ScriptableObject)).Where(a => a.name == name);
+            var assets = UnityEngine.Resources.FindObjectsOfTypeAll(typeof(ScriptableObject)).Where(a => a.name == name || a.GetType().Name == name);
             return components.Concat(assets).ToArray();
         }
 
