@@ -73,9 +73,6 @@ namespace Host
             saveLoad.decors = new DecorationType[0];
             keyBindings.pausePanel = pausePanel;
             keyBindings.PriorityOverlay = Ui("PriorityOverlay", hud, active: false).gameObject;
-            // Home moves the camera back to the view a game starts with, over the start cave where the sinners come in.
-            Set(keyBindings, ("onHomePressed", Set(Asset<ScenarioActionMoveCamera>("CenterOnGate"), ("positionX", (float)Assets.StartPos.x),
-                ("positionY", (float)Assets.StartPos.y), ("zoom", camera2D.usedCamera.orthographicSize))));
             Fill(keyBindings);
         }
 
