@@ -31,6 +31,7 @@ namespace Host
             MakeBuildings(s);
             MakeLegends();
             MakeHellProgress();
+            MakeContent();
             MakeArtifacts();
             MakeMarket();
             MakeNotifications();

@@ -12,7 +12,7 @@ namespace UnityEngine
     internal sealed class Messages
     {
         static readonly Dictionary<Type, Messages> cache = new Dictionary<Type, Messages>();
-        internal MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, OnApplicationQuit;
+        internal MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, OnApplicationQuit, OnMouseEnter, OnMouseExit;
         internal int Order;
         internal Type[] Required;
 
@@ -24,6 +24,7 @@ namespace UnityEngine
                     Awake = Find(t, "Awake"), OnEnable = Find(t, "OnEnable"), Start = Find(t, "Start"), Update = Find(t, "Update"),
                     LateUpdate = Find(t, "LateUpdate"), FixedUpdate = Find(t, "FixedUpdate"), OnDisable = Find(t, "OnDisable"),
                     OnDestroy = Find(t, "OnDestroy"), OnApplicationQuit = Find(t, "OnApplicationQuit"),
+                    OnMouseEnter = Find(t, "OnMouseEnter"), OnMouseExit = Find(t, "OnMouseExit"),
                     Order = t.GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0,
                     Required = t.GetCustomAttributes<RequireComponent>(true).SelectMany(r => new[] { r.m_Type0, r.m_Type1 }).Where(r => r != null).ToArray(),
                 };

@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine): StandInInput — the host's side of the keyboard and mouse; fed between frames, applied at the start of each frame.
+// Stand-in for Unity (UnityEngine): StandInInput — the host's side of the keyboard and mouse; fed between frames, applied at the start of each frame, with the input module's drags and the mouse messages.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -10,7 +10,8 @@ namespace UnityEngine
         static HashSet<KeyCode> held = new HashSet<KeyCode>(), previous = new HashSet<KeyCode>();
         static Vector2 pendingPosition;
         static float pendingScroll;
-        static GameObject hovered;
+        static GameObject hovered, dragged, mouseOver;
+        static bool dragging;
         internal static Vector2 mousePosition, mouseDelta, scroll;
 
         static StandInInput() => StandIn.EarlyUpdate += Apply;
@@ -43,7 +44,8 @@ namespace UnityEngine
             previous = new HashSet<KeyCode>();
             pendingPosition = mousePosition = mouseDelta = scroll = Vector2.zero;
             pendingScroll = 0f;
-            hovered = null;
+            hovered = dragged = mouseOver = null;
+            dragging = false;
         }
 
         internal static bool Held(KeyCode key) => held.Contains(key);
@@ -62,6 +64,73 @@ namespace UnityEngine
             scroll = new Vector2(0f, pendingScroll);
             pendingScroll = 0f;
             InputSystem.InputAction.UpdateEnabled();
+            Drag();
+            MouseMessages();
+        }
+
+        /// <summary>
+        /// The input module's drags with the left button: a press over UI makes the drag handler there (or above it) the
+        /// dragged object; moving with the button held begins the drag and goes on with it; the release drops it on the
+        /// UI under the pointer and ends the drag.
+        /// </summary>
+        static void Drag()
+        {
+            var data = new PointerEventData(EventSystem.current)
+            {
+                position = mousePosition, button = PointerEventData.InputButton.Left, useDragThreshold = true, pointerDrag = dragged,
+            };
+            if (Down(KeyCode.Mouse0) && EventSystem.current != null)
+            {
+                var hits = new List<RaycastResult>();
+                EventSystem.current.RaycastAll(data, hits);
+                data.pointerDrag = dragged = hits.Count > 0 ? ExecuteEvents.GetEventHandler<IDragHandler>(hits[0].gameObject) : null;
+                dragging = false;
+                ExecuteEvents.Execute<IInitializePotentialDragHandler>(dragged, data, (h, d) => h.OnInitializePotentialDrag(d));
+            }
+            if (dragged == null)
+                return;
+            if (Held(KeyCode.Mouse0) && mouseDelta != Vector2.zero)
+            {
+                if (!dragging)
+                    ExecuteEvents.Execute<IBeginDragHandler>(dragged, data, (h, d) => h.OnBeginDrag(d));
+                dragging = true;
+                ExecuteEvents.Execute<IDragHandler>(dragged, data, (h, d) => h.OnDrag(d));
+            }
+            else if (!Held(KeyCode.Mouse0))
+            {
+                if (dragging && EventSystem.current != null)
+                {
+                    var hits = new List<RaycastResult>();
+                    EventSystem.current.RaycastAll(data, hits);
+                    if (hits.Count > 0)
+                        ExecuteEvents.ExecuteHierarchy<IDropHandler>(hits[0].gameObject, data, (h, d) => h.OnDrop(d));
+                    ExecuteEvents.Execute<IEndDragHandler>(dragged, data, (h, d) => h.OnEndDrag(d));
+                }
+                dragged = null;
+                dragging = false;
+            }
+        }
+
+        /// <summary>OnMouseEnter and OnMouseExit to the scripts on the 2D collider under the pointer, seen through the main camera.</summary>
+        static void MouseMessages()
+        {
+            var camera = Camera.main;
+            var hit = camera != null ? Physics2D.Raycast(camera.ScreenToWorldPoint(mousePosition), Vector2.zero) : default;
+            var over = hit ? hit.collider.gameObject : null;
+            if (over == mouseOver)
+                return;
+            Send(mouseOver, m => m.OnMouseExit);
+            mouseOver = over;
+            Send(over, m => m.OnMouseEnter);
+        }
+
+        static void Send(GameObject target, System.Func<Messages, System.Reflection.MethodInfo> message)
+        {
+            if (target == null)
+                return;
+            foreach (var b in target.GetComponents<MonoBehaviour>())
+                if (b.isActiveAndEnabled)
+                    Loop.Call(b, message(b.M));
         }
 
         /// <summary>
