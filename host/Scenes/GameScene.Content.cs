@@ -29,6 +29,9 @@ namespace Host
                     (part is GameObject go ? go.transform : ((Component)part).transform).SetParent(monument.visual.transform, false);
             }
             ((Button)Get(monument, "startPauseButton")).onClick.AddListener(monument.startMonument);
+            CloseButton(monument);
+            Texts(monument, "Monument", ("buttonLabelLocalization", "Raise the next level"), ("headerLocalization", "Monument"),
+                ("descriptionLocalization", "Raised level by level for suffering"), ("timerTextLocalization", "Time"), ("sufferingCostTextLocalization", "Cost"));
             selected.allPanels.Add(monument);
         }
 
@@ -99,9 +102,12 @@ namespace Host
             // The oven's card holds its header (name, a mark per level), cycle and status; no sinners work in it.
             var header = Panel<ZalvaTor.HellArchitect.UI.ConstructionPanelHeader>("Header", card.visual.transform);
             Sized(header, "_LevelRenderers", 3);
+            Texts(header, "Oven", ("currentlyWorkingText", "Working"), ("workingToggleText", "On / off"), ("noSinnersText", "No sinners"),
+                ("levelText", "Level"), ("deactivatedText", "Disabled"));
             Set(card, ("_View", card.visual), ("_HeaderView", header),
                 ("_CycleView", Panel<ZalvaTor.HellArchitect.UI.ConstructionPanelCycle>("Cycle", card.visual.transform)),
                 ("_StatusView", Panel<ZalvaTor.HellArchitect.UI.ConstructionPanelStatus>("Status", card.visual.transform)));
+            CloseButton(card);
             var oven = Ui<Cookies_UI_Oven>("Oven", card.visual.transform);
             oven.cardPanel = card;
             oven.cookiesSidebar = sidebar;
@@ -141,6 +147,17 @@ namespace Host
                         part.transform.SetParent(tooltip, false);
             }
             return card;
+        }
+
+        /// <summary>The card's close button on its visual, which Escape presses while the card shows.</summary>
+        static void CloseButton(BaseCardPanel card) =>
+            Button("Close", card.visual.transform, "Close", card.hideAllWithSelection).gameObject.AddComponent<CloseCardButton>();
+
+        /// <summary>Gives a filled part's localized texts their words (rows of the category), in the labels it has.</summary>
+        static void Texts(Component c, string category, params (string field, string text)[] texts)
+        {
+            foreach (var (field, text) in texts)
+                Set(c, (field, Assets.Loc(category, field, text, ((ObjectLocalizedText)Get(c, field)).optionalTextContainer)));
         }
     }
 }

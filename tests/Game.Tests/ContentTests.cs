@@ -53,10 +53,11 @@ public class ContentTests : Play
         Send("key Alpha3", $"wait {(180f - production.currentTime) / 4f + 0.5f}");
         Assert.Contains("CookieSlot0/Count: 1", Send("screen"));
 
-        Send("key Escape", "wait 1", "ui Save", "ui SaveSlot0", "type SaveName Cookies", "ui SaveApply", "ui Resume", "wait 1");
+        Send("key Escape", "key Escape", "wait 1", "ui Save", "ui SaveSlot0", "type SaveName Cookies", "ui SaveApply", "ui Resume", "wait 1");
         Cookies.cookiesCount[0] = 0;
         Send("key Escape", "wait 1", "ui Load", "ui LoadSlot0", "wait 3", "key Space", "wait 1");
         Assert.Equal(1, Cookies.cookiesCount[0]);
+        Assert.DoesNotContain(StandIn.Log, l => l.Type == UnityEngine.LogType.Exception);
     }
 
     [Fact]
