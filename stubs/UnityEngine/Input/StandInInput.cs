@@ -11,6 +11,7 @@ namespace UnityEngine
         static Vector2 pendingPosition;
         static float pendingScroll;
         static GameObject hovered, dragged, mouseOver;
+        static Camera camera;
         static bool dragging;
         internal static Vector2 mousePosition, mouseDelta, scroll;
 
@@ -114,9 +115,9 @@ namespace UnityEngine
         /// <summary>OnMouseEnter and OnMouseExit to the scripts on the 2D collider under the pointer, seen through the main camera.</summary>
         static void MouseMessages()
         {
-            var camera = Camera.main;
-            var hit = camera != null ? Physics2D.Raycast(camera.ScreenToWorldPoint(mousePosition), Vector2.zero) : default;
-            var over = hit ? hit.collider.gameObject : null;
+            if (camera == null || !camera.isActiveAndEnabled)
+                camera = Camera.main;
+            var over = camera != null ? Collider2D.At(camera.ScreenToWorldPoint(mousePosition))?.gameObject : null;
             if (over == mouseOver)
                 return;
             Send(mouseOver, m => m.OnMouseExit);

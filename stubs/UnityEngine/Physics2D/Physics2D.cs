@@ -17,7 +17,22 @@ namespace UnityEngine
     /// <summary>Axis-aligned shapes placed by the transform's position and scale (rotation is not applied).</summary>
     public abstract class Collider2D : Behaviour
     {
+        /// <summary>The colliders made so far; destroyed ones leave when the pointer's collider is looked for.</summary>
+        static readonly List<Collider2D> all = new List<Collider2D>();
+
+        protected Collider2D() => all.Add(this);
+
         public Vector2 offset { get; set; }
+
+        /// <summary>The first enabled collider on a raycast layer that holds the point.</summary>
+        internal static Collider2D At(Vector2 point)
+        {
+            all.RemoveAll(c => c.destroyed);
+            foreach (var c in all)
+                if (c.isActiveAndEnabled && (Physics2D.DefaultRaycastLayers & (1 << c.gameObject.layer)) != 0 && c.Cast(point, Vector2.zero, 0f, 0f, out _) != null)
+                    return c;
+            return null;
+        }
         internal Vector2 WorldCenter => (Vector2)transform.position + Vector2.Scale(offset, transform.lossyScale);
 
         /// <summary>Distance along the unit direction at which a circle of the radius first touches, or null; 0 when it starts inside.</summary>
