@@ -6,11 +6,11 @@ namespace Host
 {
     /// <summary>
     /// What the buildings' systems run on beyond their roles: the oven and its cookies, the upgrade chains (the mushroom
-    /// farm's and the monument's), the torture buildings' traits, a DLC pack and the decoration modifier's curve.
+    /// farm's and a monument's), the torture buildings' traits, a DLC pack and the decoration modifier's curve.
     /// </summary>
     public static partial class Assets
     {
-        public static SpriteConstruction Oven, MushroomFarm2, Monument, IronMaiden;
+        public static SpriteConstruction Oven, MushroomFarm2, LordsMonument, IronMaiden;
         public static BuildingsDlcPack Dlc;
         public static CookiesCost[] CookieCosts;
         /// <summary>The cookies by number: their names, and what eating one does (Character.ConsumeCookie).</summary>
@@ -35,20 +35,21 @@ namespace Host
             };
             MushroomFarm.desc.upgradeBuildingOption = MushroomFarm2;
 
-            // The monument, a statue of the master: started from its card, each next level is raised anew for its cost.
-            var monument3 = Building(43, "Monument", Role.MONUMENT, BuildingType.Type.SPECIAL, 2, 3, Cost((ResourceType.SUFFERING, 40), (ResourceType.DIRT, 20)), Task.BUILD);
-            var monument2 = Building(42, "Monument", Role.MONUMENT, BuildingType.Type.SPECIAL, 2, 3, Cost((ResourceType.SUFFERING, 20), (ResourceType.DIRT, 10)), Task.BUILD);
-            Monument = Building(41, "Monument", Role.MONUMENT, BuildingType.Type.SPECIAL, 2, 3, Cost((ResourceType.DIRT, 20)), Task.BUILD);
-            monument3.name = "Monument3";
-            monument2.name = "Monument2";
+            // A monument for the first scenario's builders, a statue of the Lord of Hell (the prologue's own stands in
+            // Tutorials.cs): started from its card, each next level rises anew for its suffering.
+            var monument3 = Building(43, "Monument of the Lord", Role.MONUMENT, BuildingType.Type.SPECIAL, 2, 3, Cost((ResourceType.SUFFERING, 40)), Task.BUILD);
+            var monument2 = Building(42, "Monument of the Lord", Role.MONUMENT, BuildingType.Type.SPECIAL, 2, 3, Cost((ResourceType.SUFFERING, 20)), Task.BUILD);
+            LordsMonument = Building(41, "Monument of the Lord", Role.MONUMENT, BuildingType.Type.SPECIAL, 2, 3, Cost((ResourceType.DIRT, 20)), Task.BUILD);
+            monument3.name = "LordsMonument3";
+            monument2.name = "LordsMonument2";
             monument2.constructionLevel = 2;
             monument3.constructionLevel = 3;
             // A started level rises by itself over its time (the card's timer).
             monument2.workPointsToBuild = monument3.workPointsToBuild = 30;
             monument2.desc.needSimToBuild = monument3.desc.needSimToBuild = false;
-            Monument.desc.upgradeBuildingOption = monument2;
+            LordsMonument.desc.upgradeBuildingOption = monument2;
             monument2.desc.upgradeBuildingOption = monument3;
-            AddTo(Decorations, Monument);
+            AddTo(Decorations, LordsMonument);
 
             // A rack breaks the strong best; in a devil's area every sinner's traits count.
             Rack.buildingTraits = new[] { Traits[0] };

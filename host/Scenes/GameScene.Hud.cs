@@ -81,7 +81,7 @@ namespace Host
             BuildCards(gdc.selectionPanelsCtrl.constructionPanel);
             BuildLegendCard(gdc.selectionPanelsCtrl.constructionPanel);
             BuildHellProgress(gdc.selectionPanelsCtrl.constructionPanel);
-            BuildContent(gdc.selectionPanelsCtrl.constructionPanel);
+            BuildCookies(gdc.selectionPanelsCtrl.constructionPanel);
             gdc.taskUIControl = Panel<TasksListUIControl>("TasksList", hud);
             Sized(gdc.taskUIControl, "elements", 8);
             gdc.taskUIControl.taskSprites = Sprites(System.Enum.GetValues(typeof(CommandType)).Length);

@@ -7,7 +7,7 @@ using Xunit;
 /// <summary>
 /// The content the buildings run on, by typed input in the first scenario: the oven and its cookies, a work building's
 /// upgrade, the monument, the devils' bonus on tortures, the DLC pack's building and the decoration's effect.
-/// The start cave's floor is row 50 (x 39..60); cells 47..52 and 58 are free (see SinnersAndProductionTests).
+/// The start cave's floor is row 50 (x 39..60); cells 47..48, 51..52 and 58 are free (see SinnersAndProductionTests).
 /// </summary>
 public class ContentTests : Play
 {
@@ -102,16 +102,16 @@ public class ContentTests : Play
         var monument = BuildingAt(47, 50);
         Assert.Equal(ConstructionObject.ConstructionStatus.WORKING, monument.status);
         Send("console addResource 30 SUFFERING", "click " + At(47, 51));
-        float dirt = Res(ResourceType.DIRT), suffering = Res(ResourceType.SUFFERING);
+        float suffering = Res(ResourceType.SUFFERING);
 
         Send("ui monumentPanel/visual/startPauseButton");
-        Assert.Equal("Monument2", monument.construct.name);
+        Assert.Equal("LordsMonument2", monument.construct.name);
         Assert.Equal(ConstructionObject.ConstructionStatus.CONSTRUCTING, monument.status);
-        Assert.Equal(dirt - 10, Res(ResourceType.DIRT));
         Assert.Equal(suffering - 20, Res(ResourceType.SUFFERING));
 
         Send("wait 10");
         Assert.Equal(ConstructionObject.ConstructionStatus.WORKING, monument.status);
+        Assert.DoesNotContain(StandIn.Log, l => l.Type == UnityEngine.LogType.Exception);
     }
 
     [Fact]
@@ -124,7 +124,7 @@ public class ContentTests : Play
         var rack = BuildingAt(51, 50);
         Send("mouse " + At(59, 50), "click " + At(59, 50), "wait 1");
         Send("ui DevilSummonCard/CardSlots0/buyButton", "wait 0.2", "ui DevilSummonCard/CardSlots0/buyButton");
-        Send("mouse " + At(50, 50), "click " + At(50, 50), "wait 2");
+        Send("mouse " + At(48, 50), "click " + At(48, 50), "wait 2");
         Assert.True(rack.isInSufferingDevilArea);
 
         // Berta is lazy, which the rack's trait (strong) is not: outside a devil's area she gives its 5 a cycle.
@@ -162,9 +162,9 @@ public class ContentTests : Play
     {
         NewGame();
         Send("console unlockAllResearch", "key B");
-        Place("Category10", 0, 49, 50);
+        Place("Category10", 0, 52, 50);
         Send("key Alpha3", "wait 10");
-        Assert.Equal(ConstructionObject.ConstructionStatus.WORKING, BuildingAt(49, 50).status);
+        Assert.Equal(ConstructionObject.ConstructionStatus.WORKING, BuildingAt(52, 50).status);
         Assert.DoesNotContain(StandIn.Log, l => l.Type == UnityEngine.LogType.Exception);
         Assert.Contains(G.charsMgr.characters, c => c.modifiers.hasActiveModifier(G.mainSettings.modifiersData.inDecoration));
     }

@@ -7,32 +7,17 @@ using static Host.SceneKit;
 namespace Host
 {
     /// <summary>
-    /// The cookies and the monument: the cookie sidebar "CookiesPanel" at the screen's left edge (a slot per cookie,
-    /// "CookieSlot<i>" with its count, whose "Drag" part is dragged onto a sinner to feed him), its how-to window, the
-    /// oven's card "OvenCard" (buttons "OvenCard/visual/Oven/Bake/Cookie<i>" bake that cookie) and the monument's card
-    /// ("monumentPanel", whose "startPauseButton" starts its next level).
+    /// The cookies: the cookie sidebar "CookiesPanel" at the screen's left edge (a slot per cookie, "CookieSlot<i>" with
+    /// its count, whose "Drag" part is dragged onto a sinner to feed him), its how-to window, and the oven's card
+    /// "OvenCard" (buttons "OvenCard/visual/Oven/Bake/Cookie<i>" bake that cookie; "Close", or Escape, shuts it).
     /// </summary>
     public static partial class GameScene
     {
-        static void BuildContent(SelectedInfoPanel_Construction selected)
+        static void BuildCookies(SelectedInfoPanel_Construction selected)
         {
             var sidebar = BuildCookiesPanel();
             saveLoad.cookies_UI_Panel = sidebar;
             selected.allPanels.Add(BuildOvenCard(selected.transform, sidebar));
-
-            var monument = selected.monumentPanel;
-            monument.role = BaseConstruction.BuildingRole.MONUMENT;
-            foreach (var (list, n) in new[] { ("costsTexts", 3), ("costsSpriteSlots", 3), ("infoRows", 2), ("resourcesNeedSlot", 3) })
-            {
-                Sized(monument, list, n);
-                foreach (var part in (System.Collections.IEnumerable)Get(monument, list))
-                    (part is GameObject go ? go.transform : ((Component)part).transform).SetParent(monument.visual.transform, false);
-            }
-            ((Button)Get(monument, "startPauseButton")).onClick.AddListener(monument.startMonument);
-            CloseButton(monument);
-            Texts(monument, "Monument", ("buttonLabelLocalization", "Raise the next level"), ("headerLocalization", "Monument"),
-                ("descriptionLocalization", "Raised level by level for suffering"), ("timerTextLocalization", "Time"), ("sufferingCostTextLocalization", "Cost"));
-            selected.allPanels.Add(monument);
         }
 
         /// <summary>The sidebar of baked cookies; its slots lie at the screen's left edge, one under another.</summary>
