@@ -65,20 +65,17 @@ public class CardsTests : Play
     public void AnUpgradeShowsOnTheCardsThatManageItAndUpgradesTheBuilding()
     {
         NewGame();
-        // The market grows by its own score: its card shows no upgrade.
+        // The market grows by its own score: its card shows no upgrade; nor does the canteen's, which has no next level.
         Assert.DoesNotContain("_UpgradeButton", Send(Click(43, 50)));
-        Assert.DoesNotContain("_UpgradeButton", Send(Click(53, 50)));
-        try
-        {
-            Assets.MushroomFarm.desc.upgradeBuildingOption = Assets.WaterPump;
-            Assert.Contains("[button] Canvas/Screen/HUD/SelectedInfoPanels/constructionPanel/ProductionCard/_UpgradeButton", Send(Click(45, 50), Click(53, 50)));
-            Send("ui ProductionCard/_UpgradeButton");
-            Assert.Same(Assets.WaterPump, BuildingAt(53, 50).construct);
-        }
-        finally
-        {
-            Assets.MushroomFarm.desc.upgradeBuildingOption = null;
-        }
+        Assert.DoesNotContain("_UpgradeButton", Send(Click(55, 50)));
+        // The mushroom farm's next level costs 20 dirt and 5 coal.
+        float dirt = G.resourcesControl.resourceData.getValue(ResourceType.DIRT), coal = G.resourcesControl.resourceData.getValue(ResourceType.COAL);
+        Assert.Contains("[button] Canvas/Screen/HUD/SelectedInfoPanels/constructionPanel/ProductionCard/_UpgradeButton", Send(Click(45, 50), Click(53, 50)));
+        Send("ui ProductionCard/_UpgradeButton");
+        Assert.Same(Assets.MushroomFarm2, BuildingAt(53, 50).construct);
+        Assert.Equal(2, BuildingAt(53, 50).TimesUpgraded);
+        Assert.Equal(dirt - 20, G.resourcesControl.resourceData.getValue(ResourceType.DIRT));
+        Assert.Equal(coal - 5, G.resourcesControl.resourceData.getValue(ResourceType.COAL));
     }
 
     [Fact]

@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The content the buildings run on, by typed input in the first scenario: the oven and its cookies, a work building's
-/// upgrade, the monument, the devils' bonus on tortures, the DLC pack's building and the decoration's effect.
+/// The content the buildings run on, by typed input in the first scenario: the oven and its cookies, the monument, the
+/// devils' bonus on tortures, the DLC pack's building and the decoration's effect (a work building's upgrade: CardsTests).
 /// The start cave's floor is row 50 (x 39..60); cells 47..48, 51..52 and 58 are free (see SinnersAndProductionTests).
 /// </summary>
 public class ContentTests : Play
@@ -74,22 +74,6 @@ public class ContentTests : Play
         Assert.True(adam.isCookieEmitter[0]);
         Assert.InRange(hunger.currentNeedValue, 370f, 390f);
         Assert.InRange(adam.cookiesEffectTimers[0], 170f, 180f);
-    }
-
-    [Fact]
-    public void AWorkBuildingsCardUpgradesItToItsNextLevelForItsCost()
-    {
-        NewGame();
-        float dirt = Res(ResourceType.DIRT), coal = Res(ResourceType.COAL);
-        string screen = Send("click " + At(53, 51));
-        Assert.Contains("[button] Canvas/Screen/HUD/SelectedInfoPanels/constructionPanel/ProductionCard", screen.Split('\n').First(l => l.Contains("_UpgradeButton")));
-
-        Send("ui ProductionCard/_UpgradeButton");
-        var farm = BuildingAt(53, 50);
-        Assert.Same(Assets.MushroomFarm2, farm.construct);
-        Assert.Equal(2, farm.TimesUpgraded);
-        Assert.Equal(dirt - 20, Res(ResourceType.DIRT));
-        Assert.Equal(coal - 5, Res(ResourceType.COAL));
     }
 
     [Fact]
