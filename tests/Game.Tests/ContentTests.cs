@@ -80,8 +80,8 @@ public class ContentTests : Play
     public void TheMonumentsCardStartsItsNextLevelForItsCostWhichThenRisesOverItsTime()
     {
         NewGame();
-        Send("key B");
-        Place("Category10", 3, 47, 50);
+        // The monument is the decorations' fifth, on the panel's second page.
+        Send("key B", "ui Category10", "ui downImage", "ui BuildSlot0/Build", "mouse 0 0", "mouse " + At(47, 50), "click " + At(47, 50), "key Escape");
         Send("key Alpha3", "wait 10");
         var monument = BuildingAt(47, 50);
         Assert.Equal(ConstructionObject.ConstructionStatus.WORKING, monument.status);
