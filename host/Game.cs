@@ -272,7 +272,13 @@ After each input line the game runs 10 frames; the screen is printed with the lo
         {
             if (string.IsNullOrEmpty(nameOrPath))
                 return null;
+            // "name#n": the n-th of the active objects so named (1 the first), as of several copies of one prefab.
+            int hash = nameOrPath.LastIndexOf('#'), skip = 0;
+            if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out int n) && n > 0)
+                (nameOrPath, skip) = (nameOrPath.Substring(0, hash), n - 1);
             var active = StandIn.AllGameObjects.Where(g => g.activeInHierarchy).ToList();
+            if (skip > 0)
+                return active.Where(g => g.name == nameOrPath || PathOf(g.transform).EndsWith("/" + nameOrPath.Trim('/'))).Skip(skip).FirstOrDefault();
             return active.FirstOrDefault(g => g.name == nameOrPath)
                 ?? active.FirstOrDefault(g => (PathOf(g.transform)).EndsWith("/" + nameOrPath.Trim('/')) || PathOf(g.transform) == nameOrPath)
                 ?? active.FirstOrDefault(g => g.name.Equals(nameOrPath, StringComparison.OrdinalIgnoreCase));

@@ -39,6 +39,7 @@ namespace Host
             MakeRandomEvents();
             GlowGroup = SceneKit.Asset<MapRandomSpriteGroup>("GlowGroup");
             GlowGroup.usedMap = Map;
+            MakeMechanics(s);
         }
 
         public static MapRandomSpriteGroup GlowGroup;

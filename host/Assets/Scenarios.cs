@@ -88,6 +88,7 @@ namespace Host
             scenarios.scenarios = new List<ScenarioConfig> { main, prologue, tutorial, intermediate, advanced, sandbox };
             menuScenarios = SceneKit.Asset<ScenariosListConfig>("MenuScenariosList");
             menuScenarios.scenarios = new List<ScenarioConfig> { main, prologue };
+            MakeMapScenarios();
             sandboxMaps = SceneKit.Asset<SandboxRandomMapsHolderSO>("SandboxRandomMaps");
             sandboxMaps.SandboxRandomMaps.AddRange(ArchitectMaps());
             sandbox.scenarioMap = sandboxMaps.SandboxRandomMaps[0];

@@ -60,6 +60,7 @@ namespace Host
             BuildHud();
             BuildUiScale();
             BuildScenarioParts();
+            BuildMechanics();
             // The key bindings name the scene's controllers and panels, which all exist now.
             Set(keyBindings, ("timeController", gdc.timeController), ("mapInteractionController", mapInteraction),
                 ("constructionsController", constrController), ("priorityController", gdc.mapTaskPriorityController), ("simListPanel", charsMgr.simList), ("resourceInfoUI", resourcesPanel));
