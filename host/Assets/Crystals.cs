@@ -40,7 +40,7 @@ namespace Host
             var adder = greatCrystalDigging.AddComponent<DiggableCrystalComponentAdder>();
             adder.isDestroyed = GreatCrystalDug;
             adder.GroundType = GreenCrystal;
-            adder.AmountValue = 20;
+            adder.AmountValue = 10;
             adder.DigPointsValue = 60;
             adder.Construction = GreatCrystal;
 
@@ -52,7 +52,7 @@ namespace Host
 
         /// <summary>
         /// The first map's cave with its resources laid again, green and blue crystals among them; the map editor put a
-        /// special object in the rock left of the cave, at (37, 52).
+        /// special object in the rock under the cave's floor, at (50, 49).
         /// </summary>
         static MapDataInfo CrystalMap()
         {
@@ -63,7 +63,7 @@ namespace Host
                 Group(GreenCrystal, 6, 10, 2, 3), Group(BlueCrystal, 8, 14, 1, 2),
             }.ToArray();
             generator.updateResources();
-            grid.grid[(StartPos.x - 13) * MapSize + StartPos.y + 2].specialObject = 1;
+            grid.grid[StartPos.x * MapSize + StartPos.y - 1].specialObject = 1;
             var map = SceneKit.Asset<MapDataInfo>("CrystalsMap");
             map.settings = Settings;
             map.map = grid;

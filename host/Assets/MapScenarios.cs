@@ -6,7 +6,7 @@ namespace Host
 {
     /// <summary>
     /// The map mechanics' data and the two scenarios that hold them. "Scenario2" (the crystals' map): the evil plant
-    /// spreading from the cave's right end, the great crystal to dig out, then green crystals to mine. "Scenario3" (the
+    /// spreading from the cave's right end, the great crystal to dig out, then a crystal mine to build. "Scenario3" (the
     /// first map; the save keeps the fuse box of the scenarios so named): the water rising from under the map, the battle
     /// royale's darkness closing in from the edges, the buried fuse box to dig out, charge and switch on, which drains the
     /// water. Also the evil plant's and battle royale's tiles, and the list of all buildings (those placed only by a
@@ -66,12 +66,11 @@ namespace Host
             plant.WiltStepMin = 5f;
             plant.WiltStepMax = 10f;
             overgrown.evilPlantConfig = plant;
-            var green = SceneKit.Asset<ScenarioConditionCollectResources>("Scenario2_Green");
-            green.resource = ResourceType.GREEN_CRYSTAL;
-            green.value = 10;
-            green.relative = true;
-            green.localization = Item("Scenario2_GreenGoal", "Mine 10 green crystals");
-            overgrown.elements = new List<ScenarioElement> { GreatCrystalTask("Scenario2_GreatCrystal"), GoalTask("Scenario2_Task2", "Green riches", green) };
+            var mine = SceneKit.Asset<ScenarioConditionBuild>("Scenario2_Mine");
+            mine.building = CrystalMine;
+            mine.value = 1;
+            mine.localization = Item("Scenario2_MineGoal", "Build a crystal mine");
+            overgrown.elements = new List<ScenarioElement> { GreatCrystalTask("Scenario2_GreatCrystal"), GoalTask("Scenario2_Task2", "Green riches", mine) };
 
             var drowned = Scenario("Scenario3", "The Drowned Circle");
             // A rack stands by the buried fuse box, to charge it.

@@ -30,7 +30,7 @@ namespace Host
                 r.DescriptionText = Loc("Resources", type + "Desc", title + ".");
                 r.Sprite = SceneKit.BlankSprite;
                 r.GroundType = type == ResourceType.DIRT ? Soil : type == ResourceType.COAL ? Coal : type == ResourceType.METAL ? Metal
-                    : type == ResourceType.GREEN_CRYSTAL ? GreenCrystal : type == ResourceType.BLUE_CRYSTALS ? BlueCrystal : null;
+                    : type == ResourceType.GREEN_CRYSTAL ? GreenCrystal : type == ResourceType.BLUE_CRYSTALS ? BlueCrystal : Empty;
                 ResourcesData.resources.Add(r);
             }
 

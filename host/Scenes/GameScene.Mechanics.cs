@@ -31,7 +31,16 @@ namespace Host
             var selected = gdc.selectionPanelsCtrl.constructionPanel;
             var fuse = Card<FusePanel>("FuseCard", selected.transform, BaseConstruction.BuildingRole.FUSE);
             ((Button)Get(fuse, "_UseButton")).onClick.AddListener(fuse.UseClickHandler);
+            fuse.fuseCardHeader = Assets.Loc("FuseCard", "Header", "Fuse box", fuse.fuseCardHeader.optionalTextContainer);
+            fuse.fuseCardText = Assets.Loc("FuseCard", "Text", "Charged by the suffering made around it.", fuse.fuseCardText.optionalTextContainer);
+            fuse.fuseCardDesc = Assets.Loc("FuseCard", "Desc", "A sinner beside it can switch it on.", fuse.fuseCardDesc.optionalTextContainer);
+            fuse.fuseCardTurnOnBtn = Assets.Loc("FuseCard", "TurnOn", "Turn on", fuse.fuseCardTurnOnBtn.optionalTextContainer);
             selected.allPanels.Add(fuse);
+            var texts = gdc.localizationHandler;
+            texts.crystalsCard_greenCrystalsHeader = Assets.Loc("CrystalsCard", "GreenHeader", "Green crystals");
+            texts.crystalsCard_greenCrystalsDesc = Assets.Loc("CrystalsCard", "GreenDesc", "The diggers can mine green crystals.");
+            texts.crystalsCard_blueCrystalsHeader = Assets.Loc("CrystalsCard", "BlueHeader", "Blue crystals");
+            texts.crystalsCard_blueCrystalsDesc = Assets.Loc("CrystalsCard", "BlueDesc", "The mine's next level lets them mine blue crystals.");
             selected.allPanels.Add(Card<CrystalsConstructionPanel>("CrystalsCard", selected.transform, BaseConstruction.BuildingRole.CRYSTALS));
         }
     }

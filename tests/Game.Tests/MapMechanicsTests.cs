@@ -63,4 +63,126 @@ public class MapMechanicsTests : Play
         Assert.DoesNotContain("Power the pumps", Send("wait 5"));
         Assert.True(G.WaterLevelControllerInstance.GetWaterLevel() < level);
     }
+
+    [Fact]
+    public void WaterRisesFromUnderTheMapFloodsAndComesBackWithASave()
+    {
+        Play(3);
+        var water = G.WaterLevelControllerInstance;
+        float start = water.GetWaterLevel();
+        Assert.InRange(start, -1f, 0f);
+        Assert.False(Host.Assets.WaterLevel.IsFlooded);
+        Send("wait 4");
+        float level = water.GetWaterLevel();
+        Assert.InRange(level - start, 1.8f, 2.2f);
+        Assert.True(Host.Assets.WaterLevel.IsFlooded);
+        Assert.Equal(level, Host.Assets.WaterLevel.WaterLevel, 1);
+
+        Send("key Escape", "wait 1", "ui Save", "ui SaveSlot0", "type SaveName Flood", "ui SaveApply", "ui Resume", "wait 4");
+        Assert.True(water.GetWaterLevel() > level + 1.5f);
+        Send("key Escape", "wait 1", "ui Load", "ui LoadSlot0", "wait 3", "key Space", "wait 1");
+        Assert.Single(Object.FindObjectsOfType<WaterLevelController>());
+        Assert.InRange(G.WaterLevelControllerInstance.GetWaterLevel(), level, level + 1f);
+        float loaded = G.WaterLevelControllerInstance.GetWaterLevel();
+        Send("wait 2");
+        Assert.InRange(G.WaterLevelControllerInstance.GetWaterLevel() - loaded, 0.8f, 1.2f);
+    }
+
+    [Fact]
+    public void BattleRoyalesDarknessTakesTheEdgeCellsStepByStep()
+    {
+        Play(3);
+        Assert.True(G.BattleRoyaleController.Active);
+        Assert.True(Cell(0, 50).battleRoyaleDark > 0);
+        Assert.Equal(0, Cell(1, 50).battleRoyaleDark);
+        Assert.True(Cell(1, 50).battleRoyaleRed > 0);
+        Assert.False(G.mapInfo.map.canDigAt(1, 50));
+        Send("key Alpha3", "wait 8");
+        Assert.True(Cell(1, 50).battleRoyaleDark > 0);
+        Assert.Equal(0, Cell(3, 50).battleRoyaleRed);
+    }
+
+    static int Plants => G.mapInfo.map.grid.Count(c => c.evilPlant > 0);
+
+    [Fact]
+    public void EvilPlantSpreadsOverTheRockAndBlocksItsDigging()
+    {
+        Play(2);
+        Assert.True(G.EvilPlantController.Active);
+        int plants = Plants;
+        Assert.InRange(plants, 1, 4);
+        Assert.True(Cell(62, 50).evilPlant > 0);
+        Assert.Equal(0, Cell(61, 50).evilPlant);
+        Send(Dig(61, 62, 50));
+        Assert.True(Marked(61, 50));
+        Assert.False(Marked(62, 50));
+        Send("key Alpha3", "wait 10", "key Alpha1");
+        Assert.True(Plants > plants);
+    }
+
+    [Fact]
+    public void CrystalsAreDugOnceTheCrystalMineStandsAndTheSpecialObjectGivesTheCrystalOfPower()
+    {
+        Play(2);
+        Assert.False(G.mapInfo.map.canDigAt(52, 48));
+        Send("key B", "ui Category9", "ui BuildSlot1/Build", "mouse 0 0", "mouse " + At(47, 50), "click " + At(47, 50), "key Escape");
+        Send("key Alpha3", "wait 10", "key Alpha1");
+        Assert.Equal(ConstructionObject.ConstructionStatus.WORKING, BuildingAt(47, 50).status);
+        Assert.True(G.resourcesControl.canDigGreenCrystals);
+        Assert.False(G.resourcesControl.canDigBlueCrystals);
+
+        // The special object under the floor holds the Crystal of Power: every sinner's needs stop for its time.
+        Send(Dig(50, 50, 49));
+        Send("key Alpha3", "wait 4", "key Alpha1");
+        Assert.True(Cell(50, 49).digged);
+        var crystalOfPower = G.mainSettings.modifiersData.crystalOfPower;
+        Assert.All(G.charsMgr.characters, c => Assert.True(c.modifiers.hasActiveModifier(crystalOfPower)));
+        Assert.True(G.specialObjsController.isTypeActive(ZalvaTor.HellArchitect.Map.Types.MapSpecialObjectData.SpecialType.Crystal));
+
+        float green = Res(ResourceType.GREEN_CRYSTAL);
+        Send(Dig(51, 52, 49));
+        Send(Dig(52, 52, 48));
+        Send("key Alpha3", "wait 15", "key Alpha1");
+        Assert.True(Cell(52, 48).digged);
+        Assert.True(Res(ResourceType.GREEN_CRYSTAL) > green);
+    }
+
+    [Fact]
+    public void GreatCrystalIsDugOutAndGoes()
+    {
+        Play(2);
+        Assert.Contains("Dig out the great crystal", Send("screen"));
+        var crystal = BuildingAt(58, 50);
+        Assert.Same(Host.Assets.GreatCrystal, crystal.construct);
+        Send(Dig(58, 58, 50));
+        Assert.True(Marked(58, 50));
+        Send("key Alpha3", "wait 15", "key Alpha1");
+        Assert.True(Host.Assets.GreatCrystalDug.Value);
+        Assert.Null(BuildingAt(58, 50));
+        Assert.Contains("Build a crystal mine [0/1]", Send("wait 3"));
+    }
+
+    [Fact]
+    public void WreckingBallFromTheAltarKnocksDownThePinkStatue()
+    {
+        NewGame();
+        // The pink statue (decorations, the fourth slot) on cell 47 of the floor, built by the sinners.
+        Send("key B", "ui Category10", "ui BuildSlot3/Build", "mouse 0 0", "mouse " + At(47, 50), "click " + At(47, 50), "key Escape");
+        Send("key Alpha3", "wait 8", "key Alpha1");
+        var statue = BuildingAt(47, 50);
+        Assert.Same(Host.Assets.PinkStatue, statue.construct);
+        Assert.Equal(ConstructionObject.ConstructionStatus.WORKING, statue.status);
+        float dirt = Res(ResourceType.DIRT);
+
+        Send("console AddArtifact 3", "mouse " + At(45, 50), "click " + At(45, 50), "ui CardSlots0/UseButton1");
+        var machine = G.WreckingBallMachineInstance;
+        Assert.NotNull(machine);
+        // It flies over the statue, fires, and two seconds later the statue is down (its cost comes back).
+        Send("wait 5");
+        Assert.Null(BuildingAt(47, 50));
+        Assert.Equal(dirt + 5, Res(ResourceType.DIRT));
+        Send("wait 4");
+        Assert.Null(G.WreckingBallMachineInstance);
+        Assert.False(machine);
+    }
 }
