@@ -82,6 +82,8 @@ public class MapMechanicsTests : Play
         Assert.True(water.GetWaterLevel() > level + 1.5f);
         Send("key Escape", "wait 1", "ui Load", "ui LoadSlot0", "wait 3", "key Space", "wait 1");
         Assert.Single(Object.FindObjectsOfType<WaterLevelController>());
+        // The save of this scenario keeps its buried fuse box too.
+        Assert.Single(Object.FindObjectsOfType<DiggableFuseBoxHandler>());
         Assert.InRange(G.WaterLevelControllerInstance.GetWaterLevel(), level, level + 1f);
         float loaded = G.WaterLevelControllerInstance.GetWaterLevel();
         Send("wait 2");
@@ -111,11 +113,13 @@ public class MapMechanicsTests : Play
         Assert.True(G.EvilPlantController.Active);
         int plants = Plants;
         Assert.InRange(plants, 1, 4);
-        Assert.True(Cell(62, 50).evilPlant > 0);
-        Assert.Equal(0, Cell(61, 50).evilPlant);
-        Send(Dig(61, 62, 50));
-        Assert.True(Marked(61, 50));
-        Assert.False(Marked(62, 50));
+        // A plant by the cave's right end, with rock to dig left of it: a dig over both marks only the rock.
+        var grid = G.mapInfo.map.grid;
+        int at = Enumerable.Range(100, grid.Length - 100).First(i => grid[i].evilPlant > 0 && G.mapInfo.map.canDigAt(i / 100 - 1, i % 100));
+        int x = at / 100, y = at % 100;
+        Send(Dig(x - 1, x, y));
+        Assert.True(Marked(x - 1, y));
+        Assert.False(Marked(x, y));
         Send("key Alpha3", "wait 10", "key Alpha1");
         Assert.True(Plants > plants);
     }
