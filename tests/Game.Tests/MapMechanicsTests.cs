@@ -170,8 +170,8 @@ public class MapMechanicsTests : Play
     public void WreckingBallFromTheAltarKnocksDownThePinkStatue()
     {
         NewGame();
-        // The pink statue (decorations, the first slot of the second page) on cell 47 of the floor, built by the sinners.
-        Send("key B", "ui Category10", "ui downImage", "ui BuildSlot0/Build", "mouse 0 0", "mouse " + At(47, 50), "click " + At(47, 50), "key Escape");
+        // The pink statue (decorations, the second slot of the second page) on cell 47 of the floor, built by the sinners.
+        Send("key B", "ui Category10", "ui downImage", "ui BuildSlot1/Build", "mouse 0 0", "mouse " + At(47, 50), "click " + At(47, 50), "key Escape");
         Send("key Alpha3", "wait 8", "key Alpha1");
         var statue = BuildingAt(47, 50);
         Assert.Same(Host.Assets.PinkStatue, statue.construct);
