@@ -42,6 +42,25 @@ namespace Host
             ["ArtifactsCardSlot._activeEffectForText"] = "Active for", ["LimboCardSlot.skills"] = "Skills", ["LimboCardSlot.traits"] = "Traits",
             ["SimListSlot.noQueueLocalizedText"] = "No queue", ["SimListSlot.limboButtonLocalizedText"] = "Buy back",
             ["BuildingChoiceUI._AllHoverHeaderLocalizedText"] = "All", ["BuildingChoiceUI._AllHoverDescriptionLocalizedText"] = "All the buildings of the category",
+            ["LocalizationSOUpdater.NotificationButton"] = "Notifications", ["LocalizationSOUpdater.cantDoIt"] = "Can't do it",
+            ["LocalizationSOUpdater.simInCriticalState"] = "The sinner is in a critical state", ["LocalizationSOUpdater.gotItText"] = "Got it",
+            ["LocalizationSOUpdater.productHoverProduce"] = "Makes ${value} ${product} a cycle",
+            ["LocalizationSOUpdater.productHoverUsingProduce"] = "Uses ${value} ${product} a cycle",
+            ["LocalizationSOUpdater.productHoverUsingProvide"] = "Serves ${value} ${product} a cycle",
+            ["PopulationUIControl.populationHeaderText"] = "Population", ["PopulationUIControl.sinnerText"] = "Sinners",
+            ["PopulationUIControl.devilsText"] = "Devils", ["MapTaskPriorityController.priorityHeader"] = "Priorities",
+            ["MapTaskPriorityController.priorityText"] = "Left click on a task raises its priority, right click lowers it.",
+            ["MapTaskPriorityController.buttonText"] = "Priorities", ["ResearchTechPanel.PanelHeaderTranlsation"] = "Research",
+            ["SaveMenuControl.saveGameHeader"] = "Save game", ["CurrentRandomEventUI.DocLoc_header"] = "Current event",
+            ["SelectedInfoPanel_Character.queueText"] = "Queue", ["SelectedInfoPanel_Character.sinHeaderText"] = "Sin",
+            ["SelectedInfoPanel_Character.traitsHeaderText"] = "Traits", ["SelectedInfoPanel_Character.SanityText"] = "Sanity",
+            ["SelectedInfoPanel_Character.ModifiersText"] = "Modifiers", ["SelectedInfoPanel_Character.TraitsText"] = "Traits",
+            ["SelectedInfoPanel_Character.SkillsText"] = "Skills", ["SelectedInfoPanel_Character.PrioText"] = "Priority",
+            ["SelectedInfoPanel_Character.PrioLowText"] = "Low", ["SelectedInfoPanel_Character.PrioHighText"] = "High",
+            ["SelectedInfoPanel_Character.prioritesBlockedHeaderText"] = "Priorities blocked",
+            ["SelectedInfoPanel_Character.prioritesBlockedDescriptionText"] = "The sinner's work priorities can't be changed now.",
+            ["TortureConstructionPanel.traitsHeader"] = "Traits", ["LimboCardPanel.buildingName"] = "Limbo",
+            ["LimboBuySinnerButton.buyBackButton"] = "Buy back",
         };
 
         /// <summary>
@@ -56,6 +75,28 @@ namespace Host
             "MarketSpecialOfferSlot._ArtifactHoverVault", "ArtifactsCardSlot._durabilityText", "ArtifactsCardSlot._minuteText", "ArtifactsCardSlot._activeEffectForText",
             "BuildingChoiceUI.localizedName", "BuildingChoiceUI._AllHoverHeaderLocalizedText", "BuildingChoiceUI._AllHoverDescriptionLocalizedText",
             "BuildingButton.nameText", "BuildingButton.descriptionText", "BuildingButton.typeText", "ButtonBuild.buttonLocalizedText",
+            "SelectedInfoPanel_Character.TraitsText", "SelectedInfoPanel_Character.SkillsText", "SelectedInfoPanel_Character.PrioText",
+            "SelectedInfoPanel_Character.PrioLowText", "SelectedInfoPanel_Character.PrioHighText",
+            "SelectedInfoPanel_Character.prioritesBlockedHeaderText", "SelectedInfoPanel_Character.prioritesBlockedDescriptionText",
+            "HellProgressCard2.EndGoalsDone", "HellProgressCard2.EndGoalsLocked", "HellProgressCard2.levelUpDescriptionDocLoc",
+            "HellProgressCard2.levelUpHeaderDocLoc", "Translations.Locked", "Translations.Researchable", "Translations.Paid",
+            "Translations.Developing", "Translations.Developed", "CurrentRandomEventUI.DocLoc_header",
+        };
+
+        /// <summary>
+        /// The building card's section headers (cycle, sinners, product, skills): only the work buildings' cards (workCards),
+        /// which show the sinners at work and their cycle, have labels for them.
+        /// </summary>
+        static readonly HashSet<string> sectionHeaders = new HashSet<string>
+        {
+            "BaseConstructionPanel.cycleName", "BaseConstructionPanel.sinnersHeaderText", "BaseConstructionPanel.productSectionHeaderText",
+            "BaseConstructionPanel.overallLeftMiddleHeaderName", "BaseConstructionPanel.cycleTimeText", "BaseConstructionPanel.skillsHeaderText",
+        };
+
+        static readonly HashSet<System.Type> workCards = new HashSet<System.Type>
+        {
+            typeof(ProductionConstructionPanel), typeof(ManufactureConstructionPanel), typeof(ProvideConstructionPanel), typeof(TortureConstructionPanel),
+            typeof(ManufactureProvideConstructionPanel), typeof(ProductionProvideConstructionPanel),
         };
 
         static string Key(FieldInfo f) => f.DeclaringType.Name + "." + f.Name;
@@ -63,8 +104,9 @@ namespace Host
         /// <summary>The words of a localized text field (see texts), else its name in words.</summary>
         static string TextOf(FieldInfo f) => texts.TryGetValue(Key(f), out var words) ? words : Words(f.Name);
 
-        /// <summary>Whether a localized text field has a label of its own (see unlabelled).</summary>
-        static bool Labelled(FieldInfo f) => !unlabelled.Contains(Key(f));
+        /// <summary>Whether a localized text field of that owner has a label of its own (see unlabelled and sectionHeaders).</summary>
+        static bool Labelled(FieldInfo f, object owner) =>
+            !unlabelled.Contains(Key(f)) && (!sectionHeaders.Contains(Key(f)) || workCards.Contains(owner.GetType()));
 
         /// <summary>The card of a summoned devil ("DevilCard"): his name, effect and the time he has left.</summary>
         static DevilPanel DevilCard(Transform cards)

@@ -21,9 +21,9 @@ namespace Host
             var debug = Ui<Debug_OpenDebugWindow>("DebugWindow", hud);
             var path = Ui<PanelWindow>("PathFindingWindow", debug.transform, active: false);
             path.windowTitle = Label("Title", path.transform, "Path finding");
-            var grid = Toggle("ShowDebugGrid", path.transform, settings.setShowDebugGrid);
+            var grid = Toggle("ShowDebugGrid", path.transform, settings.setShowDebugGrid, "Show the grid");
             grid.onValueChanged.AddListener(gdc.aStarController.debugTilemap.setActive);
-            var draw = Toggle("DrawPath", path.transform, settings.setDrawPathActive);
+            var draw = Toggle("DrawPath", path.transform, settings.setDrawPathActive, "Draw a path");
             draw.onValueChanged.AddListener(_ => drawer.init());
             debug.windows = new PanelWindow[] { path };
 

@@ -188,7 +188,7 @@ namespace Host
             bar.decorationButton = Toggle("Decorations", bar.transform, on => overlays.onDecorsClick());
             bar.prioritiesButton = Toggle("Priorities", bar.transform, on => gdc.mapTaskPriorityController.switchPriorityView());
             bar.legendsOverlayButton = Toggle("Legends", bar.transform, on => overlays.onLegendsClick());
-            bar.simListButton = Toggle("SimList", bar.transform, on => charsMgr.simList.switchSimListView());
+            bar.simListButton = Toggle("SimList", bar.transform, on => charsMgr.simList.switchSimListView(), "Sinners");
             bar.researchButton = Toggle("Research", bar.transform, on => gdc.researchController.TogglePanel());
             bar.devilsButton = Toggle("Devils", bar.transform, on => overlays.OnDevilsClick());
             Fill(bar);
@@ -199,11 +199,11 @@ namespace Host
             Set(keyBindings, ("overlayController", overlays));
         }
 
-        static Toggle Toggle(string name, Transform parent, UnityEngine.Events.UnityAction<bool> onChange)
+        static Toggle Toggle(string name, Transform parent, UnityEngine.Events.UnityAction<bool> onChange, string words = null)
         {
             var toggle = Ui<Toggle>(name, parent);
             toggle.targetGraphic = toggle.gameObject.AddComponent<Image>();
-            Label("Text", toggle.transform, name);
+            Label("Text", toggle.transform, words ?? name);
             toggle.onValueChanged.AddListener(onChange);
             return toggle;
         }

@@ -62,6 +62,10 @@ namespace Host
             mark.AddComponent<SpriteRenderer>();
             UnityEngine.Object.Destroy((GameObject)Get(priorities, "_priorityTaskPrefab"));
             Set(priorities, ("_priorityTaskPrefab", mark));
+            // The overlay's header and how-to lie on its tip window, which shows while the overlay is on.
+            foreach (var tip in new[] { priorities.priorityHeader, priorities.priorityText })
+                tip.optionalTextContainer.transform.SetParent(priorities.priorityTipWindow.transform, false);
+            priorities.priorityTipWindow.SetActive(false);
         }
 
         /// <summary>
