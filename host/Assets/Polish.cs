@@ -48,6 +48,9 @@ namespace Host
             ["Collect 200 suffering"] = "Zbierz 200 cierpienia",
             ["Not bad for a start. Now feed them: research Cooking and build a kitchen."] = "Nieźle jak na początek. Teraz ich nakarm: zbadaj gotowanie i zbuduj kuchnię.",
             ["Yes, Bob."] = "Tak, Bob.",
+            ["Hungry sinners work badly: research Cooking and build a kitchen early."] = "Głodni grzesznicy źle pracują: zbadaj gotowanie i wcześnie zbuduj kuchnię.",
+            ["Dig out the rock around the cave to make room for new buildings."] = "Wykop skałę wokół jaskini, by zrobić miejsce na nowe budynki.",
+            ["Tortures bring suffering, the currency of Hell."] = "Tortury dają cierpienie, walutę piekła.",
         };
 
         /// <summary>The text in the language of that Dialogue System code: Polish from the table, else the English words.</summary>

@@ -7,7 +7,7 @@ namespace Host
     /// "LoadMenu": the loading screen; LoadMenu loads the game scene in the background and waits for a key. Its labels'
     /// "LoadingEnd" clip swaps "Loading..." for "Press any key to continue"; sinners fall past (SimLoadMenu_Controller).
     /// </summary>
-    public static class LoadMenuScene
+    public static partial class LoadMenuScene
     {
         const int Figures = 5;
 
@@ -39,6 +39,7 @@ namespace Host
                 ("settings", Assets.Settings),
                 ("docLoc", Assets.Texts));
             BuildFigures();
+            BuildTip(canvas);
         }
 
         /// <summary>The falling sinners: each drops from above the view (between leftSide and rightSide) until it passes below it.</summary>
