@@ -36,6 +36,9 @@ public class SettingsTimeTests : Play
 
         Game.Start(dataDir);
         Assert.Contains("MainMenu/NewGame/Text: Nowa gra", Send("wait 6"));
+        // The loading screen's tip, one of the table's, in Polish.
+        string loading = Send("ui NewGame", "ui Scenario", "ui ScenarioTile", "ui Hell");
+        Assert.Contains(Assets.Tips.fields.Values, f => loading.Contains("Canvas/Tip: " + f.GetTextForLanguage(Assets.Tips.languages["pl"])));
     }
 
     [Fact]

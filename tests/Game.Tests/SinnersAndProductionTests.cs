@@ -42,10 +42,14 @@ public class SinnersAndProductionTests : Play
 
     /// <summary>
     /// The kitchen (refinement, F4; each cycle of 10 s turns 2 mushrooms into 2 meals) built on cells 47..48 by the
-    /// sinners, who take the mushroom farm down meanwhile, so that only the kitchen changes the mushrooms.
+    /// sinners, who take the mushroom farm down meanwhile, so that only the kitchen changes the mushrooms. The first
+    /// worker's cooking level scales the meals (0.5 a level); a sinner's levels are drawn when he comes, so each is made
+    /// a cook of level 2, who makes just the 2 meals.
     /// </summary>
     static ConstructionObject BuildKitchen()
     {
+        foreach (var sinner in G.charsMgr.characters)
+            sinner.modifiers.Skills.findSkillOfType(CharacterSkill.SkillType.COOKING).SetSkillLevel(2);
         Send("console unlockAllResearch");
         Place("F4", 0, 47, 50);
         Send("ui ActionPanel/Deconstruct", "mouse " + At(53, 50), "click " + At(53, 50), "ui ActionPanel/Select", "wait 25");
