@@ -118,8 +118,8 @@ public class SinnersAndProductionTests : Play
 
         string screen = Send("mouse " + on, "click " + on);
         Assert.Same(adam, G.MapInteractionController.selection.getCurrentSelectionSingle().getCharacter());
-        Assert.Contains("characterPanel/uiData0: Adam", screen);
-        Assert.Contains($"characterPanel/hungerTextValue: {(int)Need("Adam", CharacterNeedType.HUNGER).currentNeedValue}/1000", screen);
+        Assert.Contains("characterPanel/basePanel/uiData0: Adam", screen);
+        Assert.Contains($"characterPanel/basePanel/hungerTextValue: {(int)Need("Adam", CharacterNeedType.HUNGER).currentNeedValue}/1000", screen);
 
         // The second page's first row is cooking: its low-priority mark turns it high.
         Assert.False(adam.modifiers.Skills.findSkillOfType(CharacterSkill.SkillType.COOKING).Prio);
