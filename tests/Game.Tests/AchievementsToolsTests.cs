@@ -11,8 +11,6 @@ using Xunit;
 /// </summary>
 public class AchievementsToolsTests : Play
 {
-    static string At(int x, int y) => $"{Screen.width / 2 + 100 * (x - 50) + 50} {Screen.height / 2 + 100 * (y - 50) + 50}";
-
     static string SteamFile => File.ReadAllText(Path.Combine(dataDir, "steam_stats.json"));
 
     public override void Dispose()

@@ -11,18 +11,7 @@ using Xunit;
 /// </summary>
 public class CardsTests : Play
 {
-    /// <summary>The screen point over the centre of cell (x, y): 100 pixels per cell, the screen's centre shows map point (50, 50).</summary>
-    static string At(int x, int y) => $"{Screen.width / 2 + 100 * (x - 50) + 50} {Screen.height / 2 + 100 * (y - 50) + 50}";
-
     static string Click(int x, int y) => "click " + At(x, y);
-
-    /// <summary>The screen point over the sinner (a little above his feet).</summary>
-    static string On(Character sinner) =>
-        $"{Screen.width / 2 + 100 * (sinner.transform.position.x - 50)} {Screen.height / 2 + 100 * (sinner.transform.position.y + 0.2f - 50)}";
-
-    static Character Sinner(string name) => G.charsMgr.characters.First(c => c.charParams.charName == name);
-    static ConstructionObject BuildingAt(int x, int y) => G.constrMgr.getConstructionByPos(new Vector2(x, y));
-    static float Res(ResourceType type) => G.resourcesControl.resourceData.getValue(type);
 
     /// <summary>The sim list's rows that show, in the scene's order.</summary>
     static SimListSlot[] ShownRows() => StandIn.AllGameObjects.Select(g => g.GetComponent<SimListSlot>()).Where(s => s && s.gameObject.activeInHierarchy).ToArray();

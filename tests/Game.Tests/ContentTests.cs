@@ -11,20 +11,9 @@ using Xunit;
 /// </summary>
 public class ContentTests : Play
 {
-    static string At(int x, int y) => $"{Screen.width / 2 + 100 * (x - 50) + 50} {Screen.height / 2 + 100 * (y - 50) + 50}";
-
-    static string On(Character sinner)
-    {
-        Vector3 p = sinner.transform.position;
-        return $"{Screen.width / 2 + 100 * (p.x - 50)} {Screen.height / 2 + 100 * (p.y + 0.2f - 50)}";
-    }
-
     static void Place(string category, int slot, int x, int y) =>
         Send("ui " + category, $"ui BuildSlot{slot}/Build", "mouse 0 0", "mouse " + At(x, y), "click " + At(x, y), "key Escape");
 
-    static Character Sinner(string name) => G.charsMgr.characters.First(c => c.charParams.charName == name);
-    static ConstructionObject BuildingAt(int x, int y) => G.constrMgr.getConstructionByPos(new Vector2(x, y));
-    static float Res(ResourceType type) => G.resourcesControl.resourceData.getValue(type);
     static Cookies_UI_Panel Cookies => Object.FindObjectOfType<Cookies_UI_Panel>();
 
     /// <summary>The oven (food, slot 2) on cells 47..48, built by the sinners.</summary>

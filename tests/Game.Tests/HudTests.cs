@@ -9,8 +9,6 @@ using Xunit;
 /// </summary>
 public class HudTests : Play
 {
-    static string At(int x, int y) => $"{Screen.width / 2 + 100 * (x - 50) + 50} {Screen.height / 2 + 100 * (y - 50) + 50}";
-
     static Camera Cam => G.camsMgr.baseCamera.usedCamera;
 
     [Fact]

@@ -9,10 +9,6 @@ using Xunit;
 /// </summary>
 public class LegendsHellProgressTests : Play
 {
-    static string At(int x, int y) => $"{Screen.width / 2 + 100 * (x - 50) + 50} {Screen.height / 2 + 100 * (y - 50) + 50}";
-
-    static float Res(ResourceType type) => G.resourcesControl.resourceData.getValue(type);
-
     static bool InGame(LegendParameters legend) => G.charsMgr.characters.Any(c => c.charParams == legend && c is LegendCharacter);
 
     /// <summary>The Wall of Legends (decorations, its fourth slot) placed on cells 47..48 and built by the sinners.</summary>

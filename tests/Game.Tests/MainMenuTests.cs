@@ -8,9 +8,6 @@ using Xunit;
 /// </summary>
 public class MainMenuTests : Play
 {
-    static void SaveAs(int slot, string name) =>
-        Send("key Escape", "wait 1", "ui Save", "ui SaveSlot" + slot, "type SaveName " + name, "ui SaveApply", "ui Resume", "wait 1");
-
     static void QuitToMenu() => Send("key Escape", "wait 1", "ui QuitToMenu", "wait 1");
 
     [Fact]

@@ -9,9 +9,6 @@ using ZalvaTor.HellArchitect.Map.Marks;
 /// </summary>
 public class MapActionsTests : Play
 {
-    /// <summary>The screen point over the centre of cell (x, y): 100 pixels per cell, the screen's centre shows map point (50, 50).</summary>
-    static string At(int x, int y) => $"{Screen.width / 2 + 100 * (x - 50) + 50} {Screen.height / 2 + 100 * (y - 50) + 50}";
-
     static string[] Drag(int x0, int y0, int x1, int y1) =>
         new[] { "mouse " + At(x0, y0), "hold Mouse0", "frames 3", "mouse " + At(x1, y1), "frames 3", "release Mouse0" };
 
@@ -21,11 +18,8 @@ public class MapActionsTests : Play
     /// </summary>
     static void PlaceToilet(int x, int y) => Send("key F1", "ui BuildSlot2/Build", "mouse 0 0", "mouse " + At(x, y), "click " + At(x, y));
 
-    static GroundCellHolder Cell(int x, int y) => G.mapInfo.map.GetCellAt(x, y);
     static MapMark Mark(int x, int y) => G.marksController.getMarkAt(x, y);
     static bool Marked(int x, int y, CommandType type) => !Mark(x, y).isEmpty() && Mark(x, y).commandType == type;
-    static ConstructionObject BuildingAt(int x, int y) => G.constrMgr.getConstructionByPos(new Vector2(x, y));
-    static float Res(ResourceType type) => G.resourcesControl.resourceData.getValue(type);
 
     [Fact]
     public void DugRockBecomesCaveAndGivesItsDirtAndOre()

@@ -9,16 +9,11 @@ using Xunit;
 /// </summary>
 public class MapMechanicsTests : Play
 {
-    static string At(int x, int y) => $"{Screen.width / 2 + 100 * (x - 50) + 50} {Screen.height / 2 + 100 * (y - 50) + 50}";
-
     /// <summary>Marks the row of cells x0..x1 for digging.</summary>
     static string[] Dig(int x0, int x1, int y) =>
         new[] { "ui ActionPanel/Dig", "mouse " + At(x0, y), "hold Mouse0", "frames 3", "mouse " + At(x1, y), "frames 3", "release Mouse0", "ui ActionPanel/Select" };
 
-    static GroundCellHolder Cell(int x, int y) => G.mapInfo.map.GetCellAt(x, y);
     static bool Marked(int x, int y) => !G.marksController.getMarkAt(x, y).isEmpty();
-    static ConstructionObject BuildingAt(int x, int y) => G.constrMgr.getConstructionByPos(new Vector2(x, y));
-    static float Res(ResourceType type) => G.resourcesControl.resourceData.getValue(type);
 
     /// <summary>A new game of the scenario on the menu's tile n (2: Scenario2, 3: Scenario3, after the first scenario's and the prologue's).</summary>
     void Play(int tile)

@@ -30,10 +30,6 @@ public class ResearchMarketArtifactsTests : Play
     /// <summary>Digs cells (36..37, 50) left of the cave, into the golden scarab's block (buried at 35,52).</summary>
     static string[] DigToScarab() => new[] { "key D", At("mouse", 36, 50), "hold Mouse0", "frames 3", At("mouse", 37, 50), "frames 3", "release Mouse0" };
 
-    static float Res(ResourceType type) => G.resourcesControl.resourceData.getValue(type);
-
-    static Tech Node(string name) => G.researchController.ResearchManager.NodeObjects.Find(n => n.Name == name).CurrentState;
-
     static ArtifactsController Artifacts => G.ArtifactsController;
 
     /// <summary>The active button whose path ends with the given one.</summary>

@@ -24,8 +24,6 @@ public class SaveLoadSettingsTests : Play
         Send("console SetDebugDig true", "key D", "click " + click, "key S", "console addResource 50 COAL", "console SpawnSim", "wait 1");
 
     /// <summary>Pause menu → Save → an empty slot → the name → Save, then back to the game.</summary>
-    static void SaveAs(int slot, string name) =>
-        Send("key Escape", "wait 1", "ui Save", "ui SaveSlot" + slot, "type SaveName " + name, "ui SaveApply", "ui Resume", "wait 1");
 
     static void LoadFromPauseMenu(int slot) => Send("key Escape", "wait 1", "ui Load", "ui LoadSlot" + slot, "wait 3", "key Space", "wait 1");
 

@@ -9,15 +9,6 @@ using Xunit;
 /// </summary>
 public class ScenarioContentTests : Play
 {
-    static string At(int x, int y) => $"{Screen.width / 2 + 100 * (x - 50) + 50} {Screen.height / 2 + 100 * (y - 50) + 50}";
-
-    /// <summary>The screen point over a sinner (a little above his feet).</summary>
-    static string On(Character sinner)
-    {
-        Vector3 p = sinner.transform.position;
-        return $"{Screen.width / 2 + 100 * (p.x - 50)} {Screen.height / 2 + 100 * (p.y + 0.2f - 50)}";
-    }
-
     static float Amount(ResourceType type) => G.resourcesControl.resourceData.getValue(type);
 
     /// <summary>From the main menu into a tutorial ("Basic", "Intermediate", "Advanced"), past Bob's welcome.</summary>

@@ -11,7 +11,6 @@ using Xunit;
 public class ScenarioEventsConsoleTests : Play
 {
     /// <summary>The screen point of a map cell's centre: 100 pixels a cell, the screen's centre on the corner of cell (50, 50).</summary>
-    static string At(int x, int y) => $"{Screen.width / 2 + 100 * (x - 50) + 50} {Screen.height / 2 + 100 * (y - 50) + 50}";
 
     static float Amount(ResourceType type) => G.resourcesControl.resourceData.getValue(type);
 

@@ -12,11 +12,6 @@ public class SettingsTimeTests : Play
 {
     static float Food => G.resourcesControl.resourceData.getValue(ResourceType.MUSHROOMS);
 
-    static Tech Node(string name) => G.researchController.ResearchManager.NodeObjects.Find(n => n.Name == name).CurrentState;
-
-    static void SaveAs(int slot, string name) =>
-        Send("key Escape", "wait 1", "ui Save", "ui SaveSlot" + slot, "type SaveName " + name, "ui SaveApply", "ui Resume", "wait 1");
-
     [Fact]
     public void TheUiScaleSliderScalesTheHud()
     {

@@ -11,16 +11,6 @@ using ZalvaTor.HellArchitect.Characters;
 /// </summary>
 public class SinnersAndProductionTests : Play
 {
-    /// <summary>The screen point over the centre of cell (x, y): 100 pixels per cell, the screen's centre shows map point (50, 50).</summary>
-    static string At(int x, int y) => $"{Screen.width / 2 + 100 * (x - 50) + 50} {Screen.height / 2 + 100 * (y - 50) + 50}";
-
-    /// <summary>The screen point over the sinner (a little above his feet).</summary>
-    static string On(Character sinner)
-    {
-        Vector3 p = sinner.transform.position;
-        return $"{Screen.width / 2 + 100 * (p.x - 50)} {Screen.height / 2 + 100 * (p.y + 0.2f - 50)}";
-    }
-
     /// <summary>Picks the sinner up (the button held over it), carries it to the cell and lets it go there.</summary>
     static string[] Drag(Character sinner, int x, int y)
     {
@@ -32,10 +22,7 @@ public class SinnersAndProductionTests : Play
     static void Place(string categoryKey, int slot, int x, int y) =>
         Send("key " + categoryKey, $"ui BuildSlot{slot}/Build", "mouse 0 0", "mouse " + At(x, y), "click " + At(x, y), "key Escape");
 
-    static Character Sinner(string name) => G.charsMgr.characters.First(c => c.charParams.charName == name);
     static CharacterNeedObject Need(string sinner, CharacterNeedType type) => Sinner(sinner).needsControl.getNeed(type);
-    static ConstructionObject BuildingAt(int x, int y) => G.constrMgr.getConstructionByPos(new Vector2(x, y));
-    static float Res(ResourceType type) => G.resourcesControl.resourceData.getValue(type);
     static ConstructionObject.CharUsingConstruct.State SlotOf(ConstructionObject building, string sinner) =>
         Enumerable.Range(0, building.construct.maxCharsUsingObject).Select(building.getUserAtSlot)
             .FirstOrDefault(s => s.controller != null && s.controller.character == Sinner(sinner))?.slotState ?? ConstructionObject.CharUsingConstruct.State.Empty;
