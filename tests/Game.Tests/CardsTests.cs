@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -151,9 +150,8 @@ public class CardsTests : Play
         Send("console addResource 20 BLUE_CRYSTALS", "ui Overlays/SimList", "wait 1");
         // Locked until the hell progress perk of the imp is had.
         Assert.DoesNotContain("_ExchangeButton", Send("screen"));
-        // The flag the perk sets when bought.
-        var perks = (bool[])typeof(HellProgressController).GetField("ActivePerks", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(G.hellProgressController);
-        perks[(int)HellProgressPerkName.ImpHRAssistant] = true;
+        // The hell progress perk of the imp, bought with a talent.
+        Send("console AddTalents 1", "console BuyPerk " + (int)HellProgressPerkName.ImpHRAssistant);
         float crystals = Res(ResourceType.BLUE_CRYSTALS);
         var sinner = ShownRows()[0].getAssignedValue().character;
 
@@ -164,7 +162,8 @@ public class CardsTests : Play
         Send("ui Option1");
         screen = Send("ui Option1Hovered");
         Assert.Same(sinner, ReplaceSinnerCard.SelectedSinner);
-        Assert.Equal(HellProgressController.ImpHRTimes[1], G.hellProgressController.ImpHRTime);
+        // Option 1 sets the imp's time, which then counts down by the second.
+        Assert.InRange(G.hellProgressController.ImpHRTime, HellProgressController.ImpHRTimes[1] - 1, HellProgressController.ImpHRTimes[1]);
         Assert.Equal(crystals - 10, Res(ResourceType.BLUE_CRYSTALS));
         Assert.DoesNotContain("ReplaceSinnerCard", screen);
         Assert.DoesNotContain("[button] Canvas/Screen/HUD/SimList/visualParent/slotsContent/SimListSlot(Clone)/_ExchangeButton", screen);

@@ -92,4 +92,15 @@ public class LegendsHellProgressTests : Play
         // The HR imp lets a sinner be exchanged from his row in the sim list.
         Assert.Contains("SimListSlot(Clone)/_ExchangeButton", Send("ui Overlays/SimList"));
     }
+
+    [Fact]
+    public void ThePerkTheVoidDarkensTheMapsEdges()
+    {
+        NewGame();
+        Assert.Equal(0, Cell(5, 50).battleRoyaleDark);
+        Send("console AddTalents 3", "console BuyPerk " + (int)HellProgressPerkName.TheVoid, "wait 1");
+        Assert.True(Progress.IsPerkActive(HellProgressPerkName.TheVoid));
+        Assert.True(Cell(5, 50).battleRoyaleDark > 0);
+        Assert.Equal(0, Cell(30, 50).battleRoyaleDark);
+    }
 }
