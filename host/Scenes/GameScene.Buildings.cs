@@ -38,7 +38,8 @@ namespace Host
         /// <summary>
         /// The building panel: the category bar (one button per category, "Category1" basic .. "Category10" decorations)
         /// and the choice panel "BuildingPanel" with four slots "BuildSlot0".."BuildSlot3", each with a "Build" button and, on it
-        /// for a building still to research, a "Research" button ("BuildSlot0/Build/Research"); its arrows "upImage" and "downImage" page the category. The panel
+        /// for a building still to research, a "Research" button ("BuildSlot0/Build/Research"); the pointer on a slot's picture
+        /// ("BuildSlot0/buildingImage") shows the building's description; its arrows "upImage" and "downImage" page the category. The panel
         /// and its slots wake when it first shows (after the scenario started).
         /// </summary>
         static void BuildBuildingPanel()
@@ -87,6 +88,9 @@ namespace Host
                 foreach (var part in new Component[] { slot.buttonResearch, slot.buttonResearchLocked, slot.buildingTypeText }.Concat(slot.values).Concat(slot.images))
                     part.transform.SetParent(slot.page1.transform, false);
                 slot.buildingDesc.transform.SetParent(slot.page2.transform, false);
+                // The pointer on the building's picture turns to the second page, off it back to the first.
+                On(slot.buildingImage, UnityEngine.EventSystems.EventTriggerType.PointerEnter, slot.onHoverStart);
+                On(slot.buildingImage, UnityEngine.EventSystems.EventTriggerType.PointerExit, slot.onHoverOver);
             }
             Set(choice, ("researchNotificationController", Panel<BuildingPanelResearchNotificationController>("ResearchNotifications", hud)));
             Fill(choice, 3);

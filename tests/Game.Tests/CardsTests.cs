@@ -43,6 +43,9 @@ public class CardsTests : Play
         // The empty slots show nothing of the page before, and no build button.
         Assert.DoesNotContain("BuildSlot1/", screen);
         Assert.StartsWith("No active UI object", Send("ui BuildSlot1/Build"));
+        // The pointer on a building's picture shows its description, off it hides it.
+        Assert.Contains("BuildSlot0/page2/buildingDesc: The summoning circle.", Send("hover BuildSlot0/buildingImage"));
+        Assert.DoesNotContain("buildingDesc", Send("hover"));
 
         Send("ui BuildSlot0/Build", "mouse 0 0", "mouse " + At(47, 50), Click(47, 50), "key Escape");
         Assert.Same(Assets.SummoningCircle, BuildingAt(47, 50).construct);
