@@ -95,7 +95,12 @@ public class ResearchMarketArtifactsTests : Play
     public void BuyingAMarketOfferTradesSufferingForGoodsAndRaisesTheMarketLevel()
     {
         NewGame();
-        Send(Market, "ui _RegularOfferSlots0/BuyButton");
+        // The hover button shows while the buy button is pointed at; a click on it buys.
+        Assert.DoesNotContain("BuyButtonHover", Send(Market));
+        Assert.Contains("[button] Canvas/Screen/HUD/SelectedInfoPanels/constructionPanel/MarketCard/_RegularOfferSlots0/BuyButton/BuyButtonHover",
+            Send("hover _RegularOfferSlots0/BuyButton"));
+        Assert.DoesNotContain("BuyButtonHover", Send("hover"));
+        Send("hover _RegularOfferSlots0/BuyButton", "ui _RegularOfferSlots0/BuyButton/BuyButtonHover");
 
         Assert.Equal(30, Res(ResourceType.SUFFERING));
         Assert.Equal(30, Res(ResourceType.COAL));
@@ -153,7 +158,9 @@ public class ResearchMarketArtifactsTests : Play
         var scarab = Artifacts.Artifacts.Single();
         Assert.Same(Assets.GoldenScarab, scarab.Data);
 
-        Send("key S", Altar, "ui CardSlots0/UseButton1");
+        // The use view (its slider and accept button) stays closed; the slot's own button uses the artifact.
+        Assert.DoesNotContain("UseAcceptButton", Send("key S", Altar));
+        Send("ui CardSlots0/UseButton1");
         Assert.Same(scarab, Artifacts.ActiveArtifact);
         Assert.Equal(40, Res(ResourceType.BLUE_CRYSTALS));
         Assert.Equal(2f, Artifacts.DigResourcesMultiplier);
