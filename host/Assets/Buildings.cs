@@ -121,26 +121,19 @@ namespace Host
             PanelData.upgradeeDescriptionName = Loc("BuildingCard", "Upgrade", "Upgrade");
             PanelData.upgradeeDescription = Loc("BuildingCard", "UpgradeDescription", "Upgrades the building to its next level");
             DevilTypes = SceneKit.Asset<DevilTypeAndIconContainerSO>("DevilTypes");
-            foreach (var aura in new[] { "imp", "default" })
+            foreach (var (aura, type) in new[] { ("imp", "Tormentor"), ("overseer", "Taskmaster"), ("scribe", "Scholar"), ("default", "Devil") })
                 DevilTypes.DevilTypeAndIcons.Add(SceneKit.Set(new DevilTypeAndIcon(), ("devilsTypeOfAura", aura),
-                    ("devilsIcon", SceneKit.BlankSprite), ("typeText", Loc("Devils", "Type_" + aura, aura == "imp" ? "Tormentor" : "Devil"))));
+                    ("devilsIcon", SceneKit.BlankSprite), ("typeText", Loc("Devils", "Type_" + aura, type))));
             SlotPreset = SceneKit.Asset<BuildingSlotSpecificPreset>("DefaultSlotPreset");
             SlotPreset.role.Add(Role.DEFAULT);
-            // A devil, bought with essence at the summoning circle and placed like a building; it stays for its time and
-            // makes the buildings around it give more suffering.
-            Imp = Building(90, "Imp", Role.DEVIL, BuildingType.Type.DEVIL, 1, 2, Cost((ResourceType.ESSENCE, 300)), Task.BUILD);
-            Imp.isDevil = true;
-            // It appears over 5 s and stays a minute.
-            Imp.workPointsToBuild = 5;
-            Imp.devilTime = Imp.devilTimeMin = Imp.devilTimeMax = 60f;
-            Imp.devilEffect = SceneKit.Asset<SufferingDevilEffect>("ImpEffect");
-            SceneKit.Set(Imp.devilEffect, ("Range", 5));
-            Imp.DevilGenericName = Loc("Devils", "Imp", "Imp");
-            Imp.DevilDescText = Loc("Devils", "ImpDesc", "Its victims suffer more.");
-            Imp.DevilAvatar = SceneKit.BlankSprite;
-            Imp.desc.needSimToBuild = false;
+            // A devil for each slot of the summoning circle's card, each of its own aura type (the type is in the devil's name):
+            // the imp's victims suffer more, the buildings around the overseer work faster, the scribe speeds up research.
+            Imp = Devil(90, "Imp", SceneKit.Set(SceneKit.Asset<SufferingDevilEffect>("ImpEffect"), ("Range", 5)), "Its victims suffer more.");
+            var overseer = Devil(91, "Overseer", SceneKit.Set(SceneKit.Asset<ProductionDevilEffect>("OverseerEffect"), ("Range", 5), ("DecreaseCycleValue", 1)),
+                "The buildings around him work faster.");
+            var scribe = Devil(92, "Scribe", SceneKit.Set(SceneKit.Asset<ResearchDevilEffect>("ScribeEffect"), ("AddToMultiplierValue", 0.5f)), "Research goes faster.");
             DevilsPerScenario = SceneKit.Asset<DevilsPerScenarioSO>("DevilsPerScenario");
-            SceneKit.Set(DevilsPerScenario, ("defaultDevilsForScenario", new BaseConstruction[] { Imp }), ("devilsPerScenario", new DevilsPanelPerScenario[0]));
+            SceneKit.Set(DevilsPerScenario, ("defaultDevilsForScenario", new BaseConstruction[] { Imp, overseer, scribe }), ("devilsPerScenario", new DevilsPanelPerScenario[0]));
 
             Buildings = SceneKit.Asset<ConstructionsHolder>("Buildings");
             Buildings.gate = Gate;
@@ -171,6 +164,21 @@ namespace Host
             TaskTypes.elements = tasks.ToArray();
             SceneKit.Set(s, ("allBuildings", Buildings));
             s.constrHolder = new[] { Buildings };
+        }
+
+        /// <summary>A devil, bought with essence at the summoning circle and placed like a building: it appears over 5 s and stays a minute.</summary>
+        static SpriteConstruction Devil(int id, string name, DevilEffect effect, string description)
+        {
+            var d = Building(id, name, Role.DEVIL, BuildingType.Type.DEVIL, 1, 2, Cost((ResourceType.ESSENCE, 300)), Task.BUILD);
+            d.isDevil = true;
+            d.workPointsToBuild = 5;
+            d.devilTime = d.devilTimeMin = d.devilTimeMax = 60f;
+            d.devilEffect = effect;
+            d.DevilGenericName = Loc("Devils", name, name);
+            d.DevilDescText = Loc("Devils", name + "Desc", description);
+            d.DevilAvatar = SceneKit.BlankSprite;
+            d.desc.needSimToBuild = false;
+            return d;
         }
 
         static ConstructionsHolder.BuildingsGroup Group(Category category, string name, params SpriteConstruction[] buildings)

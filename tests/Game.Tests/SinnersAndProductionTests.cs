@@ -443,6 +443,21 @@ public class SinnersAndProductionTests : Play
     }
 
     [Fact]
+    public void EachSlotOfTheSummoningCircleOffersADevilOfItsOwnType()
+    {
+        NewGame();
+        string screen = Send("mouse " + At(59, 50), "click " + At(59, 50), "wait 1");
+        Assert.Contains("CardSlots1/devilTypeText: Taskmaster", screen);
+        Assert.Contains("CardSlots2/devilTypeText: Scholar", screen);
+        // The third slot's devil, the scribe, speeds up research over the whole map.
+        Send("ui DevilSummonCard/CardSlots2/buyButton", "wait 0.2", "ui DevilSummonCard/CardSlots2/buyButton");
+        Send("mouse " + At(58, 50), "click " + At(58, 50), "wait 6");
+        Assert.True(((DevilObject)BuildingAt(58, 50)).IsEffectActive);
+        Assert.Equal(1.5f, G.researchController.devilsMultiplier);
+        Assert.DoesNotContain(StandIn.Log, e => e.Type == UnityEngine.LogType.Exception);
+    }
+
+    [Fact]
     public void ADevilCannotBeSummonedWithoutEssence()
     {
         NewGame();
