@@ -56,6 +56,27 @@ namespace Host
             ["Hungry sinners work badly: research Cooking and build a kitchen early."] = "Głodni grzesznicy źle pracują: zbadaj gotowanie i wcześnie zbuduj kuchnię.",
             ["Dig out the rock around the cave to make room for new buildings."] = "Wykop skałę wokół jaskini, by zrobić miejsce na nowe budynki.",
             ["Tortures bring suffering, the currency of Hell."] = "Tortury dają cierpienie, walutę piekła.",
+            // The summoning circle's devils, the fuse box's card and the gate's end goals.
+            ["Overseer"] = "Nadzorca",
+            ["Scribe"] = "Skryba",
+            ["Taskmaster"] = "Poganiacz",
+            ["Scholar"] = "Uczony",
+            ["The buildings around him work faster."] = "Budynki wokół niego pracują szybciej.",
+            ["Research goes faster."] = "Badania idą szybciej.",
+            ["Fuse box"] = "Skrzynka bezpieczników",
+            ["Charged by the suffering made around it."] = "Ładuje ją cierpienie zadawane wokół niej.",
+            ["A sinner beside it can switch it on."] = "Grzesznik stojący obok może ją włączyć.",
+            ["Turn on"] = "Włącz",
+            ["Every end goal is met."] = "Wszystkie cele końcowe są osiągnięte.",
+            ["Build 10 cafes"] = "Zbuduj 10 kawiarni",
+            ["Build 25 different decorations"] = "Zbuduj 25 różnych dekoracji",
+            ["Build every kind of torture"] = "Zbuduj każdy rodzaj tortur",
+            ["Upgrade the market 5 times"] = "Ulepsz targ 5 razy",
+            ["Collect 100000 suffering"] = "Zbierz 100000 cierpienia",
+            ["Collect 10000 metal"] = "Zbierz 10000 metalu",
+            ["Collect 10000 coal"] = "Zbierz 10000 węgla",
+            ["Collect 2000 green crystals"] = "Zbierz 2000 zielonych kryształów",
+            ["Collect 2000 blue crystals"] = "Zbierz 2000 niebieskich kryształów",
         };
 
         /// <summary>The text in the language of that Dialogue System code: Polish from the table, else the English words.</summary>

@@ -39,7 +39,11 @@ namespace Host
             card.levelUpAnimations = Enumerable.Range(0, 20).Select(i => new AnimationClip { name = "LevelUp" + i, length = 1f }).ToArray();
             card.levelUpDescriptionDocLoc = Assets.Loc("HellProgress", "LevelUp", "Hell has grown to level {0}.");
             card.levelUpHeaderDocLoc = Assets.Loc("HellProgress", "LevelUpHeader", "Level up!");
-            card.EndGoalsTexts = System.Enum.GetNames(typeof(HellProgressEndGoalType)).Select(n => Assets.Loc("HellProgress", "EndGoal" + n, n)).ToArray();
+            // An end goal's words, in the order of HellProgressEndGoalType (None: every goal was met before one was picked).
+            var endGoals = new[] { "Every end goal is met.", "Build 10 cafes", "Build 25 different decorations", "Build every kind of torture",
+                "Upgrade the market 5 times", "Collect 100000 suffering", "Collect 10000 metal", "Collect 10000 coal", "Collect 2000 green crystals",
+                "Collect 2000 blue crystals" };
+            card.EndGoalsTexts = System.Enum.GetNames(typeof(HellProgressEndGoalType)).Select((n, i) => Assets.Loc("HellProgress", "EndGoal" + n, endGoals[i])).ToArray();
             card.EndGoalsLocked = Assets.Loc("HellProgress", "EndGoalLocked", "The end goal opens at level 10 with 49 sinners.");
             card.EndGoalsDone = Assets.Loc("HellProgress", "EndGoalDone", "Done:");
             Fill(card, 3);

@@ -30,11 +30,13 @@ namespace Host
             // The fuse box's card: its use button ("FuseCard/_UseButton") switches the box on while a sinner is near.
             var selected = gdc.selectionPanelsCtrl.constructionPanel;
             var fuse = Card<FusePanel>("FuseCard", selected.transform, BaseConstruction.BuildingRole.FUSE);
-            ((Button)Get(fuse, "_UseButton")).onClick.AddListener(fuse.UseClickHandler);
-            fuse.fuseCardHeader = Assets.Loc("FuseCard", "Header", "Fuse box", fuse.fuseCardHeader.optionalTextContainer);
-            fuse.fuseCardText = Assets.Loc("FuseCard", "Text", "Charged by the suffering made around it.", fuse.fuseCardText.optionalTextContainer);
-            fuse.fuseCardDesc = Assets.Loc("FuseCard", "Desc", "A sinner beside it can switch it on.", fuse.fuseCardDesc.optionalTextContainer);
-            fuse.fuseCardTurnOnBtn = Assets.Loc("FuseCard", "TurnOn", "Turn on", fuse.fuseCardTurnOnBtn.optionalTextContainer);
+            var use = (Button)Get(fuse, "_UseButton");
+            use.onClick.AddListener(fuse.UseClickHandler);
+            // Its header, text and description are labels on the card; "Turn on" is the use button's.
+            fuse.fuseCardHeader = Assets.Loc("FuseCard", "Header", "Fuse box", Label("fuseCardHeader", fuse.transform));
+            fuse.fuseCardText = Assets.Loc("FuseCard", "Text", "Charged by the suffering made around it.", Label("fuseCardText", fuse.transform));
+            fuse.fuseCardDesc = Assets.Loc("FuseCard", "Desc", "A sinner beside it can switch it on.", Label("fuseCardDesc", fuse.transform));
+            fuse.fuseCardTurnOnBtn = Assets.Loc("FuseCard", "TurnOn", "Turn on", Label("Text", use.transform));
             selected.allPanels.Add(fuse);
             var texts = gdc.localizationHandler;
             texts.crystalsCard_greenCrystalsHeader = Assets.Loc("CrystalsCard", "GreenHeader", "Green crystals");
