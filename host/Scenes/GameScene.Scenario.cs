@@ -12,7 +12,8 @@ namespace Host
     /// scenario's panel ("TutorialEnd" for each tutorial with "PlayPrologue", "Close" and "MainMenu"; "PrologueEnd" for
     /// the prologue, whose "Continue" or 5 s open its "PrologueEndPopup" with "FullVersion", "Close" and "MainMenu");
     /// "GameOverScreen" ("StartAgain", "MainMenu"), which GameOverController shows once every sinner is in limbo; and the
-    /// prologue's statue (PrologScenarioFigureController), raised from the monument's card ("RaiseStatue").
+    /// prologue's statue (PrologScenarioFigureController), which only the prologue's scene holds: there the monument's card's
+    /// button ("startPauseButton") raises it through its phases, elsewhere it starts the monument's upgrade.
     /// </summary>
     public static partial class GameScene
     {
@@ -87,13 +88,9 @@ namespace Host
             Set(Add<GameOverController>("GameOverController"), ("_requirements", new List<GameOverRequirement> { Asset<NoSimRequirement>("NoSimsRequirement") }), ("OnTrue", onTrue));
         }
 
-        /// <summary>The statue's controller, and the monument's card (the selection shows it for a monument) with the button that raises it.</summary>
+        /// <summary>The monument's card (the selection shows it for a monument), and in the prologue the statue's controller, which its button raises.</summary>
         static void BuildStatue()
         {
-            var statue = Ctrl<PrologScenarioFigureController>("PrologueStatue", OrderScenario + 1);
-            statue.settings = Assets.StatueSettings;
-            statue.resourcesControl = Assets.ResourcesData;
-            statue.resourcesController = gdc.resourcesControl;
             var card = gdc.selectionPanelsCtrl.constructionPanel.monumentPanel;
             card.role = BaseConstruction.BuildingRole.MONUMENT;
             gdc.selectionPanelsCtrl.constructionPanel.allPanels.Add(card);
@@ -108,8 +105,17 @@ namespace Host
             card.descriptionLocalization = Assets.Loc("MonumentCard", "Description", "A monument to the Lord of Hell", card.descriptionLocalization.optionalTextContainer);
             card.timerTextLocalization = Assets.Loc("MonumentCard", "Timer", "Time", card.timerTextLocalization.optionalTextContainer);
             card.sufferingCostTextLocalization = Assets.Loc("MonumentCard", "Cost", "Cost", card.sufferingCostTextLocalization.optionalTextContainer);
-            ((UnityEngine.UI.Button)Get(card, "startPauseButton")).onClick.AddListener(card.startMonument);
-            Button("RaiseStatue", visual, "Raise the statue", statue.UpgradeMonument);
+            var start = (UnityEngine.UI.Button)Get(card, "startPauseButton");
+            if (Assets.Settings.scenarioName != "ScenarioData_Prolog")
+            {
+                start.onClick.AddListener(card.startMonument);
+                return;
+            }
+            var statue = Ctrl<PrologScenarioFigureController>("PrologueStatue", OrderScenario + 1);
+            statue.settings = Assets.StatueSettings;
+            statue.resourcesControl = Assets.ResourcesData;
+            statue.resourcesController = gdc.resourcesControl;
+            start.onClick.AddListener(statue.UpgradeMonument);
         }
     }
 }

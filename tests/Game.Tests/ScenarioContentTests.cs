@@ -42,7 +42,7 @@ public class ScenarioContentTests : Play
         Assert.Contains("monumentPanel/visual/headerText: Monument", screen);
         Assert.Contains("Objective(Clone)/Label: Raise the statue [0/1]", screen);
         float dirt = Amount(ResourceType.DIRT);
-        Send("ui monumentPanel/visual/RaiseStatue");
+        Send("ui monumentPanel/visual/startPauseButton");
         Assert.Equal(dirt - 50, Amount(ResourceType.DIRT), 0);
         Send("wait 31");
         Assert.Equal(PrologScenarioFigureController.PrologState.FINISH, Object.FindObjectOfType<PrologScenarioFigureController>().prologState);
