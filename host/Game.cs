@@ -39,11 +39,14 @@ namespace Host
   screen                      show the screen again
   log                         show the whole log
   help                        this text
-  quit                        leave
+  quit                        leave (as the input's end does)
 After each input line the game runs 10 frames; the screen is printed with the log lines since the last print.";
 
         /// <summary>The recording-only options (HellSettings.RecordOnlyOptionsOn), as a developer ticks them in the asset: off unless `--record` is given.</summary>
         public static bool RecordOptions;
+
+        /// <summary>The developers' Steam test keys (TESTSteamAchievmentManager), as a developer drops it into the scene: off unless `--steam-test` is given.</summary>
+        public static bool SteamTestKeys;
 
         /// <summary>Application.Quit was called.</summary>
         public static bool Quit => StandIn.QuitRequested;

@@ -2,7 +2,7 @@ using static Host.SceneKit;
 
 namespace Host
 {
-    /// <summary>The Steam achievements: AchievmentsController beside the scene's SteamAchievmentHandler, and the developers' test keys (TESTSteamAchievmentManager).</summary>
+    /// <summary>The Steam achievements: AchievmentsController beside the scene's SteamAchievmentHandler, and the developers' test keys (TESTSteamAchievmentManager), only with the start's `--steam-test`.</summary>
     public static partial class GameScene
     {
         static void BuildAchievements(SteamAchievmentHandler handler)
@@ -10,7 +10,8 @@ namespace Host
             var achievements = handler.gameObject.AddComponent<AchievmentsController>();
             Join(achievements, OrderControllers);
             Set(achievements, ("_achievments", Assets.Achievements), ("_achievmentHandler", handler));
-            Add<TESTSteamAchievmentManager>("TESTSteamAchievmentManager");
+            if (Game.SteamTestKeys)
+                Add<TESTSteamAchievmentManager>("TESTSteamAchievmentManager");
         }
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine.Tilemaps;
 using Xunit;
 
 /// <summary>
-/// Steam's achievements from play, the console's errors, the recording keys of the start's option, the debug window and
+/// Steam's achievements from play, the console's errors, the recording and Steam test keys of the start's options, the debug window and
 /// the editor's localization tools run by the `menu` line, played by typed input.
 /// </summary>
 public class AchievementsToolsTests : Play
@@ -15,7 +15,7 @@ public class AchievementsToolsTests : Play
 
     public override void Dispose()
     {
-        Game.RecordOptions = false;
+        Game.RecordOptions = Game.SteamTestKeys = false;
         base.Dispose();
     }
 
@@ -65,6 +65,22 @@ public class AchievementsToolsTests : Play
         NewGame();
         Send("key Keypad3", "wait 1");
         Assert.Equal(sinners + 1, G.charsMgr.characters.Count);
+    }
+
+    [Fact]
+    public void TheDevelopersSteamKeysWorkOnlyWithTheStartsSteamTestOption()
+    {
+        NewGame();
+        Send("key L", "quit");
+        Assert.DoesNotContain("ACH_COLLECT_OVERALL_SUFFERING_666", SteamFile);
+
+        StandIn.Reset();
+        Game.SteamTestKeys = true;
+        NewGame();
+        Send("key L");
+        Assert.Contains("\"ACH_COLLECT_OVERALL_SUFFERING_666\": true", SteamFile);
+        Send("key F8", "quit");
+        Assert.DoesNotContain("ACH_COLLECT_OVERALL_SUFFERING_666", SteamFile);
     }
 
     [Fact]
