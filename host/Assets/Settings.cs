@@ -78,7 +78,7 @@ namespace Host
             {
                 var languages = new string[System.Enum.GetValues(typeof(GameSettings.languages)).Length];
                 for (int i = 0; i < languages.Length; i++)
-                    languages[i] = InLanguage(Languages[i], text);
+                    languages[i] = InLanguage(Languages[i], text, category + "." + name);
                 cat.texts.Add(row = new DataLocalizationText { id = cat.texts.Count, name = name, languages = languages });
             }
             // The found row is kept in the text, as the asset files saved it.

@@ -49,7 +49,7 @@ namespace Host
             foreach (var group in Assets.Buildings.buildings)
             {
                 int category = (int)group.category;
-                var button = Button("Category" + category, bar.transform, group.name, () => keyBindings.handleBuildCategoryKeyBind(category));
+                var button = Localized(Button("Category" + category, bar.transform, group.name, () => keyBindings.handleBuildCategoryKeyBind(category)), "BuildingCategories", group.name);
                 var state = button.gameObject.AddComponent<ButtonState>();
                 state.image = button.image;
                 state.onSprite = state.offSprite = BlankSprite;

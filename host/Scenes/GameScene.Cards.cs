@@ -145,7 +145,7 @@ namespace Host
                 On(plain[i].transform, EventTriggerType.PointerEnter, () => card.HoverStart(index));
                 On(hovered[i].transform, EventTriggerType.PointerExit, card.HoverEnd);
             }
-            Button("Back", card.transform, "Back", card.BackClickHandler);
+            Localized(Button("Back", card.transform, "Back", card.BackClickHandler));
             return card;
         }
 

@@ -27,7 +27,7 @@ namespace Host
             var panel = Ui<Cookies_UI_Panel>("CookiesPanel", hud);
             panel.transform.localPosition = new Vector3(60 - Screen.width / 2f, 0f, 0f);
             panel.animator = panel.gameObject.AddComponent<Animator>();
-            Button("Roll", panel.transform, "Cookies", panel.RollUnrollSidebar).transform.localPosition = new Vector3(0f, 160f, 0f);
+            Localized(Button("Roll", panel.transform, "Cookies", panel.RollUnrollSidebar)).transform.localPosition = new Vector3(0f, 160f, 0f);
             panel.cookiesImages = Sprites(2 * n);
             panel.cookieImagesNoBg = Sprites(n);
             panel.cookiesCount = new int[n];
@@ -73,8 +73,8 @@ namespace Host
             // The how-to the first oven shows: the object the oven finds by its tag component, the window its first child.
             var howTo = Ui<tag>("CookiesHowTo", hud);
             panel.howToWindow = Ui("HowToWindow", howTo.transform, active: false).gameObject;
-            Label("Text", panel.howToWindow.transform, "Bake cookies in the oven, then drag one onto a sinner to feed him.");
-            Button("Close", panel.howToWindow.transform, "Close", panel.HowTo_CloseButton);
+            Localized(Label("Text", panel.howToWindow.transform, "Bake cookies in the oven, then drag one onto a sinner to feed him."));
+            Localized(Button("Close", panel.howToWindow.transform, "Close", panel.HowTo_CloseButton));
             return panel;
         }
 
@@ -107,7 +107,7 @@ namespace Host
             for (int i = 0; i < buttons.Length; i++)
             {
                 int id = i;
-                buttons[i] = Button("Cookie" + i, oven.cookiesPanel.transform, Assets.Cookies[i].name, () => oven.BakeCookieButton(id));
+                buttons[i] = Localized(Button("Cookie" + i, oven.cookiesPanel.transform, Assets.Cookies[i].name, () => oven.BakeCookieButton(id)), "Cookies", "Cookie" + i);
                 On(buttons[i], EventTriggerType.PointerEnter, () => oven.OnHoverStart(id));
                 On(buttons[i], EventTriggerType.PointerExit, oven.OnHoverEnd);
             }
@@ -117,8 +117,8 @@ namespace Host
             oven._ValueLabel = card.CycleView._ValueLabel;
             oven._IconRenderer = card.CycleView._IconRenderer;
             oven.data = Assets.PanelData;
-            oven.working = Label("Working", oven.transform, "Baking").gameObject;
-            oven.disabled = Label("Idle", oven.transform, "Choose a cookie to bake").gameObject;
+            oven.working = Localized(Label("Working", oven.transform, "Baking")).gameObject;
+            oven.disabled = Localized(Label("Idle", oven.transform, "Choose a cookie to bake")).gameObject;
             Set(oven, ("_OutIconRenderers", Image("Out", oven.transform)), ("_OutValueLabels", Label("OutValue", oven.transform)));
             var tooltip = Ui("Tooltip", oven.transform, active: false);
             oven.tooltipWindow = tooltip.gameObject;
@@ -136,7 +136,7 @@ namespace Host
 
         /// <summary>The card's close button on its visual, which Escape presses while the card shows.</summary>
         static void CloseButton(BaseCardPanel card) =>
-            Button("Close", card.visual.transform, "Close", card.hideAllWithSelection).gameObject.AddComponent<CloseCardButton>();
+            Localized(Button("Close", card.visual.transform, "Close", card.hideAllWithSelection)).gameObject.AddComponent<CloseCardButton>();
 
         /// <summary>Gives a filled part's localized texts their words (rows of the category), in the labels it has.</summary>
         static void Texts(Component c, string category, params (string field, string text)[] texts)

@@ -18,7 +18,7 @@ namespace Host
         {
             var goals = Ui("Goals", hud, active: false);
             goals.gameObject.AddComponent<VerticalLayoutGroup>();
-            var header = Label("Header", goals, "Goals").gameObject;
+            var header = Localized(Label("Header", goals, "Goals")).gameObject;
             var task = Ui<ScenarioTaskView>("Task", goals);
             task.gameObject.AddComponent<VerticalLayoutGroup>();
             task.gameObject.AddComponent<AnimatedLayoutElement>();
@@ -41,9 +41,9 @@ namespace Host
                 ("_nextScenarioLocalization", Assets.Loc("ScenarioEnd", "NextScenario", "Next scenario")),
                 ("_descriptionLocalization", Assets.Loc("ScenarioEnd", "Description", "You have finished chapter $NUMBER $NAME")));
             FillObject(end, window, nameof(ScenarioEndPopUpController), 1);
-            Button("KeepPlaying", window, "Keep playing", end.HandleKeepPlayingButton);
-            Button("NextScenario", window, "Next scenario", end.HandleNextScenarioButton);
-            Button("MainMenu", window, "Main menu", end.HandleMainMenuButton);
+            Localized(Button("KeepPlaying", window, "Keep playing", end.HandleKeepPlayingButton));
+            Localized(Button("NextScenario", window, "Next scenario", end.HandleNextScenarioButton));
+            Localized(Button("MainMenu", window, "Main menu", end.HandleMainMenuButton));
         }
 
         static ScenarioDialoguesController BuildDialogues()

@@ -150,11 +150,11 @@ namespace Host
             events.timeBetweenEvents = 120f;
             var single = Panel<RandomEventUIPanelSingle>("RandomEventSingle", events.transform, active: false);
             single.Type = RandomEventUIPanel.RandomEventPanelType.SINGLE;
-            Button("OptionA", single.transform, "OK", events.OptionAChoosed);
+            Localized(Button("OptionA", single.transform, "OK", events.OptionAChoosed));
             var option = Panel<RandomEventUIPanelMulti>("RandomEventOption", events.transform, active: false);
             option.Type = RandomEventUIPanel.RandomEventPanelType.OPTION;
-            Button("OptionA", option.transform, "Accept", events.OptionAChoosed);
-            Button("OptionB", option.transform, "Refuse", events.OptionBChoosed);
+            Localized(Button("OptionA", option.transform, "Accept", events.OptionAChoosed));
+            Localized(Button("OptionB", option.transform, "Refuse", events.OptionBChoosed));
             Set(events, ("randomEventPanels", new List<RandomEventUIPanel> { single, option }));
             events.singleRandomEventAnimator = single.gameObject.AddComponent<Animator>();
             events.optionRandomEventAnimator = option.gameObject.AddComponent<Animator>();
@@ -169,7 +169,8 @@ namespace Host
 
         /// <summary>
         /// The overlay bar: toggles "Lights", "Decorations", "Priorities", "Legends", "SimList", "Research", "Devils" whose
-        /// changes switch the overlays, the sinner list and the research panel as the scene wired them.
+        /// changes switch the overlays, the sinner list and the research panel as the scene wired them; their captions are
+        /// OverlaysLocalization's texts.
         /// </summary>
         static void BuildOverlays()
         {
@@ -192,6 +193,14 @@ namespace Host
             bar.researchButton = Toggle("Research", bar.transform, on => gdc.researchController.TogglePanel());
             bar.devilsButton = Toggle("Devils", bar.transform, on => overlays.OnDevilsClick());
             Fill(bar);
+            // The toggles' captions follow the language, with their keys' hints; the bar has no tortures toggle and no title of its own.
+            System.Func<string, string, Toggle, ObjectLocalizedText> caption = (field, words, toggle) =>
+                Assets.Loc(nameof(OverlaysLocalization), field, words, toggle ? toggle.GetComponentInChildren<TMPro.TextMeshProUGUI>() : null);
+            Set(bar.gameObject.AddComponent<OverlaysLocalization>(), ("OverlaysLocalizedText", caption("OverlaysLocalizedText", "Overlays", null)),
+                ("PrioritiesText", caption("PrioritiesText", "Priorities", bar.prioritiesButton)), ("LightsText", caption("LightsText", "Lights", bar.lightButton)),
+                ("DecorationsText", caption("DecorationsText", "Decorations", bar.decorationButton)), ("TorturesText", caption("TorturesText", "Tortures", null)),
+                ("LegendsText", caption("LegendsText", "Legends", bar.legendsOverlayButton)), ("ResearchText", caption("ResearchText", "Research", bar.researchButton)),
+                ("DevilsText", caption("DevilsText", "Devils", bar.devilsButton)), ("PopulationText", caption("PopulationText", "Sinners", bar.simListButton)));
             overlays.OverLayUiController = bar;
             Set(gdc.researchController, ("OverlayUI", bar), ("researchToggle", bar.researchButton));
             Fill(gdc.researchController);
@@ -262,7 +271,7 @@ namespace Host
             for (int i = 1; i <= 5; i++)
             {
                 int type = i;
-                Button("Execution" + i, menu.transform, "Execution " + i, () => menu.ExecuteChosenSinner(type));
+                Localized(Button("Execution" + i, menu.transform, "Execution " + i, () => menu.ExecuteChosenSinner(type)));
             }
             return manager;
         }

@@ -20,7 +20,7 @@ namespace Host
             Set(keyBindings, ("onHomePressed", home));
 
             var card = gdc.selectionPanelsCtrl.characterPanel;
-            var follow = Button("FollowCamera", card.transform, "Follow", card.onCameraCenterClicked);
+            var follow = Localized(Button("FollowCamera", card.transform, "Follow", card.onCameraCenterClicked), "CharacterCard", "FollowCamera");
             // The button's tooltip texts are read for the tip window, on no label of their own.
             UnityEngine.Object.Destroy(card.followCameraHeaderText.optionalTextContainer.gameObject);
             UnityEngine.Object.Destroy(card.followCameraDescText.optionalTextContainer.gameObject);
@@ -78,9 +78,10 @@ namespace Host
             bar.expandedFood.SetActive(false);
             bar.expandedDrinks.SetActive(false);
             bar.expandedIngredients.SetActive(false);
-            Button("Food", bar.transform, "Food", bar.foodButtonClicked);
-            Button("Drinks", bar.transform, "Drinks", bar.drinksButtonClicked);
-            Button("Ingredients", bar.transform, "Ingredients", bar.ingredientsButtonClicked);
+            // The groups' buttons: their captions are the bar's localized group names.
+            foreach (var (group, click) in new (string, UnityEngine.Events.UnityAction)[]
+                { ("Food", bar.foodButtonClicked), ("Drinks", bar.drinksButtonClicked), ("Ingredients", bar.ingredientsButtonClicked) })
+                bar.localizedResourceGroup.Add(Assets.Loc("ResourceGroups", group, group, Button(group, bar.transform, group, click).GetComponentInChildren<TMPro.TextMeshProUGUI>()));
             foreach (var resource in Assets.ResourcesData.resources)
             {
                 var group = resource.Category == Resource.ResourceCategory.Food ? bar.expandedFood.transform

@@ -51,13 +51,13 @@ namespace Host
             save.inputPanel.inputNameField.onValueChanged.AddListener(save.inputPanel.nameChanged);
             save.inputPanel.onApplyEvent.AddListener(save.saveClicked);
             save.inputPanel.onDenyEvent.AddListener(save.denyClicked);
-            Button("SaveApply", save.inputPanel.transform, "Save", save.inputPanel.applyClicked);
-            Button("SaveDeny", save.inputPanel.transform, "Cancel", save.inputPanel.denyClicked);
+            Localized(Button("SaveApply", save.inputPanel.transform, "Save", save.inputPanel.applyClicked));
+            Localized(Button("SaveDeny", save.inputPanel.transform, "Cancel", save.inputPanel.denyClicked));
             save.yesNoPanel = Ui<YesOrNoPanel>("OverwritePanel", save.transform, active: false);
             save.yesNoPanel.onYesEvent.AddListener(save.yesNoClicked_Yes);
             save.yesNoPanel.onNoEvent.AddListener(save.yesNoClicked_No);
-            Button("SaveYes", save.yesNoPanel.transform, "Yes", save.yesNoPanel.yesClicked);
-            Button("SaveNo", save.yesNoPanel.transform, "No", save.yesNoPanel.noClicked);
+            Localized(Button("SaveYes", save.yesNoPanel.transform, "Yes", save.yesNoPanel.yesClicked));
+            Localized(Button("SaveNo", save.yesNoPanel.transform, "No", save.yesNoPanel.noClicked));
             save.yesNoLoadGame = Ui<YesOrNoLoadGame>("YesOrNoLoadGame", save.transform, active: false);
             save.yesNoDeleteSavePanel = Ui<YesOrNoDeleteSavePanel>("YesOrNoDeleteSave", save.transform, active: false);
             Fill(save.inputPanel);
@@ -92,7 +92,7 @@ namespace Host
                 slot.playingTimeLocalizedText = Assets.Loc("LoadGame", "PlayingTime", "Playing time: ", slot.playTime = Label("PlayTime", button.transform));
                 slot.emptyLabelText = Assets.Loc("LoadGame", "EmptySlot", "Empty slot", slot.emptyLabel = Label("Empty", button.transform));
                 if (delete != null)
-                    slot.clearSaveButton = Button("Delete", button.transform, "Delete", () => delete(index)).gameObject;
+                    slot.clearSaveButton = Localized(Button("Delete", button.transform, "Delete", () => delete(index))).gameObject;
                 Fill(slots[i], 1);
             }
             return slots;

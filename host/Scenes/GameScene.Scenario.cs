@@ -59,9 +59,9 @@ namespace Host
             var endPopup = hud.GetComponentInChildren<ScenarioEndPopUpController>(true);
             Set(popup, ("_popupController", endPopup), ("_animationElements", texts),
                 ("_descriptionNumberText", Label("Number", texts)), ("_descriptionTitleText", Label("Title", texts)));
-            Button("FullVersion", popup.transform, "Get the full game", end.onLinkClick);
-            Button("Close", popup.transform, "Close", end.hidePopup);
-            Button("MainMenu", popup.transform, "Main menu", endPopup.HandleMainMenuButton);
+            Localized(Button("FullVersion", popup.transform, "Get the full game", end.onLinkClick));
+            Localized(Button("Close", popup.transform, "Close", end.hidePopup));
+            Localized(Button("MainMenu", popup.transform, "Main menu", endPopup.HandleMainMenuButton));
             var showPopup = new UnityEvent();
             showPopup.AddListener(end.showPopup);
             Set(end, ("animator", window), ("actionsOnShow2", showPopup),

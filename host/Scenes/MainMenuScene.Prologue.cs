@@ -1,3 +1,4 @@
+using System.Linq;
 using PixelCrushers;
 using UnityEngine;
 
@@ -14,8 +15,10 @@ namespace Host
         {
             var texts = SceneKit.Asset<TextTable>("PrologueCardTexts");
             texts.languages.Add("en", 0);
-            texts.fields.Add(1, new TextTableField { fieldName = "main", texts = { [0] = "New: the prologue, how Hell began. Find it among the scenarios." } });
-            texts.fields.Add(2, new TextTableField { fieldName = "button", texts = { [0] = "Got it" } });
+            texts.languages.Add("pl", 1);
+            string main = "New: the prologue, how Hell began. Find it among the scenarios.", button = "Got it";
+            texts.fields.Add(1, new TextTableField { fieldName = "main", texts = { [0] = main, [1] = Assets.InLanguage("pl", main) } });
+            texts.fields.Add(2, new TextTableField { fieldName = "button", texts = { [0] = button, [1] = Assets.InLanguage("pl", button) } });
             var blocker = SceneKit.Image("PrologueCardBlocker", canvas, active: false);
             var card = SceneKit.Ui("PrologueCard", canvas);
             var animator = card.gameObject.AddComponent<Animator>();
@@ -28,13 +31,17 @@ namespace Host
 
             var info = SceneKit.Add<PrologueInfo>("PrologueInfo", scenarios);
             info.mainSettings = Assets.Settings;
-            var popup = SceneKit.Ui("PrologueInfoPopup", info.transform, active: false);
-            Label("Text", popup, "The prologue is a short chapter of its own; the full game goes on from there.");
-            Button("FullVersion", popup, "Get the full game", info.OnLinkClick);
-            Button("Close", popup, "Close", info.HidePopup);
+            // A popup a language, in its words, by the language's number (Polish, English); any language past the list shows the second.
+            var popups = new[] { "pl", "en" }.Select(code =>
+            {
+                var popup = SceneKit.Ui(code == "en" ? "PrologueInfoPopup" : "PrologueInfoPopup_" + code, info.transform, active: false);
+                Label("Text", popup, Assets.InLanguage(code, "The prologue is a short chapter of its own; the full game goes on from there."));
+                SceneKit.Button("FullVersion", popup, Assets.InLanguage(code, "Get the full game"), info.OnLinkClick);
+                SceneKit.Button("Close", popup, Assets.InLanguage(code, "Close"), info.HidePopup);
+                return popup.gameObject;
+            }).ToArray();
             Button("Open", info.transform, "About the prologue", info.ShowPopup);
-            // Any language past the list shows the second one: the one popup stands for them all.
-            SceneKit.Set(info, ("popups", new[] { popup.gameObject, popup.gameObject }));
+            SceneKit.Set(info, ("popups", popups));
         }
     }
 }

@@ -39,7 +39,7 @@ namespace Host
             // The game mode choice that New game opens.
             var modes = SceneKit.Add<SelectGameModePopup>("SelectGameModePopup", canvas);
             var modesView = SceneKit.Ui("View", modes.transform, active: false);
-            Label("Header", modesView, "Choose a game mode");
+            Text("Header", modesView, "Choose a game mode");
             var tutorialButton = State(Button("Tutorial", modesView, "Tutorial", () => modes.PlayTutorial()));
             var scenarioButton = State(Button("Scenario", modesView, "Scenario", () => modes.PlayScenario()));
             Button("Architect", modesView, "Architect mode", () => modes.PlayArchitect());
@@ -123,6 +123,14 @@ namespace Host
 
         static TextMeshProUGUI Label(string name, Transform parent, string text) => SceneKit.Label(name, parent, text);
 
+        /// <summary>A label of fixed words, which follow the language among the menu's texts.</summary>
+        static TextMeshProUGUI Text(string name, Transform parent, string words)
+        {
+            var label = Label(name, parent, words);
+            menuTexts.Add(Assets.Loc(Cat, parent.name + name, words, label));
+            return label;
+        }
+
         /// <summary>The on/off look of a menu button.</summary>
         static ButtonState State(Button button)
         {
@@ -171,7 +179,7 @@ namespace Host
                 GameScene.On(button, UnityEngine.EventSystems.EventTriggerType.PointerEnter, shows[i]);
                 GameScene.On(button, UnityEngine.EventSystems.EventTriggerType.PointerExit, hides[i]);
             }
-            SceneKit.Button("Close", popup.transform, "Back", popup.Hide);
+            Button("Close", popup.transform, "Back", popup.Hide);
             SceneKit.Set(popup, ("_labelTranslations", texts));
             return popup;
         }
@@ -179,12 +187,12 @@ namespace Host
         static NewCareerPanel BuildCareer(Transform canvas)
         {
             var career = SceneKit.Ui<NewCareerPanel>("NewCareerPanel", canvas, active: false);
-            Label("Header", career.transform, "Name your Hell");
+            Text("Header", career.transform, "Name your Hell");
             var field = SceneKit.Ui<TMP_InputField>("HellName", career.transform);
             field.onValueChanged.AddListener(career.hellNameChanged);
-            var empty = Label("EmptyName", career.transform, "Give your Hell a name").gameObject;
+            var empty = Text("EmptyName", career.transform, "Give your Hell a name").gameObject;
             var toggle = SceneKit.Ui<Toggle>("ShowTutorial", career.transform);
-            Label("Label", toggle.transform, "Show the tutorial");
+            Text("Label", toggle.transform, "Show the tutorial");
             Button("Apply", career.transform, "Start", career.applyClicked);
             Button("Back", career.transform, "Back", career.declineClicked);
             career.mainMenu = menu;
@@ -211,7 +219,7 @@ namespace Host
                 e.date = Label("Date", button.transform, "");
                 e.emptyLabel = Label("Empty", button.transform, "");
                 e.previewImage = SceneKit.Image("Preview", button.transform);
-                e.clearSaveButton = SceneKit.Button("Delete", button.transform, "Delete", () =>
+                e.clearSaveButton = Button("Delete", button.transform, "Delete", () =>
                 {
                     deletePanel.InitIndexOfElementToDelete(slot);
                     deletePanel.SetLoadingFromLoadingControl();
@@ -341,11 +349,11 @@ namespace Host
             s.SoundsVolumeSlider = Slider("SoundsVolume", view);
             s.DialoguesVolumeSlider = Slider("DialoguesVolume", view);
             s.TorturesVolumeSlider = Slider("TorturesVolume", view);
-            s.FullscreenToggle = Toggle("Fullscreen", view);
-            s.censoredToggle = Toggle("Censored", view);
-            s.censoredBloodToggle = Toggle("Blood", view);
-            s.vSyncToggle = Toggle("VSync", view);
-            s.tutorialToggle = Toggle("Tutorial", view);
+            s.FullscreenToggle = Toggle("Fullscreen", view, s.settingsTexts);
+            s.censoredToggle = Toggle("Censored", view, s.settingsTexts);
+            s.censoredBloodToggle = Toggle("Blood", view, s.settingsTexts);
+            s.vSyncToggle = Toggle("VSync", view, s.settingsTexts);
+            s.tutorialToggle = Toggle("Tutorial", view, s.settingsTexts);
             button("Controls", view, "Controls", s.showControlsPanel);
             button("Save", view, "Save", () => save(s));
             button("Close", view, "Back", () => back(s));
@@ -380,10 +388,11 @@ namespace Host
             return slider;
         }
 
-        static Toggle Toggle(string name, Transform parent)
+        /// <summary>A toggle whose label (its name in words) follows the language among the texts.</summary>
+        static Toggle Toggle(string name, Transform parent, List<ObjectLocalizedText> texts)
         {
             var toggle = SceneKit.Ui<Toggle>(name, parent);
-            Label("Label", toggle.transform, name);
+            texts.Add(Assets.Loc("Settings", name, name, Label("Label", toggle.transform, name)));
             return toggle;
         }
 
@@ -400,8 +409,8 @@ namespace Host
                 var item = items[i] = SceneKit.Ui<ArchitectModeItem>("Map" + (i + 1), itemsView);
                 var defaultView = SceneKit.Ui("Default", item.transform);
                 var hover = SceneKit.Ui("Hover", item.transform, active: false);
-                SceneKit.Button("Play", item.transform, "Play", item.PlayClickHandler);
-                var lastSave = SceneKit.Button("LastSave", item.transform, "Continue", item.LoadLastSaveClickHandler);
+                Button("Play", item.transform, "Play", item.PlayClickHandler);
+                var lastSave = Button("LastSave", item.transform, "Continue", item.LoadLastSaveClickHandler);
                 SceneKit.Set(item, ("_DefaultView", defaultView.gameObject), ("_HoverView", hover.gameObject),
                     ("_NumberLabel", Label("Number", defaultView, "")), ("_NameLabel", Label("Name", defaultView, "")),
                     ("_FinishValueLabel", Label("Finished", defaultView, "")), ("_FnishedView", SceneKit.Ui("FinishedView", defaultView, active: false).gameObject),
@@ -411,23 +420,23 @@ namespace Host
             }
             var prizeView = SceneKit.Ui("Prize", view, active: false);
             var videoPage = SceneKit.Ui("Video", prizeView);
-            SceneKit.Button("WatchVideo", videoPage, "Watch the video", popup.PrizeWatchVideoClickHandler);
+            Button("WatchVideo", videoPage, "Watch the video", popup.PrizeWatchVideoClickHandler);
             var artbookPage = SceneKit.Ui("Artbook", prizeView);
-            SceneKit.Button("OpenArtbook", artbookPage, "Open the artbook", popup.PrizeArtbookClickHandler);
+            Button("OpenArtbook", artbookPage, "Open the artbook", popup.PrizeArtbookClickHandler);
             var pageLabel = Label("Page", view, "");
             var prev = SceneKit.Button("PrevPage", view, "<", popup.PrevPage);
             var next = SceneKit.Button("NextPage", view, ">", popup.NextPage);
-            var takePrize = SceneKit.Button("TakePrize", view, "Take the prize", popup.TakePrizeClickHandler);
-            var backFromPrize = SceneKit.Button("BackFromPrize", view, "Back", popup.BackFromPrizeClickHandler);
-            SceneKit.Button("Close", view, "Back", popup.Close);
+            var takePrize = Button("TakePrize", view, "Take the prize", popup.TakePrizeClickHandler);
+            var backFromPrize = Button("BackFromPrize", view, "Back", popup.BackFromPrizeClickHandler);
+            Button("Close", view, "Back", popup.Close);
             SceneKit.Set(popup, ("_MainMenu", menu), ("_Artbook", artbook), ("_View", view.gameObject), ("_Items", items),
                 ("_ItemsView", itemsView.gameObject), ("_PrizeView", prizeView.gameObject), ("_PageLabel", pageLabel),
                 ("_PrevPageButton", prev), ("_NextPageButton", next), ("_PrizeRenderer", SceneKit.Image("PrizeProgress", view)),
                 ("_PrizeProgressSprites", SceneKit.Sprites(maps.Count + 1)), ("_TakePrizeButton", takePrize), ("_BackFromPrizeButton", backFromPrize),
                 ("_MapPreviews", SceneKit.Sprites(maps.Count)),
                 ("_MapNames", maps.Select(m => Assets.Loc("Maps", m.name, m.name)).ToArray()),
-                ("_HeaderLabelNotFinished", Label("HeaderNotFinished", view, "Finish every map to win the prize").gameObject),
-                ("_HeaderLabelFinished", Label("HeaderFinished", view, "The prize is yours").gameObject));
+                ("_HeaderLabelNotFinished", Text("HeaderNotFinished", view, "Finish every map to win the prize").gameObject),
+                ("_HeaderLabelFinished", Text("HeaderFinished", view, "The prize is yours").gameObject));
             popup.inputSystem = Assets.InputActions;
             return popup;
         }
@@ -441,7 +450,7 @@ namespace Host
                 ("_NextPageButton", SceneKit.Button("NextPage", view, ">", artbook.NextPage)),
                 ("_Renderer", SceneKit.Image("Page", view)), ("_Sprites", SceneKit.Sprites(3)),
                 ("_Particles", SceneKit.Go("Particles", artbook.transform)));
-            SceneKit.Button("Close", view, "Back", artbook.Close);
+            Button("Close", view, "Back", artbook.Close);
             return artbook;
         }
     }

@@ -34,6 +34,10 @@ public class SettingsTimeTests : Play
         // The loading screen's tip, one of the table's, in Polish.
         string loading = Send("ui NewGame", "ui Scenario", "ui ScenarioTile", "ui Hell");
         Assert.Contains(Assets.Tips.fields.Values, f => loading.Contains("Canvas/Tip: " + f.GetTextForLanguage(Assets.Tips.languages["pl"])));
+        // The HUD's overlay toggle, with its key's hint; then the basic tutorial's dialogue.
+        Assert.Contains("Overlays/SimList/Text: Grzesznicy (tab)", Send("wait 3", "key Space", "wait 1"));
+        string tutorial = Send("key Escape", "ui QuitToMenu", "wait 1", "ui NewGame", "ui Tutorial", "ui BasicTutorial", "wait 3", "key Space", "wait 1");
+        Assert.Contains("BobDialogue/_content: Witaj w piekle. Ci grzesznicy są twoi: kliknij jednego, by zobaczyć jego kartę.", tutorial);
     }
 
     [Fact]
