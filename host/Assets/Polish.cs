@@ -233,6 +233,7 @@ namespace Host
             ["Oven"] = "Piec", ["The oven."] = "Piec.",
             ["Monument of the Lord"] = "Pomnik Pana", ["The monument of the lord."] = "Pomnik Pana.",
             ["Iron maiden"] = "Żelazna dziewica", ["The iron maiden."] = "Żelazna dziewica.",
+            ["The fuse box."] = "Skrzynka bezpieczników.",
             ["Crystal mine"] = "Kopalnia kryształów", ["The crystal mine."] = "Kopalnia kryształów.",
             ["Great crystal"] = "Wielki kryształ", ["The great crystal."] = "Wielki kryształ.",
             ["Pink statue"] = "Różowy posąg", ["The pink statue."] = "Różowy posąg.",
