@@ -86,13 +86,16 @@ namespace Host
             Statue = Building(40, "Statue", Role.DECORATION, BuildingType.Type.DECORATION, 1, 2, Cost((ResourceType.DIRT, 5)), Task.BUILD);
             Market = Building(50, "Market", Role.MARKET, BuildingType.Type.SPECIAL, 3, 2, Cost((ResourceType.DIRT, 20)), Task.BUILD);
             SummoningCircle = Building(60, "Summoning circle", Role.SUMMON_DEVIL, BuildingType.Type.DEVIL, 2, 2, Cost((ResourceType.DIRT, 20), (ResourceType.COAL, 5)), Task.BUILD);
-            // The market grows with its level: each level up replaces it by the next one (free of cost).
-            var market3 = Building(52, "Market", Role.MARKET, BuildingType.Type.SPECIAL, 3, 2, Cost(), Task.BUILD);
-            var market2 = Building(51, "Market", Role.MARKET, BuildingType.Type.SPECIAL, 3, 2, Cost(), Task.BUILD);
-            market3.name = "Market3";
-            market2.name = "Market2";
-            market2.desc.upgradeBuildingOption = market3;
-            Market.desc.upgradeBuildingOption = market2;
+            // The market grows with its level: each level up replaces it by the next one (free of cost), up to the fifth
+            // (the end goal BuildMarket5).
+            var level = Market;
+            for (int n = 2; n <= 5; n++)
+            {
+                var next = Building(49 + n, "Market", Role.MARKET, BuildingType.Type.SPECIAL, 3, 2, Cost(), Task.BUILD);
+                next.name = "Market" + n;
+                level.desc.upgradeBuildingOption = next;
+                level = next;
+            }
             Altar = Building(80, "Altar", Role.ARTIFACTS, BuildingType.Type.SPECIAL, 2, 2, Cost((ResourceType.DIRT, 10)), Task.BUILD);
             // Where the sinners in limbo wait: its card buys one back for suffering.
             Limbo = Building(26, "Limbo", Role.SUMMON, BuildingType.Type.SPECIAL, 2, 2, Cost((ResourceType.DIRT, 10)), Task.BUILD);

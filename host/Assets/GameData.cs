@@ -30,8 +30,8 @@ namespace Host
             MakeCharacters(s);
             MakeBuildings(s);
             MakeLegends();
-            MakeHellProgress();
             MakeContent();
+            MakeHellProgress();
             MakeArtifacts();
             MakeMarket();
             MakeNotifications();

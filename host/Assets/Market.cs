@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace Host
 {
-    /// <summary>The market: three levels of regular offers (resources bought for suffering) and a few special offers.</summary>
+    /// <summary>The market: five levels of regular offers (resources bought for suffering; each level up upgrades the market) and a few special offers.</summary>
     public static partial class Assets
     {
         public static MarketConfig MarketConfig;
@@ -16,6 +16,8 @@ namespace Host
                 Level(5, 60, Offer(ResourceType.COAL, 10, 2), Offer(ResourceType.METAL, 5, 3), Offer(ResourceType.WATER, 5, 1)),
                 Level(20, 30, Offer(ResourceType.COAL, 10, 2), Offer(ResourceType.METAL, 10, 3), Offer(ResourceType.MUSHROOMS, 10, 1)),
                 Level(50, 60, Offer(ResourceType.STEEL, 5, 5), Offer(ResourceType.WATER, 10, 1), Offer(ResourceType.MUSHROOMS, 20, 1)),
+                Level(80, 60, Offer(ResourceType.STEEL, 10, 5), Offer(ResourceType.COAL, 20, 2), Offer(ResourceType.METAL, 20, 3)),
+                Level(100, 60, Offer(ResourceType.STEEL, 20, 5), Offer(ResourceType.COAL, 20, 2), Offer(ResourceType.METAL, 20, 3)),
             };
             MarketConfig.SpecialOffers = new[]
             {

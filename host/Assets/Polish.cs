@@ -490,6 +490,8 @@ namespace Host
             ["Collect 10000 coal"] = "Zbierz 10000 węgla",
             ["Collect 2000 green crystals"] = "Zbierz 2000 zielonych kryształów",
             ["Collect 2000 blue crystals"] = "Zbierz 2000 niebieskich kryształów",
+            // The architect mode's cafe (the tortures and ornaments made in loops are numbered: Numbered).
+            ["Cafe"] = "Kawiarnia",
         };
 
         /// <summary>
@@ -498,5 +500,12 @@ namespace Host
         /// </summary>
         internal static string InLanguage(string code, string text, string key = null)
             => code == "pl" && text != null && (key != null && PolishWords.TryGetValue(key, out var polish) || PolishWords.TryGetValue(text, out polish)) ? polish : text;
+
+        /// <summary>A name numbered in a loop (the tortures and ornaments of HellProgress.cs), with its Polish words under the same number.</summary>
+        static string Numbered(string english, string polish, int n)
+        {
+            PolishWords[english + " " + n] = polish + " " + n;
+            return english + " " + n;
+        }
     }
 }

@@ -8,7 +8,8 @@ namespace Host
 {
     /// <summary>
     /// The hell progress: its controller's parts (the imps, the level-up card) and the gate's card "HellProgressCard": the
-    /// header (level stars, talents, XP, room for sinners), the tasks page ("_TasksItems<i>", each with its "_BuildButton"),
+    /// header (level stars, talents, XP, room for sinners), the tasks pages ("_TasksItems<i>", each with its "_BuildButton";
+    /// "_TasksLeftButtons<i>" open the buildings', the flows', the tortures' and the special task's, "_TasksNextPageButton" pages),
     /// the perks pages ("_PerksTopButton" opens them; "_PerksLeftButtons<i>" and "_PerksNextPageButton" page them; a perk's
     /// "_BuyView" shows while it is pointed at and buys it) and the level-up window ("levelUpObject/Close").
     /// </summary>
@@ -16,6 +17,8 @@ namespace Host
     {
         /// <summary>The first perks page of each left button's group.</summary>
         static readonly int[] perkGroupPages = { 0, 3, 6, 9, 10, 11 };
+        /// <summary>The first task page of each left button's group: the buildings, the flows, the tortures, the special task.</summary>
+        static readonly int[] taskGroupPages = { 0, 3, 4, 5 };
 
         static void BuildHellProgress(SelectedInfoPanel_Construction selected)
         {
@@ -27,14 +30,14 @@ namespace Host
             Sized(card, "_PerksItems", 3, 2);
             Sized(card, "_Stars", 10);
             Sized(card, "levelUpStars", 10);
-            Sized(card, "_TasksLeftButtons", 1);
+            Sized(card, "_TasksLeftButtons", taskGroupPages.Length);
             Sized(card, "_PerksLeftButtons", perkGroupPages.Length);
             Sized(card, "_TaskInfoLabels", 1);
             Set(card, ("_StarSprites", Sprites(3)), ("levelUpStarsSprites", Sprites(2)), ("_EndGoalBackgrounds", Sprites(3)),
-                ("_TasksLeftButtonsRegularSprites", Sprites(1)), ("_TasksLeftButtonsActiveSprites", Sprites(1)),
+                ("_TasksLeftButtonsRegularSprites", Sprites(taskGroupPages.Length)), ("_TasksLeftButtonsActiveSprites", Sprites(taskGroupPages.Length)),
                 ("_PerksLeftButtonsRegularSprites", Sprites(perkGroupPages.Length)), ("_PerksLeftButtonsActiveSprites", Sprites(perkGroupPages.Length)),
-                ("_TasksPerPage", new[] { new HellProgressCard2.HellProgressTaskPage { Tasks = Assets.HellProgress.AllTasks } }),
-                ("_TaskInfoTypePerPage", new[] { 0 }));
+                ("_TasksPerPage", Assets.HellTaskPages.Select(page => new HellProgressCard2.HellProgressTaskPage { Tasks = page }).ToArray()),
+                ("_TaskInfoTypePerPage", new int[Assets.HellTaskPages.Length]));
             // The level-up window plays an opening and a closing clip per level.
             card.levelUpAnimations = Enumerable.Range(0, 20).Select(i => new AnimationClip { name = "LevelUp" + i, length = 1f }).ToArray();
             card.levelUpDescriptionDocLoc = Assets.Loc("HellProgress", "LevelUp", "Hell has grown to level {0}.");
@@ -72,7 +75,12 @@ namespace Host
             Bind(card, "_PerksNextPageButton", card.PerksNextPage);
             Bind(card, "_PerksPrevPageButton", card.PerksPrevPage);
             Bind(card, "_EndGoalButton", card.ShowEndGoal);
-            ((Button[])Get(card, "_TasksLeftButtons"))[0].onClick.AddListener(() => card.TasksSetPage(0));
+            var taskGroups = (Button[])Get(card, "_TasksLeftButtons");
+            for (int i = 0; i < taskGroups.Length; i++)
+            {
+                int page = taskGroupPages[i];
+                taskGroups[i].onClick.AddListener(() => card.TasksSetPage(page));
+            }
             var groups = (Button[])Get(card, "_PerksLeftButtons");
             for (int i = 0; i < groups.Length; i++)
             {
