@@ -31,7 +31,6 @@ namespace Host
             MakeBuildings(s);
             MakeLegends();
             MakeContent();
-            MakeHellProgress();
             MakeArtifacts();
             MakeMarket();
             MakeNotifications();
@@ -40,6 +39,7 @@ namespace Host
             GlowGroup = SceneKit.Asset<MapRandomSpriteGroup>("GlowGroup");
             GlowGroup.usedMap = Map;
             MakeMechanics(s);
+            MakeHellProgress();
         }
 
         public static MapRandomSpriteGroup GlowGroup;
