@@ -28,7 +28,7 @@ namespace Host
             WreckingBall = Artifact(3, "Wrecking ball", "A machine flies out of the altar and knocks down the pink decorations.", effect);
             SceneKit.Set(Artifacts, ("_allArtifacts", new System.Collections.Generic.List<ArtifactData>(Artifacts.GetArtifacts()) { WreckingBall }.ToArray()));
 
-            PinkStatue = Building(41, "Pink statue", Role.DECORATION, BuildingType.Type.DECORATION, 1, 2, Cost((ResourceType.DIRT, 5)), Task.BUILD);
+            PinkStatue = Building(46, "Pink statue", Role.DECORATION, BuildingType.Type.DECORATION, 1, 2, Cost((ResourceType.DIRT, 5)), Task.BUILD);
             var pink = StandIn.NewPrefab("PinkDecoration");
             var pinkSprite = SceneKit.Go("Pink", pink.transform).AddComponent<SpriteRenderer>();
             var graySprite = SceneKit.Go("Gray", pink.transform).AddComponent<SpriteRenderer>();
