@@ -18,5 +18,9 @@ public class AnimatorPauseListener : PauseEventListener
         {
             _animator.speed = 1;
         }
+        else
+        {
+            _animator.speed = 0;
+        }
     }
 }
