@@ -241,16 +241,21 @@ public class ArtifactsCardPanel : BaseConstructionPanel
     }
 
     /// <summary>
-    /// Moves forward at most ten pages until some slot holds the given data; once it is found,
-    /// later passes do not change the page.
+    /// Searches the pages from the first until some slot holds the given data; if none does,
+    /// the current page stays.
     /// </summary>
     public void DisplayPageWithArtifact(ArtifactData data)
     {
         
         bool hit = false;
+        int startPage = currentPage;
+        var artifacts = GlobalDataContainer.It.ArtifactsController.Artifacts;
+        int pages = artifacts == null ? 0 : (artifacts.Count + CardSlots.Length - 1) / CardSlots.Length;
         
-        for (int j = 0;j<10;j++)
+        for (int j = 0;j<pages && !hit;j++)
         {
+            currentPage = j;
+            updateSlotByPage(currentPage);
             foreach (var c in CardSlots)
             {
                 if (c.IsMatchingArtifact(data))
@@ -259,11 +264,13 @@ public class ArtifactsCardPanel : BaseConstructionPanel
                     break;
                 }
             }
-
-            if (!hit)
-            {
-                changePageBy(1);
-            }
         }
+
+        if (!hit)
+        {
+            currentPage = startPage;
+        }
+        updateSlotByPage(currentPage);
+        controlChangePageButtons();
     }
 }
