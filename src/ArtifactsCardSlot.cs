@@ -127,6 +127,7 @@ public class ArtifactsCardSlot : MonoBehaviour
             BackPage.SetActive(false);
             EmptyPage.SetActive(false);
             _chosenMinutesAmount = 1;
+            DisplayChosenTimeAmount();
             UpdateDisplaysAndButtons();
             _activeForLabel.text = _activeEffectForText.getText();
             DurabilityLabel.text = _durabilityText.getText();
@@ -178,6 +179,8 @@ public class ArtifactsCardSlot : MonoBehaviour
             resourceController.updateUI();
             GlobalDataContainer.It.ArtifactsController.UseArtifact(_Artifact, _chosenMinutesAmount * 60);
             _chosenMinutesAmount = 1;
+            DisplayChosenTimeAmount();
+            UpdateDisplaysAndButtons();
             onSlotHoverEnd();
         }
     }
@@ -259,7 +262,7 @@ public class ArtifactsCardSlot : MonoBehaviour
         }
 
         // The use button is hidden on empty cards and on the active artifact's card.
-        UseButton1.gameObject.SetActive(_Artifact != null && !_WasArtifactActive);
+        UseButton1.gameObject.SetActive(_Artifact != null && !_WasArtifactActive && _Artifact.Data.Usable && !UseButton2.gameObject.activeSelf);
     }
 
     private void UpdateButtonsActivity()
