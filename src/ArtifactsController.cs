@@ -30,6 +30,8 @@ public class ArtifactsController : BaseObject
 
     private Coroutine _VisualEffectCoroutine;
 
+    private bool _MultipliersLoaded;
+
     [HideInInspector] public float DigSpeedMultiplier;
     [HideInInspector] public float DigResourcesMultiplier;
     [HideInInspector] public float SufferingFromTorturesMultiplier;
@@ -141,20 +143,24 @@ public class ArtifactsController : BaseObject
         }
 
         // Neutral values: 1 means no change and false means inactive.
-        DigResourcesMultiplier = 1;
-        DigSpeedMultiplier = 1;
-        SufferingFromTorturesMultiplier = 1;
-        NeedsFromTorturesMultiplier = 1;
-        ChangeTimeActive = false;
-        ChangeTimeTime = 0;
-        ChangeTimeTorturesSpeedMultiplier = 1;
-        ChangeTimeMoveSpeedMultiplier = 1;
         SiberianUshankaActive = false;
         LimboBuyCostMultiplier = 1;
         FatManActive = false;
-        WreckingBallActive = false;
         ProductionsBuildingsMultiplier = 1;
-        DagonAllModifiersDropSpeedMul = 1;
+        // Values read by Load from the save are kept.
+        if (!_MultipliersLoaded)
+        {
+            DigResourcesMultiplier = 1;
+            DigSpeedMultiplier = 1;
+            SufferingFromTorturesMultiplier = 1;
+            NeedsFromTorturesMultiplier = 1;
+            ChangeTimeActive = false;
+            ChangeTimeTime = 0;
+            ChangeTimeTorturesSpeedMultiplier = 1;
+            ChangeTimeMoveSpeedMultiplier = 1;
+            WreckingBallActive = false;
+            DagonAllModifiersDropSpeedMul = 1;
+        }
     }
 
     void OnDestroy()
@@ -186,7 +192,7 @@ public class ArtifactsController : BaseObject
             if (save.ActiveArtifactID == artifact.DataID)
             {
                 this.ActiveArtifact = artifact;
-                ActiveArtifact.Data.Effect?.StartVisualEffect(ActiveArtifact);
+                ActiveArtifact.Data?.Effect?.StartVisualEffect(ActiveArtifact);
             }
             i++;
         }
@@ -201,6 +207,7 @@ public class ArtifactsController : BaseObject
         ChangeTimeMoveSpeedMultiplier = save.ChangeTimeMoveSpeedMultiplier;
         WreckingBallActive = save.WreckingBallActive;
         DagonAllModifiersDropSpeedMul = save.DagonAllModifiersDropSpeedMul;
+        _MultipliersLoaded = true;
     }
 
     public ArtifactsData Save()
@@ -352,7 +359,8 @@ public class ArtifactsController : BaseObject
             {
                 int id = _MapArtifactsWaitingID[i];
                 var waitingartifact = GetMapArtifact(id);
-                TakeMapArtifact(waitingartifact);
+                if (waitingartifact != null)
+                    TakeMapArtifact(waitingartifact);
             }
             _MapArtifactsWaitingID.Clear();
         }
