@@ -765,6 +765,7 @@ public class BaseConstructionPanel : BaseCardPanel
 
         // Production and torture buildings without a skill keep an empty background instead of the
         // no-skill image.
+        skill = charSkill;
         if (charSkill == null && _type != BaseConstruction.BuildingRole.PRODUCTION && _type != BaseConstruction.BuildingRole.TORTURE)
         {
             setBlankSkill();
