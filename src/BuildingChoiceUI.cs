@@ -466,9 +466,8 @@ public class BuildingChoiceUI : BaseComponentCacheBehaviour, IPointerEnterHandle
 		{
 			if (i < currentBuildings.Count)
 			{
-				// One level group can add several visual buttons, since every non-null
-				// construction in it takes the next slot; visIndex is not bounded by the button
-				// count here.
+				// Each level group takes one visual button, as on the first page; it is placed once
+				// its first non-null construction is found.
 				for (int j = 0; j < currentBuildings[i].constructions.Length; j++)
 				{
 					if (currentBuildings[i].constructions[j] != null)
@@ -480,8 +479,9 @@ public class BuildingChoiceUI : BaseComponentCacheBehaviour, IPointerEnterHandle
 						{
 							buildingsVisual[visIndex].TurnOnRecentlyResearchedPanel();
 						}
-						buildingsVisual[visIndex].set(currentBuildings[i].constructions[j]);
+						buildingsVisual[visIndex].set(currentBuildings[i]);
 						visIndex++;
+						break;
 					}
 				}
 			}
@@ -912,23 +912,24 @@ public class BuildingChoiceUI : BaseComponentCacheBehaviour, IPointerEnterHandle
 		} 
 		for (int i = 0; i < currentCycles[index].cycleBuildings.Count; i++)
 		{
-			// Only the last four buildings of a cycle are placed, and they go into slot i, so this
-			// shows at most four buttons.
+			// Only the last four buildings of a cycle are placed, and they go into slots 0 to 3, so
+			// this shows at most four buttons.
 			if (currentCycles[index].cycleBuildings.Count - i <= 4)
 			{
+				int slot = i - Math.Max(0, currentCycles[index].cycleBuildings.Count - 4);
 				if (researchNotificationController.NewlyResearchedConstruction.Contains(
 					currentCycles[index].cycleBuildings[i]))
 				{
-					buildingsVisual[i].TurnOnRecentlyResearchedPanel();
+					buildingsVisual[slot].TurnOnRecentlyResearchedPanel();
 				}
 
-				buildingsVisual[i].set(currentCycles[index].cycleBuildings[i]);
+				buildingsVisual[slot].set(currentCycles[index].cycleBuildings[i]);
 				var category =
 					labelInfo.findCategoryForBuilding(currentCycles[index].cycleBuildings[i]);
 				// Picks the name background by slot position, wrapping by the BackgroundSprites
 				// count while indexing SlotSprite.
-				var background = category.SlotSprite[i % category.BackgroundSprites.Count];
-				buildingsVisual[i].setNameBackground(background);
+				var background = category.SlotSprite[slot % category.BackgroundSprites.Count];
+				buildingsVisual[slot].setNameBackground(background);
 			}
 
 			
@@ -951,7 +952,10 @@ public class BuildingChoiceUI : BaseComponentCacheBehaviour, IPointerEnterHandle
 			{
 				currentCycles = CyclesManager.GetCyclesForCurrenntResource(extendedOverlay.GetCurrentChosenResource());
 			}
-			 indexes = currentCycles[currentCycleIndex].cycleBuildings.Count;
+			if (currentCycleIndex < currentCycles.Count)
+			{
+				indexes = Math.Min(currentCycles[currentCycleIndex].cycleBuildings.Count, buildingsVisual.Length);
+			}
 		}
 		
 		// Clears the newly researched mark once a building has been shown, so the highlight turned
