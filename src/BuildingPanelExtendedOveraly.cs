@@ -141,8 +141,7 @@ public class BuildingPanelExtendedOveraly : MonoBehaviour
     }
 
     /// <summary>
-    /// Index is a button slot, but the overlay reads resorucesCached[index], so it matches the slot
-    /// only on the first page.
+    /// Index is a button slot; the overlay reads the resource at that slot on the current page.
     /// </summary>
     public void SelectCycleByIndex(int index)
     {
@@ -150,17 +149,20 @@ public class BuildingPanelExtendedOveraly : MonoBehaviour
         currentChoosen.Unchoose();
         cycleButtons[index].Choose();
         currentChoosen = cycleButtons[index];
-        if (resorucesCached.Count>0 )
+        int resourceIndex = cycleButtons.Count * resourcesIndex + index;
+        if (resorucesCached.Count > resourceIndex)
         {
             // Overlay button is moved onto the chosen slot so it draws above the other buttons.
             buttonOverOthers.transform.position = currentChoosen.transform.position;
-            buttonOverOthers.setData(resorucesCached[index]);
+            buttonOverOthers.setData(resorucesCached[resourceIndex]);
             buttonOverOthers.gameObject.SetActive(true);
         }
     }
 
     public void SetCycleButtons(List<Resource> resources)
     {
+        if (resources != resorucesCached)
+            resourcesIndex = 0;
         resorucesCached = resources;
         // Every slot is hidden first, so slots beyond the resources on the current page stay
         // hidden.
@@ -190,10 +192,14 @@ public class BuildingPanelExtendedOveraly : MonoBehaviour
                 cnt++;
             }
         }
-        // With one page or fewer the paging button is hidden; nothing here shows it again.
+        // With one page or fewer the paging button is hidden; otherwise it is shown.
         if (resources.Count <= cycleButtons.Count)
         {
             setNextResourcesButton.gameObject.SetActive(false);
+        }
+        else
+        {
+            setNextResourcesButton.gameObject.SetActive(true);
         }
     }
 
