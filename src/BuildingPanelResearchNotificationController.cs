@@ -23,9 +23,14 @@ public class BuildingPanelResearchNotificationController : MonoBehaviour
 
     private void Awake()
     {
-        // Subscribed in Awake and never removed, so the handler stays on the static event for the
+        // Subscribed in Awake and removed in OnDestroy, so the handler stays on the static event for the
         // object's whole lifetime.
         ResearchTechNodeObject.OnTechnologyResearchedWithParam += addNewlyReseaarchedConstruction;
+    }
+
+    private void OnDestroy()
+    {
+        ResearchTechNodeObject.OnTechnologyResearchedWithParam -= addNewlyReseaarchedConstruction;
     }
 
     /// <summary>
