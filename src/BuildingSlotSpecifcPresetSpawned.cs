@@ -56,6 +56,7 @@ public class BuildingSlotSpecifcPresetSpawned : MonoBehaviour
         }
     }
     public void setTipWindowForChildren(OnHoverTipWindow newTipWindow) {
+        tipWindow = newTipWindow;
         foreach (BuildingSlotSwappableElement spawnedElem in elementsSpawned)
         {
             spawnedElem.setTipWindow(newTipWindow);
@@ -69,6 +70,23 @@ public class BuildingSlotSpecifcPresetSpawned : MonoBehaviour
         foreach(BuildingSlotSwappableElement spawnedElem in elementsSpawned) {
             spawnedElem.setData(constr);
         }
+        SpawnSectionIfMissing(preset.baseCenterSection, CenterSectionTransform, constr);
+        SpawnSectionIfMissing(preset.cardCountElement, SinnerCardSectionTransform, constr);
+        SpawnSectionIfMissing(preset.bottomSection, ButtonSectionTransform, constr);
+    }
+
+    private void SpawnSectionIfMissing(BuildingSlotSwappableElement prefab, Transform parent, BaseConstruction constr) {
+        if (prefab == null || !prefab.CanBeShowed(constr) || elementsSpawned.Exists(e => e.transform.parent == parent))
+            return;
+        BuildingSlotSwappableElement elem = Instantiate(prefab);
+        Vector3 originalScale = elem.transform.localScale;
+        elementsSpawned.Add(elem);
+        elem.transform.SetParent(parent, parent == CenterSectionTransform);
+        elem.transform.localScale = originalScale;
+        if (parent == CenterSectionTransform)
+            elem.transform.localPosition = Vector3.zero;
+        elem.setData(constr);
+        elem.setTipWindow(tipWindow);
     }
     public void TurnOff() {
         foreach (BuildingSlotSwappableElement spawnedElem in elementsSpawned)
