@@ -46,6 +46,10 @@ public class BuildingTextAnim
         }
     }
     void UpdateDisabledText() {
+        if (!_DisabledText) {
+            GlobalDataContainer.It.localizationHandler.languageChanged.languageChanged.RemoveListener(UpdateDisabledText);
+            return;
+        }
         GlobalDataContainer.It.constructionPanelUniversalData.disabledLabel.updateText();
         string strText = GlobalDataContainer.It.constructionPanelUniversalData.disabledLabel.getText().ToUpper();
 
