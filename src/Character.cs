@@ -55,7 +55,7 @@ public class Character : BaseObject, ICharacterSex, INotifier
     /// <summary>
     /// Applies the cookie currently being dragged. The id must be 0..4, which matches the five-slot
     /// cookie arrays. The timer adds 180 seconds, so eating the same cookie again extends the
-    /// effect.
+    /// effect; it still feeds, but its stat changes are not applied a second time.
     /// </summary>
     private void ConsumeCookie()
     {
@@ -70,6 +70,7 @@ public class Character : BaseObject, ICharacterSex, INotifier
             case 0:
                 Debug.Log("I JUST ATE A COOKIE! 00000000");
                 needsControl.needs[1].currentNeedValue -= 120f;
+                if (isCookieEmitter[DragDrop.currentID]) break;
                 characterValuesSpeed.ConstructingSinMultiplier += 0.25f;
                 characterValuesSpeed.DeconstructingSinMultiplier += 0.25f;
                 characterValuesSpeed.DiggingSinMultiplier += 0.25f;
@@ -78,6 +79,7 @@ public class Character : BaseObject, ICharacterSex, INotifier
             case 1:
                 Debug.Log("I JUST ATE A COOKIE! 11111111111111111");
                 needsControl.needs[1].currentNeedValue -= 120f;
+                if (isCookieEmitter[DragDrop.currentID]) break;
                 characterValuesSpeed.ConstructingSinMultiplier += 0.25f;
                 characterValuesSpeed.DeconstructingSinMultiplier += 0.25f;
                 characterValuesSpeed.DiggingSinMultiplier += 0.25f;
@@ -87,6 +89,10 @@ public class Character : BaseObject, ICharacterSex, INotifier
             case 2:
                 Debug.Log("I JUST ATE A COOKIE! 22222222222222");
                 needsControl.needs[1].currentNeedValue -= 150f;
+                if (isCookieEmitter[DragDrop.currentID]) break;
+                characterValuesSpeed.ConstructingSinMultiplier += 0.25f;
+                characterValuesSpeed.DeconstructingSinMultiplier += 0.25f;
+                characterValuesSpeed.DiggingSinMultiplier += 0.25f;
                 break;
             case 3:
                 Debug.Log("I JUST ATE A COOKIE! 33333333333");
@@ -95,6 +101,7 @@ public class Character : BaseObject, ICharacterSex, INotifier
             case 4:
                 Debug.Log("I JUST ATE A COOKIE! 4444444");
                 needsControl.needs[1].currentNeedValue -= 120f;
+                if (isCookieEmitter[DragDrop.currentID]) break;
                 needsControl.sanityController.DecreasingMultiplier += 0.25f;
                 needsControl.needs[2].currentNeedMultiplier -= 0.5f;
                 break;
@@ -105,7 +112,10 @@ public class Character : BaseObject, ICharacterSex, INotifier
         isCookieEmitter[DragDrop.currentID] = true;
         // The sinner becomes an aura source for others. It is removed again in
         // DisableCookieEffect.
-        GlobalDataContainer.It.charsMgr.emitters.Add(this);
+        if (!GlobalDataContainer.It.charsMgr.emitters.Contains(this))
+        {
+            GlobalDataContainer.It.charsMgr.emitters.Add(this);
+        }
     }
 
     private void OnMouseExit()
@@ -563,7 +573,10 @@ public class Character : BaseObject, ICharacterSex, INotifier
     private void DisableCookieEffect(int id)
     {
         isCookieEmitter[id] = false;
-        charsMgr.emitters.Remove(this);
+        if (!isCookieEmitter.Any(e => e))
+        {
+            charsMgr.emitters.Remove(this);
+        }
         cookiesEffectTimers[id] = 0;
         if (id == 0)
         {
