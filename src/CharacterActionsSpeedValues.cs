@@ -73,7 +73,7 @@ public class CharacterActionsSpeedValues
 	public float GetCalculatedDiggingPoints()
 	{
 		float artifactDigMult = GlobalDataContainer.It.ArtifactsController.DigSpeedMultiplier;
-		return workPointsPerTick_Digging * DiggingLegendMultiplier * DiggingSinMultiplier * DiggingSkillMultiplier * NeedsMultiplier * artifactDigMult;
+		return workPointsPerTick_Digging * DiggingLegendMultiplier * DiggingDevilMultiplier * DiggingSinMultiplier * DiggingSkillMultiplier * NeedsMultiplier * artifactDigMult;
 	}
 
 	public float ConstructingLegendMultiplier = 1f;
@@ -130,7 +130,7 @@ public class CharacterActionsSpeedValues
 	}
 	public void setDiggingMultiplierFromDevil(float multiplier)
 	{
-		DiggingLegendMultiplier = multiplier;
+		DiggingDevilMultiplier = multiplier;
 	}
 	public void setDiggingSkillMultiplier(float multiplier)
 	{
