@@ -23,7 +23,7 @@ public class CharacterMaskController : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        maskSlot = GetComponent<SpriteRenderer>();
+        if (maskSlot == null) maskSlot = GetComponent<SpriteRenderer>();
         TurnOff();
     }
 
