@@ -30,6 +30,7 @@ public class CharacterModifier_InDecoration : CharacterModifier
         float decoChange = decoImpactCurve.Evaluate(decoValue / 0.5f);
         // The timer field holds the currently applied curve multiplier, not time, so that the next
         // update and disable can divide it back out.
+        if (decoChange <= 0) decoChange = 1;
         c.timer = decoChange;
         var character = ch.character;
         character.WorkPointConstructingMultiplier *= workSpeedMultiplier;
@@ -54,8 +55,8 @@ public class CharacterModifier_InDecoration : CharacterModifier
         base.onModifierDisable(ch, c);
 
         float previousDecoValue = c.timer;
-        // A stored 0 would divide by zero, so restoring is skipped. Enable can store 0 if the
-        // curve returns it.
+        // A stored 0 would divide by zero, so restoring is skipped. Enable and update replace
+        // zero or negative curve results with 1.
         if (previousDecoValue != 0)
         {
             restoreDecoMultiplier(previousDecoValue, ch.character);
