@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 [CreateAssetMenu(menuName = "HellAssets/Data/Characters/Modifiers/CharacterModifier_InLight")]
 public class CharacterModifier_InLight : CharacterModifier
@@ -18,6 +19,7 @@ public class CharacterModifier_InLight : CharacterModifier
     [Tooltip("Light trait multiplier (not implemented)")]
     public float lightDarkTraitMultiplier = 1f;
     public float _movementSpeedMultiplier = 1.2f;
+    private readonly Dictionary<CharacterModifiers.CharacterModifierContainer, float> appliedSufferingMultipliers = new Dictionary<CharacterModifiers.CharacterModifierContainer, float>();
     public override void onModifierEnable(CharacterStateController ch, CharacterModifiers.CharacterModifierContainer c)
     {
         base.onModifierEnable(ch, c);
@@ -39,11 +41,12 @@ public class CharacterModifier_InLight : CharacterModifier
         character.needsControl.setSpecialMul(needsChangeMultiplier, CharacterNeedType.THIRST);
         character.needsControl.setSpecialMul(needsChangeMultiplier, CharacterNeedType.HUNGER);
         character.needsControl.setSpecialMul(needsChangeMultiplier, CharacterNeedType.EVACUATION);
-        // Disable divides by GetSufferingMultiplier evaluated again. If the perk, the construction
-        // or the slot changes in between, the two factors differ.
-        character.SufferingBonusMultiplier *= GetSufferingMultiplier(ch.character);
+        // The applied factor is kept so disable divides by the same value.
+        float sufferingMult = GetSufferingMultiplier(ch.character);
+        appliedSufferingMultipliers[c] = sufferingMult;
+        character.SufferingBonusMultiplier *= sufferingMult;
         ch.walker.moveSpeed *= _movementSpeedMultiplier;
-        setLightMultiplier(lightChange, character);
+        if (lightChange != 0) setLightMultiplier(lightChange, character);
     }
 
     public override void onModifierDisable(CharacterStateController ch, CharacterModifiers.CharacterModifierContainer c)
@@ -64,7 +67,10 @@ public class CharacterModifier_InLight : CharacterModifier
         character.needsControl.setSpecialMul(1f / needsChangeMultiplier, CharacterNeedType.THIRST);
         character.needsControl.setSpecialMul(1f / needsChangeMultiplier, CharacterNeedType.HUNGER);
         character.needsControl.setSpecialMul(1f / needsChangeMultiplier, CharacterNeedType.EVACUATION);
-        character.SufferingBonusMultiplier /= GetSufferingMultiplier(ch.character);
+        float sufferingMult;
+        if (!appliedSufferingMultipliers.TryGetValue(c, out sufferingMult)) sufferingMult = GetSufferingMultiplier(ch.character);
+        appliedSufferingMultipliers.Remove(c);
+        character.SufferingBonusMultiplier /= sufferingMult;
         ch.walker.moveSpeed /= _movementSpeedMultiplier;
     }
     private float GetSufferingMultiplier(Character ch)
@@ -113,12 +119,12 @@ public class CharacterModifier_InLight : CharacterModifier
         float lightChange = lightImpactCurve.Evaluate(lightValue / 0.5f);
 
         // Removes the old multiplier before applying the new one so the values never compound.
-        // Unlike decoration, there is no guard here against a zero curve result.
-        restoreLightMultiplier(c.timer, ch.character);
+        // A zero curve result is never applied, so it is never divided back out.
+        if (c.timer != 0) restoreLightMultiplier(c.timer, ch.character);
 
         c.timer = lightChange;
 
-        setLightMultiplier(c.timer, ch.character);
+        if (c.timer != 0) setLightMultiplier(c.timer, ch.character);
     }
 
     public override bool shouldBeRemoved(CharacterStateController ch, CharacterModifiers.CharacterModifierContainer c)
