@@ -280,7 +280,10 @@ public class CharacterModifiers : MonoBehaviour
         // Skills have to exist before the vice start effect and the multipliers are applied,
         // because those read them.
         skills.initSkills(c.character.charParams);
-        sinnerSin.effectOnStart(c.character);
+        if (sinnerSin != null)
+        {
+            sinnerSin.effectOnStart(c.character);
+        }
 
         skills.setConstructingSkillMultiplier(c.character);
 
@@ -491,7 +494,10 @@ public class CharacterModifiers : MonoBehaviour
                 toRemove.Clear();
             }
 
-            sinnerSin.effectOnUpdate(c.character);
+            if (sinnerSin != null)
+            {
+                sinnerSin.effectOnUpdate(c.character);
+            }
         }
     }
 
