@@ -42,9 +42,8 @@ public class CharacterSkill : ScriptableObject
                 return true;
         }
 
-        // The loop checks task for null, but this line does not, so task and constrToUse.construct
-        // must be non-null.
-        if (task.constrToUse.construct.buildingSkill != null && task.constrToUse.construct.buildingSkill == this)
+        // Like the loop, this line checks task for null; constrToUse.construct must be non-null.
+        if (task != null && task.constrToUse.construct.buildingSkill != null && task.constrToUse.construct.buildingSkill == this)
             return true;
 
         return false;
