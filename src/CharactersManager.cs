@@ -156,11 +156,15 @@ public class CharactersManager : BaseObject
     }
 
     /// <summary>
-    /// The index is read before checkTile runs its bounds check, so a neighbour at x or y = -1 or
-    /// at the far edge is looked up first. At x = -1 the index may go negative.
+    /// Coordinates outside the map are dropped before the index is read, so a neighbour at x or
+    /// y = -1 or at the far edge is never looked up.
     /// </summary>
     private void runCheckTileConditional(Vector2 pos)
     {
+        if (pos.x < 0 || pos.y < 0 || pos.x >= mapInfo.map.columnsCount || pos.y >= mapInfo.map.rowsCount)
+        {
+            return;
+        }
         int index = (int)((((float)mapInfo.map.columnsCount) * pos.x) + pos.y);
         if (!checkedFieldsFromCharMgr[index])
         {
