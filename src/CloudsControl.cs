@@ -317,9 +317,20 @@ public class CloudsControl : BaseComponentCacheBehaviour
         bool returnValue = needsController.getNeedValue(needType) > evacuationHigherToShow;
         if (returnValue && cloudState == (int)cloudStates.OFF)
         {
+            int needIndex = getCloudIndexForNeed(needType);
+            if (needIndex >= 0) toShow[needIndex] = true;
             changeState((int)cloudStates.SHOWING);
         }
         return returnValue;
+    }
+
+    private int getCloudIndexForNeed(CharacterNeedType needType)
+    {
+        if (needType == CharacterNeedType.EVACUATION) return (int)cloudIndexs.EVECUATION;
+        if (needType == CharacterNeedType.HUNGER) return (int)cloudIndexs.HUNGER;
+        if (needType == CharacterNeedType.TIREDNESS) return (int)cloudIndexs.TIREDNESS;
+        if (needType == CharacterNeedType.THIRST) return (int)cloudIndexs.THIRST;
+        return -1;
     }
 
     private bool isLimboToBeShow(float cloudSettingsLimboHigherToShow)
@@ -329,6 +340,7 @@ public class CloudsControl : BaseComponentCacheBehaviour
         bool returnValue = needsController.SanityValue < cloudSettingsLimboHigherToShow;
         if (returnValue && cloudState == (int)cloudStates.OFF)
         {
+            toShow[(int)cloudIndexs.LIMBO] = true;
             changeState((int)cloudStates.SHOWING);
         }
         return returnValue;
