@@ -58,8 +58,8 @@ public class ConstructionLayerObject : BaseComponentCacheBehaviour
         initHash();
         if (blueprint.usePrefabAsAnim)
         {
-            // In this branch no SpriteRenderer is created, so renderSprite stays unset and static
-            // states use it anyway.
+            // In this branch no SpriteRenderer is created, so renderSprite stays unset and state
+            // changes skip it.
             prefabGameObject = Instantiate(blueprint.prefabToUse);
             transformGO = prefabGameObject.transform;
             transformGO.SetParent(transform);
@@ -113,17 +113,17 @@ public class ConstructionLayerObject : BaseComponentCacheBehaviour
         // Fills the placeholder clips of the base controller with this layer's clip for each
         // state.
         animatorOverrideController["EmptyIdle"] =
-            getStateOfType(ConstructionObject.BuildingGameplayState.IDLE).defaultAnim;
+            getStateOfType(ConstructionObject.BuildingGameplayState.IDLE)?.defaultAnim;
         animatorOverrideController["EmptyUse"] =
-            getStateOfType(ConstructionObject.BuildingGameplayState.USED_BY).defaultAnim;
+            getStateOfType(ConstructionObject.BuildingGameplayState.USED_BY)?.defaultAnim;
         animatorOverrideController["EmptyBuild"] =
-            getStateOfType(ConstructionObject.BuildingGameplayState.BUILDING).defaultAnim;
+            getStateOfType(ConstructionObject.BuildingGameplayState.BUILDING)?.defaultAnim;
         animatorOverrideController["EmptyDeconstruct"] =
-            getStateOfType(ConstructionObject.BuildingGameplayState.DECONSTRUCT).defaultAnim;
+            getStateOfType(ConstructionObject.BuildingGameplayState.DECONSTRUCT)?.defaultAnim;
         animatorOverrideController["EmptyWorking"] =
-            getStateOfType(ConstructionObject.BuildingGameplayState.WORKING).defaultAnim;
+            getStateOfType(ConstructionObject.BuildingGameplayState.WORKING)?.defaultAnim;
         animatorOverrideController["EmptyDefault"] =
-            getStateOfType(ConstructionObject.BuildingGameplayState.DEFAULT).defaultAnim;
+            getStateOfType(ConstructionObject.BuildingGameplayState.DEFAULT)?.defaultAnim;
     }
 
     public virtual void onChangeState(ConstructionObject.BuildingGameplayState newState)
@@ -226,8 +226,9 @@ public class ConstructionLayerObject : BaseComponentCacheBehaviour
         // back on and fire the state's trigger.
         if (state.isStatic)
         {
-            renderSprite.sprite = state.usedSprite;
-            if (state.matStatic != null)
+            if (renderSprite != null)
+                renderSprite.sprite = state.usedSprite;
+            if (state.matStatic != null && renderSprite != null)
             {
                 renderSprite.material = state.matStatic;
             }
@@ -238,7 +239,7 @@ public class ConstructionLayerObject : BaseComponentCacheBehaviour
             animator.enabled = true;
             int hash = getTriggerForState(state);
 
-            if (state.matStatic != null)
+            if (state.matStatic != null && renderSprite != null)
             {
                 renderSprite.material = state.matStatic;
             }
