@@ -643,10 +643,11 @@ public class ConstructionObject : BaseComponentCacheBehaviour, INotifier
             {
                 // Only the first charsUsingConstruction slot indexes are reset, which assumes
                 // working users sit in the lowest slots.
-                for (int i = 0; i < charsUsingConstruction; i++)
+                var usersToReset = charsUsingConstruction;
+                for (int i = 0; i < usersToReset; i++)
                 {
                     // Each assignment fires SlotStateChangedHandler, which lowers
-                    // charsUsingConstruction while this loop still reads it as its bound.
+                    // charsUsingConstruction, so the bound is taken before the loop.
                     Slots[i].slotState = CharUsingConstruct.State.WaitingForResources;
                 }
             }
