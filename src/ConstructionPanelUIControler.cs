@@ -17,8 +17,8 @@ public class ConstructionPanelUIControler : MonoBehaviour
     public void ShowConstructionPanel(BaseConstruction.BuildingRole type)
     {
         var panel = findPanel(type);
-        // A null panel throws here, unlike setPanelStatus which returns quietly when no panel
-        // matches.
+        // Like setPanelStatus, returns quietly when no panel matches.
+        if (!panel) return;
         bool isActive = panel.IsActiveInHierarchy();
         // Flips the panel: shown if it was hidden, hidden if it was shown.
         setPanelStatus(type, !isActive);
