@@ -10,7 +10,7 @@ public class ConstructionPanelUniversalData : ScriptableObject
     /// <summary>
     /// Color32 channels take 0-255, so these values are read as bytes as written, e.g. 43 stays 43.
     /// </summary>
-    public Color32 _SimTextColor = new Color(43, 57, 92, 255);
+    public Color32 _SimTextColor = new Color32(43, 57, 92, 255);
     public Color32 _SimSlotDefaultColor = new Color(255, 255, 255, 255);
     public Sprite _NoSkillRequiredImage;
     
@@ -30,9 +30,9 @@ public class ConstructionPanelUniversalData : ScriptableObject
     public List<Sprite> _TimerAnimationSprites;
     
     [Header("Warning Info panel")]
-    public Color _DefaultWarningTextColor = new Color(43, 57, 92);
+    public Color _DefaultWarningTextColor = new Color32(43, 57, 92, 255);
     public Color _DefaultWarningBackgroundColor = new Color(255, 255, 255);
-    public Color _DefaultWarningTextSinnersColor = new Color(43, 57, 92);
+    public Color _DefaultWarningTextSinnersColor = new Color32(43, 57, 92, 255);
     public Color _DefaultWarningSinnersBackgroundColor = new Color(255, 255, 255);
     
     public Color32 _SlotClickedNameColor;
@@ -75,7 +75,7 @@ public class ConstructionPanelUniversalData : ScriptableObject
     public Color tipWindowTextColor = Color.grey;
     
     /// <summary>
-    /// As with the warning colours above, 155 as a float channel saturates.
+    /// 155 as a float channel saturates.
     /// </summary>
     public Color characterTraitHeaderColor = new Color(0,155,0);
     /// <summary>
