@@ -837,6 +837,7 @@ public class ConstructionProduct
     {
         switch (obj.ProductionState)
         {
+            case ConstructionObject.BuildingProductionState.NO_WORKERS_AND_RESOURCES:
             case ConstructionObject.BuildingProductionState.NONE:
             case ConstructionObject.BuildingProductionState.NO_WORKERS:
             case ConstructionObject.BuildingProductionState.NO_RESOURCES:
@@ -1080,8 +1081,8 @@ public class ConstructionProduct
             // change need params
             changeUserParams(users[i], type.GetEffectsOnCharacters(), mult * type.GetBaseCycleTime(), isTorture);
 
-            // The index is the position in the filtered users list and is passed to
-            // setUseAsOverFor as the slot.
+            // The index is the position in the filtered users list, not a slot; the user is found
+            // by its controller when released.
             addCycleForCharacter(i, users[i], obj, type.GetSimCyclesCount());
 
             // Only production, manufacture and torture buildings are marked as changing sin for
@@ -1646,7 +1647,7 @@ public class ConstructionProduct
     {
         charUsing.cyclesCount++;
         if (charUsing.cyclesCount >= cyclesCount && cyclesCount != -1)
-            obj.setUseAsOverFor(index, false);
+            obj.setUseAsOverFor(charUsing.controller);
     }
 
     public void throwUsersNoResources(ConstructionObject obj)
