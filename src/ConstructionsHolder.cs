@@ -93,14 +93,14 @@ public class ConstructionsHolder : ScriptableObject
     }
 
     /// <summary>
-    /// Unlike the level-group version, this has no null check on the slot or on DLCContent.
+    /// Like the level-group version, empty slots are skipped and a missing DLCContent counts as base content.
     /// </summary>
     public List<SpriteConstruction> getBuildingsWithOwnedDlc(List<ConstructionLevelGroup> levelGroups) {
         var buildingsGroup = new List<SpriteConstruction>();
 
         foreach(var blevel in levelGroups) {
             for(int i = 0; i < blevel.constructions.Length; i++) {
-                if(blevel.constructions[i].desc.DLCContent.canBeShowed()) {
+                if(blevel.constructions[i] != null && (blevel.constructions[i].desc.DLCContent == null || blevel.constructions[i].desc.DLCContent.canBeShowed())) {
                     buildingsGroup.Add(blevel.constructions[i]);
                 }
             }
