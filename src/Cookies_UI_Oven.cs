@@ -113,7 +113,7 @@ public class Cookies_UI_Oven : MonoBehaviour
             cookiesPanel.SetActive(false);
             cardPanel.enabled = true;
             cyclePanel.enabled = true;
-            statusPanel.enabled = false;
+            statusPanel.enabled = true;
         }
     }
 
