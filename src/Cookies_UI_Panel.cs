@@ -121,7 +121,7 @@ public class Cookies_UI_Panel : MonoBehaviour
             if (
                 letter == 'X'
                 || letter == 'Y'
-                || (letter == 'Z' && letterCount > 0 && letterCount-1 < original.Length && original[letterCount-1] == ' ')
+                || (letter == 'Z' && i > 0 && i-1 < original.Length && original[i-1] == ' ')
                 )
             {
                 //X
