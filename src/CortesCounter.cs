@@ -22,16 +22,19 @@ public class CortesCounter : MonoBehaviour
 
     IEnumerator LoadCortes()
     {
-        // Waits briefly so the character manager can fill its list first; if no character has the
-        // Cortes modifier, _CortesChar stays null and the next call throws.
-        yield return new WaitForSeconds(0.1f);
-        CharactersManager charManager = GlobalDataContainer.It.charsMgr;
-        for(int i=0; i < charManager.characters.Count; i++)
+        // Waits briefly so the character manager can fill its list first, and keeps waiting
+        // until a character with the Cortes modifier is found.
+        while (_CortesChar == null)
         {
-            if (charManager.characters[i].modifiers.hasModifier("Cortes"))
+            yield return new WaitForSeconds(0.1f);
+            CharactersManager charManager = GlobalDataContainer.It.charsMgr;
+            for(int i=0; i < charManager.characters.Count; i++)
             {
-                _CortesChar = charManager.characters[i];
-                break;
+                if (charManager.characters[i].modifiers.hasModifier("Cortes"))
+                {
+                    _CortesChar = charManager.characters[i];
+                    break;
+                }
             }
         }
         UpdateCounter(_CortesChar.CortesSufferingSum);
