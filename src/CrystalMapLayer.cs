@@ -72,8 +72,8 @@ public class CrystalMapLayer : BaseMapLayer
     }
 
     /// <summary>
-    /// Places a tile only where this layer has one and it differs; a second call on the same
-    /// crystal cell would throw on the duplicate key.
+    /// Places a tile only where this layer has one and it differs; a crystal cell whose blocker
+    /// element is still on the map keeps it, while one whose blocker was dug away gets a new one.
     /// </summary>
     private void TrySetTile(int i, int j)
     {
@@ -94,6 +94,9 @@ public class CrystalMapLayer : BaseMapLayer
 
             var mapBlocker = GlobalDataContainer.It.map.blockerLayer;
             var hash = map.map.columnsCount * i + j;
+            if (blockElements.TryGetValue(hash, out var keptElement) && keptElement != null)
+                return;
+            blockElements.Remove(hash);
             
             // Up blocks the cell below, Down the cell above, Left the cell to the right, Right the
             // cell to the left.
