@@ -8,10 +8,10 @@ public class DeconstructionFinishedDecision : Decision {
 
         // A forced exit before deconstruction completes restores full work points and the built
         // state, undoing the partial work.
-        if(stateController.isForcedToExitActive() && !stateController.CurrentConstruction.isDeconstructed()){
-            stateController.CurrentConstruction.resetWorkPointsToMax();
+        if(stateController.isForcedToExitActive() && (stateController.CurrentConstruction == null || !stateController.CurrentConstruction.isDeconstructed())){
             if(stateController.CurrentConstruction != null && stateController.CurrentConstruction.gameObject != null)
             {
+                stateController.CurrentConstruction.resetWorkPointsToMax();
                 stateController.CurrentConstruction.setAsBuild();
                 stateController.CurrentConstruction.updateWorkPoints(1f);
             }
