@@ -35,6 +35,11 @@ public class DevilPanel : BaseConstructionPanel
     {
         // This does not call the base SetParams, so the base building fields stay untouched here.
         selectedDevil = (obj as DevilObject);
+        if (selectedDevil == null)
+        {
+            hidePanel();
+            return;
+        }
         updateVisuals();
         timeLeftText.updateText();
     }
