@@ -192,9 +192,9 @@ public class DevilSummonCardPanel : BaseConstructionPanel
         for (int i = 0; i < CardSlots.Length; i++)
         {
             int currentIndex = index + i;
-            // Stops at the first index past the list. Slots after it keep whatever the last page
-            // showed.
-            if (currentIndex >= devilsSaved.Count || currentIndex < 0) { return; }
+            // Slots whose index falls outside the list are hidden until a page fills them again.
+            if (currentIndex >= devilsSaved.Count || currentIndex < 0) { CardSlots[i].gameObject.SetActive(false); continue; }
+            CardSlots[i].gameObject.SetActive(true);
             if (devilsSaved[currentIndex] == null) { continue; }
             CardSlots[i].Set(devilsSaved[currentIndex]);
             CardSlots[i].updateCard();
