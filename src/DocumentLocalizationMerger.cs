@@ -46,7 +46,7 @@ public class DocumentLocalizationMerger : MonoBehaviour
         CountNumberOfFiles();
         // The prefix is the number of CSVs already in today's folder; it stays 0 if the folder
         // does not exist.
-        exporter.exportCopyOfCSV(howManyFiles + "_" + DateTime.Now.ToShortDateString().Replace(".", "") + "_" + creatorsName + "_" + fileName + ".csv", null, "");
+        exporter.exportCopyOfCSV(howManyFiles + "_" + DateTime.Now.ToShortDateString().Replace(".", "").Replace("/", "") + "_" + creatorsName + "_" + fileName + ".csv", null, "");
     }
 
     public void ExportCopyOfOldMainCSV(string nameOfFolderToCreateCopy)
