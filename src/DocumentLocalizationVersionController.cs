@@ -38,9 +38,9 @@ public static class DocumentLocalizationVersionController
     static DocumentLocalizationVersionController()
     {
         // Computed once per run, on first use of the class, so every copy saved in one session has
-        // the same name and overwrites the last. Only dots are removed; other separators come from
-        // the current culture's short date pattern.
-        dateOfTheCopy = DateTime.Now.ToShortDateString().Replace(".", "");
+        // the same name and overwrites the last. Dots and slashes are removed; any other separators
+        // come from the current culture's short date pattern.
+        dateOfTheCopy = DateTime.Now.ToShortDateString().Replace(".", "").Replace("/", "");
         fileName = "documentLocalization_" + dateOfTheCopy + ".csv";
     }
 
