@@ -29,8 +29,8 @@ public class EnoughResourcesToDo : BaseTaskToDo
             return "No Task Desc for CollectTask";
         }
         string temp = r.getText();
-        // Which placeholders get filled depends on cost, but the required number shown comes from
-        // desc.
+        cost = desc;
+        // A placeholder is filled for each resource the task requires, with the number from desc.
         if (cost.GetResourceValue(ResourceType.DIRT) > 0)
         {
             // Shows "held/required", with held truncated to int; e.g. 5.9 metal held against 10
