@@ -328,6 +328,7 @@ public class EvilPlantController : BaseObject
                 // Setting preX past the loop bound ends both neighbour loops, so each plant
                 // spreads to at most one cell per step.
                 preX = 10;
+                break;
               }
             }
           }
