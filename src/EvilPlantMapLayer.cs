@@ -21,14 +21,14 @@ public class EvilPlantMapLayer : BaseMapLayer
     private int[,] mapCache;
 
     /// <summary>
-    /// Per-cell scale, indexed by evilPlantRot; a zero axis collapses the tile along that axis.
+    /// Per-cell scale, indexed by evilPlantRot; a negative axis mirrors the tile along that axis.
     /// </summary>
     private static Vector3[] _TileScale = new Vector3[]
     {
         new Vector3(1, 1, 1),
-        new Vector3(0, 1, 1),
-        new Vector3(1, 0, 1),
-        new Vector3(0, 0, 1)
+        new Vector3(-1, 1, 1),
+        new Vector3(1, -1, 1),
+        new Vector3(-1, -1, 1)
     };
 
     public override void updateTilemap()
