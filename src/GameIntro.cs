@@ -182,6 +182,14 @@ public class GameIntro : MonoBehaviour
         }
         catch (Exception)
         {
+            if (defaultSettings == null)
+            {
+                censored = false;
+                language = default(GameSettings.languages);
+                audioVolume = _Audio.volume;
+                musicVolume = 1f;
+                return;
+            }
             censored = defaultSettings.censored;
             language = defaultSettings.language;
             audioVolume = defaultSettings.audioVolume;
