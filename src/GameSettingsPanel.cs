@@ -612,7 +612,7 @@ public class GameSettingsPanel : MonoBehaviour
         onChangeOfTheUISize?.Invoke(uiScaleSlider.value);
     }
     /// <summary>
-    /// Without a file, this always reports no change, so the save prompt is never shown.
+    /// Without a file, the current values are compared with the defaults.
     /// </summary>
     public bool CheckIfSettingsWereChanged()
     {
@@ -627,6 +627,12 @@ public class GameSettingsPanel : MonoBehaviour
             {
                 loadDefault(defaultSettings);
             }
+        }
+        else if (defaultSettings != null)
+        {
+            var defaults = new GameSettingsSaveLoad();
+            defaults.setDefault(defaultSettings);
+            return !GameSettingsSaveLoad.CheckIfEqual(defaults, currentSettings);
         }
         return false;
     }

@@ -168,7 +168,8 @@ public class SaveLoadSettingsTests : Play
         Assert.Contains("PausePanel/SettingsPanel/Panel/Censored", Send("key Escape", "wait 1", "ui Options"));
         Send("ui Censored");
         Assert.True(G.mainSettings.isCensored);
-        Assert.DoesNotContain("PausePanel/SettingsPanel/Panel", Send("key Escape"));
+        Assert.Contains("YesOrNoSaveSettings/No", Send("key Escape"));
+        Assert.DoesNotContain("PausePanel/SettingsPanel/Panel", Send("ui YesOrNoSaveSettings/No"));
         Assert.False(G.mainSettings.isCensored);
         Assert.False(File.Exists(settingsFile));
 
