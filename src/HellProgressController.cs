@@ -530,17 +530,17 @@ public class HellProgressController : BaseObject
 				Vector3 normalized = (vector - ImpHRAssistant.transform.position).normalized;
 				float num3 = Vector2.Distance(ImpHRAssistant.transform.position, vector);
 				// The imp stops moving within 0.1 of the target but triggers within 0.5, so the
-				// trigger fires before it settles. While idle at the desk it keeps replaying the
-				// sound, because that branch also runs with no target.
+				// trigger fires before it settles. While idle at the desk it stays silent, because
+				// the sound plays only when there is a target.
 				if (num3 > 0.1f)
 				{
 					ImpHRAssistant.transform.position += normalized * delta * 3f;
 				}
 				if (num3 < 0.5f)
 				{
-					ImpHRPlaySound();
 					if (_CharacterToReplace != null)
 					{
+						ImpHRPlaySound();
 						_ImpHRAnimTime = 0f;
 						_ImpHRHide = true;
 						ImpHRAssistant.ResetTrigger("Show");
@@ -1319,10 +1319,10 @@ public class HellProgressController : BaseObject
 		TotalTalents += value;
 		AvailableTalents += value;
 		// A level is earned for every three total talents. For example, 7 total talents gives
-		// level 2; HellLevel is capped at 9 below while num keeps growing, so the window call
-		// repeats on every later talent once num passes 9.
+		// level 2; HellLevel is capped at 9, so the window shows only while the capped level
+		// still rises.
 		int num = TotalTalents / 3;
-		if (num > HellLevel)
+		if (Mathf.Min(num, 9) > HellLevel)
 		{
 			HPC2.UpdateAndDisplayLevelUpWindow();
 			int hellLevel = HellLevel;
