@@ -19,6 +19,7 @@ public class LegendChangeSimSkilllsBy : LegendModifierPart
     /// <summary>
     /// The change* fields above are not read here; only this list drives the change.
     /// </summary>
+    [SerializeField]
     private List<CharacterUsedSkill> skillsToChange = new List<CharacterUsedSkill>();
     
     
