@@ -113,13 +113,16 @@ public class LegendModifierControl
         if (auraOwner.IsInLimbo)
         {
             // Strips the modifiers once when the owner enters limbo and does nothing more until
-            // the owner leaves. Only the character at index i is stripped on that pass.
+            // the owner leaves. Every character under the aura is stripped on that pass.
             if (!wipedOnLimbo)
             {
                 wipedOnLimbo = true;
                 for (int j = 0; j < legendModifier.Length; j++)
                 {
-                    takeCharacterModifiersFromAura(characters[i], j);
+                    foreach (var c in charactersUnderAura[j].ToList())
+                    {
+                        takeCharacterModifiersFromAura(c, j);
+                    }
                 }
             }
             return;
@@ -143,14 +146,13 @@ public class LegendModifierControl
             {
                 float auraRange = legendModifier[j].auraRange;
 
-                // onlySelf entries try to apply on every pass and are not checked against the
-                // list, so the owner can be added repeatedly; giveCharacterModifiersFromAura
-                // filters out other characters.
-                if (legendModifier[j].onlySelf || (dist < auraRange && !charactersUnderAura[j].Contains(characters[i])))
+                // onlySelf entries apply regardless of range once per character in the list;
+                // giveCharacterModifiersFromAura filters out other characters.
+                if (!charactersUnderAura[j].Contains(characters[i]) && (legendModifier[j].onlySelf || dist < auraRange))
                 {
                     giveCharacterModifiersFromAura(characters[i], legendModifier[j], j);
                 }
-                else if ((dist >= auraRange && charactersUnderAura[j].Contains(characters[i])))
+                else if ((!legendModifier[j].onlySelf && dist >= auraRange && charactersUnderAura[j].Contains(characters[i])))
                 {
                     takeCharacterModifiersFromAura(characters[i], j);
                 }
@@ -187,8 +189,8 @@ public class LegendModifierControl
 
     protected void takeCharacterModifiersFromAura(Character c, int modIndex)
     {
-        // Removes the character from a single list but strips every legend modifier, so the other
-        // lists may keep stale entries.
+        // Strips every legend modifier and removes the character from every list, so the other
+        // auras can reapply theirs.
         charactersUnderAura[modIndex].Remove(c);
 
         if (legendModifier != null)
@@ -196,6 +198,7 @@ public class LegendModifierControl
             for (int i = 0; i < legendModifier.Length; i++)
             {
                 c.modifiers.removeModifier(legendModifier[i]);
+                charactersUnderAura[i].Remove(c);
             }
         }
     }
