@@ -19,6 +19,7 @@ public class LegendOutfit : MonoBehaviour
 
     private GameObject parentGO;
     private bool activeOnStart;
+    private bool hiddenByParent;
 
     private void Awake()
     {
@@ -46,6 +47,12 @@ public class LegendOutfit : MonoBehaviour
         if (activeOnStart && parentGO.activeSelf != sr.gameObject.activeSelf)
         {
             sr.enabled = parentGO.activeSelf;
+            hiddenByParent = true;
+        }
+        else if (hiddenByParent && parentGO.activeSelf)
+        {
+            sr.enabled = true;
+            hiddenByParent = false;
         }
     }
 
