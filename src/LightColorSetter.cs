@@ -36,6 +36,10 @@ public class LightColorSetter : MonoBehaviour
 		    _renderer.color = _floodedColor;
 		    return;
 	    }
+	    if (_lightsManager == null)
+	    {
+		    return;
+	    }
         // At zero power the colour is _colorToSet and at full power the original colour.
         _renderer.color = Color.Lerp(_colorToSet, _originalColor, _lightsManager.CurrentPowerPercentage);
     }
