@@ -131,12 +131,18 @@ public class LightsManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Blinking runs until StopRoutines clears _isBlinking.
+    /// Blinking runs until BlinkLights(false) or StopRoutines clears _isBlinking.
     /// </summary>
     public void BlinkLights(bool active)
     {
+        if (_blinkingRoutine != null)
+        {
+            StopCoroutine(_blinkingRoutine);
+        }
+
         _previousTargetPower = _targetPower;
-        _isBlinking = true;
+        _isBlinking = active;
+        if (!active) return;
         _blinkingRoutine = StartCoroutine(BlinkingRoutine());
     }
 
@@ -241,7 +247,6 @@ public class LightsManager : MonoBehaviour
             if(_blinkLerpSpeed.x == 0 && _blinkLerpSpeed.y == 0)
             {
                 SetLightsNow();
-                OnLightPowerChanged.Invoke(_targetPower);
             }
             else
             {
@@ -275,7 +280,7 @@ public class LightsManager : MonoBehaviour
                     {
                         if (lerpDuration - timer > 0.05f)
                         {
-                            OnLightPowerChanged.Invoke(_currentPower);
+                            OnLightPowerChanged?.Invoke(_currentPower);
                             lastCheckTime = timer;
                         }
                     }
@@ -283,7 +288,7 @@ public class LightsManager : MonoBehaviour
                     yield return null;
                 }
                 
-                OnLightPowerChanged.Invoke(_currentPower);
+                OnLightPowerChanged?.Invoke(_currentPower);
             }
 
             // The next lerp starts _currentPower from this target.
@@ -328,6 +333,7 @@ public class LightsManager : MonoBehaviour
         else
         {
             StoreLightsCurrentPower();
+            float startPower = _currentPower;
             for (float timer = 0; timer < _lerpDuration; timer += Time.deltaTime)
             {
                 float normalizedTime = timer / _lerpDuration;
@@ -339,6 +345,7 @@ public class LightsManager : MonoBehaviour
 
                 if (lightType == LightTypes.OtherLights || lightType == LightTypes.Every)
                 {
+                    _currentPower = Mathf.Lerp(startPower, _targetPower, normalizedTime);
                     foreach (Light2D light2D in _lights)
                     {
                         if (light2D == _mainLight) continue;
@@ -471,7 +478,7 @@ public class LightsManager : MonoBehaviour
         SetLightsNow();
         if (_isBlinking)
         {
-            StartCoroutine(BlinkingRoutine());
+            _blinkingRoutine = StartCoroutine(BlinkingRoutine());
         }
         OnLightPowerChanged?.Invoke(_currentPower);
 
