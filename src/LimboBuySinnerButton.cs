@@ -33,7 +33,7 @@ public class LimboBuySinnerButton : MonoBehaviour, IPointerEnterHandler, IPointe
     }
 
     /// <summary>
-    /// featuresCtrl is dereferenced below even when the null check above skips the subscription.
+    /// featuresCtrl is dereferenced below only when it is set, as with the subscription.
     /// </summary>
     private void Awake()
     {
@@ -44,7 +44,8 @@ public class LimboBuySinnerButton : MonoBehaviour, IPointerEnterHandler, IPointe
             this.featuresCtrl.OnFeatureFlagSet += this.updateLimboButtonByCross;
         // Applies the flag's current value once, so the blocked overlay is correct before any
         // change event arrives.
-        this.updateLimboButtonByCross(FeatureFlag.DisableBuyFromLimbo, this.featuresCtrl.Get(FeatureFlag.DisableBuyFromLimbo));
+        if (this.featuresCtrl != null)
+            this.updateLimboButtonByCross(FeatureFlag.DisableBuyFromLimbo, this.featuresCtrl.Get(FeatureFlag.DisableBuyFromLimbo));
     }
 
     public void OnEnable()
