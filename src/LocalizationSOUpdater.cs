@@ -211,8 +211,7 @@ public class LocalizationSOUpdater : MonoBehaviour
         productHoverUsingProvide.updateText();
     }
     /// <summary>
-    /// lightType, movementType and decorationType are not refreshed here, though decorationType is
-    /// returned by getTypeLocalizedText.
+    /// Refreshes the production type texts, including those returned by getTypeLocalizedText.
     /// </summary>
     void updateBuildingTypesTexts()
     {
@@ -223,7 +222,8 @@ public class LocalizationSOUpdater : MonoBehaviour
         lightType.updateText();
         movementType.updateText();
         researchType.updateText();
-
+        decorationType.updateText();
+        crystalsType.updateText();
         specialType.updateText();
 
         types.initLocalization();
