@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 using UnityEngine;
 
@@ -86,8 +87,9 @@ public struct LocalizedConversation
         }
 
         int writtenLinesCount = 0;
+        var visitedEntries = new HashSet<DialogueEntry>();
 
-        while (dialogueEntry != null)
+        while (dialogueEntry != null && visitedEntries.Add(dialogueEntry))
         {
             // The separator goes before every line but the first, so the text never ends with a
             // newline.
