@@ -82,7 +82,7 @@ public class MapEditorBrush : MonoBehaviour
     /// How does it work?
     /// The ranges are summed up. Randomize on this sum gives us a value from [0, sum).
     /// We then add the ranges one by one from the beginning
-    /// until the running total reaches the random value.
+    /// until the running total exceeds the random value.
     /// The resource with that index is set on the 2D array.
     /// </summary>
     void randomizeCustomBrush()
@@ -104,8 +104,8 @@ public class MapEditorBrush : MonoBehaviour
                 for(int g = 0; g < Range.ranges.Length; g++)
                 {
                     l += Range.ranges[g];
-                    // The first index whose running total reaches r gets the cell.
-                    if(l >= r)
+                    // The first index whose running total exceeds r gets the cell.
+                    if(l > r)
                     {
                         setCustomBrushTile(new Vector3Int(x, y, 0), Resources.resources[g]);
                         break;
