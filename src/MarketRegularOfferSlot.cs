@@ -125,9 +125,9 @@ public class MarketRegularOfferSlot : MonoBehaviour
 
     public void SubAmountClickHandler()
     {
-        int maxAmount = GlobalDataContainer.It.marketController.GetMaxOfferAmount(_Offer);
+        int maxAmount = GetOfferMaxAmount();
 
-        // Here the raw maximum is used. If it is below MinAmount, Clamp's bounds are crossed.
+        // The upper bound is never below MinAmount, so Clamp always gets min ≤ max.
         _Amount = Mathf.Clamp(_Amount - _Offer.AmountStep, _Offer.MinAmount, maxAmount);
         RefreshView();
     }
