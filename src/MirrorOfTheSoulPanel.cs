@@ -177,15 +177,15 @@ public class MirrorOfTheSoulPanel : MonoBehaviour
             return;
         if (toBeMale)
         {
-            // Sex only changes when it differs from currentSim's.
-            if (currentSim.charParams.sex == CharacterParameters.Sex.WOMAN)
+            // Sex only changes when it differs from newSim's.
+            if (newSim.charParams.sex == CharacterParameters.Sex.WOMAN)
                 newSim.charParams.sex = CharacterParameters.Sex.MAN;
             else
                 return;
         }
         else
         {
-            if (currentSim.charParams.sex == CharacterParameters.Sex.MAN)
+            if (newSim.charParams.sex == CharacterParameters.Sex.MAN)
                 newSim.charParams.sex = CharacterParameters.Sex.WOMAN;
         }
     }
