@@ -64,17 +64,21 @@ public class NewSaveValidator
 
     private void updateSaveInfoData(GameData gameData, string path)
     {
+        string tempPath = path + ".tmp";
         try
         {
-            using (Stream stream = File.Open(path, FileMode.Create))
+            using (Stream stream = File.Open(tempPath, FileMode.Create))
             {
                 BinaryFormatter bformatter = new BinaryFormatter();
                 bformatter.Serialize(stream, gameData);
                 stream.Close();
             }
+            File.Copy(tempPath, path, true);
+            File.Delete(tempPath);
         }
-        catch (Exception)
+        catch (Exception e)
         {
+            Debug.LogException(e);
         }
     }
 
