@@ -29,6 +29,11 @@ public class ObjectAudioController : BaseComponentCacheBehaviour
         CustomAudioSource.OnPlaybackStopped += OnAudioSourcePlaybackStopped;
     }
 
+    protected virtual void OnDestroy()
+    {
+        CustomAudioSource.OnPlaybackStopped -= OnAudioSourcePlaybackStopped;
+    }
+
     public virtual void SetAudioSet(AudioSet set)
     {
     }
@@ -92,7 +97,6 @@ public class ObjectAudioController : BaseComponentCacheBehaviour
             lastFaded[audioSourceId] = -1;
         }
 
-        stopAudioSource(audioSourceId);
         AudioSeries s = audioSet.getAudioSeries(type);
         playSeriesTypeWithFade(audioSourceId, s, totalSoundTime);
     }
@@ -128,8 +132,6 @@ public class ObjectAudioController : BaseComponentCacheBehaviour
             lastFaded[audioSourceId] = -1;
         }
 
-        stopAudioSource(audioSourceId);
-
         // States -1 and 0 start the series on the current slot, and state 1 starts it on the
         // optional slot. The optional source gets no pitch and keeps its default volume.
         if (lastFaded[audioSourceId] == 0 || lastFaded[audioSourceId] == -1)
@@ -157,8 +159,8 @@ public class ObjectAudioController : BaseComponentCacheBehaviour
 
     /// <summary>
     /// With both set, both slots fade and the state resets to -1. Otherwise the slots alternate:
-    /// state 0 fades the current source and becomes 1, while states 1 and -1 fade the optional
-    /// source and become 0.
+    /// states 0 and -1 fade the current source and become 1, while state 1 fades the optional
+    /// source and becomes 0.
     /// </summary>
     public void stopSourceWithFade(int audioSourceId, bool both = false, float volumeDecrease = -1)
     {
@@ -186,7 +188,7 @@ public class ObjectAudioController : BaseComponentCacheBehaviour
         }
         else
         {
-            if (lastFaded[audioSourceId] == 0)
+            if (lastFaded[audioSourceId] == 0 || lastFaded[audioSourceId] == -1)
             {
                 CustomAudioSource currentAS;
                 if (_currentAudioSources.TryGetValue(audioSourceId, out currentAS))
@@ -196,7 +198,7 @@ public class ObjectAudioController : BaseComponentCacheBehaviour
 
                 lastFaded[audioSourceId] = 1;
             }
-            else if (lastFaded[audioSourceId] == 1 || lastFaded[audioSourceId] == -1)
+            else if (lastFaded[audioSourceId] == 1)
             {
                 CustomAudioSource optionalAS;
                 if (_optionalAudioSources.TryGetValue(audioSourceId, out optionalAS))
