@@ -47,13 +47,8 @@ public class OverlayUI : MonoBehaviour
     {
         if (obj.construct.desc.constructionType == BuildingType.Type.RESEARCH)
         {
-            // The hide handler is attached and the event is raised right away, so the button hides
-            // as soon as deconstruction is reported.
-            obj.OnDeconstructionStarted += constr =>
-            {
-                researchButton.gameObject.SetActive(false);
-            };
-            obj.OnDeconstructionStarted?.Invoke(obj);
+            // The button hides as soon as deconstruction is reported.
+            researchButton.gameObject.SetActive(false);
         }
     }
 
@@ -141,9 +136,9 @@ public class OverlayUI : MonoBehaviour
             case Overlay.MapType.SimList:
                 return simListButton;
             case Overlay.MapType.Research:
-                // Returns null while showResearch is true, so SetButton and SwitchButton log and
-                // do nothing for Research in that state.
-                return showResearch ? null : researchButton;
+                // Returns null while the research button is hidden, so SetButton and SwitchButton
+                // log and do nothing for Research in that state.
+                return researchButton.gameObject.activeSelf ? researchButton : null;
             case Overlay.MapType.Devils:
                 return devilsButton;
             default:
