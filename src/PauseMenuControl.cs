@@ -87,6 +87,7 @@ public class PauseMenuControl : BaseObject {
                         } else {
                             this.loadMenuControl.SetActive(false);
                             this.saveMenuControl.SetActive(false);
+                            this.quitToMainMenuControl.SetActive(false);
                             this.gameSettingsPanel.Hide();
                         }                    
                     }
@@ -182,6 +183,7 @@ public class PauseMenuControl : BaseObject {
 
             this.isPauseMenuOn = false;
             this.hidePauseMenu();
+            this.cursorUI.enabled = false;
         }
     }
 
