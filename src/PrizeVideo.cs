@@ -85,6 +85,14 @@ public class PrizeVideo : MonoBehaviour
         catch (Exception e)
         {
             // Unreadable or malformed settings fall back to the defaults.
+            if (defaultSettings == null)
+            {
+                censored = false;
+                language = default(GameSettings.languages);
+                audioVolume = _Audio.volume;
+                musicVolume = 1f;
+                return;
+            }
             censored = defaultSettings.censored;
             language = defaultSettings.language;
             audioVolume = defaultSettings.audioVolume;
