@@ -34,15 +34,18 @@ public class ProductionDevilEffect : DevilEffect
     }
 
     /// <summary>
-    /// Subtracts from every valid construction, including those skipped at start, so an overlap can
-    /// leave a negative net decrease.
+    /// Subtracts from every valid construction that still carries a decrease, so an overlap never
+    /// leaves a negative net decrease.
     /// </summary>
     public override void EndEffect(DevilObject devil)
     {
         var objs = GetValidConstructions(devil);
         foreach (var obj in objs)
         {
-            obj.CycleDecreaseFromDevils -= DecreaseCycleValue;
+            if (obj.CycleDecreaseFromDevils >= DecreaseCycleValue)
+            {
+                obj.CycleDecreaseFromDevils -= DecreaseCycleValue;
+            }
         }
     }
 
