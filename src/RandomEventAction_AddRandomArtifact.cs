@@ -21,7 +21,8 @@ public class RandomEventAction_AddRandomArtifact : ScenarioAction
     {
         base.OnEnter(fromSave);
         // Grants the artifact chosen in PrepareRandomEventDesc, so that method must run first.
-        GlobalDataContainer.It.ArtifactsController.AddArtifact(_Artifact.ID);
+        if (_Artifact != null)
+            GlobalDataContainer.It.ArtifactsController.AddArtifact(_Artifact.ID);
     }
 
     public override string PrepareRandomEventDesc(string desc, out Sprite sprite)
@@ -39,13 +40,16 @@ public class RandomEventAction_AddRandomArtifact : ScenarioAction
                 possibleArtifacts.Add(allArtifactDatas[i]);
             }
         }
-        // When no candidate exists, the previous _Artifact stays chosen, or it is null if none was
-        // ever picked.
+        // When no candidate exists, no artifact is chosen and _Artifact is null.
         if (possibleArtifacts.Count>0)
         {
             _Artifact = possibleArtifacts[UnityEngine.Random.Range(0, possibleArtifacts.Count)];
         }
-        string tempString = _Artifact.Name.getText();
+        else
+        {
+            _Artifact = null;
+        }
+        string tempString = _Artifact != null ? _Artifact.Name.getText() : "";
         return desc.Replace("[ARTIFACT NAME]", tempString);
     }    
 }
