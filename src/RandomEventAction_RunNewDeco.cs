@@ -49,7 +49,14 @@ public class RandomEventAction_RunNewDeco : ScenarioAction
             }
         }
 
-        // If every candidate is already built, constrCount is empty and indexing throws.
+        // If every candidate is already built, any candidate may be picked.
+        if( constrCount.Count == 0 )
+        {
+            for( int i = 0; i < _Possible.Length; i++ )
+            {
+                constrCount.Add( i );
+            }
+        }
         _Constr = constrCount[ Random.Range( 0, constrCount.Count ) ];
         sprite = _Sprites[ _Constr ];
 
