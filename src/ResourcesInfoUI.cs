@@ -77,6 +77,12 @@ public class ResourcesInfoUI : MonoBehaviour
         set(GlobalDataContainer.It.resourcesControl.resourceData);
     }
 
+    private void OnDestroy()
+    {
+        if (GlobalDataContainer.It != null)
+            GlobalDataContainer.It.resourcesControl.OnResourcesChanged -= set;
+    }
+
     void initLocalization()
     {
         //go through scriptable objects to register
