@@ -131,8 +131,9 @@ public class SaveLoadSystem : BaseObject {
                 PlayerPrefs.SetString("CurrentLastSave", this.saveName);
             }
         }
-        catch (Exception)
+        catch (Exception e)
         {
+            Debug.LogException(e);
         }
     }
 
@@ -588,6 +589,8 @@ public class SaveLoadSystem : BaseObject {
                 case CommandType.BUILD:
                     {
                         var construct = constructions.getConstructionByID(command.constructionID);
+                        if (construct == null)
+                            break;
                         Vector2 pos = new Vector2(command.position.x, command.position.y);
                         var positions = construct.getConstructionPositions(pos);
                         PriorityCommand priorityCmd = charMgr.createConstructAt(new Vector2Int(command.position.x, command.position.y), construct, true);
