@@ -181,7 +181,7 @@ public class SaveMenuControl : BaseComponentCacheBehaviour
                 date = PlayerPrefs.GetString("SaveDate" + i);
 
                 elements[i].setAsUsed(saveActive);
-                elements[i].setData(saveName, playtime, date, Screenshoter.LoadImageForSave(saveName));
+                elements[i].setData(saveName, playtime, date, Screenshoter.LoadImageForSave(i + "_" + saveName));
             }
             else
             {
