@@ -51,7 +51,8 @@ public class SavedFilesData : ScriptableObject
         {
             return;
         }
-        var tempData = JsonUtility.FromJson<SavedFilesData>(File.ReadAllText(Application.persistentDataPath + "/savesData.json"));
+        var tempData = ScriptableObject.CreateInstance<SavedFilesData>();
+        JsonUtility.FromJsonOverwrite(File.ReadAllText(Application.persistentDataPath + "/savesData.json"), tempData);
         saveDataToLoad = tempData.saveDataToLoad;
         compatibleSaves = tempData.compatibleSaves;
         incompatibleSaves = tempData.incompatibleSaves;
@@ -60,6 +61,7 @@ public class SavedFilesData : ScriptableObject
         incompatibleSavePaths = tempData.incompatibleSavePaths;
         incompatibleSaveVersions = tempData.incompatibleSaveVersions;
         appVersion = tempData.appVersion;
+        DestroyImmediate(tempData);
     }
 
     private int findSaveIncompatiblePathsIndex(string path)
@@ -144,6 +146,7 @@ public class SavedFilesData : ScriptableObject
                 var versionTemp = curInfoData.version;
                 if (versionTemp == appVersion)
                 {
+                    saveToJSON();
                     addCompatibleSave(curInfoData);
                     continue;
                 }
@@ -154,6 +157,7 @@ public class SavedFilesData : ScriptableObject
                 addIncompatibleSave(curInfoData);
             }
         }
+        compatibles.AddRange(compatibleSaves);
         return compatibles;
     }
 
@@ -228,9 +232,9 @@ public class SavedFilesData : ScriptableObject
         incompatibleSavePaths.AddRange(compatibleSavePaths);
         incompatibleSaveVersions.AddRange(System.Linq.Enumerable.Repeat(oldVersion, compatibleSavePaths.Count));
         incompatibleSaves.AddRange(compatibleSaves);
-        checkSavesVersion();
         compatibleSaves.Clear();
         compatibleSavePaths.Clear();
+        checkSavesVersion();
         appVersion = Application.version;
     }
 

@@ -31,6 +31,7 @@ namespace UnityEngine
         /// <summary>Destroys the object after the current frame's LateUpdate (or after t seconds of game time).</summary>
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) => Loop.destroys.Add((obj, Time.timeD + t));
+        public static void DestroyImmediate(Object obj) => Loop.DestroyNow(obj);
 
         /// <summary>A GameObject (or component's GameObject) that is a root is kept when another scene is loaded.</summary>
         public static void DontDestroyOnLoad(Object target)

@@ -255,5 +255,14 @@ namespace UnityEngine
             Ser.FillNulls(v);
             return (T)v;
         }
+
+        /// <summary>Reads JSON into an existing object, ScriptableObjects and MonoBehaviours too.</summary>
+        public static void FromJsonOverwrite(string json, object objectToOverwrite)
+        {
+            if (string.IsNullOrEmpty(json))
+                return;
+            Ser.FromToken(JToken.Parse(json), objectToOverwrite.GetType(), objectToOverwrite);
+            Ser.FillNulls(objectToOverwrite);
+        }
     }
 }
