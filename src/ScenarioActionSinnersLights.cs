@@ -11,7 +11,7 @@ public class ScenarioActionSinnersLights : ScenarioAction
         // The inner format fills in the status name, giving text like "ONs light…"; the outer call
         // has no placeholders left.
         return string.Format(string.Format("{0}s light from every sinner on our map. \n Effect will last until changed by",_lightsStatus)
-            + "opposite event.", null) + " [<color=red>NOT</color> waiting for completition]";
+            + "opposite event.", (object)null) + " [<color=red>NOT</color> waiting for completition]";
     }
     public override void OnEnter(bool fromSave = false)
     {
