@@ -55,10 +55,12 @@ public class ScenarioAction_RunOveruse : ScenarioAction
         // Rolls 0.25, 0.5 or 0.75; the shown percentage is the remainder, e.g. 0.25 shows 75%.
         var RND = UnityEngine.Random.Range(0, 3);
         _Value = RND == 1 ? 0.50f : RND == 0 ? 0.25f : 0.75f;
-        // The text reads _Ch without a null check, unlike OnEnter.
-        desc = desc.Replace("[SINNER NAME]", _Ch.controller.character.charParams.charName);
+        // The text reads _Ch only when an eligible user was found.
+        if (_Ch != null)
+            desc = desc.Replace("[SINNER NAME]", _Ch.controller.character.charParams.charName);
         GlobalDataContainer.It.RandomEventCtrl.main = 5;
-        GlobalDataContainer.It.RandomEventCtrl.sinName = _Ch.controller.character.charParams.charName;
+        if (_Ch != null)
+            GlobalDataContainer.It.RandomEventCtrl.sinName = _Ch.controller.character.charParams.charName;
         GlobalDataContainer.It.RandomEventCtrl.percentage = (int)((1 - _Value) * 100);        
         return desc.Replace("%50", " " + ((int)((1 - _Value) * 100)).ToString() + "% ");
     }
