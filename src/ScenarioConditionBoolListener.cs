@@ -48,8 +48,8 @@ public class ScenarioConditionBoolListener : ScenarioCondition
             _boolVariable.Value = false;
         }
 
-        // In false mode the variable is set to true only when the check did not pass.
-        if(!res && !_passOnTrue && _resetAfterUse)
+        // In false mode the variable is set back to true only when the check passed.
+        if(res && !_passOnTrue && _resetAfterUse)
         {
             _boolVariable.Value = true;
         }
