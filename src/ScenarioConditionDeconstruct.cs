@@ -11,7 +11,7 @@ public class ScenarioConditionDeconstruct : ScenarioCondition
     public override bool IsCompleted()
     {
         // Passes once the count, including upgrades, is at or below the target; with relative mode
-        // the target sits above the count at entry, so it passes at once.
+        // the target sits the given value below the count at entry.
         return GetConstructedCount() <= targetValue;
     }
 
@@ -25,7 +25,7 @@ public class ScenarioConditionDeconstruct : ScenarioCondition
         {
             if (relative)
             {
-                targetValue = GetConstructedCount() + value;
+                targetValue = GetConstructedCount() - value;
             }
             else
             {
