@@ -7,9 +7,9 @@ public class ScenarioConditionNotBuild : ScenarioCondition
 
     public override bool IsCompleted()
     {
-        // Requires none of this building to be constructed and at least 300 suffering at the same
-        // time. Upgraded versions are not counted here.
-        bool completed = GlobalDataContainer.It.constrMgr.getConstructedCount(building) == 0 && GlobalDataContainer.It.resourcesControl.resourceData.getValue(ResourceType.SUFFERING) >= 300;
+        // Requires none of this building to be constructed.
+        // Upgraded versions are counted here as well.
+        bool completed = GetConstructedCount(building) == 0;
         return completed;
     }
 
