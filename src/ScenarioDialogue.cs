@@ -87,6 +87,8 @@ public class ScenarioDialogue : ScenarioElement
 			if (playerResponse == null)
 			{
 				Debug.Log("PR N2");
+				_currentDialogueId = int.MaxValue;
+				return;
 			}
 			else if (playerResponse.outgoingLinks == null)
 			{
@@ -161,6 +163,11 @@ public class ScenarioDialogue : ScenarioElement
 		if (dialogue == null)
 		{
 			GoToNextEntry();
+			dialogue = GetCurrentDialogue();
+			if (dialogue == null)
+			{
+				return localization.dialogueDatabase.GetActor(5);
+			}
 		}
 
 		if (localization.dialogueDatabase.GetActor(dialogue.ActorID) != null)
