@@ -13,6 +13,7 @@ public class ScenarioTasksController : MonoBehaviour
 
     private Queue<ScenarioTaskView> _tasksPool = new Queue<ScenarioTaskView>();
     private List<ScenarioTaskView> _tasksActive = new List<ScenarioTaskView>();
+    private Dictionary<ScenarioTaskView, Coroutine> _pendingRemovals = new Dictionary<ScenarioTaskView, Coroutine>();
 
     [SerializeField]
     private GameObject _Header;
@@ -37,7 +38,17 @@ public class ScenarioTasksController : MonoBehaviour
             {
                 // A view stays in _tasksActive until its fade finishes, so it can be matched again
                 // while it fades.
-                RemoveTaskViewDelayed(taskView, taskFadeDelay);
+                if (!_pendingRemovals.ContainsKey(taskView))
+                    RemoveTaskViewDelayed(taskView, taskFadeDelay);
+            }
+            else
+            {
+                Coroutine pending;
+                if (_pendingRemovals.TryGetValue(taskView, out pending) && pending != null)
+                {
+                    StopCoroutine(pending);
+                    _pendingRemovals.Remove(taskView);
+                }
             }
         }
 
@@ -76,12 +87,13 @@ public class ScenarioTasksController : MonoBehaviour
 
     private void RemoveTaskViewDelayed(ScenarioTaskView taskView, float time)
     {
-        StartCoroutine(RemoveTaskViewDelayed_Coroutine(taskView, time));
+        _pendingRemovals[taskView] = StartCoroutine(RemoveTaskViewDelayed_Coroutine(taskView, time));
     }
 
     private IEnumerator RemoveTaskViewDelayed_Coroutine(ScenarioTaskView taskView, float time)
     {
         yield return new WaitForSeconds(time);
+        _pendingRemovals[taskView] = null;
         RemoveTaskView(taskView);
     }
 
@@ -90,7 +102,9 @@ public class ScenarioTasksController : MonoBehaviour
         taskView.SetActive(false, () =>
         {
             _tasksActive.Remove(taskView);
+            _pendingRemovals.Remove(taskView);
             _tasksPool.Enqueue(taskView);
+            UpdateHeader();
         });
     }
     
