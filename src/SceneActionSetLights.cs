@@ -23,7 +23,7 @@ public class SceneActionSetLights : ScenarioAction
     public override string GetElementDescription()
     {
         string tempString = string.Format(string.Format("Turns lights to {0}% of power, over {1} seconds. \n", _lightsPowerPercentage, _lerpTime)
-            + string.Format(" Waits {0} seconds before doing so.", _initialDelay), null);
+            + string.Format(" Waits {0} seconds before doing so.", _initialDelay), (object)null);
 
         // A duration of zero means the new light level stays.
         if(_duration==0.0f)
