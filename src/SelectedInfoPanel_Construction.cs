@@ -112,7 +112,7 @@ public class SelectedInfoPanel_Construction : BaseObject
         BaseCardPanel panelToShow = findPanel(type);
         if (panelToShow != null)
         {
-            if (currentConstruction.isConstructed() || type == BaseConstruction.BuildingRole.WALLOFLEGENDS && type == BaseConstruction.BuildingRole.SUMMON)
+            if (currentConstruction.isConstructed() || type == BaseConstruction.BuildingRole.WALLOFLEGENDS || type == BaseConstruction.BuildingRole.SUMMON)
             {
                 selectedCardPanel = panelToShow;
                 selectedCardPanel.SetActive(true);
