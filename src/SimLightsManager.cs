@@ -81,11 +81,16 @@ public class SimLightsManager : MonoBehaviour
 
     public void Load(bool isActive)
     {
+        bool wasLightAdded = _isLightAdded;
         _isLightAdded = isActive;
         if (_isLightAdded)
         {
             // Adds lights only when none exist yet, because of the guard in AddLightsToSims.
             AddLightsToSims();
+        }
+        else if (wasLightAdded)
+        {
+            RemoveLightsFromSims();
         }
     }
 }
