@@ -468,7 +468,6 @@ public class SimListPanel : ListPanel<SimListData>
 
     public void toggleSortByTraits()
     {
-        sortedAscending[6] = !sortedAscending[6];
         sortByTraits();
     }
 
