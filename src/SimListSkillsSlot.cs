@@ -77,14 +77,15 @@ public class SimListSkillsSlot : MonoBehaviour
         updateSkillValues(_tempList);
         updateSkillTexts(_tempList);
 
-        // Four entries are read below while the check allows three, so the bar panel is filled
+        // The bar panel is filled when at least three listed skills are found; the fourth entry
         // only when every listed skill is found.
         if(_tempList.Count >= 3)
         {
             UpdateSecondPanel2Skill(0, _tempList[0],_mods);
             UpdateSecondPanel2Skill(1, _tempList[1], _mods);
             UpdateSecondPanel2Skill(2, _tempList[2], _mods);
-            UpdateSecondPanel2Skill(3, _tempList[3], _mods);
+            if(_tempList.Count >= 4)
+                UpdateSecondPanel2Skill(3, _tempList[3], _mods);
         }
     }   
     
