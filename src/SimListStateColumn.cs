@@ -20,8 +20,8 @@ public class SimListStateColumn : MonoBehaviour
         int spriteIndex = getThresholdIndex(sanity, c.needsControl.sanityController.MaxSanityValue);
         if(reversed)
         {
-            // Reversal maps 0 to 1, 1 to 0 and 2 to -1, so GetSprite receives -1 for the top step.
-            spriteIndex = 2 - spriteIndex -1;
+            // Reversal maps 0 to 2, 1 to 1 and 2 to 0.
+            spriteIndex = 2 - spriteIndex;
         }
         image.sprite = sanityScritpableData.GetSprite(spriteIndex);
     }
