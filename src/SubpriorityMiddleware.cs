@@ -186,6 +186,10 @@ public class SubpriorityMiddleware : TaskMiddleware
                             Vector2.Distance(chars[i].stateController.CurrentMapPosition,
                                 sortedPriorityTasks[j].mapMark.pos);
                     }
+                    else
+                    {
+                        _MatrixData.Estimates[i, j] = -1f;
+                    }
                 }
             }
 
@@ -227,14 +231,15 @@ public class SubpriorityMiddleware : TaskMiddleware
                         {
                             canUse = task.mapMark.assignedCommand.canBeExecutedFor(character);
                             // pointsOfInterest is taken from canBeExecutedFor as a side result, so
-                            // it must be read right after that call; construction tasks reuse the
-                            // points left over from before.
+                            // it must be read right after that call; construction tasks check the
+                            // construction position.
                             _pointsToCheck = PriorityCommand.pointsOfInterest;
                         }
                     }
                     else if (task.hasAvailableConstructToUse())
                     {
                         bool canWork = character.cenWorkAs(task.constrToUse.construct.role);
+                        _pointsToCheck = new List<Vector2Int> { Vector2Int.RoundToInt(task.constrToUse.pos) };
                         canUse = canWork ? PriorityCommand.CANUSE.YES : PriorityCommand.CANUSE.NO;
                     }
 
@@ -379,8 +384,8 @@ public class SubpriorityMiddleware : TaskMiddleware
                 if (_lockedTasks.Contains(task)) continue;
                 if (_lockedCharacters.Contains(ch)) continue;
 
-                // A waiting character only locks the task, with no assignment, when no other free
-                // character has a score under half of its own for that task; otherwise the task
+                // A waiting character only locks the task, with no assignment, when every other
+                // free character scores at least twice its own for that task; otherwise the task
                 // stays open.
                 if (_charsToWait.Contains(chars[ch]))
                 {
@@ -391,7 +396,7 @@ public class SubpriorityMiddleware : TaskMiddleware
                         if (_taskSimItemList[j].Task != task) continue;
                         if (_taskSimItemList[j].Char == ch) continue;
 
-                        if (_taskSimItemList[i].Value < 2f * _taskSimItemList[j].Value)
+                        if (_taskSimItemList[j].Value < 2f * _taskSimItemList[i].Value)
                         {
                             ok = false;
                             break;
@@ -482,7 +487,7 @@ public class SubpriorityMiddleware : TaskMiddleware
 
     /// <summary>
     /// Rejects characters already using something, already in this slot, blocked by needs for
-    /// torture, or busy in their current slot. The cenWorkAs result is ignored.
+    /// torture, busy in their current slot, or not allowed to work in the slot's role.
     /// </summary>
     private bool IsCharValidForWaitingSlot(Character ch, ConstructionObject.CharUsingConstruct slot)
     {
@@ -511,7 +516,8 @@ public class SubpriorityMiddleware : TaskMiddleware
             }
         }
 
-        ch.cenWorkAs(slot.construction.construct.role);
+        if (!ch.cenWorkAs(slot.construction.construct.role))
+            return false;
 
         return true;
     }
