@@ -21,6 +21,7 @@ public class SwimmingFishDecoration : WaterDecoration
     public override void ActivateDecoration()
     {
         gameObject.SetActive(true);
+        _isSelfDestructing = false;
         // This toggle is overwritten just below; the start side alone sets the direction.
         SwitchDirection();
         // Fish on the left half of the 100-unit map swim right, the others swim left.
