@@ -246,7 +246,7 @@ public class TasksController : BaseObject {
 				var posX = (int)mrk.pos.x;
 				var posY = (int)mrk.pos.y;
 
-				if (currentDiggingMask[posX, posY + 1]) {
+				if (posY + 1 < map.map.rowsCount && currentDiggingMask[posX, posY + 1]) {
 					continue;
 				}
 			}
