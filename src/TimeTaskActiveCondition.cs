@@ -6,6 +6,7 @@ public class TimeTaskActiveCondition : CustomTaskActiveCondition
     public float timeToStart;
     bool fulfilled;
     QuickTimeEvent e;
+    float usedBeforeLoad;
 
     public override bool conditionFulfilled()
     {
@@ -26,6 +27,7 @@ public class TimeTaskActiveCondition : CustomTaskActiveCondition
         {
             base.initCondition();
             fulfilled = false;
+            usedBeforeLoad = 0;
             e = new QuickTimeEvent(1, timeToStart, onTimerEnd);
             GlobalDataContainer.It.qteController.addAndStartQTEvent(e);
         }
@@ -43,7 +45,7 @@ public class TimeTaskActiveCondition : CustomTaskActiveCondition
             forsave.fulfilled = false;
             // Stores the time already used, so setFromSave can start a new timer for what is left,
             // for example 30 - 12 = 18.
-            forsave.timer = e.getTimer();
+            forsave.timer = usedBeforeLoad + e.getTimer();
         }
     }
 
@@ -58,6 +60,7 @@ public class TimeTaskActiveCondition : CustomTaskActiveCondition
             fulfilled = false;
             // Remaining time is timeToStart minus the saved timer value, for example 30 - 12 = 18
             // seconds.
+            usedBeforeLoad = fromsave.timer;
             e = new QuickTimeEvent(1, timeToStart-fromsave.timer, onTimerEnd);
             GlobalDataContainer.It.qteController.addAndStartQTEvent(e);
         }
