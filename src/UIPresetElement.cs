@@ -109,7 +109,6 @@ public class UIPresetElement : BaseComponentCacheBehaviour
     public void updateSubElements(Vector3 scale, bool parentBroken = false) {
         foreach(var element in subElements) {
             element.updateElement(scale, parentBroken, true);
-            element.updateSubElements(scale, parentBroken);
         }
     }
 
@@ -132,7 +131,7 @@ public class UIPresetElement : BaseComponentCacheBehaviour
         initParent = transform.parent;
         foreach (var element in subElements) {
             element.init();
-            element.updateElement(element.defaultScale, false, false);
+            element.updateElement(Vector3.one, false, true);
         }
     }
 }
