@@ -81,6 +81,8 @@ public class WreckingBallMachine : MonoBehaviour
 
         _animator.speed = 1;
 
+        _pinkConstructions.RemoveAll(c => !c);
+
         // _isDisabling makes the disable sequence start only once.
         if(_pinkConstructions.Count == 0 && _isDisabling == false)
         {
