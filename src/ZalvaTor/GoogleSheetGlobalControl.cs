@@ -23,6 +23,7 @@ namespace ZalvaTor
         public Dictionary<string, List<GoogleSheetDocument>> tablesAndDocuments=new Dictionary<string, List<GoogleSheetDocument>>();
         public ConnectionData connectionData;
         public TargetSpreadSheet currentSpreadSheet;
+        private bool objectsCreatedForSave;
 
         public void loadAll()
         {
@@ -56,8 +57,9 @@ namespace ZalvaTor
                 
             }
 
-            if (dataContainer.QueryType == Drive.QueryType.createSpreadSheet)
+            if (dataContainer.QueryType == Drive.QueryType.createSpreadSheet && !objectsCreatedForSave)
             {
+                objectsCreatedForSave = true;
                 createObjectsInAllSheets();
                 
             }
@@ -152,6 +154,7 @@ namespace ZalvaTor
            
             tablesAndHeaders.Clear();
             tablesAndDocuments.Clear();
+            objectsCreatedForSave = false;
             // Instantiating every concrete DataAbstract needs a public parameterless constructor
             // on each, or Activator throws.
             var types = typeof(DataAbstract).Assembly.GetTypes().Where(t => t.IsSubclassOf(
