@@ -184,7 +184,7 @@ namespace ZalvaTor.HellArchitect.Hell.UI.Research
             var lineRendererObj = new GameObject("LineRenderer");
             
             var lineRenderer = lineRendererObj.AddComponent<UILineRenderer>();
-            var points = GetPathPoints(output, input, lineIndex, nodeRect);
+            var points = GetPathPoints(input, output, lineIndex, nodeRect);
             lineRenderer.lineThickness = lineThickness;
 
             lineRenderer.Points = points;
