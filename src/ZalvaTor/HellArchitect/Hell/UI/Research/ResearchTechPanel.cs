@@ -56,14 +56,15 @@ namespace ZalvaTor.HellArchitect.Hell.UI.Research {
 	    /// <summary>
 	    /// Shows the panel and, if a ScriptableObject is given, plays the highlight animation on
 	    /// the node whose first technology data is that object; nodes without technologies are
-	    /// skipped by the null-conditional.
+	    /// skipped.
 	    /// </summary>
 	    public void TurnOn(ScriptableObject so=null) {
 		    ResearchPanelVisual.SetActive(true);
 		    if (so != null) {
 			    Debug.Log(so.name);
 			    var result = GraphPanel.nodes.Find((x) =>
-				    x.NodeObject._nodeData.technologies?[0].Data == so);
+				    x.NodeObject._nodeData.technologies?.Count > 0 &&
+				    x.NodeObject._nodeData.technologies[0].Data == so);
 			    result?.ActivateAnimation();
 		    }
 	    }
