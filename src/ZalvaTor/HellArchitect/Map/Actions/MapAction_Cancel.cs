@@ -130,11 +130,11 @@ namespace ZalvaTor.HellArchitect.Map.Actions {
             int height = GlobalDataContainer.It.mainSettings.gameMapHeight;
 
             startX = Mathf.Max(startX, 0);
-            // Upper bounds are clamped to width and height, not width-1, and the loops below run
+            // Upper bounds are clamped to width-1 and height-1, since the loops below run
             // inclusive of them.
-            endX = Mathf.Min(endX, width);
+            endX = Mathf.Min(endX, width - 1);
             startY = Mathf.Max(startY, 0);
-            endY = Mathf.Min(endY, height);
+            endY = Mathf.Min(endY, height - 1);
 
             List<Vector2Int> targetList = new List<Vector2Int>();
 
