@@ -226,11 +226,10 @@ namespace ZalvaTor.HellArchitect.Map.Actions
             var mapH = GlobalDataContainer.It.mainSettings.gameMapHeight;
 
             minX = Mathf.Max(minX, 0);
-            // Upper bounds clamp to width and height themselves, and the loops below include them,
-            // so the range can run one past the last index.
-            maxX = Mathf.Min(maxX, mapW);
+            // Upper bounds clamp to the last index, since the loops below include them.
+            maxX = Mathf.Min(maxX, mapW - 1);
             minY = Mathf.Max(minY, 0);
-            maxY = Mathf.Min(maxY, mapH);
+            maxY = Mathf.Min(maxY, mapH - 1);
 
             var positions = new List<Vector2Int>();
             
