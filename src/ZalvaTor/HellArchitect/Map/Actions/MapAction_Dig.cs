@@ -213,11 +213,11 @@ namespace ZalvaTor.HellArchitect.Map.Actions
             // Clamping happens after the float-to-int cast, and the cast truncates toward zero, so
             // a point at x = -0.5 becomes 0 and is kept.
             minX = Mathf.Max(minX, 0);
-            // The upper bound is the map width itself, not width - 1, so with the inclusive loop a
-            // drag past the edge also includes the column x = width.
-            maxX = Mathf.Min(maxX, maxTileX);
+            // The upper bound is width - 1, so with the inclusive loop a drag past the edge stops
+            // at the last column inside the map.
+            maxX = Mathf.Min(maxX, maxTileX - 1);
             minY = Mathf.Max(minY, 0);
-            maxY = Mathf.Min(maxY, maxTileY);
+            maxY = Mathf.Min(maxY, maxTileY - 1);
 
             List<Vector2Int> toReturn = new List<Vector2Int>();
 
@@ -248,8 +248,8 @@ namespace ZalvaTor.HellArchitect.Map.Actions
             int maxTileX = GlobalDataContainer.It.mainSettings.gameMapWidth;
             int maxTileY = GlobalDataContainer.It.mainSettings.gameMapHeight;
 
-            int x1 = Mathf.Clamp((int)start.x, 0, maxTileX), x2 = Mathf.Clamp((int)end.x, 0, maxTileX);
-            int y1 = Mathf.Clamp((int)start.y, 0, maxTileY), y2 = Mathf.Clamp((int)end.y, 0, maxTileY);
+            int x1 = Mathf.Clamp((int)start.x, 0, maxTileX - 1), x2 = Mathf.Clamp((int)end.x, 0, maxTileX - 1);
+            int y1 = Mathf.Clamp((int)start.y, 0, maxTileY - 1), y2 = Mathf.Clamp((int)end.y, 0, maxTileY - 1);
 
             List<Vector2Int> toReturn = new List<Vector2Int>();
 
@@ -259,10 +259,9 @@ namespace ZalvaTor.HellArchitect.Map.Actions
             Vector2Int direction = new Vector2Int(x1 < x2 ? 1 : -1, y1 < y2 ? 1 : -1);
 
             //First, find in which line we want to go
-            int dx = (int)Mathf.Abs(start.x - end.x);
-            // The lengths come from the unclamped points, so the walk can go past the clamped end
-            // and off the map edge.
-            int dy = (int)Mathf.Abs(start.y - end.y);
+            int dx = Mathf.Abs(x1 - x2);
+            // The lengths come from the clamped points, so the walk stays within the map edge.
+            int dy = Mathf.Abs(y1 - y2);
             int loopLenght = dx < dy ? dx : dy;
 
             for (int i = 0; i <= loopLenght; i++)
