@@ -66,7 +66,7 @@ namespace ZalvaTor.HellArchitect.Map.Marks
             {
                 if (markState != MarkState.Waiting)
                 {
-                    assignedStateController.commands.Contains(assignedCommand);
+                    assignedStateController?.commands.Contains(assignedCommand);
                     return true;
                 }
 
