@@ -20,9 +20,9 @@ namespace ZalvaTor.HellArchitect.Map.Marks
             marks = new MapMark[rowsCount * colCount];
             _colCount = colCount;
 
-            for (int i = 0; i < colCount; i++)
+            for (int i = 0; i < rowsCount; i++)
             {
-                for (int k = 0; k < rowsCount; k++)
+                for (int k = 0; k < colCount; k++)
                 {
 
                     int markIndex = i * _colCount + k;
