@@ -135,8 +135,8 @@ namespace ZalvaTor.HellArchitect.Map.Marks {
                     SubpriorityMiddleware.lastTasksCount = -1;
                     addMarkToActive(mark);
                 }
-            } else {
-                // Reached only when mark is null, so this member access throws.
+            } else if (mark != null) {
+                // A position with no mark object is ignored and null is returned.
                 mark.subType = 0;
                 mark.refreshMarkState();
             }
