@@ -70,8 +70,9 @@ namespace ZalvaTor.HellArchitect.Map.Overlays
         {
             foreach (OverlayTilesGroup ot in this.overlays)
             {
-                if (ot != null)
-                    ot.SetShow(visibility);
+                if (ot == null)
+                    continue;
+                ot.SetShow(visibility);
 
                 if (visibility)
                 {
@@ -92,7 +93,7 @@ namespace ZalvaTor.HellArchitect.Map.Overlays
             if (index >= overlays.Count)
             {
                 // This pads with nulls so that overlays[index] can be assigned.
-                for (int p = 0; p < index - overlays.Count + 1; p++)
+                for (int p = overlays.Count; p <= index; p++)
                 {
                     overlays.Add(null);
                 }
