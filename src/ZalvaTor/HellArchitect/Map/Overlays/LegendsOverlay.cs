@@ -102,6 +102,7 @@ namespace ZalvaTor.HellArchitect.Map.Overlays
             // which is lost once the legend leaves the list.
             RemoveOverlay(legendCharacter);
             legends.Remove(legendCharacter);
+            legendCharacter.onLegendChangedPosition -= updateSelectedOverlay;
         }
         private void EnableLegendOverlaysBySelection()
         {
