@@ -194,7 +194,7 @@ namespace ZalvaTor.HellArchitect.Map.Overlays
             GameObject constrictObj = obj.gameObject;
             // Assumes the light sits two levels below its construction. If there is none, the
             // patch is centred on the light's own object.
-            Transform mainObject = (obj.transformCached.parent).parent;//>>>> Dig out from Overlay and OverlayTypeChild
+            Transform mainObject = obj.transformCached.parent ? obj.transformCached.parent.parent : null;//>>>> Dig out from Overlay and OverlayTypeChild
             if (mainObject)
             {
                 ConstructionObject construction = mainObject.GetComponentCached<ConstructionObject>(false);
