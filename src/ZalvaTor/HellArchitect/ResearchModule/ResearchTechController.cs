@@ -52,7 +52,7 @@ namespace ZalvaTor.HellArchitect.ResearchModule
             GraphData = GlobalDataContainer.It.scenarioController.currentScenario.researchTechTree;
 
             // With no tree the manager stays null, and methods that use it must tolerate that;
-            // IsAllTechResearched does not.
+            // each of them checks for it.
             if (!GraphData)
             {
                 Debug.LogWarning("Missing researchTechTree graph data in scenario: " + currentScenario.name);
@@ -85,7 +85,7 @@ namespace ZalvaTor.HellArchitect.ResearchModule
         }
         public bool IsAllTechResearched()
         {
-            return ResearchManager.IsAllResearched();
+            return ResearchManager == null || ResearchManager.IsAllResearched();
         }
         private void OnMapSelection(GameObjectInfo goInfo)
         {
