@@ -230,13 +230,13 @@ namespace ZalvaTor.HellArchitect.UI
             resetSlot();
 
             // A slot with no controller is treated as empty whatever its stored state.
-            ConstructionObject.CharUsingConstruct.State state = Slot.controller == null ? ConstructionObject.CharUsingConstruct.State.Empty : Slot.slotState;
-            if (Slot.controller == null || state == ConstructionObject.CharUsingConstruct.State.Empty || state == ConstructionObject.CharUsingConstruct.State.WaitingForFreeCharacter) {
+            ConstructionObject.CharUsingConstruct.State state = (Slot == null || Slot.controller == null) ? ConstructionObject.CharUsingConstruct.State.Empty : Slot.slotState;
+            if (state == ConstructionObject.CharUsingConstruct.State.Empty || state == ConstructionObject.CharUsingConstruct.State.WaitingForFreeCharacter) {
                 _ActionImage.enabled = false;
                 _PhotoImage.sprite = _SimDefaultImage;
                 _Label.text = "";
                 // Only WaitingForFreeCharacter blinks; other empty slots stay white.
-                _PhotoImage.color = Slot.slotState == ConstructionObject.CharUsingConstruct.State.WaitingForFreeCharacter ? (((int)_BlinkDT % 2) == 0 ? Color.white : Color.red) : Color.white;
+                _PhotoImage.color = Slot != null && Slot.slotState == ConstructionObject.CharUsingConstruct.State.WaitingForFreeCharacter ? (((int)_BlinkDT % 2) == 0 ? Color.white : Color.red) : Color.white;
                 return;
             } else {
                 CharacterParameters charParams = Slot.controller.character.charParams;
@@ -248,6 +248,7 @@ namespace ZalvaTor.HellArchitect.UI
 
                 _PhotoImage.sprite = charParams.charFigure;
                 _ActionImage.sprite = actionSprite;
+                _ActionImage.enabled = actionSprite != null;
                 // Waiting or break states draw the portrait and censor bars at 40 percent alpha.
                 if (state == ConstructionObject.CharUsingConstruct.State.Break || state == ConstructionObject.CharUsingConstruct.State.WaitingForResources || state == ConstructionObject.CharUsingConstruct.State.WaitingForComingCharacter) {
                     _PhotoImage.color = new Color(1, 1, 1, 0.4f);
