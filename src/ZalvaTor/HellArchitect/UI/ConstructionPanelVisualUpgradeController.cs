@@ -31,6 +31,7 @@ namespace ZalvaTor.HellArchitect.UI
         private Color cachedCycleColor;
         private Color cachedCycleInButtonColor;
         private Color cachedCardSumLabelColor;
+        private string[] cachedSlotLabelTexts;
         /// <summary>
         /// Restores the default colors so a reused controller does not carry state from a previous
         /// panel.
@@ -91,7 +92,7 @@ namespace ZalvaTor.HellArchitect.UI
                     }
                     else
                     {
-                        int test = (int)(actions[i].valuePerSec * upgrType.getCycleTime());
+                        int test = actions[i] == null ? 0 : (int)(actions[i].valuePerSec * upgrType.getCycleTime());
                         int test2 = (int)(upgrActions[i].valuePerSec * upgrType.desc.upgradeBuildingOption.getCycleTime());
                         if (i >= actions.Length || actions[i] == null || test != test2)
                         {
@@ -149,6 +150,7 @@ namespace ZalvaTor.HellArchitect.UI
             BaseConstruction propertyUpgrade = panelOwner.Construction.construct.desc.upgradeBuildingOption;
             if (panelOwner.SinnersView == null)
                 return;
+            cachedSlotLabelTexts = new string[panelOwner.SinnersView.Sinners.Length];
             // Starts at the current capacity, so no slot is changed when the current building
             // already fills the view.
             for (int i = currentUpgrade.maxCharsUsingObject; i < panelOwner.SinnersView.Sinners.Length; i++)
@@ -157,6 +159,7 @@ namespace ZalvaTor.HellArchitect.UI
 
                 if (i >= panelOwner.SinnersView.Sinners.Length)
                     break;
+                cachedSlotLabelTexts[i] = panelOwner.SinnersView.Sinners[i].Label.text;
                 panelOwner.SinnersView.Sinners[i].Label.text = "";
                 panelOwner.SinnersView.Sinners[i].PhotoImage.sprite = GlobalDataContainer.It.mainSettings.UpgradeUpdaterData.SimAvatarBlankHighlighted;
             }
@@ -174,9 +177,10 @@ namespace ZalvaTor.HellArchitect.UI
         {
             if (panelOwner.SinnersView != null)
             {
-                for (int i = 0; i < panelOwner.SinnersView.Sinners.Length; i++)
+                for (int i = panelOwner.Construction.construct.maxCharsUsingObject; i < panelOwner.SinnersView.Sinners.Length; i++)
                 {
-                    panelOwner.SinnersView.Sinners[i].PhotoImage.sprite = GlobalDataContainer.It.mainSettings.UpgradeUpdaterData.DefaultBlankSimPhoto;
+                    panelOwner.SinnersView.Sinners[i].PhotoImage.sprite = GlobalDataContainer.It.mainSettings.UpgradeUpdaterData.CachedSimSlotImage[i];
+                    panelOwner.SinnersView.Sinners[i].Label.text = cachedSlotLabelTexts[i];
                 }
             }
         }
@@ -235,7 +239,7 @@ namespace ZalvaTor.HellArchitect.UI
             }
 
             // Only the first manufactured resource type is compared.
-            if ((manTypes != null && manPropertyTypes != null && manTypes[0] != manPropertyTypes[0]) || baseValue != baseProtpertyValue)
+            if ((manTypes != null && manPropertyTypes != null && manTypes.Length > 0 && manPropertyTypes.Length > 0 && manTypes[0] != manPropertyTypes[0]) || baseValue != baseProtpertyValue)
             {
                 panelOwner.ProductionView.OutLabelBackgrounds[0].color = GlobalDataContainer.It.mainSettings.UpgradeUpdaterData.UpgradeSpriteChangeColor;
             }
