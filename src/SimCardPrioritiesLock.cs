@@ -37,12 +37,8 @@ public class SimCardPrioritiesLock : MonoBehaviour
     {
         if (obj.construct.desc.constructionType == BuildingType.Type.SKILLS)
         {
-            obj.OnDeconstructionStarted += constr =>
-            {
-                prioritiesToggle.SetActive(true);
-            };
-            // Raised right away, so the toggle reappears as soon as deconstruction is reported.
-            obj.OnDeconstructionStarted?.Invoke(obj);
+            // The toggle reappears as soon as deconstruction is reported.
+            prioritiesToggle.SetActive(true);
         }
     }
 
