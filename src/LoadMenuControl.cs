@@ -214,7 +214,7 @@ public class LoadMenuControl : BaseComponentCacheBehaviour {
 
                 elements[i].setAsUsed(this.loadActive);
 
-                elements[i].setData(filed, playTime, dateTime, Screenshoter.LoadImageForSave(filed));
+                elements[i].setData(filed, playTime, dateTime, Screenshoter.LoadImageForSave(i + "_" + filed));
             } else {
                 elements[i].setAsEmpty(this.loadDeactive);
             }
