@@ -404,10 +404,9 @@ namespace ZalvaTor.HellArchitect.Map.Actions
             var gameMapWidth = GlobalDataContainer.It.mainSettings.gameMapWidth;
             var gameMapHeight = GlobalDataContainer.It.mainSettings.gameMapHeight;
             
-            // Clamp bounds are inclusive of width and height, so x and y can equal them, one past
-            // the last index of a zero-based map.
-            var x = Mathf.Clamp((int) pos.x, 0, gameMapWidth);
-            var y = Mathf.Clamp((int) pos.y, 0, gameMapHeight);
+            // Clamp bounds are the last index of a zero-based map, so x and y stay on it.
+            var x = Mathf.Clamp((int) pos.x, 0, gameMapWidth - 1);
+            var y = Mathf.Clamp((int) pos.y, 0, gameMapHeight - 1);
 
             return new Vector2Int(x, y);
         }
