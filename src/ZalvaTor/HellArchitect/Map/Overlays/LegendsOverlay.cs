@@ -160,8 +160,9 @@ namespace ZalvaTor.HellArchitect.Map.Overlays
             foreach (OverlayTilesGroup ot in this.overlays)
             {
                 // Null slots come from the padding in AddOverlay.
-                if (ot != null)
-                    ot.SetShow(visibility);
+                if (ot == null)
+                    continue;
+                ot.SetShow(visibility);
 
                 if(visibility)
                 {
@@ -187,7 +188,7 @@ namespace ZalvaTor.HellArchitect.Map.Overlays
             {
                 // For example, with index 3 and 1 overlay, this adds 3 nulls so that overlays[3]
                 // exists.
-                for (int p = 0; p < index - overlays.Count + 1; p++)
+                for (int p = overlays.Count; p <= index; p++)
                 {
                     overlays.Add(null);
                 }
