@@ -457,16 +457,16 @@ public class KeyBindingController : BaseObject, HellArchitect.IKeybindingsAction
 		// A "+" is appended only while the index is above 1, so the entries at index 1 and 0 get
 		// no separator after them. For three bindings the result is "c+b" followed by "a" with
 		// nothing between them.
-		for (int num = action.bindings.Count - 1; num >= 0; num--)
+		for (int i = action.bindings.Count - 1; i >= 0; i--)
 		{
-			string text2 = action.bindings[num].path;
-			if (action.bindings[num].overridePath != null)
+			string path = action.bindings[i].path;
+			if (action.bindings[i].overridePath != null)
 			{
-				text2 = action.bindings[num].overridePath;
+				path = action.bindings[i].overridePath;
 			}
-			int num2 = text2.IndexOf("/") + 1;
-			text += text2[num2..];
-			if (num > 1)
+			int nameStart = path.IndexOf("/") + 1;
+			text += path[nameStart..];
+			if (i > 1)
 			{
 				text += "+";
 			}
@@ -479,8 +479,7 @@ public class KeyBindingController : BaseObject, HellArchitect.IKeybindingsAction
 		{
 			if (text.ToUpper().Contains(value))
 			{
-				string text3 = value + " ";
-				text = text.Replace(value.ToLower(), text3.ToLower());
+				text = text.Replace(value.ToLower(), (value + " ").ToLower());
 			}
 		}
 
