@@ -223,15 +223,13 @@ public class SimListSlot : ListSlot<SimListData>
     private void updateModifiersSlots()
     {
 
-        // Despite its name, this list keeps the modifiers that are visible, meaning hideInUI is
-        // false.
-        List<CharacterModifiers.CharacterModifierContainer> hiddenModifiers = new List<CharacterModifiers.CharacterModifierContainer>();
+        List<CharacterModifiers.CharacterModifierContainer> visibleModifiers = new List<CharacterModifiers.CharacterModifierContainer>();
         for (int i = 0; i < assignedValue.character.modifiers.modifiers.Count; i++)
-            if (!assignedValue.character.modifiers.modifiers[i].m.hideInUI) hiddenModifiers.Add(assignedValue.character.modifiers.modifiers[i]);
+            if (!assignedValue.character.modifiers.modifiers[i].m.hideInUI) visibleModifiers.Add(assignedValue.character.modifiers.modifiers[i]);
 
-        modifiersControl.updateModifiersButtonsBySlots(hiddenModifiers.Count);
+        modifiersControl.updateModifiersButtonsBySlots(visibleModifiers.Count);
 
-        modifiersControl.fillModifiers(hiddenModifiers);
+        modifiersControl.fillModifiers(visibleModifiers);
     }
 
     /// <summary>
