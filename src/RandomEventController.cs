@@ -108,14 +108,14 @@ public class RandomEventController : MonoBehaviour
         
         // Waits 0.85 seconds so the exit animation started by the "isReady" flag can play before
         // both panels are hidden and the event is marked over.
-        this.Invoke(nameof(Hur), 0.85f);
+        this.Invoke(nameof(HidePanels), 0.85f);
         chosenRandomEventCtrlPanel?.gameObject.SetActive(false);
     }
 
     /// <summary>
     /// Assumes at least two entries in randomEventPanels; with fewer, the index throws.
     /// </summary>
-    void Hur() {
+    void HidePanels() {
         randomEventPanels[0].gameObject.SetActive(false);
         randomEventPanels[1].gameObject.SetActive(false);
         isOver = true;
