@@ -10,9 +10,9 @@ public class LockedBuildingsManager : MonoBehaviour
 
 	private void Awake()
 	{
-		// The bool cast uses Unity's object check, so a destroyed manager counts as absent. Only
-		// the first live instance registers.
-		if (!(bool)GlobalDataContainer.It.LockedBuildingsManager)
+		// Unity's object check counts a destroyed manager as absent. Only the first live instance
+		// registers.
+		if (!GlobalDataContainer.It.LockedBuildingsManager)
 		{
 			GlobalDataContainer.It.LockedBuildingsManager = this;
 		}
