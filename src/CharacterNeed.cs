@@ -96,7 +96,7 @@ public class CharacterNeed : ScriptableObject
 	{
 		// Applies 1% of changePerSecond per call, scaled by multiplier. For example,
 		// changePerSecond 50 with multiplier 1 adds 0.5, clamped to 0 to maxValue.
-		currentValue = Mathf.Clamp(currentValue + changePerSecond * 0.01f * multiplier, 0, this.maxValue);
+		currentValue = Mathf.Clamp(currentValue + changePerSecond * Constants.TICK_MULTIPLIER * multiplier, 0, this.maxValue);
 		return currentValue;
 	}
 

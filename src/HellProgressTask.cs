@@ -28,23 +28,23 @@ public class HellProgressTask : ScriptableObject {
     /// types 2 and 3 show the task name; any other type returns an empty string.
     /// </summary>
     public string GetTempDesc() {
-        if(Type == 0) {
+        if(Type == HellProgressController.HellTaskType.Build) {
             if(RequiredConstructions[0] == null)
                 return "-";
 
             // Assumes RequiredConstructions has at least one element when Type is 0 or 1.
             return RequiredConstructions[0].desc.buildingName.getText();
-        } else if(Type == 1) {
+        } else if(Type == HellProgressController.HellTaskType.Flow) {
             if(RequiredConstructions[0] == null)
                 return "-";
             var text = RequiredConstructions[0].desc.buildingName;
             text.updateText();
 
             return text.getText();
-        } else if(Type == 2) {
+        } else if(Type == HellProgressController.HellTaskType.Torture) {
             Name.updateText();
             return Name.getText();
-        } else if(Type == 3) {
+        } else if(Type == HellProgressController.HellTaskType.Special) {
             Name.updateText();
             return Name.getText();
         }
