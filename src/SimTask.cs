@@ -9,7 +9,7 @@ public class SimTask : IComparable<SimTask>
 {
     public int priority = 5;
 
-    // this subpriority determines how important/high priority the task is, among those of same type (lower is preferred)
+    // this subpriority determines how important/high priority the task is, among those of same type (higher is preferred, as CompareSubPriorities sorts)
     public int subpriority = 5;
     public MapMark mapMark;
     public ConstructionObject constrToUse;
