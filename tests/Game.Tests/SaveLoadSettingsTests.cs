@@ -161,7 +161,7 @@ public class SaveLoadSettingsTests : Play
     }
 
     [Fact]
-    public void UnsavedSettingsAreDroppedOnClosingAndOnceAFileIsKeptClosingAsksFirst()
+    public void ClosingChangedSettingsAsksFirstAndNoDropsTheChanges()
     {
         NewGame();
         string settingsFile = Path.Combine(dataDir, "gameSettings.json");
