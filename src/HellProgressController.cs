@@ -286,11 +286,11 @@ public class HellProgressController : BaseObject
 		float value = resourcesControl.resourceData.getValue(ResourceType.BLUE_CRYSTALS);
 		// ImpHRMode indexes both ImpHR tables, so it must be 0, 1 or 2. Crystals are spent up
 		// front, and the timer starts from the table, for example 420 seconds for mode 1.
-		int num = HellProgressController.ImpHRCost[ImpHRMode];
-		if (value >= (float)num)
+		int cost = HellProgressController.ImpHRCost[ImpHRMode];
+		if (value >= (float)cost)
 		{
 			_CharacterToReplace = ch;
-			resourcesControl.resourceData.add(ResourceType.BLUE_CRYSTALS, -num);
+			resourcesControl.resourceData.add(ResourceType.BLUE_CRYSTALS, -cost);
 			ImpHRTime = HellProgressController.ImpHRTimes[ImpHRMode];
 			return true;
 		}
@@ -307,10 +307,10 @@ public class HellProgressController : BaseObject
 				OverloadSparks[i].gameObject.SetActive(value: false);
 				OverloadSparks[i].transform.position = constr.transform.position + new Vector3(constr.construct.centerPoint.x, 0f, 0f);
 			}
-			// Random.Range with int bounds excludes the upper bound, so num is always 2. Indices
+			// Random.Range with int bounds excludes the upper bound, so count is always 2. Indices
 			// may repeat, so one or two sparks are actually enabled.
-			int num = Random.Range(2, 3);
-			for (int k = 0; k < num; k++)
+			int count = Random.Range(2, 3);
+			for (int i = 0; i < count; i++)
 			{
 				OverloadSparks[Random.Range(0, OverloadSparks.Length)].gameObject.SetActive(value: true);
 			}
@@ -325,25 +325,25 @@ public class HellProgressController : BaseObject
 	private void Update()
 	{
 		// All prop animators follow the game's time scale and freeze while the game is paused.
-		float num = ((!GlobalDataContainer.It.timeController.isPaused) ? Timer.TimeScale : 0f);
+		float speed = ((!GlobalDataContainer.It.timeController.isPaused) ? Timer.TimeScale : 0f);
 		if (!(Config != null))
 		{
 			return;
 		}
 		for (int i = 0; i < OverloadSparks.Length; i++)
 		{
-			OverloadSparks[i].speed = num;
+			OverloadSparks[i].speed = speed;
 		}
 		foreach (Animator activeOverload in ActiveOverloads)
 		{
 			if (activeOverload != null)
 			{
-				activeOverload.speed = num;
+				activeOverload.speed = speed;
 			}
 		}
-		ImpHRAssistant.speed = num;
-		ImpMaid.speed = num;
-		ImpMistress.speed = num;
+		ImpHRAssistant.speed = speed;
+		ImpMaid.speed = speed;
+		ImpMistress.speed = speed;
 		if (evaDemonAnimator == null)
 		{
 			evaDemonAnimator = evaDemonForm.GetComponent<Animator>();
@@ -352,8 +352,8 @@ public class HellProgressController : BaseObject
 		{
 			throneAnimator = evesThrone.GetComponent<Animator>();
 		}
-		evaDemonForm.GetComponent<Animator>().speed = num;
-		evesThrone.GetComponent<Animator>().speed = num;
+		evaDemonForm.GetComponent<Animator>().speed = speed;
+		evesThrone.GetComponent<Animator>().speed = speed;
 	}
 
 	private void UpdateHellLevelUI()
@@ -361,15 +361,15 @@ public class HellProgressController : BaseObject
 		// Stars are filled up to the current level. The next star shows a partial sprite picked by
 		// TotalTalents % 3 (0, 1 or 2 talents toward the next level). For example, level 2 with 7
 		// talents fills stars 0 to 2 and gives star 3 sprite index 1.
-		int num = HellLevel + 1;
+		int fullStars = HellLevel + 1;
 		for (int i = 0; i < _Stars.Length; i++)
 		{
 			Sprite sprite = _StarSprites[0];
-			if (num > i)
+			if (fullStars > i)
 			{
 				sprite = _StarSpriteFull;
 			}
-			else if (num < i)
+			else if (fullStars < i)
 			{
 				sprite = _StarSprites[0];
 			}
@@ -388,15 +388,15 @@ public class HellProgressController : BaseObject
 
 	public override void onUpdate(float delta)
 	{
-		bool flag = false;
-		// Whole-second tick: flag is true only on frames where the integer part of the accumulated
-		// time changes, so the countdowns below drop by one per elapsed second of game time,
-		// whatever the frame rate. For example, 0.9 plus 0.2 gives 1.1 and the flag is set once.
-		int num = (int)_LastUpdate;
+		bool secondTicked = false;
+		// Whole-second tick: secondTicked is true only on frames where the integer part of the
+		// accumulated time changes, so the countdowns below drop by one per elapsed second of game
+		// time, whatever the frame rate. For example, 0.9 plus 0.2 gives 1.1 and the flag is set once.
+		int lastSecond = (int)_LastUpdate;
 		_LastUpdate += delta;
-		if (num != (int)_LastUpdate)
+		if (lastSecond != (int)_LastUpdate)
 		{
-			flag = true;
+			secondTicked = true;
 			UpdateHellLevelUI();
 			if (RandomEventsExecutionDoubleTime > 0)
 			{
@@ -463,10 +463,10 @@ public class HellProgressController : BaseObject
 				RandomEventsSummoningIsueTime--;
 				if (RandomEventsSummoningIsueTime == 0)
 				{
-					ResourcesData resourceData2 = GlobalDataContainer.It.resourcesControl.resourceData;
-					float value = resourceData2.getValue(ResourceType.SUFFERING);
-					float num2 = Mathf.Min(300f, value);
-					resourceData2.add(ResourceType.SUFFERING, 0f - num2);
+					ResourcesData resourceData = GlobalDataContainer.It.resourcesControl.resourceData;
+					float suffering = resourceData.getValue(ResourceType.SUFFERING);
+					float lost = Mathf.Min(300f, suffering);
+					resourceData.add(ResourceType.SUFFERING, 0f - lost);
 				}
 			}
 			if (RandomEventsOffLightsTime > 0)
@@ -522,21 +522,21 @@ public class HellProgressController : BaseObject
 			}
 			else
 			{
-				Vector3 vector = ImpHRDesk.transform.position + Vector3.up * 1f;
+				Vector3 target = ImpHRDesk.transform.position + Vector3.up * 1f;
 				if (_CharacterToReplace != null)
 				{
-					vector = _CharacterToReplace.stateController.animControl.transform.position;
+					target = _CharacterToReplace.stateController.animControl.transform.position;
 				}
-				Vector3 normalized = (vector - ImpHRAssistant.transform.position).normalized;
-				float num3 = Vector2.Distance(ImpHRAssistant.transform.position, vector);
+				Vector3 dir = (target - ImpHRAssistant.transform.position).normalized;
+				float distance = Vector2.Distance(ImpHRAssistant.transform.position, target);
 				// The imp stops moving within 0.1 of the target but triggers within 0.5, so the
 				// trigger fires before it settles. While idle at the desk it stays silent, because
 				// the sound plays only when there is a target.
-				if (num3 > 0.1f)
+				if (distance > 0.1f)
 				{
-					ImpHRAssistant.transform.position += normalized * delta * 3f;
+					ImpHRAssistant.transform.position += dir * delta * 3f;
 				}
-				if (num3 < 0.5f)
+				if (distance < 0.5f)
 				{
 					if (_CharacterToReplace != null)
 					{
@@ -550,7 +550,7 @@ public class HellProgressController : BaseObject
 				}
 				else
 				{
-					ImpHRAssistant.transform.localScale = new Vector3((!(normalized.x > 0f)) ? 1 : (-1), 1f, 1f);
+					ImpHRAssistant.transform.localScale = new Vector3((!(dir.x > 0f)) ? 1 : (-1), 1f, 1f);
 				}
 			}
 		}
@@ -562,25 +562,25 @@ public class HellProgressController : BaseObject
 				if (_ImpMaidWait > 1f)
 				{
 					_ImpMaidWait = 0f;
-					List<ConstructionObject> list = new List<ConstructionObject>();
-					for (int j = 0; j < GlobalDataContainer.It.constrMgr.constructions.Count; j++)
+					List<ConstructionObject> candidates = new List<ConstructionObject>();
+					for (int i = 0; i < GlobalDataContainer.It.constrMgr.constructions.Count; i++)
 					{
-						if (GlobalDataContainer.It.constrMgr.constructions[j].status == ConstructionObject.ConstructionStatus.WORKING && GlobalDataContainer.It.constrMgr.constructions[j].construct.role == BaseConstruction.BuildingRole.DECORATION && GlobalDataContainer.It.constrMgr.constructions[j].CleanTime <= 0f)
+						if (GlobalDataContainer.It.constrMgr.constructions[i].status == ConstructionObject.ConstructionStatus.WORKING && GlobalDataContainer.It.constrMgr.constructions[i].construct.role == BaseConstruction.BuildingRole.DECORATION && GlobalDataContainer.It.constrMgr.constructions[i].CleanTime <= 0f)
 						{
-							list.Add(GlobalDataContainer.It.constrMgr.constructions[j]);
+							candidates.Add(GlobalDataContainer.It.constrMgr.constructions[i]);
 						}
 					}
-					_ImpMaidTarget = ((list.Count <= 0) ? null : list[Random.Range(0, list.Count)]);
+					_ImpMaidTarget = ((candidates.Count <= 0) ? null : candidates[Random.Range(0, candidates.Count)]);
 				}
 			}
 			else
 			{
-				Vector3 normalized2 = (_ImpMaidTarget.transform.position - ImpMaid.transform.position).normalized;
+				Vector3 dir = (_ImpMaidTarget.transform.position - ImpMaid.transform.position).normalized;
 				// Speed scales with distance, clamped to 2 through 30 units per second, so far
 				// targets are reached fast without overshooting much up close.
-				float num4 = Mathf.Clamp(Vector2.Distance(ImpMaid.transform.position, _ImpMaidTarget.transform.position), 2f, 30f) * Time.deltaTime;
-				ImpMaid.transform.position += normalized2 * num4;
-				ImpMaid.transform.localScale = new Vector3((!(normalized2.x > 0f)) ? 1 : (-1), 1f, 1f);
+				float step = Mathf.Clamp(Vector2.Distance(ImpMaid.transform.position, _ImpMaidTarget.transform.position), 2f, 30f) * Time.deltaTime;
+				ImpMaid.transform.position += dir * step;
+				ImpMaid.transform.localScale = new Vector3((!(dir.x > 0f)) ? 1 : (-1), 1f, 1f);
 				if (Vector2.Distance(ImpMaid.transform.position, _ImpMaidTarget.transform.position) < 1f)
 				{
 					ImpMaid.ResetTrigger("Clean");
@@ -600,11 +600,11 @@ public class HellProgressController : BaseObject
 			if (_ImpMistressTarget2 != null)
 			{
 				_ImpMistressWait += delta;
-				Vector3 normalized3 = (_ImpMistressTarget2.stateController.animControl.transform.position - ImpMistress.transform.parent.position).normalized;
+				Vector3 dir = (_ImpMistressTarget2.stateController.animControl.transform.position - ImpMistress.transform.parent.position).normalized;
 				ImpMistress.transform.parent.position = _ImpMistressTarget2.stateController.animControl.transform.position;
 				if (Vector2.Distance(ImpMistress.transform.parent.position, _ImpMistressTarget2.stateController.animControl.transform.position) > 0.1f)
 				{
-					ImpMistress.transform.parent.localScale = new Vector3((!(normalized3.x > 0f)) ? 1 : (-1), 1f, 1f);
+					ImpMistress.transform.parent.localScale = new Vector3((!(dir.x > 0f)) ? 1 : (-1), 1f, 1f);
 				}
 				if (_ImpMistressWait > 1f)
 				{
@@ -621,29 +621,29 @@ public class HellProgressController : BaseObject
 					// The code assumes construction 26 exists and would throw if it does not.
 					Vector2 pos = GlobalDataContainer.It.constrMgr.getConstructionByID(26).pos;
 					_ImpMistressWait = 0f;
-					List<Character> list2 = new List<Character>();
-					for (int k = 0; k < GlobalDataContainer.It.charsMgr.characters.Count; k++)
+					List<Character> candidates = new List<Character>();
+					for (int i = 0; i < GlobalDataContainer.It.charsMgr.characters.Count; i++)
 					{
-						Character character = GlobalDataContainer.It.charsMgr.characters[k];
+						Character character = GlobalDataContainer.It.charsMgr.characters[i];
 						if (!character.IsInLimbo && (character.stateController.walker.IsWalking || character.stateController.isInBrainState()) && !(Vector2.Distance(pos, new Vector2(character.MapPositionX, character.MapPositionY)) >= 10f))
 						{
-							list2.Add(character);
+							candidates.Add(character);
 						}
 					}
-					_ImpMistressTarget = ((list2.Count <= 0) ? null : list2[Random.Range(0, list2.Count)]);
+					_ImpMistressTarget = ((candidates.Count <= 0) ? null : candidates[Random.Range(0, candidates.Count)]);
 				}
 			}
 			else
 			{
-				Vector3 normalized4 = (_ImpMistressTarget.stateController.animControl.transform.position - ImpMistress.transform.parent.position).normalized;
+				Vector3 dir = (_ImpMistressTarget.stateController.animControl.transform.position - ImpMistress.transform.parent.position).normalized;
 				Vector3 position = _ImpMistressTarget.stateController.animControl.transform.position;
-				float num5 = Vector2.Distance(ImpMistress.transform.parent.position, position);
+				float distance = Vector2.Distance(ImpMistress.transform.parent.position, position);
 				// Chase speed is twice the distance, clamped to 2 through 10, so it ranges from 4
 				// to 20 units per second.
-				float num6 = Mathf.Clamp(num5, 2f, 10f) * Time.deltaTime * 2f;
-				ImpMistress.transform.parent.position += normalized4 * num6;
-				ImpMistress.transform.parent.localScale = new Vector3((!(normalized4.x > 0f)) ? 1 : (-1), 1f, 1f);
-				if (num5 < 0.3f)
+				float step = Mathf.Clamp(distance, 2f, 10f) * Time.deltaTime * 2f;
+				ImpMistress.transform.parent.position += dir * step;
+				ImpMistress.transform.parent.localScale = new Vector3((!(dir.x > 0f)) ? 1 : (-1), 1f, 1f);
+				if (distance < 0.3f)
 				{
 					ImpMistress.ResetTrigger("Attack");
 					ImpMistress.SetTrigger("Attack");
@@ -666,29 +666,29 @@ public class HellProgressController : BaseObject
 				// The volcano cycle lasts 180 s. The visual effect starts once when the timer
 				// crosses 178 s, 2 s before every non-limbo sinner is set on fire with a random
 				// timer of 0 to 4.
-				bool flag2 = _VolcanoTime <= 178f;
+				bool wasBeforeEffect = _VolcanoTime <= 178f;
 				_VolcanoTime += delta;
-				if (flag2 && _VolcanoTime > 178f)
+				if (wasBeforeEffect && _VolcanoTime > 178f)
 				{
-					Vector2 pos2 = constructionByID.pos + constructionByID.construct.centerPoint;
-					StartCoroutine(VolcanoEffectUpdate(pos2));
+					Vector2 pos = constructionByID.pos + constructionByID.construct.centerPoint;
+					StartCoroutine(VolcanoEffectUpdate(pos));
 				}
 				if (_VolcanoTime > 180f)
 				{
 					_VolcanoTime = 0f;
 					CharacterModifier_OnFire onFire = GlobalDataContainer.It.mainSettings.modifiersData.onFire;
-					for (int l = 0; l < GlobalDataContainer.It.charsMgr.characters.Count; l++)
+					for (int i = 0; i < GlobalDataContainer.It.charsMgr.characters.Count; i++)
 					{
-						Character character2 = GlobalDataContainer.It.charsMgr.characters[l];
-						if (!character2.IsInLimbo)
+						Character character = GlobalDataContainer.It.charsMgr.characters[i];
+						if (!character.IsInLimbo)
 						{
-							character2.modifiers.addModifier(onFire).timer = Random.Range(0, 5);
+							character.modifiers.addModifier(onFire).timer = Random.Range(0, 5);
 						}
 					}
 				}
 			}
 		}
-		if (flag)
+		if (secondTicked)
 		{
 			if (ImpHRTime > 0)
 			{
@@ -701,8 +701,8 @@ public class HellProgressController : BaseObject
 					ImpHRTime = 0;
 					_ImpHRHide = false;
 					List<ConstructionObject> constructionByRole = GlobalDataContainer.It.constrMgr.getConstructionByRole(BaseConstruction.BuildingRole.HELLPROGRESS);
-					Vector2Int vector2Int = new Vector2Int((int)constructionByRole[0].pos.x, (int)constructionByRole[0].pos.y);
-					GlobalDataContainer.It.charsInstancer.addCharacterToSystem(vector2Int);
+					Vector2Int spawnPos = new Vector2Int((int)constructionByRole[0].pos.x, (int)constructionByRole[0].pos.y);
+					GlobalDataContainer.It.charsInstancer.addCharacterToSystem(spawnPos);
 					ImpHRAssistant.transform.position = ImpHRDesk.transform.position + Vector3.up * 2f;
 					ImpHRAssistant.gameObject.SetActive(value: true);
 					ImpHRAssistant.ResetTrigger("Show");
@@ -715,61 +715,61 @@ public class HellProgressController : BaseObject
 			CheckEndGoal();
 			if (IsPerkActive(HellProgressPerkName.ExpandingCold))
 			{
-				List<Character> list3 = new List<Character>();
-				for (int num7 = 0; num7 < GlobalDataContainer.It.charsMgr.characters.Count; num7++)
+				List<Character> chilled = new List<Character>();
+				for (int i = 0; i < GlobalDataContainer.It.charsMgr.characters.Count; i++)
 				{
-					Character character3 = GlobalDataContainer.It.charsMgr.characters[num7];
-					if (character3.modifiers.hasModifier("PersistingChill"))
+					Character character = GlobalDataContainer.It.charsMgr.characters[i];
+					if (character.modifiers.hasModifier("PersistingChill"))
 					{
-						list3.Add(character3);
+						chilled.Add(character);
 					}
 				}
 				// Expanding cold spreads to any non-chilled sinner within 5 tiles of a chilled
 				// one. A sinner near several chilled ones is added more than once, which only
 				// affects Contains.
-				if (list3.Count > 0)
+				if (chilled.Count > 0)
 				{
-					List<Character> list4 = new List<Character>();
-					for (int num8 = 0; num8 < GlobalDataContainer.It.charsMgr.characters.Count; num8++)
+					List<Character> nearChilled = new List<Character>();
+					for (int i = 0; i < GlobalDataContainer.It.charsMgr.characters.Count; i++)
 					{
-						Character character4 = GlobalDataContainer.It.charsMgr.characters[num8];
-						if (list3.Contains(character4))
+						Character character = GlobalDataContainer.It.charsMgr.characters[i];
+						if (chilled.Contains(character))
 						{
 							continue;
 						}
-						for (int num9 = 0; num9 < list3.Count; num9++)
+						for (int j = 0; j < chilled.Count; j++)
 						{
-							if (!(Vector2.Distance(new Vector2(list3[num9].MapPositionX, list3[num9].MapPositionY), new Vector2(character4.MapPositionX, character4.MapPositionY)) >= 5f))
+							if (!(Vector2.Distance(new Vector2(chilled[j].MapPositionX, chilled[j].MapPositionY), new Vector2(character.MapPositionX, character.MapPositionY)) >= 5f))
 							{
-								list4.Add(character4);
+								nearChilled.Add(character);
 							}
 						}
 					}
-					for (int num10 = 0; num10 < GlobalDataContainer.It.charsMgr.characters.Count; num10++)
+					for (int i = 0; i < GlobalDataContainer.It.charsMgr.characters.Count; i++)
 					{
-						Character character5 = GlobalDataContainer.It.charsMgr.characters[num10];
-						bool flag3 = list4.Contains(character5);
-						if (character5.ExpandingColdActive)
+						Character character = GlobalDataContainer.It.charsMgr.characters[i];
+						bool isNearChilled = nearChilled.Contains(character);
+						if (character.ExpandingColdActive)
 						{
-							if (!flag3)
+							if (!isNearChilled)
 							{
 								// The slowdown is undone by dividing by the same 0.8 it was
 								// multiplied by. The ExpandingColdActive flag keeps the two
 								// operations paired so speeds do not drift.
-								character5.stateController.walker.moveSpeed /= 0.8f;
-								character5.ExpandingColdActive = false;
+								character.stateController.walker.moveSpeed /= 0.8f;
+								character.ExpandingColdActive = false;
 							}
 						}
-						else if (flag3)
+						else if (isNearChilled)
 						{
-							character5.stateController.walker.moveSpeed *= 0.8f;
-							character5.ExpandingColdActive = true;
+							character.stateController.walker.moveSpeed *= 0.8f;
+							character.ExpandingColdActive = true;
 						}
-						if (flag3)
+						if (isNearChilled)
 						{
-							ResourcesController resourcesControl2 = GlobalDataContainer.It.resourcesControl;
-							resourcesControl2.resourceData.add(ResourceType.SUFFERING, 1f);
-							resourcesControl2.updateUI();
+							ResourcesController resourcesControl = GlobalDataContainer.It.resourcesControl;
+							resourcesControl.resourceData.add(ResourceType.SUFFERING, 1f);
+							resourcesControl.updateUI();
 						}
 					}
 				}
@@ -777,14 +777,14 @@ public class HellProgressController : BaseObject
 			if (IsPerkActive(HellProgressPerkName.ColdPlace))
 			{
 				CharacterModifier_PersistingChill persistingChill = GlobalDataContainer.It.mainSettings.modifiersData.persistingChill;
-				Vector2 pos3 = GlobalDataContainer.It.constrMgr.getConstructionByID(26).pos;
-				for (int num11 = 0; num11 < GlobalDataContainer.It.charsMgr.characters.Count; num11++)
+				Vector2 pos = GlobalDataContainer.It.constrMgr.getConstructionByID(26).pos;
+				for (int i = 0; i < GlobalDataContainer.It.charsMgr.characters.Count; i++)
 				{
-					Character character6 = GlobalDataContainer.It.charsMgr.characters[num11];
-					if (Vector2.Distance(pos3, new Vector2(character6.MapPositionX - 2, character6.MapPositionY)) < 6f && !character6.modifiers.hasModifier("PersistingChill"))
+					Character character = GlobalDataContainer.It.charsMgr.characters[i];
+					if (Vector2.Distance(pos, new Vector2(character.MapPositionX - 2, character.MapPositionY)) < 6f && !character.modifiers.hasModifier("PersistingChill"))
 					{
-						character6.ColdPlaceActive = true;
-						character6.modifiers.addModifier(persistingChill);
+						character.ColdPlaceActive = true;
+						character.modifiers.addModifier(persistingChill);
 					}
 				}
 			}
@@ -793,13 +793,13 @@ public class HellProgressController : BaseObject
 				// The escape multiplier is the distance from map point (50, 50) divided by 50, for
 				// example 0.5 at 25 tiles away.
 				Vector2 end = new Vector2(50f, 50f);
-				for (int num12 = 0; num12 < GlobalDataContainer.It.charsMgr.characters.Count; num12++)
+				for (int i = 0; i < GlobalDataContainer.It.charsMgr.characters.Count; i++)
 				{
-					Character character7 = GlobalDataContainer.It.charsMgr.characters[num12];
-					if (character7.characterTraits.hasTrait("Small Spaces") != -1)
+					Character character = GlobalDataContainer.It.charsMgr.characters[i];
+					if (character.characterTraits.hasTrait("Small Spaces") != -1)
 					{
-						float num13 = Vector2.Distance(new Vector2(character7.MapPositionX, character7.MapPositionY), end);
-						character7.TheyThinkTheyCanEscapeMultiplier = num13 / 50f;
+						float distance = Vector2.Distance(new Vector2(character.MapPositionX, character.MapPositionY), end);
+						character.TheyThinkTheyCanEscapeMultiplier = distance / 50f;
 					}
 				}
 			}
@@ -820,19 +820,19 @@ public class HellProgressController : BaseObject
 						_BloodCryptTime = 15;
 						if (GlobalDataContainer.It.ArtifactsController.ActiveArtifact != null)
 						{
-							List<Character> list5 = new List<Character>();
-							for (int num14 = 0; num14 < GlobalDataContainer.It.charsMgr.characters.Count; num14++)
+							List<Character> candidates = new List<Character>();
+							for (int i = 0; i < GlobalDataContainer.It.charsMgr.characters.Count; i++)
 							{
-								Character character8 = GlobalDataContainer.It.charsMgr.characters[num14];
-								if (!character8.IsInLimbo)
+								Character character = GlobalDataContainer.It.charsMgr.characters[i];
+								if (!character.IsInLimbo)
 								{
-									list5.Add(character8);
+									candidates.Add(character);
 								}
 							}
-							if (list5.Count > 0)
+							if (candidates.Count > 0)
 							{
 								CharacterModifier_Crippled crippled = GlobalDataContainer.It.mainSettings.modifiersData.crippled;
-								list5[Random.Range(0, list5.Count)].modifiers.addModifier(crippled);
+								candidates[Random.Range(0, candidates.Count)].modifiers.addModifier(crippled);
 							}
 						}
 					}
@@ -841,55 +841,55 @@ public class HellProgressController : BaseObject
 			if (IsPerkActive(HellProgressPerkName.BuriedAlive))
 			{
 				MapDataInfo mapInfo = GlobalDataContainer.It.mapInfo;
-				for (int num15 = 0; num15 < GlobalDataContainer.It.charsMgr.characters.Count; num15++)
+				for (int i = 0; i < GlobalDataContainer.It.charsMgr.characters.Count; i++)
 				{
-					Character character9 = GlobalDataContainer.It.charsMgr.characters[num15];
+					Character character = GlobalDataContainer.It.charsMgr.characters[i];
 					// Claustrophobia is cleared for everyone each second and set again only for
 					// buried sinners who have the trait.
-					character9.stateController.animControl.setClaustrophobia(isOn: false);
-					if (character9.IsInLimbo)
+					character.stateController.animControl.setClaustrophobia(isOn: false);
+					if (character.IsInLimbo)
 					{
 						continue;
 					}
-					bool flag4 = true;
+					bool buried = true;
 					// Buried means none of the 8 surrounding tiles is dug. Buried sinners with
 					// Small Spaces gain 1 point up to 150; others with at most one trait gain that
 					// trait.
-					for (int num16 = -1; num16 < 2; num16++)
+					for (int dy = -1; dy < 2; dy++)
 					{
-						for (int num17 = -1; num17 < 2; num17++)
+						for (int dx = -1; dx < 2; dx++)
 						{
-							if (num17 != 0 || num16 != 0)
+							if (dx != 0 || dy != 0)
 							{
-								if (mapInfo.map.IsDiggedAt(character9.MapPositionX + num17, character9.MapPositionY + num16))
+								if (mapInfo.map.IsDiggedAt(character.MapPositionX + dx, character.MapPositionY + dy))
 								{
-									flag4 = false;
+									buried = false;
 									break;
 								}
 							}
 						}
-						if (!flag4)
+						if (!buried)
 						{
 							break;
 						}
 					}
-					if (!flag4)
+					if (!buried)
 					{
 						continue;
 					}
-					int num18 = character9.characterTraits.hasTrait("Small Spaces");
-					if (num18 != -1)
+					int traitIndex = character.characterTraits.hasTrait("Small Spaces");
+					if (traitIndex != -1)
 					{
-						character9.stateController.animControl.setClaustrophobia(isOn: true);
-						float traitsValue = character9.characterTraits.getTraitsValue(num18);
+						character.stateController.animControl.setClaustrophobia(isOn: true);
+						float traitsValue = character.characterTraits.getTraitsValue(traitIndex);
 						if ((double)traitsValue < 150.0)
 						{
-							character9.characterTraits.changeTraitValue(num18, (int)traitsValue + 1);
+							character.characterTraits.changeTraitValue(traitIndex, (int)traitsValue + 1);
 						}
 					}
-					else if (character9.characterTraits.traits.Length == 0 || character9.characterTraits.traits.Length == 1)
+					else if (character.characterTraits.traits.Length == 0 || character.characterTraits.traits.Length == 1)
 					{
-						character9.characterTraits.AddTrait("Small Spaces", 1);
+						character.characterTraits.AddTrait("Small Spaces", 1);
 					}
 				}
 			}
@@ -899,35 +899,35 @@ public class HellProgressController : BaseObject
 			return;
 		}
 		_OverloadSparksTime += delta;
-		for (int num19 = 0; num19 < OverloadSparks.Length; num19++)
+		for (int i = 0; i < OverloadSparks.Length; i++)
 		{
-			if (OverloadSparksTimes[num19] > 0f)
+			if (OverloadSparksTimes[i] > 0f)
 			{
 				continue;
 			}
 			// Spark size follows the curve over the 3 s burst, sampled from 0 to 1. Sparks that
 			// already hit something keep their last size.
-			OverloadSparks[num19].transform.localScale = _SparkSizeCurve.Evaluate(_OverloadSparksTime / 3f) * Vector3.one;
-			if (!OverloadSparks[num19].gameObject.activeInHierarchy)
+			OverloadSparks[i].transform.localScale = _SparkSizeCurve.Evaluate(_OverloadSparksTime / 3f) * Vector3.one;
+			if (!OverloadSparks[i].gameObject.activeInHierarchy)
 			{
 				continue;
 			}
-			OverloadSparks[num19].transform.position += 10f * new Vector3(_OverloadSparksDir[num19].x, _OverloadSparksDir[num19].y, 0f) * delta;
+			OverloadSparks[i].transform.position += 10f * new Vector3(_OverloadSparksDir[i].x, _OverloadSparksDir[i].y, 0f) * delta;
 			// For the first 0.5 s the sparks only fly outward, so they do not hit the source
 			// building.
 			if (!(_OverloadSparksTime > 0.5f))
 			{
 				continue;
 			}
-			int num20 = (int)OverloadSparks[num19].transform.position.x;
-			int num21 = (int)OverloadSparks[num19].transform.position.y;
-			ConstructionObject constructionByPos = GlobalDataContainer.It.constrMgr.getConstructionByPos(new Vector2(num20, num21));
+			int x = (int)OverloadSparks[i].transform.position.x;
+			int y = (int)OverloadSparks[i].transform.position.y;
+			ConstructionObject constructionByPos = GlobalDataContainer.It.constrMgr.getConstructionByPos(new Vector2(x, y));
 			if (constructionByPos != null && constructionByPos.ApplyOverloadSpark())
 			{
-				OverloadSparks[num19].SetTrigger("Run");
-				OverloadSparksTimes[num19] = 1f;
+				OverloadSparks[i].SetTrigger("Run");
+				OverloadSparksTimes[i] = 1f;
 			}
-			Character firstSimOnPos = GlobalDataContainer.It.charsMgr.GetFirstSimOnPos(num20, num21);
+			Character firstSimOnPos = GlobalDataContainer.It.charsMgr.GetFirstSimOnPos(x, y);
 			if (firstSimOnPos != null)
 			{
 				CharacterModifier_Energize energize = GlobalDataContainer.It.mainSettings.modifiersData.energize;
@@ -935,17 +935,17 @@ public class HellProgressController : BaseObject
 				// Energize rather than stacking it.
 				firstSimOnPos.modifiers.removeModifier(energize);
 				firstSimOnPos.modifiers.addModifier(energize);
-				OverloadSparks[num19].SetTrigger("Run");
-				OverloadSparksTimes[num19] = 1f;
+				OverloadSparks[i].SetTrigger("Run");
+				OverloadSparksTimes[i] = 1f;
 			}
 		}
 		if (!(_OverloadSparksTime > 3f))
 		{
 			return;
 		}
-		for (int num22 = 0; num22 < OverloadSparks.Length; num22++)
+		for (int i = 0; i < OverloadSparks.Length; i++)
 		{
-			OverloadSparks[num22].gameObject.SetActive(value: false);
+			OverloadSparks[i].gameObject.SetActive(value: false);
 		}
 		_OverloadSparksTime = 0f;
 	}
@@ -1014,32 +1014,32 @@ public class HellProgressController : BaseObject
 
 	private void CalculateBeautyContestTime()
 	{
-		List<ConstructionObject> constructionByType = GlobalDataContainer.It.constrMgr.getConstructionByType(BuildingType.Type.DECORATION);
-		List<ConstructionObject> constructionByType2 = GlobalDataContainer.It.constrMgr.getConstructionByType(BuildingType.Type.LIGHT);
-		List<ConstructionObject> list = new List<ConstructionObject>();
-		list.AddRange(constructionByType);
-		list.AddRange(constructionByType2);
-		Dictionary<int, int> dictionary = new Dictionary<int, int>();
-		float num = 0f;
-		for (int i = 0; i < list.Count; i++)
+		List<ConstructionObject> decorations = GlobalDataContainer.It.constrMgr.getConstructionByType(BuildingType.Type.DECORATION);
+		List<ConstructionObject> lights = GlobalDataContainer.It.constrMgr.getConstructionByType(BuildingType.Type.LIGHT);
+		List<ConstructionObject> constructions = new List<ConstructionObject>();
+		constructions.AddRange(decorations);
+		constructions.AddRange(lights);
+		Dictionary<int, int> copiesByID = new Dictionary<int, int>();
+		float chance = 0f;
+		for (int i = 0; i < constructions.Count; i++)
 		{
-			int constructionID = list[i].construct.constructionID;
-			if (dictionary.TryGetValue(constructionID, out var value))
+			int constructionID = constructions[i].construct.constructionID;
+			if (copiesByID.TryGetValue(constructionID, out var copies))
 			{
 				// Each repeat of a construction ID adds 0.01 less chance than the last: 0.04,
 				// 0.03, 0.02, 0.01, then 0. For example, three copies of one decoration plus one
 				// other add up to 0.13, which is a 13% chance.
-				float num2 = Mathf.Max(0f, 0.04f - (float)value * 0.01f);
-				num += num2;
-				dictionary[constructionID]++;
+				float added = Mathf.Max(0f, 0.04f - (float)copies * 0.01f);
+				chance += added;
+				copiesByID[constructionID]++;
 			}
 			else
 			{
-				num += 0.04f;
-				dictionary.Add(constructionID, 1);
+				chance += 0.04f;
+				copiesByID.Add(constructionID, 1);
 			}
 		}
-		if (Random.Range(0f, 1f) < num)
+		if (Random.Range(0f, 1f) < chance)
 		{
 			GlobalDataContainer.It.resourcesControl.resourceData.add(ResourceType.EXCREMENT, 150f);
 		}
@@ -1213,22 +1213,22 @@ public class HellProgressController : BaseObject
 
 	private HellProgressEndGoalType GetRandomValidEndGoal()
 	{
-		List<HellProgressEndGoalType> list = new List<HellProgressEndGoalType>();
+		List<HellProgressEndGoalType> goals = new List<HellProgressEndGoalType>();
 		// Enum values 1 through 9 are the real goals. Goals already met are skipped, and None is
 		// returned when all are met; IsEndGoalDone treats None as done.
 		for (int i = 1; i <= 9; i++)
 		{
-			HellProgressEndGoalType hellProgressEndGoalType = (HellProgressEndGoalType)i;
-			if (!IsEndGoalDone(hellProgressEndGoalType))
+			HellProgressEndGoalType goal = (HellProgressEndGoalType)i;
+			if (!IsEndGoalDone(goal))
 			{
-				list.Add(hellProgressEndGoalType);
+				goals.Add(goal);
 			}
 		}
-		if (list.Count == 0)
+		if (goals.Count == 0)
 		{
 			return HellProgressEndGoalType.None;
 		}
-		return list[Random.Range(0, list.Count)];
+		return goals[Random.Range(0, goals.Count)];
 	}
 
 	private bool IsEndGoalDone(HellProgressEndGoalType type)
@@ -1239,46 +1239,46 @@ public class HellProgressController : BaseObject
 			return GlobalDataContainer.It.constrMgr.getConstructedCount(66, onlyBuilded: true) >= 10;
 		case HellProgressEndGoalType.Build25Deco:
 		{
-			List<ConstructionObject> constructionByRole3 = GlobalDataContainer.It.constrMgr.getConstructionByRole(BaseConstruction.BuildingRole.DECORATION);
-			List<int> list3 = new List<int>();
-			if (constructionByRole3 != null && constructionByRole3.Count > 0)
+			List<ConstructionObject> decorations = GlobalDataContainer.It.constrMgr.getConstructionByRole(BaseConstruction.BuildingRole.DECORATION);
+			List<int> ids = new List<int>();
+			if (decorations != null && decorations.Count > 0)
 			{
-				for (int j = 0; j < constructionByRole3.Count; j++)
+				for (int i = 0; i < decorations.Count; i++)
 				{
-					int constructionID2 = constructionByRole3[j].construct.constructionID;
-					if (!list3.Contains(constructionID2))
+					int constructionID = decorations[i].construct.constructionID;
+					if (!ids.Contains(constructionID))
 					{
-						list3.Add(constructionID2);
+						ids.Add(constructionID);
 					}
 				}
 			}
-			return list3.Count >= 25;
+			return ids.Count >= 25;
 		}
 		case HellProgressEndGoalType.BuildAllTortures:
 		{
-			List<ConstructionObject> constructionByRole2 = GlobalDataContainer.It.constrMgr.getConstructionByRole(BaseConstruction.BuildingRole.TORTURE);
-			List<int> list2 = new List<int>();
-			if (constructionByRole2 != null && constructionByRole2.Count > 0)
+			List<ConstructionObject> tortures = GlobalDataContainer.It.constrMgr.getConstructionByRole(BaseConstruction.BuildingRole.TORTURE);
+			List<int> ids = new List<int>();
+			if (tortures != null && tortures.Count > 0)
 			{
-				for (int k = 0; k < constructionByRole2.Count; k++)
+				for (int i = 0; i < tortures.Count; i++)
 				{
-					int constructionID = constructionByRole2[k].construct.constructionID;
-					if (!list2.Contains(constructionID))
+					int constructionID = tortures[i].construct.constructionID;
+					if (!ids.Contains(constructionID))
 					{
-						list2.Add(constructionID);
+						ids.Add(constructionID);
 					}
 				}
 			}
 			// This requires 19 distinct torture construction IDs. Duplicates count once.
-			return list2.Count >= 19;
+			return ids.Count >= 19;
 		}
 		case HellProgressEndGoalType.BuildMarket5:
 		{
-			List<ConstructionObject> constructionByRole = GlobalDataContainer.It.constrMgr.getConstructionByRole(BaseConstruction.BuildingRole.MARKET);
-			if (constructionByRole != null && constructionByRole.Count > 0)
+			List<ConstructionObject> markets = GlobalDataContainer.It.constrMgr.getConstructionByRole(BaseConstruction.BuildingRole.MARKET);
+			if (markets != null && markets.Count > 0)
 			{
 				// Only the first MARKET building's upgrade count is checked.
-				if (constructionByRole[0].TimesUpgraded < 5)
+				if (markets[0].TimesUpgraded < 5)
 				{
 					return false;
 				}
@@ -1321,20 +1321,20 @@ public class HellProgressController : BaseObject
 		// A level is earned for every three total talents. For example, 7 total talents gives
 		// level 2; HellLevel is capped at 9, so the window shows only while the capped level
 		// still rises.
-		int num = TotalTalents / 3;
-		if (Mathf.Min(num, 9) > HellLevel)
+		int earnedLevel = TotalTalents / 3;
+		if (Mathf.Min(earnedLevel, 9) > HellLevel)
 		{
 			HPC2.UpdateAndDisplayLevelUpWindow();
-			int hellLevel = HellLevel;
-			HellLevel = Mathf.Min(num, 9);
-			int num2 = HellLevel - hellLevel;
+			int oldLevel = HellLevel;
+			HellLevel = Mathf.Min(earnedLevel, 9);
+			int levelsGained = HellLevel - oldLevel;
 			if ((bool)GlobalDataContainer.It.mapInfo && (bool)GlobalDataContainer.It.mapInfo.map)
 			{
 				HellProgressHighscore.TrySetBestLevel(GlobalDataContainer.It.mapInfo.map.name, HellLevel);
 			}
 			// OnLevelUp is suppressed while a save is loading, but OnLevelChanged still fires so
 			// listeners can refresh.
-			if (!SaveLoadSystem.LoadingNow && num2 != 0)
+			if (!SaveLoadSystem.LoadingNow && levelsGained != 0)
 			{
 				HellProgressController.OnLevelUp?.Invoke();
 			}
@@ -1438,16 +1438,16 @@ public class HellProgressController : BaseObject
 	private IEnumerator VolcanoBuildHandlerUpdate()
 	{
 		yield return new WaitForSeconds(1f);
-		List<Character> list = GlobalDataContainer.It.charsMgr.characters;
-		if (list != null)
+		List<Character> characters = GlobalDataContainer.It.charsMgr.characters;
+		if (characters != null)
 		{
-			for (int i = 0; i < list.Count; i++)
+			for (int i = 0; i < characters.Count; i++)
 			{
-				int num = list[i].characterTraits.hasTrait("Fire");
-				if (num != -1)
+				int traitIndex = characters[i].characterTraits.hasTrait("Fire");
+				if (traitIndex != -1)
 				{
-					int num2 = (int)list[i].characterTraits.getTraitsValue(num);
-					list[i].characterTraits.changeTraitValue(num, num2 + 50);
+					int traitValue = (int)characters[i].characterTraits.getTraitsValue(traitIndex);
+					characters[i].characterTraits.changeTraitValue(traitIndex, traitValue + 50);
 				}
 			}
 		}
@@ -1459,8 +1459,8 @@ public class HellProgressController : BaseObject
 		if (constructionByRole != null && constructionByRole.Count > 0)
 		{
 			Vector2 position = constructionByRole[0].pos + constructionByRole[0].construct.centerPoint;
-			GameObject obj = Object.Instantiate(WindEffect);
-			obj.transform.position = position;
+			GameObject wind = Object.Instantiate(WindEffect);
+			wind.transform.position = position;
 		}
 	}
 
@@ -1493,14 +1493,14 @@ public class HellProgressController : BaseObject
 	private void LockCameraForEvesTransformation()
 	{
 		StartCoroutine(BlackoutEffect());
-		SimpleCamera2D componentInParent = Object.FindObjectOfType<SimpleCamera2D>();
-		componentInParent.gameObject.transform.localPosition = new Vector3(60f, 50f, 0f);
-		componentInParent.isLocked = true;
+		SimpleCamera2D cam = Object.FindObjectOfType<SimpleCamera2D>();
+		cam.gameObject.transform.localPosition = new Vector3(60f, 50f, 0f);
+		cam.isLocked = true;
 		evaDemonForm.transform.localPosition = new Vector3(60f, 50f, 0f);
-		componentInParent.cameraFollowTarget = evaDemonForm.transform;
-		componentInParent.cameraState = SimpleCamera2D.CameraWorkingState.FOLLOW_TARGET;
-		componentInParent.currentCameraOrthoTarget = 7f;
-		StartCoroutine(ZoomInOverTime(componentInParent));
+		cam.cameraFollowTarget = evaDemonForm.transform;
+		cam.cameraState = SimpleCamera2D.CameraWorkingState.FOLLOW_TARGET;
+		cam.currentCameraOrthoTarget = 7f;
+		StartCoroutine(ZoomInOverTime(cam));
 	}
 
 	private IEnumerator EvesRewardPopUp()
