@@ -287,7 +287,7 @@ public class HellProgressController : BaseObject
 		// ImpHRMode indexes both ImpHR tables, so it must be 0, 1 or 2. Crystals are spent up
 		// front, and the timer starts from the table, for example 420 seconds for mode 1.
 		int cost = HellProgressController.ImpHRCost[ImpHRMode];
-		if (value >= (float)cost)
+		if (value >= cost)
 		{
 			_CharacterToReplace = ch;
 			resourcesControl.resourceData.add(ResourceType.BLUE_CRYSTALS, -cost);
@@ -326,7 +326,7 @@ public class HellProgressController : BaseObject
 	{
 		// All prop animators follow the game's time scale and freeze while the game is paused.
 		float speed = ((!GlobalDataContainer.It.timeController.isPaused) ? Timer.TimeScale : 0f);
-		if (!(Config != null))
+		if (Config == null)
 		{
 			return;
 		}
@@ -466,7 +466,7 @@ public class HellProgressController : BaseObject
 					ResourcesData resourceData = GlobalDataContainer.It.resourcesControl.resourceData;
 					float suffering = resourceData.getValue(ResourceType.SUFFERING);
 					float lost = Mathf.Min(300f, suffering);
-					resourceData.add(ResourceType.SUFFERING, 0f - lost);
+					resourceData.add(ResourceType.SUFFERING, -lost);
 				}
 			}
 			if (RandomEventsOffLightsTime > 0)
@@ -480,7 +480,7 @@ public class HellProgressController : BaseObject
 				}
 			}
 		}
-		if (!(Config != null))
+		if (Config == null)
 		{
 			return;
 		}
@@ -882,7 +882,7 @@ public class HellProgressController : BaseObject
 					{
 						character.stateController.animControl.setClaustrophobia(isOn: true);
 						float traitsValue = character.characterTraits.getTraitsValue(traitIndex);
-						if ((double)traitsValue < 150.0)
+						if (traitsValue < 150f)
 						{
 							character.characterTraits.changeTraitValue(traitIndex, (int)traitsValue + 1);
 						}
@@ -956,7 +956,7 @@ public class HellProgressController : BaseObject
 		{
 			impMaidAudioSource = ImpMaid.GetComponent<AudioSource>();
 		}
-		if ((bool)impMaidAudioSource && (bool)impMaidAudioSeries && impMaidAudioSeries.audioSeries != null && impMaidAudioSeries.audioSeries.Count > 0)
+		if (impMaidAudioSource && impMaidAudioSeries && impMaidAudioSeries.audioSeries != null && impMaidAudioSeries.audioSeries.Count > 0)
 		{
 			impMaidAudioSource.clip = impMaidAudioSeries.audioSeries[Random.Range(0, impMaidAudioSeries.audioSeries.Count)].clip;
 			impMaidAudioSource.Play();
@@ -969,7 +969,7 @@ public class HellProgressController : BaseObject
 		{
 			impMistressAudioSource = ImpMistress.GetComponent<AudioSource>();
 		}
-		if ((bool)impMistressAudioSource)
+		if (impMistressAudioSource)
 		{
 			impMistressAudioSource.clip = impMistressAudioSeries.audioSeries[Random.Range(0, impMistressAudioSeries.audioSeries.Count)].clip;
 			impMistressAudioSource.Play();
@@ -982,7 +982,7 @@ public class HellProgressController : BaseObject
 		{
 			impHRAudioSource = ImpHRAssistant.GetComponent<AudioSource>();
 		}
-		if ((bool)impHRAudioSource)
+		if (impHRAudioSource)
 		{
 			impHRAudioSource.clip = impHRAudioSeries.audioSeries[Random.Range(0, impHRAudioSeries.audioSeries.Count)].clip;
 			impHRAudioSource.Play();
@@ -1029,7 +1029,7 @@ public class HellProgressController : BaseObject
 				// Each repeat of a construction ID adds 0.01 less chance than the last: 0.04,
 				// 0.03, 0.02, 0.01, then 0. For example, three copies of one decoration plus one
 				// other add up to 0.13, which is a 13% chance.
-				float added = Mathf.Max(0f, 0.04f - (float)copies * 0.01f);
+				float added = Mathf.Max(0f, 0.04f - copies * 0.01f);
 				chance += added;
 				copiesByID[constructionID]++;
 			}
@@ -1177,7 +1177,7 @@ public class HellProgressController : BaseObject
 
 	public void CheckTasks()
 	{
-		if (!(Config != null))
+		if (Config == null)
 		{
 			return;
 		}
@@ -1328,7 +1328,7 @@ public class HellProgressController : BaseObject
 			int oldLevel = HellLevel;
 			HellLevel = Mathf.Min(earnedLevel, 9);
 			int levelsGained = HellLevel - oldLevel;
-			if ((bool)GlobalDataContainer.It.mapInfo && (bool)GlobalDataContainer.It.mapInfo.map)
+			if (GlobalDataContainer.It.mapInfo && GlobalDataContainer.It.mapInfo.map)
 			{
 				HellProgressHighscore.TrySetBestLevel(GlobalDataContainer.It.mapInfo.map.name, HellLevel);
 			}
@@ -1414,8 +1414,7 @@ public class HellProgressController : BaseObject
 		List<ConstructionObject> constructionByRole = GlobalDataContainer.It.constrMgr.getConstructionByRole(BaseConstruction.BuildingRole.HELLPROGRESS);
 		if (constructionByRole != null && constructionByRole.Count > 0)
 		{
-			Vector2 vector = constructionByRole[0].pos + constructionByRole[0].construct.centerPoint + new Vector2(-1.5f, -2.2f);
-			ImpHRDesk.transform.position = vector;
+			ImpHRDesk.transform.position = constructionByRole[0].pos + constructionByRole[0].construct.centerPoint + new Vector2(-1.5f, -2.2f);
 		}
 		ImpHRAssistant.transform.position = ImpHRDesk.transform.position + Vector3.up * 2f;
 		ImpHRDesk.SetActive(value: true);
