@@ -228,13 +228,12 @@ public class HellProgressController : BaseObject
 	{
 		if (Config == null)
 		{
-			MaxSinners = 50;
+			MaxSinners = _MaxSinnersWithoutConfig;
 		}
 		else
 		{
-			// Sinner cap grows by MaxSinnersPerLevel for each level but never exceeds 50. The
-			// literal 50 matches _MaxSinnersWithoutConfig.
-			MaxSinners = Mathf.Min(Config.StartMaxSinners + HellLevel * Config.MaxSinnersPerLevel, 50);
+			// Sinner cap grows by MaxSinnersPerLevel for each level but never exceeds 50.
+			MaxSinners = Mathf.Min(Config.StartMaxSinners + HellLevel * Config.MaxSinnersPerLevel, _MaxSinnersWithoutConfig);
 		}
 		// Refresh the on-screen character counter so it reflects the new cap immediately.
 		GlobalDataContainer.It.charsMgr.updateCharactersCounter();
