@@ -127,7 +127,7 @@ public class CharactersManager : BaseObject
         }
         // The index is columnsCount * x + y, e.g. x=2, y=3 on a 10-column map gives 23. That only
         // stays unique and in range while rowsCount equals columnsCount.
-        int index = (int)((((float)mapInfo.map.columnsCount) * pos.x) + pos.y);
+        int index = (int)(mapInfo.map.columnsCount * pos.x + pos.y);
         if (!checkedFieldsFromCharMgr[index])
         {
             checkedFieldsFromCharMgr[index] = true;
@@ -165,7 +165,7 @@ public class CharactersManager : BaseObject
         {
             return;
         }
-        int index = (int)((((float)mapInfo.map.columnsCount) * pos.x) + pos.y);
+        int index = (int)(mapInfo.map.columnsCount * pos.x + pos.y);
         if (!checkedFieldsFromCharMgr[index])
         {
             checkTile(pos);
@@ -369,7 +369,7 @@ public class CharactersManager : BaseObject
             return;
 
         var sprite = _hatsContainer.GetSprityByIndex(hatID);
-        if ((bool)sprite)
+        if (sprite)
         {
             SetCharacterSpecialHats(sprite);
         }
@@ -419,7 +419,7 @@ public class CharactersManager : BaseObject
             return;
 
         var sprite = _masksContainer.GetSprityByIndex(maskID);
-        if ((bool)sprite)
+        if (sprite)
         {
             SetCharactersMasks(sprite);
         }
