@@ -16,6 +16,7 @@ namespace ZalvaTor
 		public override void onParse(string rawJson)
 		{
 			parser.parse(SheetsHelper.convertRawJsonToAppropriateTypes(rawJson, this.name + " arr"));
+			datas = new List<DataLocalizationByCategory>(parser.dataContainer);
 		}
 
 		/// <summary>

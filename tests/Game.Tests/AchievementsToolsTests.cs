@@ -130,4 +130,27 @@ public class AchievementsToolsTests : Play
         Assert.Equal("New game", downloaded.Single(c => c.name == "MainMenu").texts.Single(t => t.name == "MainMenuNewGame").languages[1]);
         Assert.False(ZalvaTor.SheetsHelper.busy);
     }
+
+    [Fact]
+    public void ADownloadFromTheSpreadsheetBringsBackTheSheetsTexts()
+    {
+        Game.Start(dataDir);
+        Send("wait 6", "menu LocalizationTools CSV Export");
+        string file = Path.Combine(dataDir, "documentLocalization.csv");
+        File.WriteAllText(file, File.ReadAllText(file).Replace(",New game,", ",Fresh game,"));
+        Send("menu LocalizationTools CSV Importer", "menu GoogleSheetGlobalControl loadAll");
+        Assert.Equal("New game", Assets.Texts.getByNameInCategory("MainMenuNewGame", "MainMenu").languages[1]);
+    }
+
+    [Fact]
+    public void ADownloadFromTheSpreadsheetSkipsTheRowsOfADocumentWhoseNameEndsInTheTexts()
+    {
+        Game.Start(dataDir);
+        Send("wait 6");
+        // The sheet lists first the rows of an older document, "OldGameTexts".
+        GoogleSheetsForUnity.Drive.SetTable(new[] { "Document", "name", "texts" }, LocalizationTools.Sheet,
+            "[{\"Document\":\"OldGameTexts arr0\",\"name\":\"Old\",\"texts\":[]},{\"Document\":\"GameTexts arr0\",\"name\":\"MainMenu\",\"texts\":[]}]");
+        Send("menu GoogleSheetGlobalControl loadAll");
+        Assert.Equal("MainMenu", Assets.Texts.parser.dataContainer.Single().name);
+    }
 }
