@@ -16,7 +16,7 @@ namespace ZalvaTor
 
         /// <summary>
         /// Pulls from a table dump the objects whose Document key matches the first document name
-        /// containing documentAssetName, and returns them as a JSON array.
+        /// starting with documentAssetName, and returns them as a JSON array.
         /// </summary>
         public static string convertRawJsonToAppropriateTypes(this string rawJson, string documentAssetName)
         {
@@ -47,7 +47,7 @@ namespace ZalvaTor
             var fullDocumentName="";
             foreach (var documentName in documentNames)
             {
-                if (documentName.Contains(documentAssetName))
+                if (documentName.StartsWith(documentAssetName))
                 {
                     fullDocumentName=documentName;
                     break;
