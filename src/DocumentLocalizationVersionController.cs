@@ -14,8 +14,7 @@ using Debug = UnityEngine.Debug;
 public static class DocumentLocalizationVersionController
 {
     /// <summary>
-    /// Set only while still null, so every later SaveCopy call exports this same first document
-    /// rather than the one passed in.
+    /// The document SaveCopy was last given; a null document exports this one again.
     /// </summary>
     private static GoogleSheetDocumentLocalization documentToExport;
 
@@ -58,7 +57,7 @@ public static class DocumentLocalizationVersionController
 
         Debug.Log(path);
 
-        if (documentToExport == null)
+        if (documentToExportNew != null)
         {
             documentToExport = documentToExportNew;
         }
