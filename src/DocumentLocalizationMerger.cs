@@ -110,15 +110,18 @@ public class DocumentLocalizationMerger : MonoBehaviour
 
         List<DataLocalizationByCategory> dataCategoriesMissingInMain = new List<DataLocalizationByCategory>();
 
-        // Categories beyond the main document's count are collected from every copy; copies that
-        // extend past the same count each add their extra categories.
+        // Categories beyond the main document's count are collected from every copy; a category
+        // that an earlier copy already added by the same name is taken once.
         foreach(GoogleSheetDocumentLocalization singleDoc in filesToMergeInto)
         {
             if(singleDoc.datas.Count > preparedObject.datas.Count)
             {
                 for(int i = preparedObject.datas.Count; i < singleDoc.datas.Count; ++i)
                 {
-                    dataCategoriesMissingInMain.Add(singleDoc.datas[i]);
+                    if(!dataCategoriesMissingInMain.Exists(c => c.name == singleDoc.datas[i].name))
+                    {
+                        dataCategoriesMissingInMain.Add(singleDoc.datas[i]);
+                    }
                 }
             }
         }
