@@ -9,8 +9,8 @@ public class AvatarCensorController : MonoBehaviour
 
     
     /// <summary>
-    /// The bottom slot is always set, and the top only for males; a Legend's outfit flags then
-    /// remove a slot it already covers.
+    /// The bottom slot is always set, and the top only for males (it is turned off for others); a
+    /// Legend's outfit flags then remove a slot it already covers.
     /// </summary>
     void censorAvatar(CharacterParameters character)
     {
@@ -19,6 +19,10 @@ public class AvatarCensorController : MonoBehaviour
         if (character.sex == CharacterParameters.Sex.MAN)
         {
             upCensoredSlot.gameObject.SetActive(true);
+        }
+        else
+        {
+            upCensoredSlot.gameObject.SetActive(false);
         }
 
         if (character is LegendParameters)
