@@ -903,7 +903,7 @@ public class Character : BaseObject, ICharacterSex, INotifier
         {
             return true;
         }
-        if (needs[3].isInCriticalState() && set.onThirstBlock.Contains(command))
+        if (needs[3].isInCriticalState() && set.onTirednessBlock.Contains(command))
         {
             return true;
         }

@@ -242,6 +242,16 @@ public class SinnersAndProductionTests : Play
     }
 
     [Fact]
+    public void ACriticalTirednessBlocksTheCommandsItsOwnListNames()
+    {
+        NewGame();
+        G.mainSettings.onTirednessBlock = new[] { CommandType.BUILD };
+        Need("Adam", CharacterNeedType.TIREDNESS).currentNeedValue = 950f;
+        Send("frames 3");
+        Assert.True(Sinner("Adam").modifiers.hasActiveModifier(G.mainSettings.modifiersData.buildBlocked));
+    }
+
+    [Fact]
     public void AProvideBuildingWithoutItsResourceKeepsTheSinnerWaitingUntilItComes()
     {
         NewGame();
