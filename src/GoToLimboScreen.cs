@@ -30,15 +30,15 @@ public class GoToLimboScreen : BaseComponentCacheBehaviour
     #region PopupCommands
 
     /// <summary>
-    /// Works only while the popup is hidden, so a second death shown at the same time is ignored
-    /// and its onDeath is not invoked.
+    /// Every death invokes its character's onDeath; the popup shows only while hidden, so a second
+    /// death at the same time leaves the first name shown.
     /// </summary>
     public void showScreen(Character character)
     {                
+        character.onDeath.Invoke();
         if (!IsActiveSelf())
         {
             nameField.text = character.charParams.GetSimName();
-            character.onDeath.Invoke();
             SetActive(true);
         }
     }
