@@ -256,10 +256,10 @@ public class MainMenuController : MonoBehaviour {
     /// </summary>
     public void creditsClicked() {
         if (this.credits.isOn()) {
-            this.credits.setOnSprite(this.data.menuButtonClickedFontColor);
+            this.credits.setOffSprite(this.data.menuButtonNotClickedFontColor);
             this.creditsPanel.Hide();
         } else {
-            this.credits.setOffSprite(this.data.menuButtonNotClickedFontColor);
+            this.credits.setOnSprite(this.data.menuButtonClickedFontColor);
             this.creditsPanel.Show();
         }
     }

@@ -64,7 +64,7 @@ namespace Host
                 Assets.Loc("Credits", "Header", "Credits", Label("Header", creditsView, "")),
                 Assets.Loc("Credits", "Team", "Made by the game's team", Label("Team", creditsView, "")),
             };
-            Button("Close", creditsView, "Close", () => credits.Hide());
+            Button("Close", creditsView, "Close", () => menu.creditsClicked());
             SceneKit.Set(credits, ("localizedTexts", creditsTexts.ToList()), ("panel", creditsView.gameObject));
             foreach (var text in creditsTexts)
                 text.usedDocLoc = Assets.Texts;

@@ -64,6 +64,17 @@ public class MainMenuTests : Play
         Assert.Equal("ScenarioData_Sandbox", G.mainSettings.scenarioName);
     }
 
+    [Fact]
+    public void TheCreditsButtonShowsTheCreditsAndShutsThemAgain()
+    {
+        Game.Start(dataDir);
+        Assert.Contains("Canvas/Credits/Panel/Header: Credits", Send("wait 6", "ui MainMenu/Credits"));
+        Assert.DoesNotContain("Canvas/Credits/Panel", Send("ui MainMenu/Credits"));
+        Send("ui MainMenu/Credits");
+        Assert.DoesNotContain("Canvas/Credits/Panel", Send("ui Credits/Panel/Close"));
+        Assert.Contains("Canvas/Credits/Panel/Header: Credits", Send("ui MainMenu/Credits"));
+    }
+
     /// <summary>The usable buttons on the screen, one a line.</summary>
     static string Buttons(string screen) => string.Join("\n", System.Array.FindAll(screen.Split('\n'), l => l.Contains("[button]")));
 
