@@ -205,8 +205,12 @@ public class ArchitectModePopup : MonoBehaviour
     private void Update()
     {
         scrollLockTime -= Time.deltaTime;
-        // Arrow keys shift prize progress by one, clamped into the sprite range so Refresh never
-        // indexes outside _PrizeProgressSprites.
+        // With the recording-only options on, arrow keys shift prize progress by one, clamped into
+        // the sprite range so Refresh never indexes outside _PrizeProgressSprites.
+        if (!_MainMenu.hellSettings.RecordOnlyOptionsOn)
+        {
+            return;
+        }
         if (Input.GetKeyDown(KeyCode.LeftArrow))
         {
             _PrizeProgress--;

@@ -75,6 +75,15 @@ public class MainMenuTests : Play
         Assert.Contains("Canvas/Credits/Panel/Header: Credits", Send("ui MainMenu/Credits"));
     }
 
+    [Fact]
+    public void TheArrowKeysDoNotWinTheArchitectModesPrize()
+    {
+        Game.Start(dataDir);
+        string screen = Send("wait 6", "ui NewGame", "ui Architect", "key RightArrow", "key RightArrow", "key RightArrow");
+        Assert.Contains("HeaderNotFinished: Finish every map to win the prize", screen);
+        Assert.DoesNotContain("[button] Canvas/ArchitectModePopup/View/TakePrize", screen);
+    }
+
     /// <summary>The usable buttons on the screen, one a line.</summary>
     static string Buttons(string screen) => string.Join("\n", System.Array.FindAll(screen.Split('\n'), l => l.Contains("[button]")));
 
