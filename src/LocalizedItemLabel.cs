@@ -47,6 +47,12 @@ public class LocalizedItemLabel : MonoBehaviour
         this.languageConfig.languageChangedEvent.registerEvent(this.UpdateText);
     }
 
+    void OnDestroy()
+    {
+        // The config is shared and outlives this label, so the listener goes with it.
+        this.languageConfig.languageChangedEvent.unregisterEvent(this.UpdateText);
+    }
+
     void UpdateText()
     {
         // Without an item, a language change leaves the shown text as it is.
