@@ -308,8 +308,8 @@ public class MarketController : BaseObject
             rc.addResource(offer.Amount, offer.Resource);
         }
 
-        AddScore(offer.Score);
         BoughtSpecialOffers[index] = true;
+        AddScore(offer.Score);
     }
 
     public bool CanUseRegularOffer(MarketConfig.RegularOffer offer, int amount)

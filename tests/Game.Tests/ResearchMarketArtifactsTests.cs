@@ -150,6 +150,19 @@ public class ResearchMarketArtifactsTests : Play
     }
 
     [Fact]
+    public void ASpecialOfferThatLevelsTheMarketUpLeavesTheRerolledOffersUnbought()
+    {
+        NewGame();
+        Send(Market, "ui _RegularOfferSlots0/BuyButton", "console addResource 200 SUFFERING", "ui _RegularOfferSlots0/BuyButton");
+        var market = G.marketController;
+        // 15 + 10 points pass level 1's 20: the purchase rerolls the offers for level 2.
+        Send("ui _SpecialOfferSlots0/_RegularView/BuyButton");
+        Assert.Equal(2, market.Level);
+        Assert.DoesNotContain(true, market.BoughtSpecialOffers);
+        Assert.True(Reachable("_SpecialOfferSlots0/_RegularView/BuyButton"));
+    }
+
+    [Fact]
     public void AnArtifactDugOutOfTheRockIsUsedAtTheAltarForBlueCrystals()
     {
         NewGame();
