@@ -75,20 +75,21 @@ namespace ZalvaTor.HellArchitect.UI
                 var time = 1f / Mathf.Max(1f, (float)_Construction.getUsersCount());
                 if (usedConstruction.role != BaseConstruction.BuildingRole.CRYSTALS)
                 {
-                    // This rewrites maxTime from its own previous value on every call, so it keeps
-                    // shrinking across frames instead of holding the value from SetCycleTime.
-                    maxTime = (maxTime -this._Construction.CycleDecreaseFromDevils) * time;
+                    // Total cycle = the time SetCycleTime gave minus the devil reduction, scaled by
+                    // users; maxTime itself keeps the value that was set.
+                    var cycleTime = (maxTime -this._Construction.CycleDecreaseFromDevils) * time;
                 
 
-                    if (currentTime >= maxTime)
+                    if (currentTime >= cycleTime)
                     {
                         Debug.Log("RESET TIMER");
+                        currentTime = 0;
                     }
                     else
                     {
-                        _ValueLabel.text = string.Format("<size={0}>{1}/</size>{2} {3}", (int)(_ValueLabel.fontSize * 1.2f), ((int)currentTime).ToString(), ((int)(maxTime)).ToString(), GlobalDataContainer.It.localizationHandler.secText.getText());
+                        _ValueLabel.text = string.Format("<size={0}>{1}/</size>{2} {3}", (int)(_ValueLabel.fontSize * 1.2f), ((int)currentTime).ToString(), ((int)(cycleTime)).ToString(), GlobalDataContainer.It.localizationHandler.secText.getText());
                     }
-                    var fillValue = (float)currentTime / maxTime;
+                    var fillValue = (float)currentTime / cycleTime;
 
                     if (_animationTimer > 1 ||
                         _animationTimer < 0)
