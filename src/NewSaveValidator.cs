@@ -89,6 +89,7 @@ public class NewSaveValidator
             using (Stream stream = File.Open(path, FileMode.Open))
             {
                 BinaryFormatter bformatter = new BinaryFormatter();
+                bformatter.Binder = new SaveTypesBinder();
 
                 GameData deserializedObject = (GameData)bformatter.Deserialize(stream);
                 if (deserializedObject == null || deserializedObject.saveInfoData == null)
@@ -366,6 +367,7 @@ public class NewSaveValidator
             using (Stream stream = File.Open(path, FileMode.Open))
             {
                 BinaryFormatter bformatter = new BinaryFormatter();
+                bformatter.Binder = new SaveTypesBinder();
 
                 GameData deserializedObject = (GameData)bformatter.Deserialize(stream);
                 if (deserializedObject == null || deserializedObject.saveInfoData == null)

@@ -170,6 +170,7 @@ public class SaveLoadSystem : BaseObject {
             using (Stream stream = File.Open(path, FileMode.Open))
             {
                 BinaryFormatter bformatter = new BinaryFormatter();
+                bformatter.Binder = new SaveTypesBinder();
 
                 this.data = (GameData)bformatter.Deserialize(stream);
                 PlayerPrefs.SetString("CurrentLastSave", this.saveName);

@@ -101,6 +101,7 @@ public class SavedFilesData : ScriptableObject
             using (Stream stream = File.Open(path, FileMode.Open))
             {
                 BinaryFormatter bformatter = new BinaryFormatter();
+                bformatter.Binder = new SaveTypesBinder();
 
                 GameData deserializedObject = (GameData)bformatter.Deserialize(stream);
                 if (deserializedObject != null)

@@ -330,6 +330,7 @@ public class ScenarioConfig : ScriptableObject
 		var b = Convert.FromBase64String(saveData);
 
 		var bf = new BinaryFormatter();
+		bf.Binder = new SaveTypesBinder();
 		using var ms = new MemoryStream();
 		ms.Write(b, 0, b.Length);
 		ms.Position = 0;

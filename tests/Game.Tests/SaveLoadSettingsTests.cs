@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -107,6 +108,32 @@ public class SaveLoadSettingsTests : Play
         Assert.False(File.Exists(Path.Combine(dataDir, "s0_First.save")));
         Send("ui Slot1", "wait 3");
         Assert.Equal("MainMenu", Scene);
+    }
+
+    [Fact]
+    public void ASaveHoldingATypeThatSavesDoNotHoldIsNeitherLoadedNorListed()
+    {
+        NewGame();
+        ChangeTheGame("2210 590");
+        string saved = State;
+        SaveAs(0, "First");
+        string path = Path.Combine(dataDir, "s0_First.save");
+#pragma warning disable SYSLIB0011 // writes the save file with the formatter the game saves with
+        var formatter = new BinaryFormatter();
+#pragma warning restore SYSLIB0011
+        GameData data;
+        using (var file = File.OpenRead(path))
+            data = (GameData)formatter.Deserialize(file);
+        data.saveInfo.scenarioData.data[0].values.Add(new System.Version(1, 0));
+        using (var file = File.Create(path))
+            formatter.Serialize(file, data);
+
+        LoadFromPauseMenu(0);
+        Assert.NotEqual(saved, State);
+
+        File.Delete(Path.Combine(dataDir, "savesData.json"));
+        Game.Start(dataDir);
+        Assert.DoesNotContain("[button] Canvas/MainMenu/Continue", Send("wait 6"));
     }
 
     [Fact]
