@@ -50,7 +50,7 @@ public enum HellProgressPerkName
 #if UNITY_EDITOR
 [CreateAssetMenu(menuName = "HellAssets/Data/ProgressHellPerk", fileName = "Hell_PERK_NAME")]
 [Serializable]
-public class HellProgressPerk : BaseObjectSO
+public class ProgressHellPerk : BaseObjectSO
 {
     public int progressThreshold;
     public HellProgressPerkName perkName;
